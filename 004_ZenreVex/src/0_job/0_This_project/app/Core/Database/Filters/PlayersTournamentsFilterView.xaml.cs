@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Database
+{
+
+    public class PlayersTournamentsFilterView : UserControl
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Common.Controls.CustomControls.PlayerAliases
+{
+    /// <summary>
+    /// Interaction logic for ConfigAliasesView.xaml
+    /// </summary>
+    public partial class ConfigAliasesView
+    {
+    }
+}

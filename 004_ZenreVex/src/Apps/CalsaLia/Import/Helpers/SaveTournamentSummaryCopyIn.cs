@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using Common;
+using ZenreVex.ParseAndProcess.Entities;
+using Npgsql;
+using NpgsqlTypes;
+
+namespace ZenreVex.Import
+{
+    public class SaveTournamentSummaryCopyIn : PgCopyIn<TournamentSummarySaveData>
+    {
+        private readonly string _uploaderNickname;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void WriteIntoStream(TournamentSummarySaveData data, NpgsqlBinaryImporter writer)
+        {
+            writer.Write(ProtoHelper.SerializeToBytes(data.ParseData), NpgsqlDbType.Bytea);
+            writer.Write(_uploaderNickname, NpgsqlDbType.Integer);
+            writer.Write(data.ParseData.TournamentId, NpgsqlDbType.Bigint);
+            writer.Write((short)data.ParseData.Room, NpgsqlDbType.Smallint);
+            writer.Write(data.SummaryText.Replace("\r\n", "\n"), NpgsqlDbType.Text);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using ZenreVex.ParseAndProcess.Entities;
+
+namespace ZenreVex.Import
+{
+    public class TournamentSummaryDbData
+    {
+        public int IdInDatabase;
+        public TournamentSummaryParseData Data;
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using Microsoft.Practices.Prism.Events;
+using ZenreVex.DataModel;
+using ZenreVex.DataView.Reports;
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataView
+{
+    public class UserNotedHand : CompositePresentationEvent<HandNotedEventArgs> { }
+
+    public class NotesOnStatSaved : CompositePresentationEvent<NotesSavedEventArgs> { }
+
+    public class QuickNoteAdded : CompositePresentationEvent<QuickNoteAddedEventArgs> { }
+
+    public class PlayerNotesSaved : CompositePresentationEvent<PlayerNotes> { }
+
+    public class UncheckedHandsCountChanged : CompositePresentationEvent<UncheckedHandsCountChangedEventArgs> { }
+
+    public class NotesSavedEventArgs
+    {
+        public NicknameRoom Player;
+        public PlayerNotes PlayerNotes;
+        public Guid TagGuid;
+        public int FilterId;
+        public int NoteGroupId;
+    }
+
+    public class QuickNoteAddedEventArgs
+    {
+        public Guid NoteGroupId;
+        public NicknameRoom Player;
+        public Note Note;
+    }
+
+    public class ReportFilterFileInfoChanged : CompositePresentationEvent<ReportFilterFileInfo> { }
+
+    public class CashSessionRefreshed : CompositePresentationEvent<CashSessionViewModel> { }
+
+    public class TournamentSessionRefreshed : CompositePresentationEvent<TournamentSessionViewModel> { }
+
+}

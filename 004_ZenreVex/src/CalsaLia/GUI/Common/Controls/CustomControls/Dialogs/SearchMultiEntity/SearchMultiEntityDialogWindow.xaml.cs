@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace ZenreVex.Common
+{
+    public partial class SearchMultiEntityDialogWindow : Window
+    {
+        public SearchMultiEntityDialogWindow(){
+            InitializeComponent();
+        }
+    }
+}

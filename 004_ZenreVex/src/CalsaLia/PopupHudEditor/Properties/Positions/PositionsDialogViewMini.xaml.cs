@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZenreVex.PopupHudEditor
+{
+    public partial class PositionsDialogViewMini : UserControl
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenreVex.Common
+{
+    public class SelectionInitiatedArgs
+    {
+        public bool IsShiftPressed;
+        public bool IsControlPressed;
+        public bool IsRightButtonPressed;
+        public ISelectable Source;
+        public bool Handled;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// Взаимная логика для ConfigDatabasesView.xaml
+    /// </summary>
+    public partial class ConfigDatabasesView : System.Windows.Controls.UserControl
+    {
+    }
+}

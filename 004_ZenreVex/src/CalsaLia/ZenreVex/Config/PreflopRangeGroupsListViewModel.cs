@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+using ZenreVex.Common;
+using ZenreVex.Model;
+
+namespace ZenreVex.Config
+{
+	public class PreflopRangeGroupsListViewModel : ListViewModel<PreflopRangeGroup, PreflopRangeGroupViewModel>
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnAddNewItemExecute()
+		{
+			PreflopRangeGroupViewModel preflopRangeGroupViewModel = new PreflopRangeGroupViewModel(new PreflopRangeGroup());
+			preflopRangeGroupViewModel.EditRangeCommand.Execute(null);
+			preflopRangeGroupViewModel.IsNameInEditMode = true;
+			AddItem(preflopRangeGroupViewModel);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+namespace ZenreVex.Common {
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+	public class ClassNameAttribute : Attribute {
+		public string Value { get; private set; }
+	}
+}

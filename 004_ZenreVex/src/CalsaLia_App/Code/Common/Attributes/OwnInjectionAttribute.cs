@@ -1,0 +1,6 @@
+using System;
+
+namespace ZenreVex.Common {
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+	public class OwnInjectionAttribute : Attribute { }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using ZenreVex.Hud;
+
+namespace ZenreVex.Common {
+    public class SideSoftwareAttribute : Attribute {
+        public readonly List<SideSoftware> SideSoftwares;
+    }
+}

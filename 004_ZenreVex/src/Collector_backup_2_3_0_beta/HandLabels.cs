@@ -1,0 +1,8 @@
+namespace ZenreVex.DataView
+{
+    public class HandLabel
+    {
+        public string Color;
+        public string Title;
+    }
+}

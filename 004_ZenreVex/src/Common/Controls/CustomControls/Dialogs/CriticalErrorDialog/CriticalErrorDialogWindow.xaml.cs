@@ -1,0 +1,8 @@
+using ObteTia;
+
+namespace ZenreVex.Common
+{
+	public partial class CriticalErrorDialogWindow : MaterialWindow
+	{
+	}
+}

@@ -1,0 +1,22 @@
+#region
+
+using System;
+using System.Runtime.CompilerServices;
+
+#endregion
+
+namespace ZenreVex.Common
+{
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class InitialAttribute : Attribute
+    {
+        #region Constructors
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public InitialAttribute()
+        {
+        }
+
+        #endregion
+    }
+}

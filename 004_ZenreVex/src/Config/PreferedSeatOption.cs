@@ -1,0 +1,14 @@
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Config
+{
+    [ProtoContract]
+    [ViewModel(typeof(PreferedSeatOptionViewModel))]
+    public class PreferedSeatOption
+    {
+        [ProtoMember(1)] public int TableSize;
+
+        [ProtoMember(2)] public int PreferedSeat;
+    }
+}

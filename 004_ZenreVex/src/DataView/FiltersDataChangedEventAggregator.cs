@@ -1,0 +1,14 @@
+using ZenreVex.Poker;
+using ZenreVex.Controller;
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView
+{
+	public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
+	{
+		private void _filterDataChanged(PsdChangedEventArgs e)
+		{
+			e.ChangedFiltersIds.ForEach(x => OnDataChanged(e.Player, x, e.GameType));
+		}
+	}
+}

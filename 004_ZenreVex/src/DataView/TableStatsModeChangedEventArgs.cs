@@ -1,0 +1,9 @@
+using System;
+
+namespace ZenreVex.DataView
+{
+    public class TableStatsModeChangedEventArgs : EventArgs
+    {
+        public bool IsTableStatsModeActivated;
+    }
+}

@@ -1,0 +1,43 @@
+using System.Runtime.CompilerServices;
+using Common;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Database {
+	public class PlayerNotesProvider {
+		private KeyValueCache<NicknameRoom, PlayerNotes> cache;
+		private object lckCache;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PlayerNotes GetNotes(NicknameRoom player) {
+			lock(lckCache) {
+				PlayerNotes notes = cache.GetItem(player);
+				if(notes == null) {
+					notes = new PlayerNotes {
+						Player = player
+					};
+					cache.AddToCache(player, notes);
+				}
+
+				return notes;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool HasNotes(NicknameRoom player) {
+			lock(lckCache) {
+				return cache.GetItem(player) == null;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SaveNotes(PlayerNotes notes) {
+			lock(lckCache) {
+				new PlayerNotesSaveLoad().SaveNotes(notes);
+
+				Workflow.EventAggregator.GetEvent<PlayerNotesSaved>().Publish(notes);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+using Npgsql;
+
+namespace ZenreVex.DatabaseUpdater.UpdateScripts
+{
+    internal class ArrayPush
+    {
+    }
+}

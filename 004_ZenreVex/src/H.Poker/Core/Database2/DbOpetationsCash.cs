@@ -1,0 +1,71 @@
+using System;
+using System.Text;
+using Common;
+using Gurock.SmartInspect;
+using Npgsql;
+
+namespace ZenreVex.Database
+{
+    public abstract class DbOpetationsCash<T>
+    {
+        protected StringBuilder BulkStr;
+
+        protected int SaveInterval;
+
+        protected int CountAdded;
+
+        public abstract string GetQuery();
+
+        public abstract void GetBulkStr(T obj);
+
+        public virtual void Add(T obj)
+        {
+            try
+            {
+                lock (BulkStr)
+                {
+                    CountAdded++;
+                    GetBulkStr(obj);
+                }
+
+                if (CountAdded >= SaveInterval && SaveInterval != 0)
+                {
+                    Execute();
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.Main.LogExceptionUnique("in AddToOpCash", e, level: Level.Warning);
+            }
+        }
+
+        public virtual void Execute()
+        {
+            string query = null;
+
+            lock (BulkStr)
+            {
+                if (CountAdded <= 0) { return; }
+
+                query = GetQuery();
+
+                BulkStr.Clear();
+            }
+
+            try
+            {
+                using(var conn = ConnectionProvider.GetOpened())
+                using (var cmd = new NpgsqlCommand(query, conn))
+                {
+                    cmd.ExecuteNonQuery();
+                }
+
+                CountAdded = 0;
+            }
+            catch (Exception e)
+            {
+                Logger.Main.LogExceptionUnique("in ExecuteOperationCash", e, "operationCash", level: Level.Warning);
+            }
+        }
+    }
+}

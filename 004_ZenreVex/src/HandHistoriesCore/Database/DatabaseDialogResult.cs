@@ -1,0 +1,11 @@
+using Common;
+
+namespace ZenreVex.Database
+{
+  public class DatabaseDialogResult
+  {
+    public ServerConnection ServerConnection;
+    public string DatabaseName;
+    public DatabaseTypes DatabaseType;
+  }
+}

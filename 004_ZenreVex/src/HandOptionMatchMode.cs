@@ -1,0 +1,11 @@
+namespace ZenreVex.Model
+{
+    public enum HandStrengthOperators
+    {
+        Or,
+        And,
+        Not,
+        AndNot,
+        OrNot,
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Windows;
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Config
+{
+    [Serializable]
+    [Config]
+    [AutoView]
+    [ProtoContract]
+    [ViewModel(typeof(ConfigDataViewGeneralViewModel))]
+    public class ConfigDataViewGeneral : SingleFileObject<ConfigDataViewGeneral>
+    {
+        public static ConfigDataViewGeneral I => Instance ?? (Instance = new ConfigDataViewGeneral().Load());
+        private static ConfigDataViewGeneral Instance;
+
+        [ProtoMember(1, IsRequired = true)]
+        public double MaxValueToDisplayOneDecimal;
+
+        [ProtoMember(10)]
+        public double BadgesSize { get; set; }
+        public static double BagesSizeStatic => I.BadgesSize;
+
+        [ProtoMember(3, IsRequired = true)]
+        public bool Display99InsteadOf100;
+
+        [ProtoMember(4)]
+        public double OppsFontSize;
+
+        [ProtoMember(5)]
+        public string OppsForegroundBrush;
+
+        [ProtoMember(6, IsRequired = true)]
+        public int MaxOppsToShowOpps;
+
+        [ProtoMember(7)]
+        public bool IsOpportunitiesInScopes;
+
+        [ProtoMember(8, IsRequired = true)]
+        public double StatOpacityInCaseOfSmallSample;
+
+        [ProtoMember(9, IsRequired = true)]
+        public int MaxOppsToEnableStatOpacity;
+    }
+}

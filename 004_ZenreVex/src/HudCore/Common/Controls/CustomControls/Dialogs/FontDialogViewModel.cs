@@ -1,0 +1,117 @@
+using Common;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace ZenreVex.Common
+{
+	public class FontDialogViewModel : ViewModelBase<FontOptions>, IHaveChangedNotification<FontOptions>
+	{
+		private Action<FontOptions> _changed;
+
+		public event Action<FontOptions> Changed {
+			add {
+				var oldValue = this._changed;
+				Action<FontOptions> comparand;
+				do {
+					comparand = oldValue;
+					var newValue = (Action<FontOptions>)Delegate.Combine(comparand, value);
+					oldValue = System.Threading.Interlocked.CompareExchange(ref _changed, newValue, comparand);
+				} while(oldValue != comparand);
+			}
+			remove {
+				var oldValue = this._changed;
+				Action<FontOptions> comparand;
+				do {
+					comparand = oldValue;
+					var newValue = (Action<FontOptions>)Delegate.Remove(comparand, value);
+					oldValue = System.Threading.Interlocked.CompareExchange(ref _changed, newValue, comparand);
+				} while(oldValue != comparand);
+			}
+		}
+
+		public override void SetModel(FontOptions model)
+		{
+			this.FontSize = model.FontSize;
+			this.ForegroundPicker = new ColorPickerViewModel(model.Foreground);
+			this.IsBold = model.IsBold;
+			this.IsUnderlined = model.IsUnderlined;
+		}
+
+
+		
+		public override FontOptions GetModel(FontOptions model)
+		{
+			model.FontSize = FontSize;
+			model.Foreground = ForegroundPicker.SelectedColor;
+			model.IsBold = IsBold;
+			model.IsUnderlined = IsUnderlined;
+
+			return model;
+		}
+
+		private void OnOptionsChanged(object sender, PropertyChangedEventArgs e) {
+			_changed(GetModel());
+		}
+
+		private void OnFontChanges(string name) {
+			_changed(GetModel());
+		}
+
+		
+
+		#region Properties
+
+		
+		private List<double> _availableFontSizes;
+		public List<double> AvailableFontSizes {
+			get {
+				return _availableFontSizes;
+			}
+			set {
+				_availableFontSizes = value;
+			}
+		}
+		private double _fontSize;
+		public double FontSize {
+			get {
+				return _fontSize;
+			}
+			set {
+				_fontSize = value;
+				base.RaisePropertyChanged("FontSize");
+			}
+		}
+		private ColorPickerViewModel _foregroundPicker;
+		public ColorPickerViewModel ForegroundPicker {
+			get {
+				return _foregroundPicker;
+			}
+			set {
+				_foregroundPicker = value;
+				base.RaisePropertyChanged("ForegroundPicker");
+			}
+		}
+		private bool _isBold;
+		public bool IsBold {
+			get {
+				return _isBold;
+			}
+			set {
+				_isBold = value;
+				base.RaisePropertyChanged("IsBold");
+			}
+		}
+		private bool _isUnderlined;
+		public bool IsUnderlined {
+			get {
+				return _isUnderlined;
+			}
+			set {
+				_isUnderlined = value;
+				base.RaisePropertyChanged("IsUnderlined");
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Import
+{
+    public partial class ImportProfilesDialogView : UserControl
+    {
+    }
+}

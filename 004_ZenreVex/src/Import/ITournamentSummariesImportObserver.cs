@@ -1,0 +1,8 @@
+namespace ZenreVex.Import
+{
+    public interface ITournamentSummariesImportObserver
+    {
+        void OnSummaryImported();
+        void OnSummariesImportCompleted();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Model.Interfaces
+{
+    public interface IShouldBeShownOnHeroInReplayer
+    {
+        bool ShouldBeShownOnHeroInReplayer { get; }
+    }
+}

@@ -1,0 +1,29 @@
+namespace ZenreVex.Poker
+{
+    public enum PreflopActionRows
+    {
+        None,
+        R,
+        RF,
+        RC,
+        RR,
+        RCF,
+        RCC,
+        RCR,
+        RRF,
+        RRC,
+        RRR,
+        F,
+        C,
+        CF,
+        CC,
+        CR,
+        CCF,
+        CCC,
+        CCR,
+        CRF,
+        CRC,
+        CRR,
+        X
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.Model
+{
+    public enum PopupTabsPlacement
+    {
+        TopLeft,
+        LeftTop,
+        BottomLeft,
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Live
+{
+    public interface ILiveHhConverter
+    {
+        string Convert(HandStateLive handState);
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenreVex.ParseAndProcess.Builders
+{
+    public class HandBuilder
+    {
+    }
+}

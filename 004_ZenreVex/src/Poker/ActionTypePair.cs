@@ -1,0 +1,12 @@
+namespace ZenreVex.Poker
+{
+    public enum PairTypes
+    {
+        OverPair,
+        PocketMiddlePair,
+        PocketLowPair,
+        TopPair,
+        MiddlePair,
+        LowPair
+    }
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace ZenreVex.Poker
+{
+    [ProtoContract]
+    public enum HandStage
+    {
+        Preflop,
+        Postflop
+    }
+}

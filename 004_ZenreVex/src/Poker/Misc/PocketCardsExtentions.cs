@@ -1,0 +1,6 @@
+namespace ZenreVex.Poker
+{
+	public class PocketCardsExtensions
+	{
+	}
+}

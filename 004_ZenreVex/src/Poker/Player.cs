@@ -1,0 +1,8 @@
+namespace ZenreVex.Poker
+{
+    public struct PlayerGameTypeId
+    {
+        public NicknameRoom Player;
+        public int GameTypeId;
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+using ObteTia;
+
+namespace ZenreVex.DataView
+{
+	public partial class HandPlotWindowNavigationView : UserControl
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZenreVex.Common
+{
+    public class IntSize
+    {
+        public int Width;
+        public int Height;
+    }
+}

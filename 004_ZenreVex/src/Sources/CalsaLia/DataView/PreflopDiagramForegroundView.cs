@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.DataView
+{
+	public class PreflopDiagramForegroundView : Grid
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ZenreVex.DataView.Graphs.Controls.WinGraphOptions
+{
+    public partial class TournamentWinGraphOptionsMenu : UserControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Hud
+{
+    public interface IHeronameProvider
+    {
+        string GetHeroname();
+    }
+}

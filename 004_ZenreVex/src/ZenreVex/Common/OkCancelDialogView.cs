@@ -1,0 +1,6 @@
+namespace ZenreVex.Common
+{
+    public class OkCancelDialogView : DialogView
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using Common;
+using ZenreVex.DataView;
+using ZenreVex.DataView.NoteDataView;
+using Microsoft.Practices.Prism.Mvvm;
+
+namespace ZenreVex.Config
+{
+    public class ConfigMaintainanceViewModel : ObservableObject
+    {
+        private FiltersMaintainaceViewModel _FiltersMaintainance;
+
+        public FiltersMaintainaceViewModel FiltersMaintainance
+        {
+            get
+            {
+                return _FiltersMaintainance;
+            }
+
+            set
+            {
+                _FiltersMaintainance = value;
+                RaisePropertyChanged("FiltersMaintainance");
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace ZenreVex.Config.Postflop_Diagram {
+
+    public partial class ConfigPostflopDiagramView : UserControl {
+    }
+}

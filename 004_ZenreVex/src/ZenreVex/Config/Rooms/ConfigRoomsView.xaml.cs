@@ -1,0 +1,13 @@
+using MaterialDesignThemes.Wpf;
+
+using System.Windows.Controls;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// Interaction logic for ConfigRoomsView.xaml
+    /// </summary>
+    public partial class ConfigRoomsView : UserControl
+    {
+    }
+}

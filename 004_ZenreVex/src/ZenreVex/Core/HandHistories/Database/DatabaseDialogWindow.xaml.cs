@@ -1,0 +1,11 @@
+using ObteTia;
+
+namespace ZenreVex.Database
+{
+    /// <summary>
+    /// Interaction logic for DatabaseDialogWindow.xaml
+    /// </summary>
+    public partial class DatabaseDialogWindow : MaterialWindow
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using ProtoBuf;
+
+namespace ZenreVex.DataModel
+{
+    [Serializable]
+    [ProtoContract]
+    public class Note
+    {
+        [ProtoMember(1)]
+        public Guid Id;
+        [ProtoMember(2)]
+        public Guid NoteGroupId;
+        [ProtoMember(3)]
+        public string NoteGroupName;
+        [ProtoMember(4)]
+        public NoteBoxData NoteBoxData;
+        [ProtoMember(5)]
+        public DateTime DateWritten;
+        [ProtoMember(6)]
+        public int FilterId;
+    }
+}

@@ -1,0 +1,33 @@
+using System.Data;
+using Common;
+using DatabaseWorker.Data;
+using Hand2Note.Utils;
+using ZenreVex.Poker;
+using Npgsql;
+using ProtoBuf;
+
+namespace ZenreVex.DataView
+{
+	[ProtoContract]
+	public class ConfigSessions
+		: SingleFileObject<ConfigSessions>
+	{
+		private static ConfigSessions yep;
+
+		[ProtoMember(1)]
+		public double LeftPanelWidth;
+		[ProtoMember(2)]
+		public NicknameRoom? LastSelectedPlayer;
+		[ProtoMember(3)]
+		public int LastSelectedAliasId;
+		[ProtoMember(4)]
+		public ReportDateRange DateRange;
+		[ProtoMember(5)]
+		public bool IsTourniesSessionsSelected;
+
+		public static ConfigSessions I
+		{
+			get { return yep ?? (yep = new ConfigSessions().Load()); }
+		}
+	}
+}

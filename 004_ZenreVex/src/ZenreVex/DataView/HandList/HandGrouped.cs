@@ -1,0 +1,11 @@
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView.HandList
+{
+    public class HandGrouped
+    {
+        public Hand Hand;
+        public FilterGroup Group;
+    }
+}

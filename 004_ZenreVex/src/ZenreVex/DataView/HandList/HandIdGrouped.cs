@@ -1,0 +1,10 @@
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView.HandList
+{
+    public class HandIdGrouped
+    {
+        public int HandId;
+        public FilterGroup Group;
+    }
+}

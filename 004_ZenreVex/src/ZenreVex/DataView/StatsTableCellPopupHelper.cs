@@ -1,0 +1,117 @@
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Model;
+
+namespace ZenreVex.DataView
+{
+	public static class StatsTableCellPopupHelper
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static Window GetFilterStatPopupWindow(StatCellContent statCellContent, StatisticsViewData data, StatisticsViewContext context)
+		{
+			context = context.Clone();
+			context.IsMainPopup = false;
+			context.IsAssignedPopup = false;
+			context.IsStatsPopup = true;
+			if (data.StatData == null)
+			{
+				return null;
+			}
+
+			Filter filter = statCellContent.EntityId.GetFilter();
+
+			if (filter == null)
+			{
+				return null;
+			}
+
+			if (!filter.IsPreflopFilter())
+			{
+				return new PopupWithDescriptionWindow(new PostflopStatPopupView(statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter.GetDescriptionView())
+					.ReduceHeightToFitWorkingArea()
+					.ToMoveWindowByLeftMouse()
+					.ToPinOnMoved()
+					.ToPinOnRightClick()
+					.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
+					.ToCloseOnLeftClick();
+			}
+
+			return new PopupWithDescriptionWindow(new PreflopStatPopupView(statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter?.GetDescriptionView())
+				.ReduceHeightToFitWorkingArea()
+				.ToMoveWindowByLeftMouse()
+				.ToPinOnMoved()
+				.ToPinOnRightClick()
+				.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
+				.ToCloseOnLeftClick();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static Window GetAssignedPopupWindow(int popupOnHoverId, StatisticsViewData data, StatisticsViewContext context)
+		{
+			PopupProfile popupOnHover = popupOnHoverId.GetEntity<PopupProfile>();
+
+			PopupViewLogical popup = null;
+			if (popupOnHover?.Popup != null)
+			{
+				popup = new PopupViewLogical(popupOnHover.Popup, data, context);
+			}
+			else
+			{
+				StatPage statPage = Workflow.Get<Repository<PopupProfile>>().ListObjects.SelectMany(x => x.Popup?.StatPages ?? Enumerable.Empty<StatPage>()).FirstOrDefault(x => x.Id == popupOnHoverId);
+				if (statPage != null)
+				{
+					popup = new PopupViewLogical(new Popup(new StatPage[] { statPage }), data, context);
+				}
+			}
+
+			if (popup == null)
+			{
+				return null;
+			}
+
+			PopupWindow win = new PopupWindow(0, 0).ToMoveWindowByLeftMouse().ToPinOnMouseClick();
+			BorderLogical border = new BorderLogical(popup);
+			FrameworkElement view = border.GetRootView();
+			ManualTreeHelper.SetLogicalView(view, border);
+			border.RootView = view;
+			win.Content = view;
+			ManualPopupHelper.InitializePopup(view, border, popup, 0);
+			SaveNotesInWindowHelper.SetEnabled(win, true);
+			SaveNotesInWindowHelper.SetInstance(win, new SaveNotesInWindowHelper(win));
+			SaveNotesInWindowHelper.SetPlayer(win, data.Player);
+			return win
+				.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
+				.ToCloseOnRightClick()
+				.ToCloseOnLeftClick();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void AssignPopupOnClick(FrameworkElement el, int assignedPopupId, StatisticsViewData data, StatisticsViewContext context)
+		{
+			el.MouseLeftButtonDown += (s, e) =>
+			{
+				if (context.IsHud && ConfigHudGeneral.I.DisablePopups)
+				{
+					return;
+				}
+
+				Window win = GetAssignedPopupWindow(assignedPopupId, data, context);
+				if (win != null)
+				{
+					win.ToPinOnMouseClick(false)
+						.ToPinOnMoved(false)
+						.ToMoveByRightMouse()
+						.ToMoveWindowByLeftMouse()
+						.ToCloseOnRightClick()
+						.ToCloseOnLeftClick();
+					win.Show();
+					e.Handled = true;
+				}
+			};
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using Common.Workflow;
+
+namespace ZenreVex.Database
+{
+    public class RegHelperProvider
+    {
+        private static IRegHelper instance;
+        public static IRegHelper Current => instance ?? (instance = Container.Get<IRegHelper>());
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using Microsoft.Practices.Prism.Mvvm;
+
+namespace ZenreVex.FilterEditor
+{
+	public partial class FilterActionDetailsView : UserControl
+	{
+		public FilterActionDetailsView()
+		{
+			this.InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using ClientServerCommon;
+
+namespace ZenreVex.Hud
+{
+    public interface ITableTitleDataHelper
+    {
+        TableTitleData GetData(string tableTitle);
+    }
+}

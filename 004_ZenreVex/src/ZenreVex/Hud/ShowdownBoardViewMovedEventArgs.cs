@@ -1,0 +1,12 @@
+using ZenreVex.Hud.Controls;
+
+using System.Windows;
+
+namespace ZenreVex.Hud
+{
+	public class ShowdownBoardViewMovedEventArgs
+	{
+		public ShowdownHudBoardViewLogical ViewLogical;
+		public Point Delta;
+	}
+}

@@ -1,0 +1,9 @@
+using Microsoft.Practices.Prism.Events;
+
+
+namespace ZenreVex.Hud
+{
+	public class ShowdownSeatViewMoved : CompositePresentationEvent<ShowdownSeatViewMovedEventArgs>
+	{
+	}
+}

@@ -1,0 +1,81 @@
+using System.Windows.Input;
+using ZenreVex.PokerMaster;
+using Common;
+using Common.Helpers;
+
+namespace ZenreVex.License
+{
+    public class PokerMasterSubscriptionViewModel : ObservableObject
+    {
+        private bool isRelevantToUser;
+        private int daysLeft;
+        private string packageName;
+        private bool isTrial;
+
+        private ICommand extendCommand;
+        private ICommand purchaseCommand;
+
+        public bool IsRelevantToUser
+        {
+            get => isRelevantToUser;
+            set
+            {
+                isRelevantToUser = value;
+                RaisePropertyChanged(nameof(IsRelevantToUser));
+            }
+        }
+
+        public int DaysLeft
+        {
+            get => daysLeft;
+            set
+            {
+                daysLeft = value;
+                RaisePropertyChanged(nameof(DaysLeft));
+            }
+        }
+
+        public string PackageName
+        {
+            get => packageName;
+            set => packageName = value;
+        }
+
+        public bool IsTrial
+        {
+            get => isTrial;
+            set => isTrial = value;
+        }
+
+        public ICommand ExtendCommand
+        {
+            get => extendCommand;
+            set => extendCommand = value;
+        }
+
+        public ICommand PurchaseCommand
+        {
+            get => purchaseCommand;
+            set => purchaseCommand = value;
+        }
+
+        public void ExtendExecute()
+        {
+            UrlHelper.OpenUrl(PokerMasterLicenseProvider.PokerMasterLicenseAnswer.PurchaseUrl);
+        }
+        
+        public void PurchaseExecute()
+        {
+            UrlHelper.OpenUrl(PokerMasterLicenseProvider.PokerMasterLicenseAnswer.PurchaseUrl);
+        }
+
+        private bool PurchaseCanExecute() => !isTrial;
+
+        private bool ExtendCanExecute() => isTrial;
+
+        private void OnDataModified(ConfigPokerMaster args)
+        {
+            IsRelevantToUser = args.IsRelevantToUser;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenreVex.MarkedHands
+{
+    public partial class MarkedHandsWindow
+    {
+    }
+}

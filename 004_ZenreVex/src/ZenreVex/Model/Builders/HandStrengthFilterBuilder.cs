@@ -1,0 +1,8 @@
+namespace ZenreVex.Model.Builders
+{
+    public class HandStrengthFilterBuilder
+    {
+        public HandStrengthFilter _hs = null;
+        public HandStrengthCard _card = null;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenreVex.Packages
+{
+    public enum CellBuildMarkers
+    {
+        AvoidSplitByPositions,
+    }
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Config;
+using ZenreVex.Model.Aliases;
+using ZenreVex.Model.Badges;
+using ZenreVex.Model.ExpressionStats;
+using ZenreVex.Model.Favorites;
+using ZenreVex.Model.Filters;
+using ZenreVex.Model.HUD;
+using ZenreVex.Model.MarkedHands;
+using ZenreVex.Model.Notes;
+using ZenreVex.Model.Popups;
+using ZenreVex.Model.Profiles;
+using ZenreVex.Model.QuickNotes;
+using ZenreVex.Model.RangeReport;
+
+namespace ZenreVex.Model
+{
+    public class PathsProvider
+    {
+        public static string PopupProfileExtension;
+        public static string HudProfileExtenion;
+        public static string FilterGroupsExtension;
+        public static string FiltersDir;
+
+        public static string BinDirectory;
+        public static string MarkedHandsDir;
+
+        private static Dictionary<Type, string> extensions;
+        public static Dictionary<Type, string> RelativeDirectories;
+
+        #region Extensions
+        public static string GetExtensionLocked<T>()
+        {
+            return GetExtension<T>() + "l";
+        }
+        public static void AddExtension<T>(string extension)
+        {
+            extensions.AddOrSet(typeof(T), extension);
+        }
+
+        public static void SetRelativeDirectory<T>(string dir)
+        {
+            RelativeDirectories.AddOrSet(typeof(T), dir);
+        }
+
+        public static string GetExtension<T>()
+        {
+            return extensions[typeof(T)];
+        }
+        #endregion
+
+        static PathsProvider()
+        {
+            PopupProfileExtension = ".profile";
+            HudProfileExtenion = ".hprofile";
+            FilterGroupsExtension = ".fgroup2";
+            FiltersDir = "\\Config\\Filters";
+
+            BinDirectory = "\\Config\\Deleted";
+            MarkedHandsDir = Directories.Root + "\\MarkedHands";
+
+            extensions = new Dictionary<Type, string>
+            {
+                {typeof(Filter), ".filter2"},
+                {typeof(HudProfile), PathsProvider.HudProfileExtenion},
+                {typeof(PopupProfile), PathsProvider.PopupProfileExtension},
+                {typeof(FilterGroup), PathsProvider.FilterGroupsExtension},
+                {typeof(Template<FontOptions>), ".tfont" },
+                {typeof(Template<CellBackground>), ".tbckd" },
+                {typeof(Template<BorderOptions>), ".tborder" },
+                {typeof(HUD_Note), ".h2nnote2"},
+                {typeof(QuickNote), ".qn" },
+                {typeof(ColorMark), ".cm" }, 
+                {typeof(Badge), ".badge" },
+                {typeof(ExpressionStat), ".exst" },
+                { typeof(RangeReport), ".repinfo" },
+                { typeof(Alias), ".alias" },
+            };
+
+            RelativeDirectories = new Dictionary<Type, string>
+            {
+                { typeof(Filter), FiltersDir},
+                { typeof(FilterGroup), "\\Config\\FilterGroups"},
+                { typeof(PopupProfile), "\\Config\\Popup profiles"},
+                { typeof(HudProfile), "\\Config\\Hud profiles"},
+                { typeof(Template<FontOptions>), "\\Config\\Templates\\Fonts"},
+                { typeof(Template<CellBackground>), "\\Config\\Templates\\Backgrounds"},
+                { typeof(Template<BorderOptions>), "\\Config\\Templates\\Borders"},
+                { typeof(HUD_Note), "\\Notes"},
+                { typeof(QuickNote), "\\Config\\QuickNotes"},
+                { typeof(ColorMark), "\\Notes\\ColorMarkers"},
+                { typeof(Badge), "\\Config\\Badges"},
+                { typeof(ExpressionStat), "\\Config\\ExpressionStats"},
+                { typeof(RangeReport), "\\Config\\RangeReports"},
+                { typeof(Alias), "\\Config\\Aliases"},
+            };
+        }
+
+        public static string GetRelativeDir<T>()
+        {
+            return RelativeDirectories[typeof(T)];
+        }
+
+        public static string GetAbsoluteDir<T>()
+        {
+            return Directories.Root + RelativeDirectories[typeof(T)];
+        }
+    }
+}

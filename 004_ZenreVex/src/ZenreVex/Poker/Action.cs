@@ -1,0 +1,11 @@
+namespace ZenreVex.Poker
+{
+    public enum ActionTypes
+    {
+        Fold,
+        Call,
+        Raise,
+        Check,
+        Bet
+    }
+}

@@ -1,0 +1,51 @@
+namespace ZenreVex.Poker
+{
+    public enum PostflopActionRows
+    {
+        None,
+        B,
+        BF,
+        BC,
+        BR,
+        BCF,
+        BCC,
+        BCR,
+        BRF,
+        BRC,
+        BRR,
+
+        F,
+        X,
+        XF,
+        XC,
+        XR,
+        XCF,
+        XCC,
+        XCR,
+        XRF,
+        XRC,
+        XRR,
+
+        C,
+        CF,
+        CC,
+        CR,
+        CCF,
+        CCC,
+        CCR,
+        CRF,
+        CRC,
+        CRR,
+
+        R,
+        RF,
+        RC,
+        RR,
+        RCF,
+        RCC,
+        RCR,
+        RRF,
+        RRC,
+        RRR,
+    }
+}

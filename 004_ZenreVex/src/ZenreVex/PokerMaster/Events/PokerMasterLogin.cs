@@ -1,0 +1,9 @@
+using ZenreVex.Properties;
+using Microsoft.Practices.Prism.Events;
+
+namespace ZenreVex.PokerMaster
+{
+	public class PokerMasterLogin : CompositePresentationEvent<object>
+	{
+	}
+}

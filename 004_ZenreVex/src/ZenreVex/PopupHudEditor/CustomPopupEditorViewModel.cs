@@ -1,0 +1,195 @@
+namespace ZenreVex.PopupHudEditor
+{
+    using Common;
+    using System;
+    using System.Windows;
+    using System.Windows.Input;
+
+    public class CustomPopupEditorViewModel : EditorViewModel, global::Common.IDialogViewModel<Model.Popup>
+    {
+        ICommand miOkCommand;
+        Action miDialogSuccess;
+        Action miDialogCanceled;
+        Model.Popup miDialogResult;
+        void ExecuteOkCommand()
+        {
+            DialogResult = RootPopup.GetModel();
+            miDialogSuccess?.Invoke();
+        }
+
+        public override bool PreviewCanExecute()
+        {
+            return false;
+        }
+
+        #region Properties
+
+        public ICommand OkCommand
+        {
+            get
+            {
+                return miOkCommand;
+            }
+
+            set
+            {
+                miOkCommand = value;
+            }
+        }
+
+        public event Action DialogSuccess
+        {
+            add
+            {
+                Action lvDialogHandler;
+                Action lvComparant;
+
+                do
+                {
+                    lvDialogHandler = miDialogSuccess;
+                    lvComparant = lvDialogHandler;
+                    Action lvDialog = (Action)System.Delegate.Combine(lvComparant, value);
+                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogSuccess, lvDialog, lvComparant);
+                } while (lvDialogHandler != lvComparant);
+            }
+            remove
+            {
+                Action lvDialogHandler;
+                Action lvComparant;
+
+                do
+                {
+                    lvDialogHandler = miDialogSuccess;
+                    lvComparant = lvDialogHandler;
+                    Action lvDialog = (Action)Delegate.Remove(lvComparant, value);
+                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogSuccess, lvDialog, lvComparant);
+                } while (lvDialogHandler != lvComparant);
+            }
+        }
+
+        public event Action DialogCanceled
+        {
+            add
+            {
+                Action lvDialogHandler;
+                Action lvComparant;
+
+                do
+                {
+                    lvDialogHandler = miDialogCanceled;
+                    lvComparant = lvDialogHandler;
+                    Action lvDialog = (Action)Delegate.Combine(lvComparant, value);
+                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogCanceled, lvDialog, lvComparant);
+                } while (lvDialogHandler != lvComparant);
+            }
+            remove
+            {
+                Action lvDialogHandler;
+                Action lvComparant;
+
+                do
+                {
+                    lvDialogHandler = miDialogCanceled;
+                    lvComparant = lvDialogHandler;
+                    Action lvDialog = (Action)Delegate.Remove(lvComparant, value);
+                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogCanceled, lvDialog, lvComparant);
+                } while (lvDialogHandler != lvComparant);
+            }
+        }
+
+        public Model.Popup DialogResult
+        {
+            get
+            {
+                return miDialogResult;
+            }
+
+            set
+            {
+                miDialogResult = value;
+            }
+        }
+
+        #endregion Properties
+    }
+
+    public class FontTemplateViewModel : TemplateViewModel<FontOptions, FontOptionsViewModel>
+    {
+    }
+
+    public class BorderTemplateViewModel : TemplateViewModel<BorderOptions, BorderOptionsViewModel>
+    {
+    }
+
+    public class CellBackgroundTemplateViewModel : TemplateViewModel<Model.CellBackground, Model.CellBackgroundViewModel>
+    {
+    }
+
+    #region DataTemplate selector
+
+    public class TemplatesDataTepmlateSelector : System.Windows.Controls.DataTemplateSelector
+    {
+        DataTemplate miFontpOptionsTemplate;
+        DataTemplate miBorderOptionsTemplate;
+        DataTemplate miCellBackgroundTemplate;
+
+        public DataTemplate FontpOptionsTemplate
+        {
+            get
+            {
+                return miFontpOptionsTemplate;
+            }
+
+            set
+            {
+                miFontpOptionsTemplate = value;
+            }
+        }
+
+        public DataTemplate BorderOptionsTemplate
+        {
+            get
+            {
+                return miBorderOptionsTemplate;
+            }
+
+            set
+            {
+                miBorderOptionsTemplate = value;
+            }
+        }
+
+        public DataTemplate CellBackgroundTemplate
+        {
+            get
+            {
+                return miCellBackgroundTemplate;
+            }
+
+            set
+            {
+                miCellBackgroundTemplate = value;
+            }
+        }
+
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            if (item is TemplateViewModel<FontOptions, FontOptionsViewModel>)
+            {
+                return FontpOptionsTemplate;
+            }
+            else if (item is TemplateViewModel<BorderOptions, BorderOptionsViewModel>)
+            {
+                return BorderOptionsTemplate;
+            }
+            else if (item is TemplateViewModel<Model.CellBackground, Model.CellBackgroundViewModel>)
+            {
+                return CellBackgroundTemplate;
+            }
+
+            return base.SelectTemplate(item, container);
+        }
+    }
+
+    #endregion DataTemplate selector
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Common.UIHelpers;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// Логика взаимодействия для FilterCellPropertiesView.xaml
+    /// </summary>
+    public partial class FilterCellPropertiesView : UserControl
+    {
+        public FilterCellPropertiesView()
+        {
+            InitializeComponent();
+        }
+    }
+}

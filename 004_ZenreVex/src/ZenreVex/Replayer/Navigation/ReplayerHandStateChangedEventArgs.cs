@@ -1,0 +1,10 @@
+namespace ZenreVex.Replayer
+{
+    public class ReplayerHandStateChangedEventArgs
+    {
+        public ReplayerHandState NewState;
+        public ReplayerHandState OldState;
+        public bool ChangedToNextState;
+        public bool ChangedToPreviousState => !ChangedToNextState && NewState != OldState;
+    }
+}

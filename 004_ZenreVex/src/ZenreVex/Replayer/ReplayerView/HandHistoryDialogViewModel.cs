@@ -1,0 +1,153 @@
+using System;
+using System.Windows.Input;
+using Common;
+using Gurock.SmartInspect;
+using ZenreVex.Common;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Replayer
+{
+	public class HandHistoryDialogViewModel : ObservableObject, IDialogViewModel<string>
+	{
+		#region Private members
+
+		private Action DialogSuccessAction;
+		private Action DialogCancelAction;
+		private string handHistory;
+
+		#endregion
+
+		#region Public members
+
+		public event Action DialogSuccess
+		{
+			add
+			{
+				var handler = DialogSuccessAction;
+				Action newHandler;
+				do
+				{
+					newHandler = (Action)Delegate.Combine(handler, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref DialogSuccessAction, newHandler, handler);
+				} while (handler != newHandler);
+			}
+			remove
+			{
+				var handler = DialogSuccessAction;
+				Action newHandler;
+				do
+				{
+					newHandler = (Action)Delegate.Remove(handler, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref DialogSuccessAction, newHandler, handler);
+				} while (handler != newHandler);
+			}
+		}
+
+		public event Action DialogCanceled
+		{
+			add
+			{
+				var handler = DialogCancelAction;
+				Action newHandler;
+				do
+				{
+					newHandler = (Action)Delegate.Combine(handler, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref DialogCancelAction, newHandler, handler);
+				} while (handler != newHandler);
+			}
+			remove
+			{
+				var handler = DialogCancelAction;
+				Action newHandler;
+				do
+				{
+					newHandler = (Action)Delegate.Remove(handler, value);
+					handler = System.Threading.Interlocked.CompareExchange(ref DialogCancelAction, newHandler, handler);
+				} while (handler != newHandler);
+			}
+		}
+
+		public string DialogResult { get; set; }
+
+		public string HandHistory
+		{
+			get
+			{
+				return handHistory;
+			}
+			set
+			{
+				handHistory = value;
+				RaisePropertyChanged("HandHistory");
+			}
+		}
+
+		public ICommand OkCommand
+		{
+			get
+			{
+				return new RelayCommand(new Action(OkAction));
+			}
+		}
+
+		public ICommand CancelCommand
+		{
+			get
+			{
+				return new RelayCommand(new Action(CancelAction));
+			}
+		}
+
+		#endregion
+
+		#region Constructor
+
+		public HandHistoryDialogViewModel()
+		{
+
+		}
+
+		#endregion
+
+		#region Private methods
+
+		private void OkAction()
+		{
+			Hand hand = null;
+
+			if (string.IsNullOrWhiteSpace(HandHistory))
+			{
+				DialogResult = null;
+				DialogSuccessAction();
+			}
+			else
+			{
+				try
+				{
+					hand = Hand.FromHandHistory(HandHistory);
+
+					if (hand == null)
+						Workflow.Get<IMessageDialogService>().ShowOkDialog("Parsing error");
+				}
+				catch (Exception ex)
+				{
+					LogSessions.Replayer.LogException("Can't parse handhistory given by user", ex);
+					Workflow.Get<IMessageDialogService>().ShowOkDialog("Parsing error");
+				}
+
+				if (hand != null)
+				{
+					DialogResult = HandHistory;
+					DialogSuccessAction();
+				}
+			}
+		}
+
+		private void CancelAction()
+		{
+			DialogCancelAction();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,10 @@
+using ZenreVex.ParseAndProcess;
+using System;
+
+namespace ZenreVex.Hud
+{
+    public interface IFindTable
+    {
+        IntPtr FindTable(Hand hand);
+    }
+}

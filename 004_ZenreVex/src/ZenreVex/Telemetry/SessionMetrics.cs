@@ -1,0 +1,6 @@
+namespace ZenreVex.Telemetry
+{
+    public class SessionMetrics
+    {
+    }
+}

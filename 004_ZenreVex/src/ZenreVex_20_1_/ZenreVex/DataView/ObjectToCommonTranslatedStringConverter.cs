@@ -1,0 +1,15 @@
+using System;
+using System.Globalization;
+using ZenreVex.Properties;
+
+namespace ZenreVex.DataView
+{
+    public class ObjectToCommonTranslatedStringConverter : Common.MarkupConverter
+    {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null) return null;
+            return Common.PropertiesHelper<ZenreVex.Properties.Common>.FindValue(value.ToString()) ?? value.ToString();
+        }
+    }
+}

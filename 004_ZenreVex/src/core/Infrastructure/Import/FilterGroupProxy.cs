@@ -1,0 +1,12 @@
+using ZenreVex.Model;
+using Common;
+
+namespace ZenreVex.Import
+{
+    public class FilterGroupProxy
+    {
+        public FilterGroup FilterGroup;
+        public ushort ShortId;
+        public ObjectReference<FilterCheckProxy> FilterCheckProxy;
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenreVex.Import
+{
+    public class HandsCounterValueChanged : Microsoft.Practices.Prism.Events.CompositePresentationEvent<HandsCounterValueChangedArgs>
+    {
+    }
+}

@@ -1,0 +1,88 @@
+using System.Linq;
+using System.ComponentModel.DataAnnotations;
+
+using ProtoBuf;
+
+using Common;
+using JalriVo;
+
+using ZenreVex.Common;
+using ZenreVex.Common.Validation;
+using ZenreVex.FilterEditor;
+using ZenreVex.Import;
+using ZenreVex.Model;
+
+namespace ZenreVex.Config
+{
+    public class ConfigBoardGroupsViewModel : ConfigViewModelBase<ConfigBoardGroups>
+    {
+        private AvailableFilterGroupsViewModel availableGroups;
+        private SelectedFilterGroupsViewModel flopGroups;
+        private SelectedFilterGroupsViewModel turnGroups;
+        private SelectedFilterGroupsViewModel riverGroups;
+
+        public override void SetModel(ConfigBoardGroups model)
+        {
+            FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups
+                .GetEntities()
+                .NotNull()
+                .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
+            TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups
+                .GetEntities()
+                .NotNull()
+                .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
+            RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups
+                .GetEntities()
+                .NotNull()
+                .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
+        }
+
+        public override ConfigBoardGroups GetModel(ConfigBoardGroups model)
+        {
+            model.FlopGroups = FlopGroups.GetModel().Select(x => x.Id).ToList();
+            model.TurnGroups = TurnGroups.GetModel().Select(x => x.Id).ToList();
+            model.RiverGroups = RiverGroups.GetModel().Select(x => x.Id).ToList();
+            return model;
+        }
+
+        public AvailableFilterGroupsViewModel AvailableGroups
+        {
+            get { return availableGroups; }
+            set
+            {
+                availableGroups = value;
+                RaisePropertyChanged("AvailableGroups");
+            }
+        }
+
+        public SelectedFilterGroupsViewModel FlopGroups
+        {
+            get { return flopGroups; }
+            set
+            {
+                flopGroups = value;
+                RaisePropertyChanged("FlopGroups");
+            }
+        }
+
+        public SelectedFilterGroupsViewModel TurnGroups
+        {
+            get { return turnGroups; }
+            set
+            {
+                turnGroups = value;
+                RaisePropertyChanged("TurnGroups");
+            }
+        }
+
+        public SelectedFilterGroupsViewModel RiverGroups
+        {
+            get { return riverGroups; }
+            set
+            {
+                riverGroups = value;
+                RaisePropertyChanged("RiverGroups");
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZenreVex.DataView
+{
+    using Database;
+    using ZenreVex.Common.Infrastructure;
+    using ParseAndProcess;
+
+    public class HandsLazyObservableCollection : LazyObservableCollection<int, Hand>
+    {
+        public override Hand LoadItem(int handId)
+        {
+            return HandsFromDatabaseProvider.GetHand(handId);
+        }
+    }
+}
