@@ -38,14 +38,10 @@ namespace Gurock.SmartInspect
             if (IsOn(level)) Parent.Write(this, level, title, text);
         }
 
-        public void LogDebug(string title) => Send(Level.Debug, title);
         public void LogVerbose(string title) => Send(Level.Verbose, title);
         public void LogMessage(string title) => Send(Level.Message, title);
         public void LogWarning(string title) => Send(Level.Warning, title);
         public void LogError(string title) => Send(Level.Error, title);
-        public void LogFatal(string title) => Send(Level.Fatal, title);
-
-        public void LogException(Exception e) => LogException(e?.Message, e);
 
         public void LogException(string title, Exception e) => Send(Level.Error, title, e?.ToString());
 

@@ -22,10 +22,6 @@ namespace Microsoft.Practices.Prism.Events
             lock (subscriptions) subscriptions.RemoveAll(s => s.Matches(subscriber));
         }
 
-        public bool Contains(Action<TPayload> subscriber)
-        {
-            lock (subscriptions) return subscriptions.Any(s => s.Matches(subscriber));
-        }
 
         public void Publish(TPayload payload)
         {
