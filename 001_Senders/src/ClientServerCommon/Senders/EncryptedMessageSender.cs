@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace ClientServerCommon
 {
-    public class EncryptedMessageSender : IEncryptedMessageSender
+    public partial class EncryptedMessageSender : IEncryptedMessageSender
     {
         private readonly MessageSenderClient client;
         private readonly Session log;
