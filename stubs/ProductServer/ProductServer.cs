@@ -115,7 +115,7 @@ namespace ProductServerStandIn
                 case LicenseInfoRequest _:
                     return new LicenseInfoAnswer
                     {
-                        EncryptedSubscriptionInfo = Seal(new SubscriptionInfo { IsActive = false, DateEnds = DateTime.Now }),
+                        EncryptedSubscriptionInfo = Seal(new SubscriptionInfo { IsEmpty = true, IsActive = false, DateEnds = DateTime.Now }),
                         EncryptedPurchasedPacksInfo = Seal(new PurchasedPacksInfo())
                     };
                 case TrialInfoRequest _:

@@ -15,6 +15,7 @@ namespace ClientServerCommon
             { 1, typeof(AssymetricOpenedKeyRequest) },
             { 2, typeof(AssymetricOpenedKeyAnswer) },
             { 3, typeof(EncryptedPacket) },
+            { 4, typeof(LastUpdateFileRequest) },
             { 10, typeof(VersionInfoRequest) },
             { 11, typeof(VersionInfo) },
             { 12, typeof(LicenseInfoRequest) },

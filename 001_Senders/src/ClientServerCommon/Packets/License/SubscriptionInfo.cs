@@ -3,7 +3,7 @@ using ProtoBuf;
 
 namespace ClientServerCommon
 {
-    /// <summary>A serial key's subscription: whether and until when it is active, and the stakes it covers.</summary>
+    /// <summary>A serial key's subscription: whether it has one, whether and until when it is active, and the stakes it covers.</summary>
     [ProtoContract]
     public class SubscriptionInfo
     {
@@ -30,5 +30,9 @@ namespace ClientServerCommon
 
         [ProtoMember(8)]
         public bool IsRangeResearchEnabled { get; set; }
+
+        /// <summary>The key holds no subscription at all.</summary>
+        [ProtoMember(9)]
+        public bool IsEmpty { get; set; }
     }
 }
