@@ -1,10 +1,12 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using ClientServerCommon;
 using Gurock.SmartInspect;
 using ProductServerStandIn;
 using Xunit;
+using ZenreVex;
 
 namespace CalsaLia.Tests.Senders
 {
@@ -14,13 +16,24 @@ namespace CalsaLia.Tests.Senders
 
         private readonly ProductServer server = new ProductServer(0);
 
-        public void Dispose() => server.Dispose();
+        // The product's setting of its server, servers.txt, pointed at the stand-in on this machine.
+        public EncryptedMessageSenderTests()
+        {
+            File.WriteAllText("servers.txt", $"127.0.0.1:{server.Port}");
+            ServersProvider.ServerInfo = null;
+        }
 
-        // As LicenseModule makes it, with the server of the setting's line pointed at this machine.
+        public void Dispose()
+        {
+            server.Dispose();
+            File.Delete("servers.txt");
+            ServersProvider.ServerInfo = null;
+        }
+
+        // As LicenseModule makes it.
         private EncryptedMessageSender NewSender()
         {
-            ServerInfo serverInfo = ServerInfo.Parse($"127.0.0.1:{server.Port}");
-            var messageSender = new MessageSenderClient(serverInfo.ServerIp, serverInfo.Port, 10000);
+            var messageSender = new MessageSenderClient(ServersProvider.ServerInfo.ServerIp, ServersProvider.ServerInfo.Port, 10000);
             return new EncryptedMessageSender(
                 messageSender,
                 new Session(new SmartInspect("CalsaLia.Tests"), "Network"),
