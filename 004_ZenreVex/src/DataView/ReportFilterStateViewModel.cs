@@ -18,6 +18,7 @@ using Newtonsoft.Json;
 namespace ZenreVex.DataView
 {
 	using Poker = ZenreVex.Properties.Poker;
+	using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
 
 	public class ReportFilterStateViewModel : ObservableObject, IActiveReportFilterProvider
 	{

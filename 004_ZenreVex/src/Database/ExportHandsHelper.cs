@@ -13,6 +13,8 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.Database
 {
+    using Poker = ZenreVex.Properties.Poker;
+
     public class ExportHandsHelper
     {
         private CancellationTokenSource _waitIndicatorCancellationSource;

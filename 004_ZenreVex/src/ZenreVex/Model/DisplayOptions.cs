@@ -16,6 +16,8 @@ using ProtoBuf;
 
 namespace ZenreVex.Model
 {
+    using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
+
     [ProtoContract]
     public class DisplayOptions: IHasDisplayFilters, IHasFiltersToImport
     {

@@ -20,6 +20,7 @@ namespace ZenreVex.Model
   using Managers;
 
   using Poker;
+  using Poker = ZenreVex.Poker;
 
   using ProtoBuf;
 

@@ -10,6 +10,8 @@ using ZenreVex.Poker;
 using ZenreVex.Properties;
 
 namespace ZenreVex.Model {
+    using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
+
     [ProtoContract]
     public class ActionInFilter {
         [ProtoMember(1)]

@@ -10,6 +10,9 @@ using ZenreVex.Common;
 using JetBrains.Annotations;
 
 namespace ZenreVex.DataView {
+  using FilterEditor = ZenreVex.Properties.FilterEditor;
+  using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
+
   public static class AutoDescriptionHelper {
     [NotNull]
     public static StackPanel GetDescription(Filter filter, DisplayOptions displayOptions, bool isExpanded)
