@@ -64,5 +64,17 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("CloseEditorWindows", resourceCulture);
             }
         }
+        
+        public static string ExpressionResultShouldBeBool {
+            get {
+                return ResourceManager.GetString("ExpressionResultShouldBeBool", resourceCulture);
+            }
+        }
+        
+        public static string ExpressionResultShouldBeNumeric {
+            get {
+                return ResourceManager.GetString("ExpressionResultShouldBeNumeric", resourceCulture);
+            }
+        }
     }
 }

@@ -191,12 +191,6 @@ namespace ZenreVex.Properties {
             }
         }
         
-        public static string IsIgnored {
-            get {
-                return ResourceManager.GetString("IsIgnored", resourceCulture);
-            }
-        }
-        
         public static string IsInPositionToHero {
             get {
                 return ResourceManager.GetString("IsInPositionToHero", resourceCulture);
