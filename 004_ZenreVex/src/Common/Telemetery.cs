@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ZenreVex.Import;
 using ZenreVex.Telemetry;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 
 namespace ZenreVex.Common
 {

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Model;
 

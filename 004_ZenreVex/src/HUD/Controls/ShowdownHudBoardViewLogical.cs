@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using ZenreVex.Hud.Entities;
 using ZenreVex.DataView;
 using Common;
-using Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Hud.Helpers;
 using ZenreVex.Services;

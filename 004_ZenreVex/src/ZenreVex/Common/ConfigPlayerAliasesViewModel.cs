@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Model;
 
 namespace ZenreVex.Common

@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Config;
 using Common.Logging;
-using Common.Workflow;
 using ZenreVex.Controls.AutoHUD;
 using ZenreVex.Configuration;
 using ZenreVex.Poker;

@@ -1,10 +1,10 @@
-using Common.Workflow;
+using static Common.Workflow;
 
 namespace ZenreVex.Database
 {
     public class RegHelperProvider
     {
         private static IRegHelper instance;
-        public static IRegHelper Current => instance ?? (instance = Container.Get<IRegHelper>());
+        public static IRegHelper Current => instance ?? (instance = Get<IRegHelper>());
     }
 }

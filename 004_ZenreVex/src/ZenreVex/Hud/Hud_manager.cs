@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Database;

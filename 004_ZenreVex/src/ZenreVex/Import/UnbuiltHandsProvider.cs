@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using ZenreVex.Database;
 using ZenreVex.Import.Entities;

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using Microsoft.ApplicationInsights.DataContracts;
 using Common.CompositeEvents;
 

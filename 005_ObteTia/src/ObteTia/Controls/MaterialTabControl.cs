@@ -344,7 +344,7 @@ namespace ObteTia
         public void MoveItem(int fromIndex, int toIndex, Rect finalSlotBounds)
         {
             moveItem = true;
-            MoveItem(fromIndex, toIndex, finalSlotBounds);
+            ItemsControlExentensions.MoveItem(this, fromIndex, toIndex, finalSlotBounds);
 
             moveItem = false;
         }

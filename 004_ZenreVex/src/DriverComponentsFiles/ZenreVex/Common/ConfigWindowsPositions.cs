@@ -2,7 +2,6 @@ using System;
 using System.Dynamic;
 using System.Windows;
 using Common;
-using Common.Workflow;
 using ZenreVex.Poker;
 using ProtoBuf;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Common;
 using Common.CompositeEvents;
-using Common.Workflow;
+using static Common.Workflow;
 using Gurock.SmartInspect;
 using CalsaLia.PokerMasterCore.Services;
 using ZenreVex.Config;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common;
 using Common.Logging;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Configuration.DataView;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;

@@ -7,7 +7,7 @@ namespace ZenreVex.Hud.Controls
     using System.Windows.Media;
     using System.Windows.Threading;
     using global::Common;
-    using global::Common.Workflow;
+    using static global::Common.Workflow;
     using Common;
     using DataView;
     using Entities;

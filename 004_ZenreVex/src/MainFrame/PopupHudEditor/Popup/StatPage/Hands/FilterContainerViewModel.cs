@@ -1,6 +1,6 @@
 using System;
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.GUI.CommandManagers;

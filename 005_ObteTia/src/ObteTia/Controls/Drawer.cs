@@ -1,0 +1,68 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+
+namespace ObteTia.Controls
+{
+    /// <summary>
+    /// The navigation drawer of <see cref="MaterialWindow"/> (PART_NavigationDrawer): a panel that slides in from the
+    /// left edge when IsOpened is set and slides out when it is cleared.
+    /// </summary>
+    public class Drawer : ContentControl
+    {
+        public static readonly DependencyProperty IsOpenedProperty = DependencyProperty.Register(
+            "IsOpened", typeof(bool), typeof(Drawer),
+            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnIsOpenedChanged));
+
+        public static readonly DependencyProperty AnimationDurationMsProperty = DependencyProperty.Register(
+            "AnimationDurationMs", typeof(int), typeof(Drawer), new PropertyMetadata(250));
+
+        private readonly TranslateTransform translate = new TranslateTransform();
+
+        public Drawer()
+        {
+            RenderTransform = translate;
+            Visibility = Visibility.Collapsed;
+        }
+
+        public bool IsOpened
+        {
+            get { return (bool)GetValue(IsOpenedProperty); }
+            set { SetValue(IsOpenedProperty, value); }
+        }
+
+        public int AnimationDurationMs
+        {
+            get { return (int)GetValue(AnimationDurationMsProperty); }
+            set { SetValue(AnimationDurationMsProperty, value); }
+        }
+
+        private static void OnIsOpenedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Drawer)d).Slide((bool)e.NewValue);
+        }
+
+        private void Slide(bool open)
+        {
+            if (open)
+                Visibility = Visibility.Visible;
+
+            var width = ActualWidth > 0 ? ActualWidth : (double.IsNaN(Width) ? 0 : Width);
+            var animation = new DoubleAnimation
+            {
+                From = open ? -width : 0,
+                To = open ? 0 : -width,
+                Duration = TimeSpan.FromMilliseconds(AnimationDurationMs),
+                EasingFunction = new ExponentialEase { EasingMode = open ? EasingMode.EaseOut : EasingMode.EaseIn }
+            };
+            if (!open)
+                animation.Completed += (s, e) =>
+                {
+                    if (!IsOpened) Visibility = Visibility.Collapsed;
+                };
+            translate.BeginAnimation(TranslateTransform.XProperty, animation);
+        }
+    }
+}
