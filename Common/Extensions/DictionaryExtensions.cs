@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public static class DictionaryExtensions
+    {
+        /// <summary>The value under the key, or default(TValue) when there is none.</summary>
+        public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return key != null && dictionary.TryGetValue(key, out var value) ? value : default(TValue);
+        }
+
+        public static void AddOrSet<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            dictionary[key] = value;
+        }
+
+        /// <summary>The value under the key; a new one is made and stored when there is none.</summary>
+        public static TValue GetOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : new()
+        {
+            if (!dictionary.TryGetValue(key, out var value))
+            {
+                value = new TValue();
+                dictionary[key] = value;
+            }
+            return value;
+        }
+
+        public static void AddOrAddToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
+        {
+            if (!dictionary.TryGetValue(key, out var list))
+                dictionary[key] = list = new List<TValue>();
+            list.Add(value);
+        }
+
+        public static void AddOrInsertToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, int index, TValue value)
+        {
+            if (!dictionary.TryGetValue(key, out var list))
+                dictionary[key] = list = new List<TValue>();
+            list.Insert(Math.Min(index, list.Count), value);
+        }
+
+        /// <summary>Removes the entry under the key when there is one; returns whether it did.</summary>
+        public static bool RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.ContainsKey(key) && dictionary.Remove(key);
+        }
+
+        /// <summary>Removes the first entry holding the value; returns whether there was one.</summary>
+        public static bool RemoveFirstValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)
+        {
+            var comparer = EqualityComparer<TValue>.Default;
+            foreach (var pair in dictionary.Where(p => comparer.Equals(p.Value, value)))
+                return dictionary.Remove(pair.Key);
+            return false;
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Media;
+
+namespace Common
+{
+    public static class StringExtensions
+    {
+        private static readonly Dictionary<string, SolidColorBrush> brushes = new Dictionary<string, SolidColorBrush>();
+
+        /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name; one brush per text.</summary>
+        public static SolidColorBrush ToBrush(this string color)
+        {
+            if (string.IsNullOrWhiteSpace(color)) return null;
+            lock (brushes)
+            {
+                if (!brushes.TryGetValue(color, out var brush))
+                {
+                    brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color.Trim()));
+                    brush.Freeze();
+                    brushes[color] = brush;
+                }
+                return brush;
+            }
+        }
+
+        /// <summary>The text without its last character ("" stays "").</summary>
+        public static string CutLastChar(this string value)
+        {
+            return string.IsNullOrEmpty(value) ? value : value.Substring(0, value.Length - 1);
+        }
+
+        public static int ToInt(this string value)
+        {
+            return int.Parse(value.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A database or parsed value as an int (numbers of any type, or their text).</summary>
+        public static int ToInt(this object value)
+        {
+            if (value is string text) return text.ToInt();
+            return Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The text after the first occurrence of <paramref name="marker"/>; "" when it does not occur.</summary>
+        public static string FromFirstToEnd(this string value, string marker)
+        {
+            var index = value.IndexOf(marker, StringComparison.Ordinal);
+            return index < 0 ? string.Empty : value.Substring(index + marker.Length);
+        }
+
+        /// <summary>The text between the first <paramref name="first"/> (searched from startIndex) and the next
+        /// <paramref name="next"/> after it (to the end when there is no next); null when first does not occur.</summary>
+        public static string BetweenFirstAndNext(this string value, string first, string next, int startIndex = 0)
+        {
+            var start = value.IndexOf(first, Math.Max(0, startIndex), StringComparison.Ordinal);
+            if (start < 0) return null;
+            start += first.Length;
+            var end = value.IndexOf(next, start, StringComparison.Ordinal);
+            return end < 0 ? value.Substring(start) : value.Substring(start, end - start);
+        }
+
+        public static string RemoveChar(this string value, char c)
+        {
+            return value.Replace(c.ToString(), string.Empty);
+        }
+
+        public static string RemoveSpaces(this string value)
+        {
+            return new string(value.Where(c => !char.IsWhiteSpace(c)).ToArray());
+        }
+
+        public static int CountOf(this string value, char c)
+        {
+            return value.Count(x => x == c);
+        }
+
+        /// <summary>The text without a leading byte order mark.</summary>
+        public static string RemoveBOM(this string value)
+        {
+            return !string.IsNullOrEmpty(value) && value[0] == '\uFEFF' ? value.Substring(1) : value;
+        }
+
+        /// <summary>The non-empty lines of the text.</summary>
+        public static List<string> GetStrokes(this string value)
+        {
+            return value.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+        }
+
+        /// <summary>The XML fragment wrapped in one root element, so that it parses as a document.</summary>
+        public static string PackIntoRootNode(this string xml)
+        {
+            return "<root>" + xml + "</root>";
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+namespace Common
+{
+    public static class IdHelper
+    {
+        /// <summary>A new random id (never 0), taken from a new GUID.</summary>
+        public static int GenerateUniqueId()
+        {
+            while (true)
+            {
+                var id = BitConverter.ToInt32(Guid.NewGuid().ToByteArray(), 0);
+                if (id != 0) return id;
+            }
+        }
+
+        /// <summary>The smallest positive id that none of the given ids takes.</summary>
+        public static int GenerateUniqueShortId(ICollection<int> usedIds)
+        {
+            var id = 1;
+            while (usedIds.Contains(id)) id++;
+            return id;
+        }
+    }
+}
