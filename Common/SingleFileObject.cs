@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using Common.CompositeEvents;
 using ProtoBuf;
 
@@ -14,13 +16,15 @@ namespace Common
     }
 
     /// <summary>
-    /// A settings object kept whole in one file of its own (protobuf-net format), named after its type.
-    /// Load gives the saved object (or this one, holding the defaults, when nothing was saved);
+    /// A settings object kept whole in one file of its own, named after its type: in protobuf-net's format when the type is
+    /// a [ProtoContract], else through the binary formatter ([Serializable]).
+    /// Load gives the saved object (or this one, holding the defaults, when nothing was saved or it cannot be read);
     /// Save writes it and publishes SingletonChanged&lt;T&gt; with it.
     /// </summary>
+    [Serializable]
     public abstract class SingleFileObject<T> : ICloneable<T> where T : SingleFileObject<T>
     {
-        private static readonly SaveLoadObjectProto saveLoad = new SaveLoadObjectProto();
+        private static readonly bool isProtoContract = Attribute.IsDefined(typeof(T), typeof(ProtoContractAttribute), false);
 
         /// <summary>The file the object is kept in.</summary>
         public string Path => System.IO.Path.Combine(SingleFileObject.Directory, typeof(T).Name + ".cg");
@@ -28,22 +32,67 @@ namespace Common
         /// <summary>The saved object; this one when there is no saved file or it cannot be read.</summary>
         public virtual T Load()
         {
-            return saveLoad.TryLoadObject<T>(Path) ?? (T)this;
+            var path = Path;
+            if (!File.Exists(path)) return (T)this;
+            try
+            {
+                using (var stream = File.OpenRead(path))
+                    return Read(stream) ?? (T)this;
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ProtoException ||
+                                       ex is SerializationException || ex is InvalidCastException)
+            {
+                return (T)this;
+            }
         }
 
-        /// <summary>Writes the object to its file and tells the subscribers; false when the file cannot be written.</summary>
+        /// <summary>Writes the object to its file (through a temporary file, so that a failed write keeps the old one)
+        /// and tells the subscribers; false when the file cannot be written.</summary>
         public virtual bool Save()
         {
-            if (!saveLoad.TrySaveObject(Path, (T)this))
+            var path = Path;
+            var temp = path + ".tmp";
+            try
+            {
+                System.IO.Directory.CreateDirectory(SingleFileObject.Directory);
+                using (var stream = File.Create(temp))
+                    Write(stream, (T)this);
+                if (File.Exists(path))
+                    File.Delete(path);
+                File.Move(temp, path);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
                 return false;
+            }
             Workflow.EventAggregator.GetEvent<SingletonChanged<T>>().Publish((T)this);
             return true;
         }
 
-        /// <summary>A deep copy of the object (its protobuf members).</summary>
+        /// <summary>A deep copy of the object (what Save would write of it).</summary>
         public virtual T Clone()
         {
-            return Serializer.DeepClone((T)this);
+            if (isProtoContract)
+                return Serializer.DeepClone((T)this);
+            using (var stream = new MemoryStream())
+            {
+                Write(stream, (T)this);
+                stream.Position = 0;
+                return Read(stream);
+            }
+        }
+
+        private static void Write(Stream stream, T value)
+        {
+            if (isProtoContract)
+                Serializer.Serialize(stream, value);
+            else
+                new BinaryFormatter().Serialize(stream, value);
+        }
+
+        private static T Read(Stream stream)
+        {
+            return isProtoContract ? Serializer.Deserialize<T>(stream) : (T)new BinaryFormatter().Deserialize(stream);
         }
     }
 }
