@@ -41,6 +41,7 @@ namespace Gurock.SmartInspect
         public void LogDebug(string title) => Send(Level.Debug, title);
         public void LogVerbose(string title) => Send(Level.Verbose, title);
         public void LogMessage(string title) => Send(Level.Message, title);
+        public void LogMessage(string title, params object[] args) => Send(Level.Message, string.Format(title, args));
         public void LogWarning(string title) => Send(Level.Warning, title);
         public void LogError(string title) => Send(Level.Error, title);
         public void LogFatal(string title) => Send(Level.Fatal, title);
