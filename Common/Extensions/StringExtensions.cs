@@ -8,22 +8,10 @@ namespace Common
 {
     public static class StringExtensions
     {
-        private static readonly Dictionary<string, SolidColorBrush> brushes = new Dictionary<string, SolidColorBrush>();
-
-        /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name; one brush per text.</summary>
+        /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name (from <see cref="BrushCache.Default"/>).</summary>
         public static SolidColorBrush ToBrush(this string color)
         {
-            if (string.IsNullOrWhiteSpace(color)) return null;
-            lock (brushes)
-            {
-                if (!brushes.TryGetValue(color, out var brush))
-                {
-                    brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color.Trim()));
-                    brush.Freeze();
-                    brushes[color] = brush;
-                }
-                return brush;
-            }
+            return BrushCache.Default.GetBrush(color);
         }
 
         /// <summary>The text without its last character ("" stays "").</summary>

@@ -1,0 +1,64 @@
+using System;
+using System.Windows;
+
+namespace Common
+{
+    public static class GeometryExtensions
+    {
+        public static Point Shift(this Point point, double dx, double dy)
+        {
+            return new Point(point.X + dx, point.Y + dy);
+        }
+
+        public static Point Scale(this Point point, double scaleX, double scaleY)
+        {
+            return new Point(point.X * scaleX, point.Y * scaleY);
+        }
+
+        /// <summary>The point moved to the nearest node of a grid with the given step.</summary>
+        public static Point Snap(this Point point, double step)
+        {
+            return new Point(Math.Round(point.X / step) * step, Math.Round(point.Y / step) * step);
+        }
+
+        public static Rect Shift(this Rect rect, double dx, double dy)
+        {
+            return rect.IsEmpty ? rect : new Rect(rect.X + dx, rect.Y + dy, rect.Width, rect.Height);
+        }
+
+        public static Point Center(this Rect rect)
+        {
+            return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        public static Thickness Multiply(this Thickness thickness, double factor)
+        {
+            return new Thickness(thickness.Left * factor, thickness.Top * factor, thickness.Right * factor, thickness.Bottom * factor);
+        }
+
+        /// <summary>The thickness with each side grown by the amount given for it.</summary>
+        public static Thickness Shift(this Thickness thickness, double left, double top, double right, double bottom)
+        {
+            return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);
+        }
+
+        public static Thickness Shift(this Thickness thickness, Thickness delta)
+        {
+            return thickness.Shift(delta.Left, delta.Top, delta.Right, delta.Bottom);
+        }
+
+        public static bool IsDefault(this Thickness thickness)
+        {
+            return thickness.Equals(default(Thickness));
+        }
+    }
+
+    public static class ThicknessHelper
+    {
+        /// <summary>A thickness of 1 on each side asked for and 0 on the others.</summary>
+        public static Thickness Create(bool left, bool top, bool right, bool bottom)
+        {
+            return new Thickness(left ? 1 : 0, top ? 1 : 0, right ? 1 : 0, bottom ? 1 : 0);
+        }
+    }
+}
