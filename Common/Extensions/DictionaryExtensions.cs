@@ -17,6 +17,14 @@ namespace Common
             dictionary[key] = value;
         }
 
+        /// <summary>Adds the value under the key unless the key is there already; returns whether it added.</summary>
+        public static bool AddIfNotExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            if (dictionary.ContainsKey(key)) return false;
+            dictionary.Add(key, value);
+            return true;
+        }
+
         /// <summary>The value under the key; a new one is made and stored when there is none.</summary>
         public static TValue GetOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : new()
         {

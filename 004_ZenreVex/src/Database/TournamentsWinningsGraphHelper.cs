@@ -1,6 +1,5 @@
 using System.Linq;
 using ZenreVex.Common;
-using Common.UI;
 using System.Collections.Generic;
 using System.Windows;
 using Common;

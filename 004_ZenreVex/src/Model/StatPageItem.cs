@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
-using Common.Constants;
 using ZenreVex.Common;
 using ZenreVex.Model.Interfaces;
 using ProtoBuf;

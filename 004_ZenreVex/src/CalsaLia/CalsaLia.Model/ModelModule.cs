@@ -3,7 +3,6 @@ using System.Linq;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Common;
-using Common.Modularity;
 using ClientServerCommon;
 using Common.ObjectCopier;
 using ZenreVex.Common;

@@ -8,7 +8,6 @@ using ZenreVex.Database;
 using ZenreVex.Poker;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
-using Common.UI;
 
 namespace ZenreVex.DataView {
     public class TournamentsWinGraphViewModel : ObservableObject, IRequireLoad {

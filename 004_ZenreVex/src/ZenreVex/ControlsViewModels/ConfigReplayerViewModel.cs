@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Config;
-using Common.Logging;
 using ZenreVex.Controls.AutoHUD;
 using ZenreVex.Configuration;
 using ZenreVex.Poker;

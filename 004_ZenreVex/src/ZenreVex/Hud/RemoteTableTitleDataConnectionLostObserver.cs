@@ -1,5 +1,4 @@
 using ClientServerCommon;
-using Common.ExtensionMethods;
 using ZenreVex.Common;
 
 namespace ZenreVex.Hud

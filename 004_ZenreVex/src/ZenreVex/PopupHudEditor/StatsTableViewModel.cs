@@ -15,7 +15,6 @@ using ZenreVex.Model;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json.Linq;
 using System.Windows.Threading;
-using Common.Extensions;
 using Common.Helpers;
 using ZenreVex.Services;
 using Color = System.Windows.Media.Color;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.UI;
 using ZenreVex.Annotations;
 using ZenreVex.Common;
 using ZenreVex.Poker;

@@ -15,8 +15,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using Common;
-using Common.PerformanceTesting;
-using Common.Model.Config;
 
 using ZenreVex.Common;
 using ZenreVex.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Constants;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Poker.Entities;

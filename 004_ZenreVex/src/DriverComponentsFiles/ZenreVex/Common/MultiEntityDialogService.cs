@@ -1,7 +1,5 @@
-using Common.DialogService;
 using ZenreVex.Common.Views;
 using ZenreVex.Poker.Filters;
-using static Common.DialogService.MultiEntityDialogConstants;
 
 namespace ZenreVex.Common
 {

@@ -10,7 +10,6 @@ using ClientServerCommon;
 using Common;
 using Gurock.SmartInspect;
 using Common;
-using Common.Entities;
 using ZenreVex.Common;
 using KellermanSoftware.CompareNetObjects;
 

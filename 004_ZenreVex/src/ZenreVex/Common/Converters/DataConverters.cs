@@ -5,7 +5,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using Common;
-using Common.Converters;
 
 #endregion
 

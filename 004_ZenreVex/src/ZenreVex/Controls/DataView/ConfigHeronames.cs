@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.Logging;
 using static Common.Workflow;
 using ZenreVex.Configuration.DataView;
 using ZenreVex.Import;

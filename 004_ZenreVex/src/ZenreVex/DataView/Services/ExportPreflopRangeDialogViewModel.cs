@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Common;
-using Common.MVVM.Commands;
 using Common.MVVM.ViewModels;
 using ZenreVex.Common;
 using ZenreVex.Config;

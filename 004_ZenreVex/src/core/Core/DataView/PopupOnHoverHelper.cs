@@ -5,7 +5,6 @@ using System.Windows;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using Common;
-using Common.Extensions;
 using ZenreVex.Config;
 using ZenreVex.DataView.HandList;
 using ZenreVex.DataModel;

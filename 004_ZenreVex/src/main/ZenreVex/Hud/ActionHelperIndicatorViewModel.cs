@@ -1,7 +1,6 @@
 using System;
 using Common;
 using ClientServerCommon;
-using Common.ExtensionMethods;
 using ZenreVex.Dal;
 using ZenreVex.CopyEquity;
 using ZenreVex.Import;
@@ -23,15 +22,8 @@ using UserAction = ZenreVex.Import.UserAction;
 using ZenreVex.Hud.ViewFactory;
 using ZenreVex.Hud.Graphics;
 using Microsoft.Practices.Prism.Commands;
-using Common.ViewModel;
-using Common.Shortcuts;
-using Common.Platform;
-using Common.Clipboard;
-using Common.Clipboard.WindowsClipboard;
 using ZenreVex.CopyEquity.Equilab;
 using ZenreVex.CopyEquity.Pokercruncher;
-using Common.Clipboard.MacClipboard;
-using Common.Clipboard.Unsupported;
 using ZenreVex.ActionHelper;
 
 namespace ZenreVex.Hud

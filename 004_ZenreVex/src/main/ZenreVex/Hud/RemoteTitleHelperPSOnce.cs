@@ -1,6 +1,5 @@
 using ClientServerCommon;
 using Common;
-using Common.ExtensionMethods;
 using ZenreVex.Common;
 using ZenreVex.HandUpdates;
 using ZenreVex.Hud.Tilt;

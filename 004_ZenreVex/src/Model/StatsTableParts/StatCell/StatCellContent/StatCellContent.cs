@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
-using Common.Constants;
 using ZenreVex.Common;
 using ZenreVex.Model.Interfaces;
 using ProtoBuf;

@@ -8,7 +8,6 @@ using System.Windows.Shapes;
 using ZenreVex.DataView;
 using ZenreVex.Model;
 using Common;
-using Common.Extentions;
 using ZenreVex.Poker;
 using Rectangle = System.Windows.Shapes.Rectangle;
 
