@@ -4,7 +4,7 @@ using Common;
 
 namespace ZenreVex.Common.SearchDialog
 {
-    public class SearchBoxViewModel : ObservableObject
+    public partial class SearchBoxViewModel : ObservableObject
     {
         private readonly ISearchBoxObserver searchBoxObserver;
         private string watermark;

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 
 namespace ZenreVex.Common.SearchDialog
 {
-    public class SearchController : ISearchBoxObserver
+    public partial class SearchController : ISearchBoxObserver
     {
         private int maxResultsCount;
         private readonly ISearchableItemsProvider itemsProvider;

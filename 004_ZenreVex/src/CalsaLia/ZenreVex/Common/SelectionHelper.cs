@@ -1,6 +1,6 @@
 namespace ZenreVex.Common
 {
-    public class SelectionInitiatedArgs
+    public partial class SelectionInitiatedArgs
     {
         public bool IsShiftPressed;
         public bool IsControlPressed;

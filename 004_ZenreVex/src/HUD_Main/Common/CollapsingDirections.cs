@@ -1,0 +1,11 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// The way a CollapsableHeaderedPanel folds its content
+    /// </summary>
+    public enum CollapsingDirections
+    {
+        RightToLeft,
+        LeftToRight
+    }
+}

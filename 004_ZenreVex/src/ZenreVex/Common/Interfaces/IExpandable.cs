@@ -1,0 +1,7 @@
+namespace ZenreVex.Common
+{
+    public interface IExpandable
+    {
+        bool IsExpanded { get; set; }
+    }
+}

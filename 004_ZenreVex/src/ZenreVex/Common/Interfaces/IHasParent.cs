@@ -1,0 +1,7 @@
+namespace ZenreVex.Common
+{
+    public interface IHasParent
+    {
+        object Parent { get; }
+    }
+}

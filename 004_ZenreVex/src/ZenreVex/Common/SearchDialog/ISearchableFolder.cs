@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace ZenreVex.Common.SearchDialog
+{
+    public interface ISearchableFolder
+    {
+        bool HasSearchHitedItems { get; set; }
+
+        IEnumerable<ISearchableFolder> GetChildSearhableFolders();
+
+        IEnumerable<ISearchableItem> GetChildSearchableItems();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ZenreVex.Common.SearchDialog
+{
+    public interface ISearchableItemsProvider
+    {
+        IEnumerable<ISearchableItem> GetSearchableItems();
+    }
+}
