@@ -5,53 +5,53 @@ using Gurock.SmartInspect;
 namespace Common
 {
     /// <summary>
-    /// Log session that can write an error only the first time it happens (the "Unique" methods),
-    /// so that an error repeated on every hand or every frame does not flood the log
+    /// A SmartInspect log session that can log a recurring error or exception once only (the first time its
+    /// title, or key, is seen), so that a fault repeated for every hand does not flood the log.
     /// </summary>
     public class SessionAdvanced : Session
     {
-        private readonly HashSet<string> _loggedKeys = new HashSet<string>();
+        private readonly HashSet<string> loggedKeys = new HashSet<string>();
 
         public SessionAdvanced(SmartInspect parent, string name) : base(parent, name)
         {
         }
 
-        /// <summary>
-        /// Logs the exception once per key; without a key, once per message, exception type and place it was thrown
-        /// </summary>
-        public void LogExceptionUnique(string message, Exception ex, object uniqueKey = null, Level level = Level.Error)
+        /// <summary>Logs the exception (at the level given) unless one was already logged under this key, or,
+        /// when no key, one of the same type under this message.</summary>
+        public void LogExceptionUnique(string message, Exception ex, object key = null, Level level = Level.Error)
         {
-            var key = uniqueKey?.ToString() ?? message + "|" + ex?.GetType().FullName + "|" + ex?.StackTrace;
-            if (IsOn(level) && IsFirstTime(key))
+            if (FirstTime(key?.ToString() ?? message + "|" + ex?.GetType().FullName + "|" + ex?.Message))
                 LogException(message, ex, level);
         }
 
-        /// <summary>
-        /// Logs the error once per key; without a key, once per message
-        /// </summary>
-        public void LogErrorUnqiue(string message, string uniqueKey = null, Level level = Level.Error)
+        /// <summary>Logs the exception at the level given.</summary>
+        public void LogException(string title, Exception exception, Level level)
         {
-            if (IsOn(level) && IsFirstTime(uniqueKey ?? message))
-                Send(level, message);
+            Send(level, title, exception?.ToString());
         }
 
-        public void LogException(string message, Exception ex, Level level)
+        /// <summary>Logs the error (at the level given) unless one was already logged under this key (the title when no key).</summary>
+        public void LogErrorUnqiue(string title, string key = null, Level level = Level.Error)
         {
-            Send(level, message, ex?.ToString());
+            if (FirstTime(key ?? title))
+                Send(level, title);
         }
 
-        /// <summary>
-        /// Logs the value itself (its ToString), where LogObject lists its properties
-        /// </summary>
+        /// <summary>Logs the value of a named object (its text, or "null").</summary>
         public void LogObjectValue(string name, object value)
         {
-            Send(Level.Message, name + " = " + (value?.ToString() ?? "null"));
+            LogString(name, value?.ToString() ?? "null");
         }
 
-        private bool IsFirstTime(string key)
+        private bool FirstTime(string key)
         {
-            lock (_loggedKeys)
-                return _loggedKeys.Add(key);
+            lock (loggedKeys) return loggedKeys.Add(key ?? string.Empty);
         }
+    }
+
+    /// <summary>The general log of the lower library.</summary>
+    public static class Logger
+    {
+        public static readonly SessionAdvanced Main = new SessionAdvanced(SiAuto.Si, "Main");
     }
 }
