@@ -5,7 +5,6 @@ using Common;
 using ZenreVex.ParseAndProcess;
 using System.Windows.Controls;
 using ZenreVex.Poker;
-using HandEvaluator;
 
 namespace ZenreVex.DataView
 {

@@ -55,7 +55,7 @@ namespace ZenreVex.DataView
 			result.Pot = streetData.InitialPot;
 			result.PotInBb = streetData.InitialPotInBB;
 			result.PlayersCount = streetData.ActivePlayersCount + streetData.PlayersInAllinCount;
-			result.Board = streetData.BoardCards?.AggregateToStr(x => x.Abbreviation);
+			result.Board = streetData.StreetBoardCards?.AggregateToStr(x => x.Abbreviation);
 			return result;
 		}
 	}

@@ -6,7 +6,7 @@ namespace ZenreVex.DataView
 
         public static string ToAbbreviation(this AmountUnits units)
         {
-            if (units == AmountUnits.Dollars) return "$";
+            if (units == AmountUnits.USD) return "$";
             if (units == AmountUnits.EUR) return "€";
             if (units == AmountUnits.GBP) return "£";
             if (units == AmountUnits.RMB) return "¥";
@@ -15,7 +15,7 @@ namespace ZenreVex.DataView
 
         public static bool IsCurrency(this AmountUnits units)
         {
-            return units == AmountUnits.Dollars || units == AmountUnits.EUR ||
+            return units == AmountUnits.USD || units == AmountUnits.EUR ||
                    units == AmountUnits.GBP || units == AmountUnits.RMB;
         }
 

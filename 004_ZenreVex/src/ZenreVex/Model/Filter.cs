@@ -13,7 +13,6 @@ namespace ZenreVex.Model
 
   using Config;
 
-  using HandEvaluator;
 
   using Interfaces;
 

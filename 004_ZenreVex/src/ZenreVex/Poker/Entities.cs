@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Linq;
 using Common;
 using ZenreVex.Common;
-using HandEvaluator;
 
 namespace ZenreVex.Poker
 {

@@ -1,5 +1,3 @@
-using ZenreVex.DataStructures;
-using HandEvaluator;
 using JalriVo;
 
 namespace ZenreVex.Poker

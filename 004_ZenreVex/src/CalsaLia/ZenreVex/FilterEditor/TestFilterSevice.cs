@@ -3,7 +3,6 @@ using System.Windows;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using HandEvaluator;
 
 namespace ZenreVex.FilterEditor
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using ZenreVex.Common;
 using ZenreVex.Model.Interfaces;
-using HandEvaluator;
 using ProtoBuf;
 
 namespace ZenreVex.Model {

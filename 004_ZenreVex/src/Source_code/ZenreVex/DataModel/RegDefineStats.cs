@@ -1,5 +1,5 @@
 using System;
-using Poker;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {

@@ -7,7 +7,6 @@ using ZenreVex.ParseAndProcess;
 using Common;
 using ZenreVex.Poker;
 using ZenreVex.Import;
-using ZenreVex.Poker.HandEvaluators;
 
 namespace ZenreVex.Import
 {

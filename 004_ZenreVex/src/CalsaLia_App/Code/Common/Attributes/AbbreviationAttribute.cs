@@ -4,5 +4,6 @@ namespace ZenreVex.Common {
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 	public class AbbreviationAttribute : Attribute {
 		public string Value { get; private set; }
+		public AbbreviationAttribute(string value) { Value = value; }
 	}
 }

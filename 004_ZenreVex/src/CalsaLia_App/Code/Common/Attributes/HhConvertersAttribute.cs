@@ -6,5 +6,6 @@ namespace ZenreVex.Common {
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 	public class HhConvertersAttribute : Attribute {
 		public readonly List<HhConverters> Converters;
+		public HhConvertersAttribute(HhConverters[] converters) { Converters = new List<HhConverters>(converters); }
 	}
 }

@@ -5,5 +5,6 @@ using ZenreVex.Hud;
 namespace ZenreVex.Common {
     public class SideSoftwareAttribute : Attribute {
         public readonly List<SideSoftware> SideSoftwares;
+        public SideSoftwareAttribute(SideSoftware[] sideSoftwares) { SideSoftwares = new List<SideSoftware>(sideSoftwares); }
     }
 }

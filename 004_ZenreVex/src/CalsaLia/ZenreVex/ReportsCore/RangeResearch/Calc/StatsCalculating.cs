@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
-using HandEvaluator;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
