@@ -13,9 +13,9 @@ namespace ZenreVex.Database
 
 	    public static ConfigDbServer I => _instance ?? (_instance = new ConfigDbServer().Load());
 
-	    public ServerConnection BundledServerConnection;
+	    public ServerConnection BundledServerConnection = new ServerConnection();
 
-        [ProtoMember(1)] public string BundledServerDatabaseName;
+        [ProtoMember(1)] public string BundledServerDatabaseName = "CalsaLia3";
         [ProtoMember(2)] public bool IsUsingCustomServer;
         [ProtoMember(3)] public ServerConnection CustomServerConnection;
 

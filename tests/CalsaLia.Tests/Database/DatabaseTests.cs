@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using Common;
+using Xunit;
+using ZenreVex.Database;
+using ZenreVex.Database.Queries;
+
+namespace CalsaLia.Tests.Database
+{
+    // Needs the PostgreSQL server on this machine that ConfigDbServer's defaults name (.ci/run starts it):
+    // without it these tests fail.
+    public class DatabaseTests : IDisposable
+    {
+        private readonly string databaseName = "calsalia_test_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        private static ServerConnection Server => ConfigDbServer.I.ServerConnection;
+
+        public DatabaseTests()
+        {
+            SingleFileObject.Directory = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", "Config");
+            ConfigDbServer.I.IsUsingCustomServer = false;
+            ConfigDbServer.I.BundledServerDatabaseName = databaseName;
+        }
+
+        public void Dispose()
+        {
+            if (PgDatabaseHelper.DatabaseExists(databaseName, Server))
+                PgDatabaseHelper.DropDatabase(Server, databaseName);
+        }
+
+        // Loader's database steps on the settings' server: the database is made and built (as DatabaseService.CreateDatabase
+        // does it), the program's queries then go to it through ConnectionProvider, the update runs and the version is read.
+        [Fact]
+        public void LoaderMakesBuildsAndUpdatesTheSettingsDatabase()
+        {
+            Assert.False(PgDatabaseHelper.DatabaseExists(ConfigDbServer.I.DatabaseName, Server));
+
+            using (var conn = Server.Open())
+                CreateDatabaseQueries.CreateDatabase(ConfigDbServer.I.DatabaseName).ExecuteNonQuery(conn);
+            using (var conn = Server.Open(databaseName))
+                CreateDatabaseQueries.BuildDatabase().ExecuteNonQuery(conn);
+            using (var conn = Server.Open(databaseName))
+                CreateDatabaseQueries.PostBuild().ExecuteNonQuery(conn);
+
+            Assert.True(PgDatabaseHelper.DatabaseExists(databaseName, Server));
+            Assert.True(PgDatabaseHelper.TableExists("handhistory", databaseName, Server));
+            Assert.Contains(databaseName, PgDatabaseHelper.GetAllDatabases(Server));
+
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            CreateDatabaseQueries.UpdateDatabase();
+            CreateDatabaseQueries.UpdateDatabase();
+
+            Assert.StartsWith("PostgreSQL", PgDatabaseHelper.GetVersion());
+            Assert.Equal("20160521", "select value from key_value where key = 'dbversion'".ExecuteString());
+            Assert.Equal(0, "select value from key_value where key = 'built_hands_count'".ExecuteInt());
+            Assert.Equal(1, "select count(*) from information_schema.columns where table_name = 'player_pdi' and column_name = 'winnings_summary'".ExecuteInt());
+
+            PgDatabaseHelper.DropDatabase(Server, databaseName);
+            Assert.False(PgDatabaseHelper.DatabaseExists(databaseName, Server));
+        }
+
+        // A name with a quote reaches the server as the name, not as SQL.
+        [Fact]
+        public void NamesWithQuotesAreNotSql()
+        {
+            string name = databaseName + "\"'x";
+            using (var conn = Server.Open())
+                CreateDatabaseQueries.CreateDatabase(name).ExecuteNonQuery(conn);
+            try
+            {
+                Assert.True(PgDatabaseHelper.DatabaseExists(name, Server));
+                Assert.False(PgDatabaseHelper.DatabaseExists(databaseName, Server));
+            }
+            finally
+            {
+                PgDatabaseHelper.DropDatabase(Server, name);
+            }
+            Assert.False(PgDatabaseHelper.DatabaseExists(name, Server));
+        }
+    }
+}
