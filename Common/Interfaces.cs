@@ -11,4 +11,28 @@ namespace Common
     {
         T Default();
     }
+
+    /// <summary>An object known by an int id.</summary>
+    public interface IHasId
+    {
+        int Id { get; }
+    }
+
+    /// <summary>An object known by an id of type T.</summary>
+    public interface IHasId<out T>
+    {
+        T Id { get; }
+    }
+
+    /// <summary>Turns a TIn into a TOut.</summary>
+    public interface IConverter<in TIn, out TOut>
+    {
+        TOut Convert(TIn value);
+    }
+
+    /// <summary>Loads the item of a key for a <see cref="KeyValueCache{TKey,TValue}"/>.</summary>
+    public interface IItemLoader<in TKey, out TValue>
+    {
+        TValue LoadItem(TKey key);
+    }
 }

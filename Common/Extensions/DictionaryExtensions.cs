@@ -56,6 +56,15 @@ namespace Common
             return dictionary.ContainsKey(key) && dictionary.Remove(key);
         }
 
+        /// <summary>Removes the entries that match; returns how many were removed.</summary>
+        public static int RemoveAll<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, Func<KeyValuePair<TKey, TValue>, bool> match)
+        {
+            var keys = dictionary.Where(match).Select(p => p.Key).ToList();
+            foreach (var key in keys)
+                dictionary.Remove(key);
+            return keys.Count;
+        }
+
         /// <summary>Removes the first entry holding the value; returns whether there was one.</summary>
         public static bool RemoveFirstValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)
         {
