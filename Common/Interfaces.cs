@@ -36,3 +36,50 @@ namespace Common
         TValue LoadItem(TKey key);
     }
 }
+
+namespace Common
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+
+    /// <summary>A dialog's view model: it raises DialogSuccess (with DialogResult set) or DialogCanceled to close the dialog.</summary>
+    public interface IDialogViewModel<T>
+    {
+        event Action DialogSuccess;
+
+        event Action DialogCanceled;
+
+        T DialogResult { get; set; }
+    }
+
+    /// <summary>Told when the window that shows it is closing.</summary>
+    public interface IParentWindowClosingObserver
+    {
+        void OnParentWindowClosing();
+    }
+
+    /// <summary>Told when the scroll viewer it is attached to scrolls vertically.</summary>
+    public interface IVerticalScrollingObserver
+    {
+        void OnVerticalScroll(double extentHeight, double verticalOffset, double viewportHeight);
+    }
+
+    /// <summary>Shows messages to the user.</summary>
+    public interface IMessageDialogService
+    {
+        void ShowOkDialog(string message);
+
+        MessageBoxResult ShowYesNoCancelDialog(string message, bool withCancel = true);
+    }
+
+    /// <summary>The open, save and folder dialogs; null (or an empty choice) when the user cancels.</summary>
+    public interface IFileDialogs
+    {
+        string ChooseDirectory(string initialDirectory = null);
+
+        string ChooseFileToSave(string initialPath, string extension);
+
+        List<string> ChooseFiles(bool multiselect, string filter = null);
+    }
+}
