@@ -1,7 +1,5 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Interop;
 using System.Windows.Media;
 
 namespace Common
@@ -91,67 +89,12 @@ namespace Common
 
         private static Point GetMousePosition(Window window)
         {
-            GetCursorPos(out var point);
-            return FromDevice(window, new Point(point.X, point.Y));
+            return WorkingAreaProvider.GetMousePosition(window);
         }
 
         private static Rect GetWorkingArea(Window window, Point at)
         {
-            var device = ToDevice(window, at);
-            var monitor = MonitorFromPoint(new POINT { X = (int)device.X, Y = (int)device.Y }, MONITOR_DEFAULTTONEAREST);
-            var info = new MONITORINFO { cbSize = Marshal.SizeOf(typeof(MONITORINFO)) };
-            if (monitor == IntPtr.Zero || !GetMonitorInfo(monitor, ref info))
-                return SystemParameters.WorkArea;
-            var topLeft = FromDevice(window, new Point(info.rcWork.Left, info.rcWork.Top));
-            var bottomRight = FromDevice(window, new Point(info.rcWork.Right, info.rcWork.Bottom));
-            return new Rect(topLeft, bottomRight);
+            return WorkingAreaProvider.GetWorkingArea(window, at);
         }
-
-        private static Point FromDevice(Visual visual, Point point) => GetTransform(visual, true).Transform(point);
-
-        private static Point ToDevice(Visual visual, Point point) => GetTransform(visual, false).Transform(point);
-
-        private static Matrix GetTransform(Visual visual, bool fromDevice)
-        {
-            var target = PresentationSource.FromVisual(visual)?.CompositionTarget as HwndTarget;
-            if (target == null) return Matrix.Identity;
-            return fromDevice ? target.TransformFromDevice : target.TransformToDevice;
-        }
-
-        private const int MONITOR_DEFAULTTONEAREST = 2;
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct POINT
-        {
-            public int X;
-            public int Y;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct RECT
-        {
-            public int Left;
-            public int Top;
-            public int Right;
-            public int Bottom;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        private struct MONITORINFO
-        {
-            public int cbSize;
-            public RECT rcMonitor;
-            public RECT rcWork;
-            public int dwFlags;
-        }
-
-        [DllImport("user32.dll")]
-        private static extern bool GetCursorPos(out POINT point);
-
-        [DllImport("user32.dll")]
-        private static extern IntPtr MonitorFromPoint(POINT point, int flags);
-
-        [DllImport("user32.dll")]
-        private static extern bool GetMonitorInfo(IntPtr monitor, ref MONITORINFO info);
     }
 }
