@@ -15,6 +15,14 @@ namespace Common
             return element;
         }
 
+        /// <summary>Moves the element by (dx, dy) within its parent by shifting its left and top margins.</summary>
+        public static T ShiftMargin<T>(this T element, double dx, double dy) where T : FrameworkElement
+        {
+            var margin = element.Margin;
+            element.Margin = new Thickness(margin.Left + dx, margin.Top + dy, margin.Right, margin.Bottom);
+            return element;
+        }
+
         public static T WithMaxHeight<T>(this T element, double maxHeight) where T : FrameworkElement
         {
             element.MaxHeight = maxHeight;
