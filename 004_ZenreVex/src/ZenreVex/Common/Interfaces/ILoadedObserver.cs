@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Is told when its view is loaded
+    /// </summary>
+    public interface ILoadedObserver
+    {
+        void OnLoaded();
+    }
+}
