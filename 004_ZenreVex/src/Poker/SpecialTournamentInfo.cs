@@ -32,5 +32,13 @@ namespace ZenreVex.Poker
 		/// Is is MTT?
 		/// </summary>
 		public bool IsMtt;
+
+		public SpecialTournamentInfo(string name, double buyIn, double rake, Currencies currency)
+		{
+			Name = name;
+			BuyIn = buyIn;
+			Rake = rake;
+			Currency = currency;
+		}
 	}
 }

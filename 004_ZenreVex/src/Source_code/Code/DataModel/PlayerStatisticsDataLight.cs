@@ -1,3 +1,5 @@
+using Hand2NoteInterface;
+
 namespace ZenreVex.DataModel
 {
 	public class PlayerStatisticsDataLight : IGetCharacterticString
