@@ -7,6 +7,7 @@ namespace ZenreVex.Model
     [Flags]
     public enum RiverBoard : ulong
     {
+        None = 0,
         xxyyz                       = 1,
         xxxyz                       = 2,
         xxxyy                       = 4,

@@ -7,6 +7,7 @@ namespace ZenreVex.Model
     [Flags]
     public enum TurnBoard : ulong
     {
+        None = 0,
         xxyz = 1,
         xxyy = 2,
         xxxy = 4,

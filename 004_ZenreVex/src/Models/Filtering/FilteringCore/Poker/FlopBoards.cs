@@ -15,6 +15,7 @@ namespace ZenreVex.Model
     [Flags]
     public enum FlopBoard : ulong
     {
+        None = 0,
         ThreeOnBoard                   = 1,
         BoardPairedAboveThirdCard      = 2,
         BoardPairedBelowThirdCard      = 4,

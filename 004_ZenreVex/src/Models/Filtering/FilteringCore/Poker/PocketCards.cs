@@ -35,6 +35,7 @@ namespace ZenreVex.Model
     [ProtoBuf.ProtoContract]
     public enum HandValues : ulong
     {
+        None = 0,
         Air                                = 1,
         Ahigh                              = 2,
         Khigh                              = 4,
