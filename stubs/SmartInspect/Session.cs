@@ -40,6 +40,7 @@ namespace Gurock.SmartInspect
 
         public void LogVerbose(string title) => Send(Level.Verbose, title);
         public void LogMessage(string title) => Send(Level.Message, title);
+        public void LogMessage(string title, params object[] args) => Send(Level.Message, string.Format(title, args));
         public void LogWarning(string title) => Send(Level.Warning, title);
         public void LogError(string title) => Send(Level.Error, title);
 
