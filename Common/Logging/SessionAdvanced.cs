@@ -16,11 +16,18 @@ namespace Common
         {
         }
 
-        /// <summary>Logs the exception unless one of the same type was already logged under this title.</summary>
-        public void LogExceptionUnique(string title, Exception exception)
+        /// <summary>Logs the exception (at the level given) unless one was already logged under this key, or,
+        /// when no key, one of the same type under this message.</summary>
+        public void LogExceptionUnique(string message, Exception ex, object key = null, Level level = Level.Error)
         {
-            if (FirstTime(title + "|" + exception?.GetType().FullName + "|" + exception?.Message))
-                LogException(title, exception);
+            if (FirstTime(key?.ToString() ?? message + "|" + ex?.GetType().FullName + "|" + ex?.Message))
+                LogException(message, ex, level);
+        }
+
+        /// <summary>Logs the exception at the level given.</summary>
+        public void LogException(string title, Exception exception, Level level)
+        {
+            Send(level, title, exception?.ToString());
         }
 
         /// <summary>Logs the error (at the level given) unless one was already logged under this key (the title when no key).</summary>
