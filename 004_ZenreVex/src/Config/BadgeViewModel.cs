@@ -211,7 +211,7 @@ namespace ZenreVex.Config
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenExpressionHelperExecute()
         {
-            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.Russian
+            UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.Русский
                                   ? "http://help.example/Help/Index/ExpressionSyntax"
                                   : "http://help.example/Help/Index/ExpressionSyntax", LogSessions.Main);
         }

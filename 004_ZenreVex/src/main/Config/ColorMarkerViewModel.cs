@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using ZenreVex.Common;
 using Common;
-using ZenreVex.Common.Validation;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 

@@ -7,7 +7,6 @@ using Common;
 using JalriVo;
 
 using ZenreVex.Common;
-using ZenreVex.Common.Validation;
 using ZenreVex.FilterEditor;
 using ZenreVex.Import;
 using ZenreVex.Model;

@@ -5,7 +5,6 @@ using PokerCom;
 using JalriVo.Common.HUD;
 
 using ProtoBuf;
-using ZenreVex.Common.Validation;
 using ZenreVex.StatisticPopUp;
 
 namespace ZenreVex.Config

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Common;
-using ZenreVex.Attributes;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using Newtonsoft.Json;

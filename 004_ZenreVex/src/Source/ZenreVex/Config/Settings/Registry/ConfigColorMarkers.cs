@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using ZenreVex.Attributes;
 using ZenreVex.Model;
 using ProtoBuf;
 

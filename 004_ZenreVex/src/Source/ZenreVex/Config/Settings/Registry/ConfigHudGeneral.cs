@@ -1,6 +1,5 @@
 using System;
 using Common;
-using ZenreVex.Attributes;
 using ProtoBuf;
 
 namespace ZenreVex.Config

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Common;
-using ZenreVex.Attributes;
 using ProtoBuf;
 
 namespace ZenreVex.Config
