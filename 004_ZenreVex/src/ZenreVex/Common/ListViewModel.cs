@@ -4,90 +4,75 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Common;
+using Common.ObjectCopier;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Edits a list of models as a list of their view models: adding, inserting and removing items
-    /// (each undoable through the UndoRedoManager when there is one), the selected item, and GetModel for the list back.
+    /// Editable list of models shown through their view models: add, insert, remove and paste, each undoable
     /// </summary>
-    public class ListViewModel<T, TViewModel> : ViewModelBase<List<T>> where TViewModel : ViewModelBase<T>
+    public class ListViewModel<TModel, TViewModel> : ObservableObject where TViewModel : ViewModelBase<TModel>
     {
-        private readonly Func<T, TViewModel> createViewModel;
-        private ObservableCollection<TViewModel> items = new ObservableCollection<TViewModel>();
-        private TViewModel selectedItem;
+        private readonly Func<TModel, TViewModel> createViewModelConstructor;
 
-        public ListViewModel(List<T> model = null, UndoRedoManager undoRedoManager = null, Func<T, TViewModel> createViewModel = null)
-            : base(model ?? new List<T>(), false)
+        public ListViewModel() : this(new List<TModel>())
         {
-            UndoRedoManager = undoRedoManager;
-            this.createViewModel = createViewModel;
-            SetModel(Model);
         }
 
-        public UndoRedoManager UndoRedoManager { get; set; }
-
-        public ObservableCollection<TViewModel> Items
+        public ListViewModel(List<TModel> model, UndoRedoManager undoRedoManager = null, Func<TModel, TViewModel> createViewModelConstructor = null)
         {
-            get => items;
-            set
-            {
-                items = value;
-                RaisePropertyChanged(nameof(Items));
-            }
+            this.createViewModelConstructor = createViewModelConstructor;
+            UndoRedoManager = undoRedoManager ?? new UndoRedoManager();
+            Items = new ObservableCollection<TViewModel>((model ?? new List<TModel>()).Select(CreateViewModelInstance));
+
+            AddNewItemCommand = new RelayCommand(OnAddNewItemExecute, AddNewItemCanExecute);
+            RemoveItemCommand = new RelayCommand<TViewModel>(RemoveItem, x => x != null && Items.Contains(x));
+            PasteCommand = new RelayCommand<TViewModel>(PasteExecute, x => Buffer.GetData<List<TModel>>() != null);
         }
 
-        public TViewModel SelectedItem
+        public UndoRedoManager UndoRedoManager { get; }
+
+        public ObservableCollection<TViewModel> Items { get; }
+
+        public ICommand AddNewItemCommand { get; }
+
+        public ICommand RemoveItemCommand { get; }
+
+        public ICommand PasteCommand { get; }
+
+        /// <summary>
+        /// The models of the items, in the list's order, with the edits of their view models
+        /// </summary>
+        public List<TModel> GetModel()
         {
-            get => selectedItem;
-            set
-            {
-                selectedItem = value;
-                RaisePropertyChanged(nameof(SelectedItem));
-            }
+            return Items.Select(x => x.GetModel()).ToList();
         }
 
-        public ICommand AddNewItemCommand => new RelayCommand(OnAddNewItemExecute, AddNewItemCanExecute);
-
-        public ICommand RemoveItemCommand => new RelayCommand<TViewModel>(RemoveItem, x => x != null && Items.Contains(x));
-
-        public override void SetModel(List<T> model)
+        /// <summary>
+        /// View model of a model: through the constructor given, else through TViewModel's constructor that takes the model
+        /// </summary>
+        public virtual TViewModel CreateViewModelInstance(TModel model)
         {
-            Items = new ObservableCollection<TViewModel>(model.Select(CreateViewModelInstance));
-        }
+            if (createViewModelConstructor != null)
+                return createViewModelConstructor(model);
 
-        /// <summary>The list given, filled with the items' models in their order.</summary>
-        public override List<T> GetModel(List<T> model)
-        {
-            var models = Items.Select(x => x.GetModel()).ToList();
-            model = model ?? new List<T>();
-            model.Clear();
-            model.AddRange(models);
-            return model;
-        }
-
-        /// <summary>The item's view model: the one the constructor was given makes it, else TViewModel's constructor taking the model.</summary>
-        public virtual TViewModel CreateViewModelInstance(T model)
-        {
-            if (createViewModel != null)
-                return createViewModel(model);
-
-            var constructor = typeof(TViewModel).GetConstructors().FirstOrDefault(c =>
-            {
-                var parameters = c.GetParameters();
-                return parameters.Length > 0 && parameters[0].ParameterType.IsAssignableFrom(typeof(T)) && parameters.Skip(1).All(p => p.IsOptional);
-            });
+            var constructor = typeof(TViewModel).GetConstructors()
+                .FirstOrDefault(c => c.GetParameters().Length > 0 &&
+                                     c.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(TModel)) &&
+                                     c.GetParameters().Skip(1).All(p => p.HasDefaultValue));
             if (constructor == null)
-                throw new InvalidOperationException($"{typeof(TViewModel)} has no constructor from {typeof(T)}");
+                throw new InvalidOperationException($"{typeof(TViewModel).Name} has no constructor taking a {typeof(TModel).Name}");
 
-            var arguments = constructor.GetParameters().Select((p, i) => i == 0 ? model : p.Name == "parent" ? this : p.DefaultValue).ToArray();
-            return (TViewModel)constructor.Invoke(arguments);
+            var args = constructor.GetParameters()
+                .Select((p, i) => i == 0 ? model : p.Name == "parent" ? this : p.DefaultValue)
+                .ToArray();
+            return (TViewModel)constructor.Invoke(args);
         }
 
-        public virtual T CreateNewItemModel()
+        public virtual TModel CreateNewItemModel()
         {
-            return Activator.CreateInstance<T>();
+            return Activator.CreateInstance<TModel>();
         }
 
         public virtual bool AddNewItemCanExecute()
@@ -105,23 +90,38 @@ namespace ZenreVex.Common
             InsertItem(item, Items.Count);
         }
 
-        public void InsertItem(TViewModel item, int index)
+        public virtual void InsertItem(TViewModel item, int index)
         {
+            UndoRedoManager.Push(x => x.RemoveItem(item), this, "ListViewModel.InsertItem");
             Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), item);
-            SelectedItem = item;
-            UndoRedoManager?.Push(RemoveItem, item, "InsertItem");
         }
 
         public virtual void RemoveItem(TViewModel itemToRemove)
         {
-            int index = Items.IndexOf(itemToRemove);
+            var index = Items.IndexOf(itemToRemove);
             if (index < 0)
                 return;
 
+            UndoRedoManager.Push(x => x.InsertItem(itemToRemove, index), this, "ListViewModel.RemoveItem");
             Items.RemoveAt(index);
-            if (Equals(SelectedItem, itemToRemove))
-                SelectedItem = Items.Count > 0 ? Items[Math.Min(index, Items.Count - 1)] : null;
-            UndoRedoManager?.Push(x => InsertItem(x, index), itemToRemove, "RemoveItem");
+        }
+
+        /// <summary>
+        /// Inserts copies of the models in the buffer after the source item (at the end without one)
+        /// </summary>
+        public virtual void PasteExecute(TViewModel source)
+        {
+            var models = Buffer.GetData<List<TModel>>();
+            if (models == null)
+                return;
+
+            var copier = ObjectCopierHelper.GetCopier(typeof(TModel));
+            var insertPosition = source != null ? Items.IndexOf(source) + 1 : Items.Count;
+            using (new UndoTransaction(UndoRedoManager, "Paste"))
+            {
+                foreach (var model in models)
+                    InsertItem(CreateViewModelInstance(copier != null ? copier.Clone(model) : model), insertPosition++);
+            }
         }
     }
 }
