@@ -289,7 +289,7 @@ namespace ZenreVex.ParseAndProcess
             BigBetAmount = parsedData.BigBetAmount;
             SmallBetAmount = parsedData.SmallBetAmount;
             Ante = parsedData.Ante ?? 0;
-            Currency = parsedData.IsTourney == true ? Currencies.Chips : parsedData.Currency.HasValue && parsedData.Currency.Value != 0 ? parsedData.Currency.Value : Currencies.USD;
+            Currency = parsedData.IsTourney == true ? Currencies.Chips : parsedData.Currency.HasValue && parsedData.Currency.Value != 0 ? parsedData.Currency.Value : Currencies.Dollar;
             TableSize = parsedData.TableSize ?? EstimateTableSize(parsedData);
             TableName = parsedData.TableName;
             Heroname = parsedData.HeroName;

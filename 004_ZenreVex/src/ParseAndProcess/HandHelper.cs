@@ -1,7 +1,6 @@
 using System.Linq;
 using ZenreVex.Database;
 using ZenreVex.Poker;
-using EnumHelper = ZenreVex.Helpers.EnumHelper;
 
 namespace ZenreVex.ParseAndProcess
 {

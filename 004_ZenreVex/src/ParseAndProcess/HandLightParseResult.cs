@@ -6,7 +6,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    public class HandLightParseResult
+    public partial class HandLightParseResult
     {
         public StringBuilder HH { get; set; }
         public List<PlayerLightParseData> PlayersParseData;

@@ -45,7 +45,7 @@ namespace ZenreVex.ParseAndProcess
             }
         }
 
-        public StreetParsedData(Streets street, string board, List<ActionParsedData> actions)
+        public StreetParsedData(Streets street = default(Streets), string board = null, List<ActionParsedData> actions = null)
         {
             this.Actions = new List<ActionParsedData>();
 

@@ -64,7 +64,7 @@ namespace ZenreVex.ParseAndProcess
 				}
 				else
 				{
-					result.TournamentInfo.Currency = (Currencies?) (strokes.Current.Skip(2).ReadCurrencyFromStart() ?? Currencies.Usd);
+					result.TournamentInfo.Currency = (Currencies?) (strokes.Current.Skip(2).ReadCurrencyFromStart() ?? Currencies.Dollar);
 					result.TournamentInfo.BuyIn = strokes.Current.ReadDouble();
 					if (strokes.Current.Current == 'F' || strokes.Current.Next(" SC"))
 					{
@@ -97,7 +97,7 @@ namespace ZenreVex.ParseAndProcess
 			}
 			else
 			{
-				result.Currency = (Currencies?) (strokes.Current.SkipAfter('(').ReadCurrencyFromStart() ?? Currencies.Usd);
+				result.Currency = (Currencies?) (strokes.Current.SkipAfter('(').ReadCurrencyFromStart() ?? Currencies.Dollar);
 				result.SBAmount = strokes.Current.ReadDouble();
 				result.BBAmount = strokes.Current.ReadDouble();
 				result.DatePlayed = strokes.Current.SkipTo(strokes.CurrentStroke.LastIndexOf('-')).Skip(1).ReadDateTime("yyyy/MM/dd H:mm:ss");

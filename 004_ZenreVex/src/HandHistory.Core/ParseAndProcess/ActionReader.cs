@@ -5,7 +5,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    public class ActionStrokeReader
+    public partial class ActionStrokeReader
     {
         public readonly PlayerParsedData Player;
         public ActionParsedData Action;

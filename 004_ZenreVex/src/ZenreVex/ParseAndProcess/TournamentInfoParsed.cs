@@ -18,7 +18,13 @@ namespace ZenreVex.ParseAndProcess
         public bool? IsDoubleOrNothing;
         public bool? IsShootout;
         public bool? IsSpinNGo;
+        public bool? IsFreeroll;
         public string UniqueTournamentName;
         public SpecialTournamentInfo SpecialTournamentInfo;
+
+        /// <summary>
+        /// BuyIn + Rake
+        /// </summary>
+        public double BuyInWithRake => (BuyIn ?? 0) + (Rake ?? 0);
     }
 }

@@ -27,7 +27,7 @@ namespace ZenreVex.Poker
 		private static Dictionary<string, Rooms> getRoomFromAbbreviationMap => (roomFromAbbreviationMap ?? (roomFromAbbreviationMap = EnumHelper.GetValues<Rooms>().ToDictionary(x => x.ToAbbreviation(), x => x)));
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Rooms RoomFromAbbreviation(string abbreviation)
+		public static Rooms RoomFromAbbreviation(this string abbreviation)
 		{
 			Rooms room;
 			var found = getRoomFromAbbreviationMap.TryGetValue(abbreviation, out room);
@@ -36,7 +36,7 @@ namespace ZenreVex.Poker
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool IsRoomAbbreviation(string abbreviation)
+		public static bool IsRoomAbbreviation(this string abbreviation)
 		{
 			if (abbreviation == null) return false;
 			return getRoomFromAbbreviationMap.ContainsKey(abbreviation);

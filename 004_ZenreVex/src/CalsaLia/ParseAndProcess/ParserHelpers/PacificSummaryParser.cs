@@ -40,7 +40,7 @@ namespace ZenreVex.ParseAndProcess
 					}
 					else
 					{
-						parsedData.Currency = stroke.SkipSpaces().ReadCurrencyFromStart() ?? Currencies.USD;
+						parsedData.Currency = stroke.SkipSpaces().ReadCurrencyFromStart() ?? Currencies.Dollar;
 						parsedData.BuyIn = stroke.SkipSpaces().ReadDouble();
 						parsedData.Rake = stroke.SkipSpaces().ReadDouble();
 					}

@@ -37,7 +37,7 @@ namespace ZenreVex.ParseAndProcess
 				strokesReader.Next();
 			}
 
-			parsedData.Currency = strokesReader.Current.Skip("Buy-In: ".Length).ReadCurrencyFromStart() ?? Currencies.USD;
+			parsedData.Currency = strokesReader.Current.Skip("Buy-In: ".Length).ReadCurrencyFromStart() ?? Currencies.Dollar;
 			parsedData.BuyIn = strokesReader.Current.ReadDouble();
 			parsedData.Rake = strokesReader.Current.ReadDouble();
 

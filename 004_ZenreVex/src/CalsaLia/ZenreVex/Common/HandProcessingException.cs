@@ -5,7 +5,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Common
 {
-    public class HandProcessingException : Exception
+    public partial class HandProcessingException : Exception
     {
         public string Hh { get; set; }
 

@@ -368,7 +368,7 @@ public partial class Hand
                     if (action.AmountEff > action.EffStacksize)
                         action.AmountEff = action.EffStacksize;
 
-                    action.AmountToCall = getAmountToCall(action.Nickname, currentActionsDatas);
+                    action.AmountToCall = GetStreetBetEffectieStack(action.Nickname, currentActionsDatas);
                     var potBeforeRaise = potAmount;
                     if (action.AmountToCall > 0)
                     {
@@ -512,7 +512,7 @@ public partial class Hand
 
                     action.PreviousNonFoldAction = prevAction;
 
-                    var previousSameNicknameAction = getPreviousPlayersAction(actions, action.Nickname);
+                    var previousSameNicknameAction = GetPlayerLastAction(actions, action.Nickname);
                     if (previousSameNicknameAction != null)
                     {
                         previousSameNicknameAction.NextPlayersAction = action;
@@ -867,7 +867,7 @@ public partial class Hand
                 var nextPlayersInNextHand = Players.Where(x => x.StacksizeOnHandsEnd > 0 || x.TournamentInfo.DidRebuy).ToList();
                 if (EstimatedActivePlayersCountInNextHand >= 2)
                 {
-                    var dealer = getDealerInNextHand();
+                    var dealer = GetNextButton();
                     dealer.EstimatedPositionInNextHand = EstimatedActivePlayersCountInNextHand == 2
                         ? Positions.SB
                         : Positions.BTN;
@@ -926,7 +926,7 @@ public partial class Hand
             var actionInHands = StreetDatas.SelectMany(x => x.Actions).ToList();
             foreach (var action in actionInHands)
             {
-                action.NextVpipedVillainsAction = getNextVpipedVillainsAction(action, actionInHands);
+                action.NextVpipedVillainsAction = NextAggressorAction(action, actionInHands);
             }
 
             HasShowDown = PlayersLeftCount > 1;

@@ -154,7 +154,7 @@ namespace ZenreVex.ParseAndProcess
         public byte GetPlayersLeftBeforeLastAction() => (byte)(LastAction?.PlayersLeftInHand ?? Players.Count);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetInitialPot() => Players.Sum(x => x.PostedSmallBlind + x.PostedBigBlind);
+        public double GetInitialPot() => Players.Sum(x => x.PostedSmallBlindAmount + x.PostedBigBlindAmount);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsLastActionHerosFold()
@@ -244,7 +244,7 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveSitoutedPlayers()
         {
-            Players.RemoveAll(x => x.IsSittedOut);
+            Players.RemoveAll(x => x.IsSittingOut);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -276,7 +276,7 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         private double GetStreetBetEffectieStack(string nickname, Dictionary<string, CurrentActionData> curData) =>
             Math.Min(curData[nickname].Stacksize,
-                curData.Values.Where(x => !x.IsFolded).Max(x => x.BetAmount) - curData[nickname].BetAmount);
+                curData.Values.Where(x => !x.Player.IsFolded).Max(x => x.BetAmount) - curData[nickname].BetAmount);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ActionInHand NextAggressorAction(ActionInHand action, List<ActionInHand> actions)

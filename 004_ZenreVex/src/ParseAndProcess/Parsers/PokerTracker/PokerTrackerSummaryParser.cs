@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenreVex.Helpers;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
@@ -35,7 +34,7 @@ namespace ZenreVex.ParseAndProcess
 
             result.TournamentId = strokesReader.Current.Skip("Tournament #: ".Length).ReadLong() ?? throw new InvalidOperationException("Failed to read tournament id");
             result.StartDate = strokesReader.Next().Skip("Started: ".Length).ReadDateTime("yyyy/MM/dd H:mm:ss");
-            result.Currency = strokesReader.Skip(2).Current.Skip("Buyin: ".Length).ReadCurrencyFromStart() ?? Currencies.Generic;
+            result.Currency = strokesReader.Skip(2).Current.Skip("Buyin: ".Length).ReadCurrencyFromStart() ?? Currencies.Undefined;
             result.BuyIn = strokesReader.Current.ReadDouble();
             result.Rake = strokesReader.Next().Skip("Fee: ".Length).ReadDouble();
             result.TotalPlayers = strokesReader.SkipUntil(x => x.StartsWith("Players:")).Current.Skip("Players: ".Length).ReadInt() ?? throw new InvalidOperationException("Failed to read total players");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.AccessControl;
 using System.Windows.Markup;
-using ZenreVex.Helpers;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Parsers;
 using ZenreVex.Poker;
@@ -44,7 +43,7 @@ namespace ZenreVex.ParseAndProcess
                 };
 
             summaryParseData.BuyIn = strokesReader.Next().SkipAfter(":").ReadDouble();
-            summaryParseData.Currency = strokesReader.Current.ReadCurrencyFromStart() ?? Currencies.Generic;
+            summaryParseData.Currency = strokesReader.Current.ReadCurrencyFromStart() ?? Currencies.Undefined;
             summaryParseData.Rake = strokesReader.Current.ReadDouble();
             summaryParseData.TotalPlayers = strokesReader.Next().SkipAfter(":").ReadInt() ??
                                           throw new InvalidOperationException($"Can't read registered players count from \"{strokesReader.Current}\"");

@@ -9,7 +9,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess.Parsers
 {
-    public class StringReader
+    public partial class StringReader
     {
         public readonly string Stroke;
         public int Index;

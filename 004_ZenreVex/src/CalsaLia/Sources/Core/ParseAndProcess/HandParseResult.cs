@@ -10,7 +10,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-	public class HandParseResult
+	public partial class HandParseResult
 	{
 		public string ClientVersion;
 		public StringBuilder Hh { get; set; }

@@ -6,7 +6,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
 {
-    public class PlayerStrokeReader
+    public partial class PlayerStrokeReader
     {
         public readonly PlayerParsedData Player;
 

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Text;
 using Common;
 using ZenreVex.Config;
-using ZenreVex.ParseAndProcess.Exceptions;
 using ZenreVex.ParseAndProcess.Interfaces;
 using ZenreVex.ParseAndProcess.Parsers;
-using ZenreVex.ParseAndProcess.Parsers.Terminators;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
