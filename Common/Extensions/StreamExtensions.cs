@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+
+namespace Common
+{
+    public static class StreamExtensions
+    {
+        /// <summary>Writes the bytes after their count, a 4-byte little-endian int (ReadLengthPrefix reads it back).</summary>
+        public static void WriteWithLengthPrefix(this Stream stream, byte[] bytes)
+        {
+            stream.Write(BitConverter.GetBytes(bytes.Length), 0, 4);
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Flush();
+        }
+
+        /// <summary>Reads the 4-byte little-endian count that WriteWithLengthPrefix writes before its bytes.</summary>
+        public static int ReadLengthPrefix(this Stream stream)
+        {
+            var prefix = new byte[4];
+            var read = 0;
+            while (read < prefix.Length)
+            {
+                var count = stream.Read(prefix, read, prefix.Length - read);
+                if (count <= 0)
+                    throw new EndOfStreamException("The stream ended before its length prefix");
+                read += count;
+            }
+            return BitConverter.ToInt32(prefix, 0);
+        }
+
+        /// <summary>The bytes of the stream from its position to its end, read chunkSize at a time; no more than maxLength.</summary>
+        public static byte[] ReadBytesByChunks(this Stream stream, int chunkSize, int maxLength)
+        {
+            using (var result = new MemoryStream())
+            {
+                var buffer = new byte[chunkSize];
+                int count;
+                while (result.Length < maxLength
+                       && (count = stream.Read(buffer, 0, (int)Math.Min(chunkSize, maxLength - result.Length))) > 0)
+                    result.Write(buffer, 0, count);
+                return result.ToArray();
+            }
+        }
+    }
+}
