@@ -83,3 +83,12 @@ namespace Common
         List<string> ChooseFiles(bool multiselect, string filter = null);
     }
 }
+
+namespace Common
+{
+    /// <summary>An object that can tell whether it still holds its default state.</summary>
+    public interface IHasIsDefault
+    {
+        bool IsDefault();
+    }
+}

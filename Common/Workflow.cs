@@ -12,7 +12,8 @@ namespace Common
         private static readonly Dictionary<Type, object> instances = new Dictionary<Type, object>();
         private static readonly object sync = new object();
 
-        public static IEventAggregator EventAggregator { get; } = new EventAggregator();
+        /// <summary>The program's event aggregator (the one given to <see cref="CommonModule.Initialize"/>, if any).</summary>
+        public static IEventAggregator EventAggregator { get; internal set; } = new EventAggregator();
 
         /// <summary>Registers the instance that <see cref="Get{T}"/> gives for T from now on.</summary>
         public static T RegisterInstance<T>(T instance)

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
 
-namespace Common
+namespace Common.Helpers
 {
     public static class ClipboardHelper
     {
