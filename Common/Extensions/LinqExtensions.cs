@@ -136,6 +136,15 @@ namespace Common
             return toRemove.Count;
         }
 
+        /// <summary>Removes the items that match from the collection; returns how many were removed.</summary>
+        public static int Remove<T>(this ICollection<T> collection, Func<T, bool> match)
+        {
+            var toRemove = collection.Where(match).ToList();
+            foreach (var item in toRemove)
+                collection.Remove(item);
+            return toRemove.Count;
+        }
+
         /// <summary>Removes the item when the collection holds it; returns whether it did.</summary>
         public static bool RemoveIfExists<T>(this ICollection<T> collection, T item)
         {

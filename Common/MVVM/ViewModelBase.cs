@@ -16,6 +16,9 @@ namespace Common
         {
             Parent = null;
         }
+
+        /// <summary>The model with the view model's state written into it, for callers that do not know its type.</summary>
+        public abstract object GetModelBase();
     }
 
     /// <summary>
@@ -47,6 +50,11 @@ namespace Common
         public TModel GetModel()
         {
             return OnUpdateModel(GetModel(Model));
+        }
+
+        public override object GetModelBase()
+        {
+            return GetModel();
         }
 
         /// <summary>Called with the model that GetModel has written; derived view models follow it up here.</summary>

@@ -54,6 +54,10 @@ namespace Gurock.SmartInspect
 
         public void LeaveMethod(string methodName) => Send(Level.Message, "Leave: " + methodName);
 
+        public void EnterThread(string threadName) => Send(Level.Message, "Enter thread: " + threadName);
+
+        public void LeaveThread(string threadName) => Send(Level.Message, "Leave thread: " + threadName);
+
         public void LogString(string name, string value) => Send(Level.Message, name + " = \"" + value + "\"");
 
         public void LogInt(string name, int value) => Send(Level.Message, name + " = " + value);
