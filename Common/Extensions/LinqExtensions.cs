@@ -55,6 +55,26 @@ namespace Common
             return best;
         }
 
+        /// <summary>The item with the largest key; default(T) for no items.</summary>
+        public static T WithMaxValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var comparer = Comparer<TKey>.Default;
+            var found = false;
+            T best = default(T);
+            TKey bestKey = default(TKey);
+            foreach (var item in items)
+            {
+                var k = key(item);
+                if (!found || comparer.Compare(k, bestKey) > 0)
+                {
+                    best = item;
+                    bestKey = k;
+                    found = true;
+                }
+            }
+            return best;
+        }
+
         /// <summary>The items as text, each through the selector (ToString when none), joined by the separator.</summary>
         public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector = null, string separator = "")
         {

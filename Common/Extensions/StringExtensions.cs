@@ -6,6 +6,15 @@ using System.Windows.Media;
 
 namespace Common
 {
+    public static class CharExtensions
+    {
+        public static bool IsNonZeroDigit(this char c) => c >= '1' && c <= '9';
+
+        public static bool IsPointOrComma(this char c) => c == '.' || c == ',';
+
+        public static bool IsDigitPointOrComma(this char c) => char.IsDigit(c) || c.IsPointOrComma();
+    }
+
     public static class StringExtensions
     {
         /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name (from <see cref="BrushCache.Default"/>).</summary>
@@ -37,6 +46,34 @@ namespace Common
         {
             var index = value.IndexOf(marker, StringComparison.Ordinal);
             return index < 0 ? string.Empty : value.Substring(index + marker.Length);
+        }
+
+        /// <summary>The text after the last occurrence of <paramref name="marker"/>; "" when it does not occur.</summary>
+        public static string FromLastToEnd(this string value, string marker)
+        {
+            var index = value.LastIndexOf(marker, StringComparison.Ordinal);
+            return index < 0 ? string.Empty : value.Substring(index + marker.Length);
+        }
+
+        /// <summary>The text without its first line.</summary>
+        public static string RemoveFirstStroke(this string value)
+        {
+            var index = value.IndexOf('\n');
+            return index < 0 ? string.Empty : value.Substring(index + 1);
+        }
+
+        /// <summary>Whether the text ends with a digit (a table name numbered at its end).</summary>
+        public static bool EndsWithInteger(this string value)
+        {
+            return !string.IsNullOrEmpty(value) && char.IsDigit(value[value.Length - 1]);
+        }
+
+        /// <summary>Black or white, whichever reads better on the colour given (by its brightness).</summary>
+        public static SolidColorBrush ToContrastBrush(this string color)
+        {
+            var c = color.ToBrush().Color;
+            var brightness = (0.299 * c.R + 0.587 * c.G + 0.114 * c.B) / 255;
+            return brightness > 0.5 ? Brushes.Black : Brushes.White;
         }
 
         /// <summary>The text between the first <paramref name="first"/> (searched from startIndex) and the next
