@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 
 namespace ZenreVex.Common {
-    public class AlignmentDialogChangedEventArgs : EventArgs {
+    public partial class AlignmentDialogChangedEventArgs : EventArgs {
 		public VerticalAlignment VerticalAlignment;
 		public HorizontalAlignment HorizontalAlignment;
     }

@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Content of an Ok/Cancel dialog that decides whether Ok can be pressed
+    /// </summary>
+    public interface IOkCancelDialogContent
+    {
+        bool OkCanExecute();
+    }
+}
