@@ -6,7 +6,7 @@ namespace ZenreVex.Common
 {
     [ProtoContract]
     [Serializable]
-    public class TableSize : IEquatable<TableSize>
+    public partial class TableSize : IEquatable<TableSize>
     {
         private int _rows;
         private int _columns;

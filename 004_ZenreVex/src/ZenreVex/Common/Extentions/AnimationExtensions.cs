@@ -7,7 +7,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-    public static class AnimationExtensions
+    public static partial class AnimationExtensions
     {
         public static void AnimateBackground(this UIElement el, Brush to, int durationMs = 300)
         {

@@ -9,7 +9,7 @@ namespace ZenreVex.Common
     using System.Windows.Controls;
 
     [ProtoContract]
-    public class ColumnInfo
+    public partial class ColumnInfo
     {
         [ProtoMember(1)]
         public string ColumnId;
