@@ -12,5 +12,15 @@ namespace ZenreVex.Model
         public Range Range;
         [ProtoMember(2)]
         public string Color;
+
+        public ColorRange()
+        {
+        }
+
+        public ColorRange(double left, double right, string color)
+        {
+            Range = new Range(left, right);
+            Color = color;
+        }
     }
 }

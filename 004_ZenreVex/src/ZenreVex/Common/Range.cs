@@ -65,6 +65,11 @@ namespace ZenreVex.Common
         /// </summary>
         public bool IsOverlappedBy(Range range) => range.Overlaps(this);
 
+        /// <summary>
+        /// Distance from value to the nearest point of the range, 0 inside it
+        /// </summary>
+        public double AbsDistanceTo(double value) => value < Left ? Left - value : value > Right ? value - Right : 0;
+
         public Range Divide(double divider) => new Range(Left / divider, Right / divider);
 
         public Range Clone() => new Range(Left, Right);

@@ -13,6 +13,7 @@ namespace ZenreVex.ParseAndProcess
         public double? Rake;
         public double? Bounty;
         public bool HasBounty;
+        public bool IsFreeroll;
         public Currencies? Currency;
         public TournamentSpeedTypes? SpeedType;
         public bool? IsDoubleOrNothing;
@@ -20,5 +21,10 @@ namespace ZenreVex.ParseAndProcess
         public bool? IsSpinNGo;
         public string UniqueTournamentName;
         public SpecialTournamentInfo SpecialTournamentInfo;
+
+        /// <summary>
+        /// BuyIn + Rake
+        /// </summary>
+        public double BuyInWithRake => (BuyIn ?? 0) + (Rake ?? 0);
     }
 }
