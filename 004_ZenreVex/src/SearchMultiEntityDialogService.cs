@@ -6,7 +6,6 @@ using ZenreVex.Editor.ViewModel;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.Properties;
-using JalriVo.Common.Interface;
 using System.Windows.Controls;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;

@@ -3,7 +3,6 @@ using Common;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.Properties;
-using JalriVo.Common.Interface;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Common

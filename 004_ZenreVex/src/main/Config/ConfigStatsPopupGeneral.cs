@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Common;
 using PokerCom;
-using JalriVo.Common.HUD;
 
 using ProtoBuf;
 using ZenreVex.Common.Validation;
