@@ -17,6 +17,14 @@ namespace Common
             dictionary[key] = value;
         }
 
+        /// <summary>Adds the value under the key unless the key is there already; returns whether it added.</summary>
+        public static bool AddIfNotExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            if (dictionary.ContainsKey(key)) return false;
+            dictionary.Add(key, value);
+            return true;
+        }
+
         /// <summary>The value under the key; a new one is made and stored when there is none.</summary>
         public static TValue GetOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : new()
         {
@@ -46,6 +54,15 @@ namespace Common
         public static bool RemoveIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
         {
             return dictionary.ContainsKey(key) && dictionary.Remove(key);
+        }
+
+        /// <summary>Removes the entries that match; returns how many were removed.</summary>
+        public static int RemoveAll<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, Func<KeyValuePair<TKey, TValue>, bool> match)
+        {
+            var keys = dictionary.Where(match).Select(p => p.Key).ToList();
+            foreach (var key in keys)
+                dictionary.Remove(key);
+            return keys.Count;
         }
 
         /// <summary>Removes the first entry holding the value; returns whether there was one.</summary>
