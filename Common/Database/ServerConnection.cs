@@ -16,6 +16,18 @@ namespace Common
         [ProtoMember(3)] public string User = "postgres";
         [ProtoMember(4)] public string Password = "dbpass";
 
+        /// <summary>The same server as the same user: host (any case), port, user and password alike.</summary>
+        public override bool Equals(object obj)
+        {
+            return obj is ServerConnection other && string.Equals(Host, other.Host, StringComparison.OrdinalIgnoreCase)
+                && Port == other.Port && User == other.User && Password == other.Password;
+        }
+
+        public override int GetHashCode()
+        {
+            return (Host?.ToLowerInvariant().GetHashCode() ?? 0) ^ Port ^ (User?.GetHashCode() ?? 0);
+        }
+
         public override string ToString()
         {
             return $"{User}@{Host}:{Port}";

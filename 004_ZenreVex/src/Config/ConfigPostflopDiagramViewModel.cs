@@ -13,6 +13,11 @@ namespace ZenreVex.Config
 {
     public class ConfigPostflopDiagramViewModel : ConfigViewModelBase<ConfigPostflopDiagram>
     {
+        public ConfigPostflopDiagramViewModel(ConfigPostflopDiagram model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private bool m_IsVertical;
         private bool m_ShowPercents;
         private bool m_ShowHandsCount;

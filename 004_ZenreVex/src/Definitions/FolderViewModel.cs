@@ -6,6 +6,11 @@ namespace ZenreVex.Config
 {
 	public class FoldersListViewModel : ZenreVex.Common.ListViewModel<FolderModel, FolderViewModel>
 	{
+		public FoldersListViewModel(System.Collections.Generic.List<FolderModel> model = null, ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null)
+			: base(model, undoRedoManager)
+		{
+		}
+
 		public override void OnAddNewItemExecute()
 		{
 			var result = Workflow.Get<IFileDialogs>().ChooseDirectory();

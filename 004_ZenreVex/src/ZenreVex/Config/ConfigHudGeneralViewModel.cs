@@ -6,6 +6,11 @@ namespace ZenreVex.Config
 {
 	public class ConfigHudGeneralViewModel : ConfigViewModelBase<ConfigHudGeneral>
 	{
+		public ConfigHudGeneralViewModel(ConfigHudGeneral model, bool setModel = true, object parent = null)
+			: base(model, setModel, parent)
+		{
+		}
+
 		public override void SetModel(ConfigHudGeneral model)
 		{
 			MinScaleRatio = model.MinHudScaleRatio;

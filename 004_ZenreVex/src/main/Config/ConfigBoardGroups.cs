@@ -15,6 +15,11 @@ namespace ZenreVex.Config
 {
     public class ConfigBoardGroupsViewModel : ConfigViewModelBase<ConfigBoardGroups>
     {
+        public ConfigBoardGroupsViewModel(ConfigBoardGroups model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private AvailableFilterGroupsViewModel availableGroups;
         private SelectedFilterGroupsViewModel flopGroups;
         private SelectedFilterGroupsViewModel turnGroups;

@@ -7,6 +7,11 @@ namespace ZenreVex.Config
 {
 	public class ConfigCurrenciesViewModel : ConfigViewModelBase<ConfigCurrencies>
 	{
+		public ConfigCurrenciesViewModel(ConfigCurrencies model, bool setModel = true, object parent = null)
+			: base(model, setModel, parent)
+		{
+		}
+
 		private List<Currencies> _availableCurrencies;
 		private double _euroToUsdRatio;
 		private double _poundToUsdRatio;

@@ -6,6 +6,11 @@ namespace ZenreVex.Config
 {
 	public class PreflopRangeGroupsListViewModel : ListViewModel<PreflopRangeGroup, PreflopRangeGroupViewModel>
 	{
+		public PreflopRangeGroupsListViewModel(System.Collections.Generic.List<PreflopRangeGroup> model = null, ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null)
+			: base(model, undoRedoManager)
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnAddNewItemExecute()
 		{

@@ -9,6 +9,11 @@ namespace ZenreVex.Config
 {
     public class ConfigNotesViewModel : ConfigViewModelBase<ConfigNotes>
     {
+        public ConfigNotesViewModel(ConfigNotes model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private ColorPickerViewModel _NotesForeground;
         private double _DateFontSize;
         private ColorPickerViewModel _DateForeground;

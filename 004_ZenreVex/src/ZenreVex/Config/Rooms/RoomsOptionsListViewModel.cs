@@ -9,6 +9,11 @@ namespace ZenreVex.Config
 {
     public class RoomsOptionsListViewModel : ListViewModel<RoomOptions, RoomOptionsViewModel>
     {
+        public RoomsOptionsListViewModel(System.Collections.Generic.List<RoomOptions> model = null, ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null)
+            : base(model, undoRedoManager)
+        {
+        }
+
         #region Methods
 
         #region Public

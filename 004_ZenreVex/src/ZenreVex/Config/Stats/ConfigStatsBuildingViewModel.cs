@@ -9,6 +9,11 @@ namespace ZenreVex.Config
 {
     public class ConfigStatsBuildingViewModel : ConfigViewModelBase<ConfigStatsBuilding>
     {
+        public ConfigStatsBuildingViewModel(ConfigStatsBuilding model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         #region Fields
 
         private List<int> availableSessionBreaks;

@@ -7,6 +7,11 @@ namespace ZenreVex.DataView
 
     public class ConfigHandPlotViewModel : ConfigViewModelBase<ConfigHandPlot>
     {
+        public ConfigHandPlotViewModel(ConfigHandPlot model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private bool _showStats;
         private bool _hideNicknames;
         private int _fontSize;

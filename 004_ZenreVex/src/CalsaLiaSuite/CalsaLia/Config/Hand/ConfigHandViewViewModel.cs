@@ -14,6 +14,11 @@ namespace ZenreVex.Config
 {
     public class ConfigHandViewViewModel : ConfigViewModelBase<ConfigHandView>
     {
+        public ConfigHandViewViewModel(ConfigHandView model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private List<double> availableFontSizes;
         private List<double> availableCardSizes;
 

@@ -45,6 +45,11 @@ namespace ZenreVex.Config
 
     public class BetSizingListViewModel : ListViewModel<BetSizingOption, BetSizingOptionViewModel>
     {
+        public BetSizingListViewModel(List<BetSizingOption> model = null, ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManager = null)
+            : base(model, undoRedoManager)
+        {
+        }
+
         public override bool AddNewItemCanExecute()
         {
             return base.AddNewItemCanExecute() && Items.Count < 63;

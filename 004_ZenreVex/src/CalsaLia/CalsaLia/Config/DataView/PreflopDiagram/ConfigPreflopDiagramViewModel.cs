@@ -6,6 +6,11 @@ namespace ZenreVex.Config
 {
     public class ConfigPreflopDiagramViewModel : ConfigViewModelBase<ConfigPreflopDiagram>
     {
+        public ConfigPreflopDiagramViewModel(ConfigPreflopDiagram model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        {
+        }
+
         private bool _displayAlternativeRangeInHUD;
         private bool _displayAlternativeRangeInPopups;
         private bool _displayAlternativeRangeInStatInfo;
