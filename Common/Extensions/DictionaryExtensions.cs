@@ -35,6 +35,12 @@ namespace Common
             list.Add(value);
         }
 
+        /// <summary>Appends the text to the one under the key, or puts it there when there is none.</summary>
+        public static void AddOrAddToStr<TKey>(this IDictionary<TKey, string> dictionary, TKey key, string value)
+        {
+            dictionary[key] = dictionary.TryGetValue(key, out var text) ? text + value : value;
+        }
+
         public static void AddOrInsertToList<TKey, TValue>(this IDictionary<TKey, List<TValue>> dictionary, TKey key, int index, TValue value)
         {
             if (!dictionary.TryGetValue(key, out var list))

@@ -29,5 +29,51 @@ namespace Common
             }
             return -1;
         }
+
+        /// <summary>The item with the greatest key; default(T) for no items.</summary>
+        public static T WithMaxValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var comparer = Comparer<TKey>.Default;
+            var found = false;
+            T best = default(T);
+            TKey bestKey = default(TKey);
+            foreach (var item in items)
+            {
+                var k = key(item);
+                if (!found || comparer.Compare(k, bestKey) > 0)
+                {
+                    best = item;
+                    bestKey = k;
+                    found = true;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>The smallest value of the selector over the items; default(TResult) for no items.</summary>
+        public static TResult MinOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).DefaultIfEmpty().Min();
+        }
+
+        /// <summary>
+        /// All the items in a circle, starting after the first one that matches and ending with it
+        /// (the players in turn after one of them); none when no item matches.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAllFromItem<T>(this IList<T> items, Func<T, bool> predicate)
+        {
+            var index = IndexOf(items, predicate);
+            if (index < 0)
+                yield break;
+            for (var i = 1; i <= items.Count; i++)
+                yield return items[(index + i) % items.Count];
+        }
+
+        /// <summary>The item before the given one in the list; default(T) when it is the first or not in the list.</summary>
+        public static T PreviousTo<T>(this IList<T> items, T item)
+        {
+            var index = items.IndexOf(item);
+            return index > 0 ? items[index - 1] : default(T);
+        }
     }
 }

@@ -6,6 +6,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Hud;
 using ZenreVex.Poker;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 
 namespace ZenreVex.ParseAndProcess
 {
@@ -306,7 +307,7 @@ namespace ZenreVex.ParseAndProcess
             TableNumber = parsedData.TableNumber;
             CapAmount = BBAmount * 20;
 
-            Players = parsedData.PlayersParseData.ToList(player => new PlayerInHand(player));
+            Players = parsedData.PlayersParseData.ToList(PlayerInHand.FromParsedData);
             StreetDatas = parsedData.StreetsParseData.ToList(s => new StreetData(s));
             HasHero = parsedData.HeroName != null;
             Heroname = parsedData.HeroName;

@@ -9,7 +9,7 @@ using JalriVo;
 
 namespace ZenreVex.ParseAndProcess
 {
-    public class PlayerInHand : IEquatable<string>
+    public partial class PlayerInHand : IEquatable<string>
     {
         #region Properties
 
@@ -325,17 +325,17 @@ namespace ZenreVex.ParseAndProcess
 
         public void LogInitialState(Gurock.SmartInspect.Session ses)
         {
-            ses.LogObjectByAttrtibutes(Nickname + "[Initial]", this, typeof(Initial));
+            ses.LogObjectByAttrtibutes(Nickname + "[Initial]", this, typeof(InitialAttribute));
         }
 
         public void LogDynamicState(Gurock.SmartInspect.Session ses)
         {
-            ses.LogObjectByAttrtibutes(Nickname, this, typeof(Dynamic));
+            ses.LogObjectByAttrtibutes(Nickname, this, typeof(DynamicAttribute));
         }
 
         public void LogFinalState(Gurock.SmartInspect.Session ses)
         {
-            ses.LogObjectByAttrtibutes(Nickname, this, typeof(Final));
+            ses.LogObjectByAttrtibutes(Nickname, this, typeof(FinalAttribute));
         }
 
         public void LogFullObject(Session ses)

@@ -136,7 +136,7 @@ namespace ZenreVex.ParseAndProcess
                 hand.IsPotLimit = startHand.IsPotLimit;
                 hand.ButtonSeatNmb = startHand.FindDealer()?.SeatNmb ?? 0;
                 hand.HasHero = startHand.HasHero;
-                hand.Players = startHand.Seats.Select(x => PlayerInHand.FromSeatInfoLive(x)).ToList();
+                hand.Players = startHand.Seats.Select(x => PlayerInHand.FromPlayerInfoLive(x)).ToList();
             }
             hand.GameTypeOption = GameTypeHelper.GetGameTypeOption(hand) ?? GameTypeOption.Unrecognized;
             if (startHand.HasHero)

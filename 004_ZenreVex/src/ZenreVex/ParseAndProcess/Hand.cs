@@ -8,6 +8,7 @@ using ZenreVex.Database;
 using ZenreVex.Hud;
 using ZenreVex.Model;
 using ZenreVex.Poker;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 
 namespace ZenreVex.ParseAndProcess
 {

@@ -235,7 +235,7 @@ namespace ZenreVex.ParseAndProcess
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LogInitialState(Session ses)
         {
-            ses.LogObjectByAttrtibutes("hand[Initial]", this, typeof(IgnoredFieldAttribute));
+            ses.LogObjectByAttrtibutes("hand[Initial]", this, typeof(InitialAttribute));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -99,7 +99,7 @@ namespace ZenreVex.Poker
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PreflopActionRows ToPreflopActionRow(string actionStamp)
+        public static PreflopActionRows ToPreflopActionRow(this string actionStamp)
         {
             PreflopActionRows result;
 
@@ -123,7 +123,7 @@ namespace ZenreVex.Poker
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PostflopActionRows ToPostflopActionRow(string actionStamp)
+        public static PostflopActionRows ToPostflopActionRow(this string actionStamp)
         {
             PostflopActionRows result;
 
