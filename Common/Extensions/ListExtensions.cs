@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Common
+{
+    public static class ListExtensions
+    {
+        /// <summary>The items, each through the selector, as a list.</summary>
+        public static List<TResult> ToList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).ToList();
+        }
+
+        /// <summary>The items that match, as a list (a bool lambda filters rather than selects).</summary>
+        public static List<T> ToList<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            return items.Where(predicate).ToList();
+        }
+
+        /// <summary>The index of the first item that matches; -1 when none does.</summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            var index = 0;
+            foreach (var item in items)
+            {
+                if (predicate(item)) return index;
+                index++;
+            }
+            return -1;
+        }
+
+        /// <summary>The item with the greatest key; default(T) for no items.</summary>
+        public static T WithMaxValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var comparer = Comparer<TKey>.Default;
+            var found = false;
+            T best = default(T);
+            TKey bestKey = default(TKey);
+            foreach (var item in items)
+            {
+                var k = key(item);
+                if (!found || comparer.Compare(k, bestKey) > 0)
+                {
+                    best = item;
+                    bestKey = k;
+                    found = true;
+                }
+            }
+            return best;
+        }
+
+        /// <summary>The smallest value of the selector over the items; default(TResult) for no items.</summary>
+        public static TResult MinOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).DefaultIfEmpty().Min();
+        }
+
+        /// <summary>
+        /// All the items in a circle, starting after the first one that matches and ending with it
+        /// (the players in turn after one of them); none when no item matches.
+        /// </summary>
+        public static IEnumerable<T> EnumerateAllFromItem<T>(this IList<T> items, Func<T, bool> predicate)
+        {
+            var index = IndexOf(items, predicate);
+            if (index < 0)
+                yield break;
+            for (var i = 1; i <= items.Count; i++)
+                yield return items[(index + i) % items.Count];
+        }
+
+        /// <summary>The item before the given one in the list; default(T) when it is the first or not in the list.</summary>
+        public static T PreviousTo<T>(this IList<T> items, T item)
+        {
+            var index = items.IndexOf(item);
+            return index > 0 ? items[index - 1] : default(T);
+        }
+    }
+}
