@@ -68,34 +68,6 @@ namespace Common
         public T Value { get; set; }
     }
 
-    /// <summary>An equality comparer of T by a key taken from each item (and a hash code, taken from the key when
-    /// no function is given). With nullsEqual two null items are equal.</summary>
-    public class ComparerLamda<T> : IEqualityComparer<T>
-    {
-        private readonly Func<T, object> key;
-        private readonly Func<T, int> hashCode;
-        private readonly bool nullsEqual;
-
-        public ComparerLamda(Func<T, object> key, Func<T, int> hashCode = null, bool nullsEqual = true)
-        {
-            this.key = key ?? throw new ArgumentNullException(nameof(key));
-            this.hashCode = hashCode;
-            this.nullsEqual = nullsEqual;
-        }
-
-        public bool Equals(T x, T y)
-        {
-            if (x == null || y == null) return x == null && y == null && nullsEqual;
-            return object.Equals(key(x), key(y));
-        }
-
-        public int GetHashCode(T obj)
-        {
-            if (obj == null) return 0;
-            return hashCode != null ? hashCode(obj) : key(obj)?.GetHashCode() ?? 0;
-        }
-    }
-
     /// <summary>A span of time from Start to End (both included).</summary>
     public class DateRange
     {

@@ -5,16 +5,6 @@ using Microsoft.Win32;
 
 namespace Common
 {
-    /// <summary>Lets the user choose folders and files; each gives null when the user cancels.</summary>
-    public interface IFileDialogs
-    {
-        string ChooseDirectory(string initialDirectory = null);
-
-        List<string> ChooseFiles(bool multiselect, string filter = null);
-
-        string ChooseFileToSave(string initialPath, string defaultExtension);
-    }
-
     /// <summary>IFileDialogs through the system's dialogs.</summary>
     public class FileDialogs : IFileDialogs
     {
