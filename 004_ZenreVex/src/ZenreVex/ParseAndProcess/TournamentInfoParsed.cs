@@ -13,7 +13,6 @@ namespace ZenreVex.ParseAndProcess
         public double? Rake;
         public double? Bounty;
         public bool HasBounty;
-        public bool IsFreeroll;
         public Currencies? Currency;
         public TournamentSpeedTypes? SpeedType;
         public bool? IsDoubleOrNothing;
