@@ -68,7 +68,7 @@ namespace ZenreVex.ParseAndProcess
         public bool? PostedBigBlind { get; set; }
         public bool? PostedBigBlindOutOfQueue { get; set; }
         public bool? PostedSmallBlindOutOfQueue { get; set; }
-        public double? PotWonAtSd { get; set; }
+        public double? PotWonAtSd { get; set; } = 0;
         public bool PostedStraddle { get; set; }
         public double? AmountWon { get; set; }
 

@@ -19,7 +19,6 @@ namespace ZenreVex.ParseAndProcess
         public bool? IsDoubleOrNothing;
         public bool? IsShootout;
         public bool? IsSpinNGo;
-        public bool? IsFreeroll;
         public string UniqueTournamentName;
         public SpecialTournamentInfo SpecialTournamentInfo;
 
