@@ -295,9 +295,9 @@ namespace ZenreVex.Import
         }
     }
 
-    public class SaveHandLightServiceCopyIn : PgCopyIn<HandLightParseResult>
+    public partial class SaveHandLightServiceCopyIn : PgCopyIn<HandLightParseResult>
     {
-        private readonly string bundle;
+        private readonly int bundle;
 
         private static readonly string charToRemove;
 

@@ -3,13 +3,12 @@ using System.Runtime.CompilerServices;
 using Common;
 
 using ZenreVex.DataModel;
-using ZenreVex.StatisticCalculator;
 
 using NpgsqlTypes;
 
 
 namespace ZenreVex.Import {
-    public class SavePsdCachePartialCopyIn : PgCopyIn<PlayerStatisticsData> {
+    public partial class SavePsdCachePartialCopyIn : PgCopyIn<PlayerStatisticsData> {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void WriteIntoStream(PlayerStatisticsData psd, Npgsql.NpgsqlBinaryImporter writer) {

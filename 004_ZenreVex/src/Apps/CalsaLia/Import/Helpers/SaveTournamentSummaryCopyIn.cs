@@ -6,9 +6,9 @@ using NpgsqlTypes;
 
 namespace ZenreVex.Import
 {
-    public class SaveTournamentSummaryCopyIn : PgCopyIn<TournamentSummarySaveData>
+    public partial class SaveTournamentSummaryCopyIn : PgCopyIn<TournamentSummarySaveData>
     {
-        private readonly string _uploaderNickname;
+        private readonly int _uploaderNickname;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void WriteIntoStream(TournamentSummarySaveData data, NpgsqlBinaryImporter writer)
