@@ -65,3 +65,12 @@ namespace Common
         void OnVerticalScroll(double extentHeight, double verticalOffset, double viewportHeight);
     }
 }
+
+namespace Common
+{
+    /// <summary>An object that can tell whether it still holds its default state.</summary>
+    public interface IHasIsDefault
+    {
+        bool IsDefault();
+    }
+}
