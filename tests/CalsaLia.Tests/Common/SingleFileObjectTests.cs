@@ -66,6 +66,22 @@ namespace CalsaLia.Tests.Common
         }
 
         [Fact]
+        public void WindowPlacementsAreKeptByWindowTitle()
+        {
+            var positions = new ZenreVex.Common.ConfigWindowsPositions();
+            positions.SetPlacement("Reports", "10,20,800,600");
+            positions.SetPlacement("Replayer", "0,0,640,480");
+            positions.SetPlacement("Reports", "30,40,800,600");
+            positions.Save();
+
+            var loaded = new ZenreVex.Common.ConfigWindowsPositions().Load();
+
+            Assert.Equal("30,40,800,600", loaded.GetPlacement("Reports"));
+            Assert.Equal("0,0,640,480", loaded.GetPlacement("Replayer"));
+            Assert.Null(loaded.GetPlacement("Editor"));
+        }
+
+        [Fact]
         public void CloneIsADeepCopy()
         {
             var config = new ConfigImport { LastMonthsToImport = 2, LastImportDirectory = "a" };
