@@ -8,6 +8,7 @@ using ZenreVex.Import;
 
 namespace CalsaLia.Tests.Common
 {
+    [Collection("Settings folder")]
     public class SingleFileObjectTests : IDisposable
     {
         private readonly string previousDirectory = SingleFileObject.Directory;
