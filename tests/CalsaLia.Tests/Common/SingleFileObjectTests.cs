@@ -8,6 +8,7 @@ using ZenreVex.Import;
 
 namespace CalsaLia.Tests.Common
 {
+    [Collection("Settings folder")]
     public class SingleFileObjectTests : IDisposable
     {
         private readonly string previousDirectory = SingleFileObject.Directory;
@@ -63,6 +64,22 @@ namespace CalsaLia.Tests.Common
             File.WriteAllBytes(defaults.Path, new byte[] { 0xFF, 0xFF, 0xFF });
 
             Assert.Same(defaults, defaults.Load());
+        }
+
+        [Fact]
+        public void WindowPlacementsAreKeptByWindowTitle()
+        {
+            var positions = new ZenreVex.Common.ConfigWindowsPositions();
+            positions.SetPlacement("Reports", "10,20,800,600");
+            positions.SetPlacement("Replayer", "0,0,640,480");
+            positions.SetPlacement("Reports", "30,40,800,600");
+            positions.Save();
+
+            var loaded = new ZenreVex.Common.ConfigWindowsPositions().Load();
+
+            Assert.Equal("30,40,800,600", loaded.GetPlacement("Reports"));
+            Assert.Equal("0,0,640,480", loaded.GetPlacement("Replayer"));
+            Assert.Null(loaded.GetPlacement("Editor"));
         }
 
         [Fact]
