@@ -65,7 +65,7 @@ namespace ZenreVex.Common
                 IsLocked = entity.IsLocked;
                 PackName = entity.PackName;
     ParentFolder = parentFolder;
-                _canEdit = new System.Lazy<bool>(() => ObjectExtentions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this)).EditEntityInSeparateEditor);
+                _canEdit = new System.Lazy<bool>(() => ObjectExtensions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this)).EditEntityInSeparateEditor);
                 CloneCommand = new RelayCommand(CloneEntity);
                 EditCommand = new RelayCommand(EditEntity, CanEditEntity);
             }
@@ -280,12 +280,12 @@ namespace ZenreVex.Common
             {
                 T clonedEntity = Workflow.Get<Factory<T>>().CloneObject(Entity.Name, Entity);
 
-                if (clonedEntity != null && ObjectExtentions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this)).EditEntityInSeparateEditor)
+                if (clonedEntity != null && ObjectExtensions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this)).EditEntityInSeparateEditor)
                     Workflow.Get<IMultiEntityEditorService<T>>().ShowEditor(clonedEntity);
 
                 if (clonedEntity != null)
                 {
-                    var rootFolder=ObjectExtentions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this));
+                    var rootFolder=ObjectExtensions.Cast<MultiEntityRootFolder<T>>(TreeHelper.GetRootFolder(this));
                     rootFolder.ClearSelection();
                     var item =rootFolder.GetTreeItem(clonedEntity);
     item.Select();
