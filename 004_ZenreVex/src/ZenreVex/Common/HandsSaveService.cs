@@ -13,7 +13,7 @@ namespace ZenreVex.Common
 {
   public class HandsSaveService
   {
-    private readonly object locker;
+    private readonly object locker = new object();
 
     public HandsSaveResult SaveHands(
       IEnumerable<Hand> hands,

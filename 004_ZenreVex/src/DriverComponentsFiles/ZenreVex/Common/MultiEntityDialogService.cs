@@ -1,5 +1,3 @@
-using ZenreVex.Common.Views;
-using ZenreVex.Poker.Filters;
 
 namespace ZenreVex.Common
 {
