@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 namespace ZenreVex.Common
 {
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class ConverterAttribute : Attribute
+    public sealed partial class ConverterAttribute : Attribute
     {
         private Type converterType;
 
