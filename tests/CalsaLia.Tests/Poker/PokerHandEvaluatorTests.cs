@@ -109,5 +109,24 @@ namespace CalsaLia.Tests.Poker
             Assert.Equal(13, new PocketCards("AsKh").GetPreflopCellNmb());
             Assert.Equal(168, new PocketCards("2s2h").GetPreflopCellNmb());
         }
+            [Fact]
+        public void HightCardEvaluateCountsOvercardsOfAirOnly()
+        {
+            HighCardEvalRes HighCard(string hero, string board)
+            {
+                var heroCards = Cards(hero);
+                var boardCards = Cards(board);
+                return new HightCardEvaluate(heroCards, PokerHandEvaluator.GetBest5(heroCards.Union(boardCards).ToList()),
+                    PokerHandEvaluator.Evaluate(boardCards)).Evaluate();
+            }
+
+            var twoOvercards = HighCard("AsKd", "9h7c2d");
+            Assert.True(twoOvercards.IsHighCard && twoOvercards.TwoOvercards);
+            Assert.Equal(14, twoOvercards.HighCard.Rank);
+            Assert.True(HighCard("As5d", "Kh9c2d").OneOvercards);
+            Assert.True(HighCard("6s5d", "Kh9c2dJs").NoOvercards);
+            Assert.False(HighCard("Ks9d", "Kh7c2d").IsHighCard);   // a pair is no high card
+            Assert.False(HighCard("3s2d", "KhQcJd9s8h").IsHighCard);   // no hero card plays: the board is the hand
+        }
     }
 }
