@@ -3,7 +3,7 @@ namespace ZenreVex
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.CompilerServices;
-    using Common;
+    using global::Common;
     using global::ZenreVex.Poker;
 
     public class DrawEvaluate_Holdem : IDrawEvaluate
