@@ -1,53 +1,37 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common;
 using Xunit;
-using ZenreVex.Common;
+using ZenreVex.DataView;
+using ZenreVex.Model;
 
 namespace CalsaLia.Tests.ZenreVexCommon
 {
     public class ListViewModelTests
     {
-        public class Note
-        {
-            public string Text;
-        }
-
-        public class NoteViewModel : ViewModelBase<Note>
-        {
-            public NoteViewModel(Note model, bool setModel = true, object parent = null) : base(model, setModel, parent)
-            {
-            }
-
-            public string Text { get; set; }
-
-            public override void SetModel(Note model) => Text = model.Text;
-
-            public override Note GetModel(Note model)
-            {
-                model.Text = Text;
-                return model;
-            }
-        }
-
         [Fact]
-        public void RemovedItemComesBackAtItsPlaceOnUndoAndEditsReachTheModels()
+        public void QuickNotesListUndoesRemoveAndAddAndKeepsEditsOfNotes()
         {
-            var list = new ListViewModel<Note, NoteViewModel>(new List<Note> { new Note { Text = "fish" }, new Note { Text = "reg" }, new Note { Text = "nit" } });
+            var model = new NoteGroupQuickNotes { QuickNotes = new List<QuickNote> { new QuickNote { Text = "fish" }, new QuickNote { Text = "reg" }, new QuickNote { Text = "nit" } } };
+            var settings = new QuickNotesSettingsViewModel(model);
+            var list = settings.QuickNotes;
             var reg = list.Items[1];
-            Assert.Same(list, reg.Parent);
 
             list.RemoveItem(reg);
-            list.AddItem(list.CreateViewModelInstance(new Note { Text = "maniac" }));
-            Assert.Equal(new[] { "fish", "nit", "maniac" }, list.GetModel().Select(x => x.Text));
+            list.OnAddNewItemExecute();
+            list.Items.Last().Text = "maniac";
+            Assert.Equal(new[] { "fish", "nit", "maniac" }, settings.GetModel().QuickNotes.Select(x => x.Text));
 
+            list.OnAddNewItemExecute();
+            Assert.Equal(3, settings.GetModel().QuickNotes.Count); // an empty note is not kept
+
+            list.UndoRedoManager.Undo();
             list.UndoRedoManager.Undo();
             list.UndoRedoManager.Undo();
             reg.Text = "regular";
-            Assert.Equal(new[] { "fish", "regular", "nit" }, list.GetModel().Select(x => x.Text));
+            Assert.Equal(new[] { "fish", "regular", "nit" }, settings.GetModel().QuickNotes.Select(x => x.Text));
 
             list.UndoRedoManager.Redo();
-            Assert.Equal(new[] { "fish", "nit" }, list.GetModel().Select(x => x.Text));
+            Assert.Equal(new[] { "fish", "nit" }, settings.GetModel().QuickNotes.Select(x => x.Text));
         }
     }
 }
