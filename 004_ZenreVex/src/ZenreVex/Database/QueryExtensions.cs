@@ -44,10 +44,10 @@ namespace ZenreVex.Database
 						var hand = null as HandHistoryFromDb;
 						try
 						{
-							hand = new HandHistoryFromDb(
-								(string)reader.Dr[2],
-								reader.Dr[0].ToInt(),
-								(Poker.Rooms)reader.Dr[1].ToInt());
+							hand = new HandHistoryFromDb {
+								Hh = (string)reader.Dr[2],
+								HhDatabaseId = reader.Dr[0].ToInt(),
+								Room = (Poker.Rooms)reader.Dr[1].ToInt() };
 						}
 						catch (Exception e)
 						{
