@@ -8,7 +8,7 @@ namespace ZenreVex.Database
   public class DatabaseDialogServiceService : IDatabaseDialogService
   {
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public DatabaseDialogResult ShowDialog(ServerConnection initialServerConnection, DatabaseTypes allowedDatabaseTypes, string initialDatabase, bool isStartupDialog, bool allowCreateDatabse, IDatabaseFilter iDatabaseFilter = null)
+    public DatabaseDialogResult ShowDialog(ServerConnection initialServerConnection, DatabaseTypes allowedDatabaseTypes, string initialDatabase, bool isStartupDialog = false, bool allowCreateDatabse = false, IDatabaseFilter iDatabaseFilter = null)
     {
       DatabaseDialogViewModel dataContext = new DatabaseDialogViewModel(initialServerConnection, initialDatabase, allowedDatabaseTypes, allowCreateDatabse, isStartupDialog, iDatabaseFilter);
       DatabaseDialogWindow databaseDialogWindow = new DatabaseDialogWindow();
