@@ -27,10 +27,10 @@ namespace ZenreVex.Config
 
         public ICommand ChangeDatabaseCommand => new RelayCommand(() =>
         {
-            var res = Workflow.Get<IDatabaseDialogService>().ShowDialog(ConfigDatabaseConnection.I.ServerConnection, DatabaseTypes.TELVAREL3, DatabaseName, false, true);
+            var res = Workflow.Get<IDatabaseDialogService>().ShowDialog(ConfigDbServer.I.ServerConnection, DatabaseTypes.TELVAREL3, DatabaseName, false, true);
             if (res != null)
             {
-                if (res.DatabaseName != DatabaseName || res.ServerConnection.Host != ConfigDatabaseConnection.I.ServerConnection.Host || res.ServerConnection.Port != ConfigDatabaseConnection.I.ServerConnection.Port)
+                if (res.DatabaseName != DatabaseName || res.ServerConnection.Host != ConfigDbServer.I.ServerConnection.Host || res.ServerConnection.Port != ConfigDbServer.I.ServerConnection.Port)
                 {
                     Process.Start("SwitchDatabase.exe",
                         $"{QuoteArgument(res.ServerConnection.Host)} {QuoteArgument(res.ServerConnection.Port)} {QuoteArgument(res.ServerConnection.User)} {QuoteArgument(res.ServerConnection.Password)} {QuoteArgument(res.DatabaseName)}");
