@@ -14,6 +14,13 @@ namespace ZenreVex.Database
 
         protected int CountAdded;
 
+        /// <param name="saveInterval">the count of added objects at which they are written; 0: only on Execute</param>
+        protected DbOpetationsCash(int saveInterval = 0)
+        {
+            SaveInterval = saveInterval;
+            BulkStr = new StringBuilder();
+        }
+
         public abstract string GetQuery();
 
         public abstract void GetBulkStr(T obj);
