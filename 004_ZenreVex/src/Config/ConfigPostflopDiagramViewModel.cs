@@ -96,9 +96,9 @@ namespace ZenreVex.Config
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetGroupsModel(ConfigPostflopDiagram a_Model)
         {
-            FlopGroups = new SelectedFilterGroupsViewModel(a_Model.FlopGroups.GetEntities().ToList(), new UndoRedoManager(), null);
-            TurnGroups = new SelectedFilterGroupsViewModel(a_Model.TurnGroups.GetEntities().ToList(), new UndoRedoManager(), null);
-            RiverGroups = new SelectedFilterGroupsViewModel(a_Model.RiverGroups.GetEntities().ToList(), new UndoRedoManager(), null);
+            FlopGroups = new SelectedFilterGroupsViewModel(a_Model.FlopGroups.GetEntities<FilterGroup>().ToList(), new UndoRedoManager(), null);
+            TurnGroups = new SelectedFilterGroupsViewModel(a_Model.TurnGroups.GetEntities<FilterGroup>().ToList(), new UndoRedoManager(), null);
+            RiverGroups = new SelectedFilterGroupsViewModel(a_Model.RiverGroups.GetEntities<FilterGroup>().ToList(), new UndoRedoManager(), null);
         }
 
         //===========================================================

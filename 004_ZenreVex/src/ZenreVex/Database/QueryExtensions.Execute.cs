@@ -30,9 +30,12 @@ namespace ZenreVex.Database
 			}
 		}
 
-		/// <summary>The rows of the query, each made by the selector, read as they are enumerated; the running command is put in commandReference, to be cancelled.</summary>
-		public static IEnumerable<T> ExecuteQuery<T>(this string query, Func<NpgsqlDataReader, T> selector, NpgsqlConnection connection = null, ObjectReference<NpgsqlCommand> commandReference = null)
+		/// <summary>The rows of the query, each made by the selector, read as they are enumerated; the running command is put in commandReference, to be cancelled;
+		/// the query, its rows and time are logged at logLevel.</summary>
+		public static IEnumerable<T> ExecuteQuery<T>(this string query, Func<NpgsqlDataReader, T> selector, NpgsqlConnection connection = null, ObjectReference<NpgsqlCommand> commandReference = null, Level logLevel = Level.Verbose)
 		{
+			var stopwatch = Stopwatch.StartNew();
+			int rows = 0;
 			using (var conn = connection ?? ConnectionProvider.GetOpened())
 			using (var command = new NpgsqlCommand(query, conn))
 			{
@@ -42,7 +45,11 @@ namespace ZenreVex.Database
 				{
 					using (var reader = command.ExecuteReader())
 						while (reader.Read())
+						{
+							rows++;
 							yield return selector(reader);
+						}
+					QueryLog.LogObject(logLevel, query, new { Rows = rows, stopwatch.ElapsedMilliseconds });
 				}
 				finally
 				{

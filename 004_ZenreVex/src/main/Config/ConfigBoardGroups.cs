@@ -28,15 +28,15 @@ namespace ZenreVex.Config
         public override void SetModel(ConfigBoardGroups model)
         {
             FlopGroups = new SelectedFilterGroupsViewModel(model.FlopGroups
-                .GetEntities()
+                .GetEntities<FilterGroup>()
                 .NotNull()
                 .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
             TurnGroups = new SelectedFilterGroupsViewModel(model.TurnGroups
-                .GetEntities()
+                .GetEntities<FilterGroup>()
                 .NotNull()
                 .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
             RiverGroups = new SelectedFilterGroupsViewModel(model.RiverGroups
-                .GetEntities()
+                .GetEntities<FilterGroup>()
                 .NotNull()
                 .ToList(), new Common.UndoRedo.Zenmenia.UndoRedoManager(), x => new FilterGroupViewModel(x));
         }
