@@ -8,6 +8,7 @@ using ZenreVex.Import;
 
 namespace CalsaLia.Tests.Common
 {
+    [Collection("Settings")] // tests that set the settings directory, ConfigDbServer or ConnectionProvider run one at a time
     public class SingleFileObjectTests : IDisposable
     {
         private readonly string previousDirectory = SingleFileObject.Directory;

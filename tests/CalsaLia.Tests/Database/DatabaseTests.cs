@@ -9,6 +9,7 @@ namespace CalsaLia.Tests.Database
 {
     // Needs the PostgreSQL server on this machine that ConfigDbServer's defaults name (.ci/run starts it):
     // without it these tests fail.
+    [Collection("Settings")] // tests that set the settings directory, ConfigDbServer or ConnectionProvider run one at a time
     public class DatabaseTests : IDisposable
     {
         private readonly string databaseName = "calsalia_test_" + Guid.NewGuid().ToString("N").Substring(0, 8);

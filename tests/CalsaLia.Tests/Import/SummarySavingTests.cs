@@ -11,6 +11,7 @@ using ZenreVex.Poker;
 namespace CalsaLia.Tests.Import
 {
     // Needs the PostgreSQL server on this machine that ConfigDbServer's defaults name (.ci/run starts it).
+    [Collection("Settings")] // tests that set the settings directory, ConfigDbServer or ConnectionProvider run one at a time
     public class SummarySavingTests : IDisposable
     {
         private readonly string databaseName = "calsalia_import_" + Guid.NewGuid().ToString("N").Substring(0, 8);
