@@ -55,6 +55,26 @@ namespace Common
             return best;
         }
 
+        /// <summary>The item with the largest key; default(T) for no items.</summary>
+        public static T WithMaxValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
+        {
+            var comparer = Comparer<TKey>.Default;
+            var found = false;
+            T best = default(T);
+            TKey bestKey = default(TKey);
+            foreach (var item in items)
+            {
+                var k = key(item);
+                if (!found || comparer.Compare(k, bestKey) > 0)
+                {
+                    best = item;
+                    bestKey = k;
+                    found = true;
+                }
+            }
+            return best;
+        }
+
         /// <summary>The items as text, each through the selector (ToString when none), joined by the separator.</summary>
         public static string AggregateToStr<T>(this IEnumerable<T> items, Func<T, string> selector = null, string separator = "")
         {
@@ -129,6 +149,15 @@ namespace Common
 
         /// <summary>Removes the items that match; returns how many were removed.</summary>
         public static int RemoveAll<T>(this ObservableCollection<T> collection, Func<T, bool> match)
+        {
+            var toRemove = collection.Where(match).ToList();
+            foreach (var item in toRemove)
+                collection.Remove(item);
+            return toRemove.Count;
+        }
+
+        /// <summary>Removes the items that match from the collection; returns how many were removed.</summary>
+        public static int Remove<T>(this ICollection<T> collection, Func<T, bool> match)
         {
             var toRemove = collection.Where(match).ToList();
             foreach (var item in toRemove)
