@@ -4,7 +4,6 @@ using Common;
 using PokerCom;
 
 using ProtoBuf;
-using ZenreVex.Common.Validation;
 using ZenreVex.StatisticPopUp;
 
 namespace ZenreVex.Config
