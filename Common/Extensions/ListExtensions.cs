@@ -30,26 +30,6 @@ namespace Common
             return -1;
         }
 
-        /// <summary>The item with the greatest key; default(T) for no items.</summary>
-        public static T WithMaxValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
-        {
-            var comparer = Comparer<TKey>.Default;
-            var found = false;
-            T best = default(T);
-            TKey bestKey = default(TKey);
-            foreach (var item in items)
-            {
-                var k = key(item);
-                if (!found || comparer.Compare(k, bestKey) > 0)
-                {
-                    best = item;
-                    bestKey = k;
-                    found = true;
-                }
-            }
-            return best;
-        }
-
         /// <summary>The smallest value of the selector over the items; default(TResult) for no items.</summary>
         public static TResult MinOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
         {

@@ -12,21 +12,6 @@ namespace Common
             return c >= '0' && c <= '9';
         }
 
-        public static bool IsNonZeroDigit(this char c)
-        {
-            return c >= '1' && c <= '9';
-        }
-
-        public static bool IsPointOrComma(this char c)
-        {
-            return c == '.' || c == ',';
-        }
-
-        public static bool IsDigitPointOrComma(this char c)
-        {
-            return c.IsDigit() || c.IsPointOrComma();
-        }
-
         /// <summary>Whether the character is a currency sign: $, €, £ or ¥.</summary>
         public static bool IsCurrencyChar(this char c)
         {
@@ -43,13 +28,6 @@ namespace Common
         public static string Remove(this string value, string part)
         {
             return value.Replace(part, string.Empty);
-        }
-
-        /// <summary>The text after the last occurrence of <paramref name="marker"/>; "" when it does not occur.</summary>
-        public static string FromLastToEnd(this string value, string marker)
-        {
-            var index = value.LastIndexOf(marker, StringComparison.Ordinal);
-            return index < 0 ? string.Empty : value.Substring(index + marker.Length);
         }
     }
 }
