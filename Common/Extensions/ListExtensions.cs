@@ -30,7 +30,6 @@ namespace Common
             return -1;
         }
 
-
         /// <summary>The smallest value of the selector over the items; default(TResult) for no items.</summary>
         public static TResult MinOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
         {
