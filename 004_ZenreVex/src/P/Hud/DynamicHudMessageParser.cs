@@ -207,7 +207,7 @@ namespace ZenreVex.Hud
         public double Ante;
         public int TableSize;
         public string Heroname;
-        public List<PlayerMessageData> Players;
+        public List<PlayerMessageData> Players = new List<PlayerMessageData>();
 
         public override string ToString()
         {

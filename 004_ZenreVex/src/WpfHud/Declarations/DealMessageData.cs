@@ -19,7 +19,7 @@ namespace ZenreVex.Hud
 
 
         public Streets Street;
-        public List<Card> NewBoardCards;
+        public List<Card> NewBoardCards = new List<Card>();
 
         public override string ToString()
         {

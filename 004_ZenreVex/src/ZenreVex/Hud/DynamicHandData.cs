@@ -1,10 +1,9 @@
-using ClientServerCommon.Poker;
 
 using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
-	public class DynamicHandData
+	public partial class DynamicHandData
 	{
 		private SideSoftware _sideSoftware;
 

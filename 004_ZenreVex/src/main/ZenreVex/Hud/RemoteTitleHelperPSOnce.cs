@@ -1,14 +1,7 @@
 using ClientServerCommon;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.HandUpdates;
-using ZenreVex.Hud.Tilt;
-using ZenreVex.Hud.Tilt.Statistics;
-using ZenreVex.Hud.ViewFactory;
-using ZenreVex.Hud.ViewModel.Stats;
-using ZenreVex.HudIntegration.Dll;
 using ZenreVex.Import;
-using ZenreVex.IndependentCalculations;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using System;
