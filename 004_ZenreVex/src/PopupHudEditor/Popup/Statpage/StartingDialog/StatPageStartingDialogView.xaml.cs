@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Common;
-using ZenreVex.PopupHudEditor.TableStyles;
 
 namespace ZenreVex.PopupHudEditor
 {
