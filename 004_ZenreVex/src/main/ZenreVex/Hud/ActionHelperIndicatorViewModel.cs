@@ -1,30 +1,12 @@
 using System;
 using Common;
 using ClientServerCommon;
-using ZenreVex.Dal;
-using ZenreVex.CopyEquity;
 using ZenreVex.Import;
-using ZenreVex.Import.Threading;
-using ZenreVex.Hud.ViewModel.Themes;
 using System.Collections.Generic;
-using ZenreVex.Hud.ViewModel;
 using System.Windows;
-using ZenreVex.Hud.CalcNodeValues;
-using ZenreVex.Hud.CalcNodeValues.Nodes;
-using ZenreVex.IndependentCalculations;
 using ZenreVex.Poker;
 using ZenreVex.Common;
-using ZenreVex.DllManager;
-using ZenreVex.Workflow;
-using Client.Common.Analytics;
 using ZenreVex.ParseAndProcess;
-using UserAction = ZenreVex.Import.UserAction;
-using ZenreVex.Hud.ViewFactory;
-using ZenreVex.Hud.Graphics;
-using Microsoft.Practices.Prism.Commands;
-using ZenreVex.CopyEquity.Equilab;
-using ZenreVex.CopyEquity.Pokercruncher;
-using ZenreVex.ActionHelper;
 
 namespace ZenreVex.Hud
 {

@@ -4,7 +4,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class PositionsDialogViewModel : ViewModelBase<Positions>
+    public partial class PositionsDialogViewModel : ViewModelBase<Positions>
     {
         #region Overrides of ViewModelBase<Positions>
 
