@@ -64,6 +64,24 @@ namespace Common
     {
         void OnVerticalScroll(double extentHeight, double verticalOffset, double viewportHeight);
     }
+
+    /// <summary>Shows messages to the user.</summary>
+    public interface IMessageDialogService
+    {
+        void ShowOkDialog(string message);
+
+        MessageBoxResult ShowYesNoCancelDialog(string message, bool withCancel = true);
+    }
+
+    /// <summary>The open, save and folder dialogs; null (or an empty choice) when the user cancels.</summary>
+    public interface IFileDialogs
+    {
+        string ChooseDirectory(string initialDirectory = null);
+
+        string ChooseFileToSave(string initialPath, string extension);
+
+        List<string> ChooseFiles(bool multiselect, string filter = null);
+    }
 }
 
 namespace Common
