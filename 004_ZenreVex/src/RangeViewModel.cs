@@ -8,7 +8,7 @@ using System.Windows.Input;
 
 namespace ZenreVex.Common
 {
-    public class RangeViewModel : ViewModelBase<Range>
+    public partial class RangeViewModel : ViewModelBase<Range>
     {
         private readonly IRangeChangedObserver observer;
         private readonly UndoRedoManager undoRedoManager;

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace ZenreVex.FilterEditor
 {
-    public class ActionRowViewModel : ViewModelBase<ActionRow>, ISelectable
+    public partial class ActionRowViewModel : ViewModelBase<ActionRow>, ISelectable
     {
         #region Private members
 

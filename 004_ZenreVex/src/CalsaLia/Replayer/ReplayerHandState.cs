@@ -21,7 +21,7 @@ namespace ZenreVex.Replayer
             set { _stateIndex = value; }
         }
 
-        public List<ReplayerSeatState> Seats;
+        public List<ReplayerSeatState> Seats = new List<ReplayerSeatState>();
 
         private List<Card> _boardCards;
 

@@ -14,7 +14,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.FilterEditor
 {
-    public class HandStrengthCardCellViewModel : ViewModelBase<HandStrengthCardCell>, ISelectable
+    public partial class HandStrengthCardCellViewModel : ViewModelBase<HandStrengthCardCell>, ISelectable
     {
         public static string ScopesForegroundBrush = "#1AA3C3";
 

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.FilterEditor
 {
-    public class HandStrengthCardOperatorViewModel : ViewModelBase<HandStrengthCardOperator>, ISelectable
+    public partial class HandStrengthCardOperatorViewModel : ViewModelBase<HandStrengthCardOperator>, ISelectable
     {
         private readonly UndoRedoManager undoRedoManager;
         private HandStrengthOperators selectedOperator;

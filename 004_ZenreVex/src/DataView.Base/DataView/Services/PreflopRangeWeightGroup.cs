@@ -5,7 +5,7 @@ using ZenreVex.DataModel;
 
 namespace ZenreVex.DataView.Services
 {
-    public class PreflopRangeWeightGroup
+    public partial class PreflopRangeWeightGroup
     {
         private readonly Range           _toAvgRatioRange;
         public           List<PreflopCellHandsCountInfo> Cells;

@@ -5,7 +5,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView.HandList
 {
-    public class FirstHitePlayerProvider : IFocusedPlayerProvider
+    public partial class FirstHitePlayerProvider : IFocusedPlayerProvider
     {
         private readonly IPlayersProvider _iPlayersProvider;
 

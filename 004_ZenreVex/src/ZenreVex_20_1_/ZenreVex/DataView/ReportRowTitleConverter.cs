@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
-using HUDCommon.Classified.Interfaces.Filters.HandHistory;
 
 namespace ZenreVex.DataView
 {

@@ -11,7 +11,7 @@ using Microsoft.Practices.Prism.Events;
 
 namespace ZenreVex.FilterEditor
 {
-    public class ActionInFilterViewModel : ViewModelBase<ActionInFilter>, ISelectable
+    public partial class ActionInFilterViewModel : ViewModelBase<ActionInFilter>, ISelectable
     {
         bool isFirstConstruct;
 

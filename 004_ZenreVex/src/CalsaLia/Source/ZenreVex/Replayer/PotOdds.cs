@@ -1,11 +1,10 @@
-using ZenreVex.Api;
 using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Replayer
 {
-    public class PotOdds
+    public partial class PotOdds
     {
         #region Attributes
 

@@ -6,7 +6,7 @@ namespace ZenreVex.DataModel
 
     using Poker.Entities;
 
-    public class PreflopCellHandsCountInfo
+    public partial class PreflopCellHandsCountInfo
     {
         public int HandsCount;
         public PreflopRangeCellHoldem Cell;
