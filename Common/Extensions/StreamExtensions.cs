@@ -5,6 +5,20 @@ namespace Common
 {
     public static class StreamExtensions
     {
+        /// <summary>The stream's bytes from its position on, read chunkSize at a time, at most maxBytes.</summary>
+        public static byte[] ReadBytesByChunks(this Stream stream, int chunkSize, int maxBytes)
+        {
+            using (var result = new MemoryStream())
+            {
+                var buffer = new byte[chunkSize];
+                int read;
+                while (result.Length < maxBytes &&
+                       (read = stream.Read(buffer, 0, (int)Math.Min(chunkSize, maxBytes - result.Length))) > 0)
+                    result.Write(buffer, 0, read);
+                return result.ToArray();
+            }
+        }
+
         /// <summary>Writes the bytes after their count, a 4-byte little-endian int (ReadLengthPrefix reads it back).</summary>
         public static void WriteWithLengthPrefix(this Stream stream, byte[] bytes)
         {
@@ -26,20 +40,6 @@ namespace Common
                 read += count;
             }
             return BitConverter.ToInt32(prefix, 0);
-        }
-
-        /// <summary>The bytes of the stream from its position to its end, read chunkSize at a time; no more than maxLength.</summary>
-        public static byte[] ReadBytesByChunks(this Stream stream, int chunkSize, int maxLength)
-        {
-            using (var result = new MemoryStream())
-            {
-                var buffer = new byte[chunkSize];
-                int count;
-                while (result.Length < maxLength
-                       && (count = stream.Read(buffer, 0, (int)Math.Min(chunkSize, maxLength - result.Length))) > 0)
-                    result.Write(buffer, 0, count);
-                return result.ToArray();
-            }
         }
     }
 }

@@ -1,23 +1,25 @@
 namespace JalriVo
 {
     /// <summary>
-    /// A seat at the start of a live hand as the live client reports it.
+    /// A seated player at the start of a hand, as the live client reports it
     /// </summary>
     public class PlayerSeatInfoLive
     {
-        public int SeatNmb { get; set; }
-        public string Nickname { get; set; }
-        public double Stacksize { get; set; }
+        public int SeatNmb;
+        public string Nickname;
+        public double Stacksize;
 
-        /// <summary>The pocket cards as text ("AhJc"); null when unknown.</summary>
-        public string PocketCards { get; set; }
+        /// <summary>
+        /// Hole cards if known, e.g. "AhKd"; null otherwise
+        /// </summary>
+        public string PocketCards;
 
-        public bool IsHero { get; set; }
-        public bool IsDealer { get; set; }
-        public bool PostedSmallBlind { get; set; }
-        public bool PostedBigBlind { get; set; }
-        public bool PostedSmallBlindOutOfQueue { get; set; }
-        public bool PostedBigBlindOutOfQueue { get; set; }
-        public bool PostedStraddle { get; set; }
+        public bool IsHero;
+        public bool IsDealer;
+        public bool PostedSmallBlind;
+        public bool PostedBigBlind;
+        public bool PostedSmallBlindOutOfQueue;
+        public bool PostedBigBlindOutOfQueue;
+        public bool PostedStraddle;
     }
 }
