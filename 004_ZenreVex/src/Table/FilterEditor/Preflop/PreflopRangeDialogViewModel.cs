@@ -12,7 +12,7 @@ using ZenreVex.DataView;
 
 
 namespace ZenreVex.FilterEditor {
-    public class PreflopRangeDialogViewModel : ViewModelBase<bool[]>, ISelectionScope {
+    public partial class PreflopRangeDialogViewModel : ViewModelBase<bool[]>, ISelectionScope {
 
         #region Private Fields
 
@@ -67,7 +67,7 @@ namespace ZenreVex.FilterEditor {
                 bool changed = isFullPreflopRange != value;
                 isFullPreflopRange = value;
                 if (changed)
-                    IsFullChanged();
+                    IsFullChanged?.Invoke();
                 RaisePropertyChanged("IsFullPreflopRange");
             }
         }

@@ -7,7 +7,7 @@ using System.Windows.Media;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerHandListItemViewModel : ObservableObject, IDragSource
+    public partial class ReplayerHandListItemViewModel : ObservableObject, IDragSource
     {
         static Brush _greenBrush;
         static Brush _redBrush;

@@ -4,7 +4,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView.LogicalTree.Helpers
 {
-	public class AssignPopupHelper : IAssignPopupHelper
+	public partial class AssignPopupHelper : IAssignPopupHelper
     {
         private readonly IPopupAssignable _iPopupAssignable;
         private readonly StatisticsViewData _statisticsViewData;
