@@ -4,9 +4,7 @@ namespace ZenreVex.Common
 {
     public sealed partial class ConverterAttribute
     {
-        /// <summary>
-        /// The member is written to the log through an object of converterType.
-        /// </summary>
+        /// <param name="converterType">an ILogConverter that writes the field's value into the log</param>
         public ConverterAttribute(Type converterType)
         {
             ConverterType = converterType;
