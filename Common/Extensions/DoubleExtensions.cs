@@ -31,20 +31,11 @@ namespace Common
             return Math.Abs(value) < epsilon;
         }
 
-        /// <summary>The number with thousands separated by commas: 1234567.5 gives "1,234,567.5".</summary>
-        public static string ToStringWithComma(this double value)
-        {
-            return value.ToString("#,0.##########", CultureInfo.InvariantCulture);
-        }
-
+        /// <summary>The number with thousands separated by commas: 1234567 gives "1,234,567".</summary>
         public static string ToStringWithComma(this int value)
         {
             return value.ToString("#,0", CultureInfo.InvariantCulture);
         }
 
-        public static string ToStringWithComma(this long value)
-        {
-            return value.ToString("#,0", CultureInfo.InvariantCulture);
-        }
     }
 }

@@ -11,7 +11,6 @@ using Common;
 using Gurock.SmartInspect;
 using Common;
 using ZenreVex.Common;
-using KellermanSoftware.CompareNetObjects;
 
 #endregion
 
