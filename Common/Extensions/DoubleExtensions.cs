@@ -36,6 +36,5 @@ namespace Common
         {
             return value.ToString("#,0", CultureInfo.InvariantCulture);
         }
-
     }
 }
