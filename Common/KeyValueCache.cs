@@ -68,24 +68,24 @@ namespace Common
         public T Value { get; set; }
     }
 
-    /// <summary>An equality comparer of T by a key taken from each item (and a hash code, taken from the key when
-    /// no function is given). With nullsEqual two null items are equal.</summary>
-    public class ComparerLamda<T> : IEqualityComparer<T>
+    /// <summary>Compares items of T by a key taken from each: as equal when the keys are equal (with the hash code
+    /// function given, else the key's), and in the keys' order (ascending unless told otherwise).</summary>
+    public class ComparerLamda<T> : IEqualityComparer<T>, IComparer<T>
     {
         private readonly Func<T, object> key;
         private readonly Func<T, int> hashCode;
-        private readonly bool nullsEqual;
+        private readonly bool ascending;
 
-        public ComparerLamda(Func<T, object> key, Func<T, int> hashCode = null, bool nullsEqual = true)
+        public ComparerLamda(Func<T, object> key, Func<T, int> hashCode = null, bool ascending = true)
         {
             this.key = key ?? throw new ArgumentNullException(nameof(key));
             this.hashCode = hashCode;
-            this.nullsEqual = nullsEqual;
+            this.ascending = ascending;
         }
 
         public bool Equals(T x, T y)
         {
-            if (x == null || y == null) return x == null && y == null && nullsEqual;
+            if (x == null || y == null) return x == null && y == null;
             return object.Equals(key(x), key(y));
         }
 
@@ -93,6 +93,13 @@ namespace Common
         {
             if (obj == null) return 0;
             return hashCode != null ? hashCode(obj) : key(obj)?.GetHashCode() ?? 0;
+        }
+
+        public int Compare(T x, T y)
+        {
+            if (x == null || y == null) return x == null ? (y == null ? 0 : -1) : 1;
+            var result = Comparer<object>.Default.Compare(key(x), key(y));
+            return ascending ? result : -result;
         }
     }
 
