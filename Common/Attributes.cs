@@ -21,4 +21,10 @@ namespace Common
 
         public Type ViewModelType { get; }
     }
+
+    /// <summary>Marks a settings class (a SingleFileObject) that is shown among the program's settings.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ConfigAttribute : Attribute
+    {
+    }
 }
