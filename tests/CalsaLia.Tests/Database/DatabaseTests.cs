@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Common;
 using Xunit;
 using ZenreVex.Database;
@@ -17,7 +16,6 @@ namespace CalsaLia.Tests.Database
 
         public DatabaseTests()
         {
-            SingleFileObject.Directory = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", "Config");
             ConfigDbServer.I.IsUsingCustomServer = false;
             ConfigDbServer.I.BundledServerDatabaseName = databaseName;
         }
