@@ -39,6 +39,34 @@ namespace Common
             return index < 0 ? string.Empty : value.Substring(index + marker.Length);
         }
 
+        /// <summary>The text after the last occurrence of <paramref name="marker"/>; "" when it does not occur.</summary>
+        public static string FromLastToEnd(this string value, string marker)
+        {
+            var index = value.LastIndexOf(marker, StringComparison.Ordinal);
+            return index < 0 ? string.Empty : value.Substring(index + marker.Length);
+        }
+
+        /// <summary>The text without its first line.</summary>
+        public static string RemoveFirstStroke(this string value)
+        {
+            var index = value.IndexOf('\n');
+            return index < 0 ? string.Empty : value.Substring(index + 1);
+        }
+
+        /// <summary>Whether the text ends with a digit (a table name numbered at its end).</summary>
+        public static bool EndsWithInteger(this string value)
+        {
+            return !string.IsNullOrEmpty(value) && char.IsDigit(value[value.Length - 1]);
+        }
+
+        /// <summary>Black or white, whichever reads better on the colour given (by its brightness).</summary>
+        public static SolidColorBrush ToContrastBrush(this string color)
+        {
+            var c = color.ToBrush().Color;
+            var brightness = (0.299 * c.R + 0.587 * c.G + 0.114 * c.B) / 255;
+            return brightness > 0.5 ? Brushes.Black : Brushes.White;
+        }
+
         /// <summary>The text between the first <paramref name="first"/> (searched from startIndex) and the next
         /// <paramref name="next"/> after it (to the end when there is no next); null when first does not occur.</summary>
         public static string BetweenFirstAndNext(this string value, string first, string next, int startIndex = 0)
