@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Common;
 using Xunit;
 using ZenreVex.Database;
@@ -42,7 +43,7 @@ namespace CalsaLia.Tests.Database
 
             Assert.True(PgDatabaseHelper.DatabaseExists(databaseName, Server));
             Assert.True(PgDatabaseHelper.TableExists("handhistory", databaseName, Server));
-            Assert.Contains(databaseName, PgDatabaseHelper.GetAllDatabases(Server));
+            Assert.True(PgDatabaseHelper.GetAllDatabases(Server).Contains(databaseName));
 
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
             CreateDatabaseQueries.UpdateDatabase();
