@@ -5,6 +5,21 @@ using Microsoft.Win32;
 
 namespace Common
 {
+    /// <summary>The message boxes of Windows, the default <see cref="IMessageDialogService"/> (registered by CommonModule).</summary>
+    public class MessageBoxDialogService : IMessageDialogService
+    {
+        public void ShowOkDialog(string message)
+        {
+            MessageBox.Show(message, Application.Current?.MainWindow?.Title ?? string.Empty, MessageBoxButton.OK);
+        }
+
+        public MessageBoxResult ShowYesNoCancelDialog(string message, bool withCancel = true)
+        {
+            return MessageBox.Show(message, Application.Current?.MainWindow?.Title ?? string.Empty,
+                withCancel ? MessageBoxButton.YesNoCancel : MessageBoxButton.YesNo, MessageBoxImage.Question);
+        }
+    }
+
     /// <summary>The file and folder dialogs of Windows, the default <see cref="IFileDialogs"/> (registered by CommonModule).</summary>
     public class FileDialogs : IFileDialogs
     {
