@@ -2,7 +2,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
-using ZenreVex.EntityView;
 using ZenreVex.Model;
 using ZenreVex.Properties;
 

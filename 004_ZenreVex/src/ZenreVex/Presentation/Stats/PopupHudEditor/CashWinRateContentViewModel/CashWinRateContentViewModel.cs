@@ -1,5 +1,4 @@
 using ZenreVex.Common;
-using ZenreVex.EntityView;
 using ZenreVex.Model;
 using ZenreVex.Properties;
 

@@ -1,6 +1,5 @@
 using static Common.Workflow;
 using ZenreVex.Common;
-using ZenreVex.EntityView;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
