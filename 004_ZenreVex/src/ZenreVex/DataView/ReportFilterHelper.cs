@@ -5,7 +5,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class ReportFilterHelper
+    public partial class ReportFilterHelper
     {
         private readonly bool _tournamentsMode;
 

@@ -9,7 +9,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class TournamentSession
+    public partial class TournamentSession
     {
         public DateTime DateStarts { get; set; }
 

@@ -9,7 +9,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-	public class CashSession
+	public partial class CashSession
 	{
 		#region Public fields
 

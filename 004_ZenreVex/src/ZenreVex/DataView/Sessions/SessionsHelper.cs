@@ -50,7 +50,8 @@ namespace ZenreVex.DataView
 
 			summary = new SessionsSummary
 			{
-				DateStarts = session0.DateStarts
+				DateStarts = session0.DateStarts,
+				WinningsData = new WinningsData(false, ConfigCurrencies.I.MainCurrency)
 			};
 
 			foreach (var hand in reportHandDatas.Skip(1))

@@ -6,7 +6,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class WinningsData
+    public partial class WinningsData
     {
         private double amountWon;
         private double allinEv;
