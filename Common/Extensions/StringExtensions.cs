@@ -6,15 +6,6 @@ using System.Windows.Media;
 
 namespace Common
 {
-    public static class CharExtensions
-    {
-        public static bool IsNonZeroDigit(this char c) => c >= '1' && c <= '9';
-
-        public static bool IsPointOrComma(this char c) => c == '.' || c == ',';
-
-        public static bool IsDigitPointOrComma(this char c) => char.IsDigit(c) || c.IsPointOrComma();
-    }
-
     public static class StringExtensions
     {
         /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name (from <see cref="BrushCache.Default"/>).</summary>
