@@ -10,7 +10,7 @@ using ZenreVex.Common.SearchDialog;
 
 namespace ZenreVex.Common
 {
-    public class PlayerAliasViewModel : MultiEntityViewModel<PlayerAlias>
+    public partial class PlayerAliasViewModel : MultiEntityViewModel<PlayerAlias>
     {
         public override void SetModel(PlayerAlias model)
         {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Common;
 using Gurock.SmartInspect;
+using ZenreVex.Config;
 using ZenreVex.Model;
 using static Common.Workflow;
 
@@ -29,6 +30,16 @@ namespace ZenreVex.Common
             _directory = directory;
             _extension = extension;
             _binDirectory = binDirectory;
+        }
+
+        /// <summary>
+        /// The repository of T's own folder (under the settings' root), loaded from it
+        /// </summary>
+        public Repository()
+            : this(new SaveLoadObjectProto(), Directories.Root + PathsProvider.GetRelativeDir<T>(), PathsProvider.GetExtension<T>(),
+                Directories.Root + PathsProvider.BinDirectory)
+        {
+            Load();
         }
 
         public List<T> ListObjects { get; } = new List<T>();
