@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Poker;
-using Microsoft.Practices.Prism.Mvvm;
 using System.Windows;
 
 namespace ZenreVex.Config

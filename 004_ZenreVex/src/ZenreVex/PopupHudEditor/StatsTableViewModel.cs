@@ -12,7 +12,6 @@ using Common;
 using ZenreVex.Common.Attributes;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json.Linq;
 using System.Windows.Threading;
 using Common.Helpers;

@@ -3,7 +3,6 @@ using System.Windows;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
-using Microsoft.Practices.Prism.Mvvm;
 
 namespace ZenreVex.Config
 {

@@ -5,7 +5,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Poker;
 
-using Microsoft.Practices.Prism.Commands;
 
 namespace ZenreVex.Config
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Common.Helpers;
 using ZenreVex.Extensions;
 using ZenreVex.PokerMaster;
-using Microsoft.Practices.Prism.Regions;
 
 namespace ZenreVex.License
 {

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Common;
-using Microsoft.Practices.Prism.Modularity;
 
 using ZenreVex.Config;
 using ZenreVex.Model;

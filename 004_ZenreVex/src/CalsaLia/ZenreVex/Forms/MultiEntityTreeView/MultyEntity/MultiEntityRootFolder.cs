@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Model;
-using Microsoft.Practices.Prism.Mvvm;
 
 namespace ZenreVex.Common
 {

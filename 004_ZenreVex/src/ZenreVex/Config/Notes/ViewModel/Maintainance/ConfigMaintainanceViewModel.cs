@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.DataView;
 using ZenreVex.DataView.NoteDataView;
-using Microsoft.Practices.Prism.Mvvm;
 
 namespace ZenreVex.Config
 {

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.PopupHudEditor;
-using Microsoft.Practices.Prism.Commands;
 
 namespace ZenreVex.Model
 {
