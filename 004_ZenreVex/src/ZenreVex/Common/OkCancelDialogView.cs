@@ -1,6 +1,6 @@
 namespace ZenreVex.Common
 {
-    public class OkCancelDialogView : DialogView
+    public partial class OkCancelDialogView : DialogView
     {
     }
 }

@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace ZenreVex.Common
+{
+    public partial class OkCancelDialogView
+    {
+        /// <summary>The dialog around the view given (DialogView shows it as its DialogContent).</summary>
+        public OkCancelDialogView(FrameworkElement dialogContent)
+        {
+            DialogContent = dialogContent;
+        }
+    }
+}
