@@ -23,5 +23,14 @@ namespace ZenreVex.Common
             lock (_lock)
                 return _data is T data ? data : default(T);
         }
+
+        /// <summary>
+        /// Whether what was copied is a T (what a paste of a T can take)
+        /// </summary>
+        public static bool HasData<T>()
+        {
+            lock (_lock)
+                return _data is T;
+        }
     }
 }
