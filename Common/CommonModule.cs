@@ -13,7 +13,7 @@ namespace Common
             if (eventAggregator != null)
                 Workflow.EventAggregator = eventAggregator;
             Workflow.RegisterInstance(Workflow.EventAggregator);
-            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageBoxDialogService());
             Workflow.RegisterInstance<IFileDialogs>(new FileDialogs());
         }
     }

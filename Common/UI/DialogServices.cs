@@ -6,7 +6,7 @@ using Microsoft.Win32;
 namespace Common
 {
     /// <summary>The message boxes of Windows, the default <see cref="IMessageDialogService"/> (registered by CommonModule).</summary>
-    public class MessageDialogService : IMessageDialogService
+    public class MessageBoxDialogService : IMessageDialogService
     {
         public void ShowOkDialog(string message)
         {

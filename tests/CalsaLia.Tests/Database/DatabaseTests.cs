@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Linq;
 using Common;
 using Xunit;
 using ZenreVex.Database;
@@ -18,7 +18,6 @@ namespace CalsaLia.Tests.Database
 
         public DatabaseTests()
         {
-            SingleFileObject.Directory = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", "Config");
             ConfigDbServer.I.IsUsingCustomServer = false;
             ConfigDbServer.I.BundledServerDatabaseName = databaseName;
         }
@@ -45,7 +44,7 @@ namespace CalsaLia.Tests.Database
 
             Assert.True(PgDatabaseHelper.DatabaseExists(databaseName, Server));
             Assert.True(PgDatabaseHelper.TableExists("handhistory", databaseName, Server));
-            Assert.Contains(databaseName, PgDatabaseHelper.GetAllDatabases(Server));
+            Assert.True(PgDatabaseHelper.GetAllDatabases(Server).Contains(databaseName));
 
             ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
             CreateDatabaseQueries.UpdateDatabase();
