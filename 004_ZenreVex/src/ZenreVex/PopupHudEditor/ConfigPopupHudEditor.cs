@@ -4,7 +4,7 @@ using Common;
 using ZenreVex.Common;
 using ProtoBuf;
 
-namespace ZenreVex.Config
+namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
     /// What the popup/HUD editor remembers between its openings: the widths and collapsed states of its panels,
