@@ -8,7 +8,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.FilterEditor
 {
-	public class FilterActionTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable, ISelectionScope, IUndoRedoScope
+	public partial class FilterActionTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable, ISelectionScope, IUndoRedoScope
 	{
 		private UndoRedoManager m_undoRedoManager;
 

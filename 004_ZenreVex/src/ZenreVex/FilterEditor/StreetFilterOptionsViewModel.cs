@@ -8,12 +8,11 @@ using static Common.Workflow;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.ViewModel;
 using Action = System.Action;
 
 namespace ZenreVex.FilterEditor
 {
-    public class StreetFilterOptionsViewModel : ViewModelBase<StreetFilterOptions>
+    public partial class StreetFilterOptionsViewModel : ViewModelBase<StreetFilterOptions>
     {
         private readonly UndoRedoManager undoRedoManager;
         private ObservableCollection<ActionRowViewModel> actionRows;

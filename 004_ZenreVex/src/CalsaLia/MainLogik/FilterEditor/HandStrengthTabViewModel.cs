@@ -5,7 +5,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
 {
-	public class HandStrengthTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable, IUndoRedoScope
+	public partial class HandStrengthTabViewModel : global::Common.ViewModelBase<Filter>, ISelectable, IUndoRedoScope
 	{
 		private UndoRedoManager _undoRedoManager;
 		public UndoRedoManager UndoRedoManager

@@ -11,7 +11,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
 {
-    public class HandStrengthExpressionPanelViewModel : ViewModelBase<HandStrengthCard>, ISelectionScope
+    public partial class HandStrengthExpressionPanelViewModel : ViewModelBase<HandStrengthCard>, ISelectionScope
     {
         [UndoRedoTestIgnore]
         readonly UndoRedoManager m_undoRedoManager;

@@ -13,7 +13,7 @@ namespace ZenreVex.FilterEditor
     /// <summary>
     /// Представление группы фильтров
     /// </summary>
-    public class FilterGroupsTabViewModel : ViewModelBase<Filter>, ISelectable, IUndoRedoScope
+    public partial class FilterGroupsTabViewModel : ViewModelBase<Filter>, ISelectable, IUndoRedoScope
     {
 
         #region Properties

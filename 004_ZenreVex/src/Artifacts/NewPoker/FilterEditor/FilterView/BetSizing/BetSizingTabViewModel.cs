@@ -8,7 +8,7 @@ using System.Collections.Specialized;
 
 namespace ZenreVex.FilterEditor
 {
-    public class BetSizingTabViewModel : ViewModelBase<Filter>, ISelectable, IUndoRedoScope
+    public partial class BetSizingTabViewModel : ViewModelBase<Filter>, ISelectable, IUndoRedoScope
     {
         public event Action<BetSizingTabViewModel> Selected = delegate { };
         public UndoRedoManager UndoRedoManager { get; set; }
