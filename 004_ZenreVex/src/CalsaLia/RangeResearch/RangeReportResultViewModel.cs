@@ -14,7 +14,7 @@ using Microsoft.ApplicationInsights;
 
 namespace ZenreVex.RangeResearch
 {
-    public class RangeReportResultViewModel : ObservableObject, ISwitchProfileDialogObserver
+    public partial class RangeReportResultViewModel : ObservableObject, ISwitchProfileDialogObserver
     {
         public readonly RangeReportResult Result;
 

@@ -6,7 +6,7 @@ using ZenreVex.Common;
 
 namespace ZenreVex.RangeResearch
 {
-    public class RangeReportBuildObserver : IRangeReportBuildObserver, IProgressProvider
+    public partial class RangeReportBuildObserver : IRangeReportBuildObserver, IProgressProvider
     {
         private readonly int playersToFindCount;
 

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace ZenreVex.RangeResearch
 {
-    public class RangeReportBuilder
+    public partial class RangeReportBuilder
     {
         private readonly IRangeReportBuildObserver _observer;
         private RangeReportResultData _result;

@@ -7,7 +7,7 @@ using ProtoBuf;
 namespace ZenreVex.RangeResearch
 {
     [ProtoContract]
-    public class RangeReportResultHeader
+    public partial class RangeReportResultHeader
     {
         [ProtoMember(1)] [CanBeNull] public RangeReport Report;
 
