@@ -9,7 +9,7 @@ using ZenreVex.Replayer.Chips;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerSeatViewModel : ObservableObject
+    public partial class ReplayerSeatViewModel : ObservableObject
     {
         public delegate void OnChipsToWinnerAnimated(double wonChips, double wonAmount);
         public delegate void OnExtraChipsAnimated(double deltaChipsAmount, double deltaBetAmount);

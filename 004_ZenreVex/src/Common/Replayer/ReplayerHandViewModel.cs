@@ -13,7 +13,7 @@ using Gurock.SmartInspect;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerHandViewModel : ObservableObject, IReplayerHandNavigationStateProvider, IReplayerHandNavigationObserver
+    public partial class ReplayerHandViewModel : ObservableObject, IReplayerHandNavigationStateProvider, IReplayerHandNavigationObserver
     {
         private Hand _hand;
         private string _nicknameOnPrefferedSeat;
