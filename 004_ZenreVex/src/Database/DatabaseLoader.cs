@@ -61,7 +61,7 @@ namespace ZenreVex
 			{
 				LogSessions.Database.LogException($"Can't start database server on {ConfigDbServer.I.DataDirectory}: {ConfigDbServer.I.ServerConnection.Port}", ex);
 
-				var msgDialog = new MessageDialogService();
+				var msgDialog = new MessageBoxDialogService();
 				msgDialog.ShowOkDialog($"{Properties.MainWindow.CantConnectToBundledPostgres} {Properties.MainWindow.AlsoDeleteFolderMayHelp} {ConfigDbServer.I.DataDirectory}");
 
 				DatabaseDialogResult res = new DatabaseDialogServiceService().ShowDialog(ConfigDbServer.I.CustomServerConnection, DatabaseTypes.TELVAREL3, ConfigDbServer.I.CustomServerDatabaseName ?? "CalsaLia3");
