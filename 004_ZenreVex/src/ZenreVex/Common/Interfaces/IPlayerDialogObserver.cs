@@ -3,7 +3,9 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Common
 {
-    /// <summary>Told which player or alias the user picked in the player dialog.</summary>
+    /// <summary>
+    /// Is told the player or the alias chosen in the player dialog (PlayerDialogViewModel)
+    /// </summary>
     public interface IPlayerDialogObserver
     {
         void OnPlayerSelected(NicknameRoom player);

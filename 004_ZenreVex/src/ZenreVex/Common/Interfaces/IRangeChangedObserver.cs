@@ -1,6 +1,8 @@
 namespace ZenreVex.Common
 {
-    /// <summary>Told when a range edited in a RangeViewModel changes.</summary>
+    /// <summary>
+    /// Is told when the user changed a range (RangeViewModel)
+    /// </summary>
     public interface IRangeChangedObserver
     {
         void OnRangeChanged(Range range);
