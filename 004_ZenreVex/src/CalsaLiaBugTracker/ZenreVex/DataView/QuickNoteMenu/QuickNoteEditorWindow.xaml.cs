@@ -8,6 +8,11 @@ using JalriVo;
 
 namespace ZenreVex.DataView {
   public partial class QuickNotesSettingsWindow : MaterialWindow {
+    public QuickNotesSettingsWindow()
+    {
+      InitializeComponent();
+    }
+
     private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
     {
       DataContext.Cast<QuickNotesSettingsViewModel>().Save();
