@@ -13,7 +13,7 @@ using System.Windows.Threading;
 
 namespace ZenreVex.FilterEditor
 {
-	public class TestFilterViewModel : ObservableObject, IFilterCheckObserver, IParentWindowClosingObserver
+	public partial class TestFilterViewModel : ObservableObject, IFilterCheckObserver, IParentWindowClosingObserver
 	{
 		public static int HandsCountChunk = 50;
 
