@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Common
 {
@@ -27,6 +29,33 @@ namespace Common
             var copy = items.ToArray();
             for (int i = 0; i < n; i++)
                 items[(i + count) % n] = copy[i];
+        }
+
+        /// <summary>The largest value of the selector over the items; default(TResult) for no items.</summary>
+        public static TResult MaxOrDefault<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return items.Select(selector).DefaultIfEmpty().Max();
+        }
+
+        /// <summary>Whether at least count items match (it stops looking once they do).</summary>
+        public static bool CountAtLeast<T>(this IEnumerable<T> items, int count, Func<T, bool> predicate)
+        {
+            if (count <= 0)
+                return true;
+
+            int found = 0;
+            foreach (var item in items)
+            {
+                if (predicate(item) && ++found >= count)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>The item before the last one; default(T) when the list has fewer than two.</summary>
+        public static T PrevLast<T>(this IList<T> items)
+        {
+            return items.Count >= 2 ? items[items.Count - 2] : default(T);
         }
     }
 }
