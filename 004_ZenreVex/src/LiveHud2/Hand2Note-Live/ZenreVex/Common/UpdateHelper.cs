@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics;
 using System.Net.Sockets;
 using Common;
-using Common.Entities;
 using Gurock.SmartInspect;
 using ClientServerCommon;
 using Common;
