@@ -170,5 +170,66 @@ namespace Common
         {
             return collection.Contains(item) && collection.Remove(item);
         }
+
+        /// <summary>Whether no two items are equal.</summary>
+        public static bool IsDistinct<T>(this IEnumerable<T> items)
+        {
+            var seen = new HashSet<T>();
+            return items.All(seen.Add);
+        }
+
+        /// <summary>The items without repeats: two are the same when their keys are equal; hash is their hash code.</summary>
+        public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key, Func<T, int> hash)
+        {
+            return items.Distinct(new KeyComparer<T, TKey>(key, hash));
+        }
+
+        /// <summary>Every choice of count items out of the list, each in the list's order.</summary>
+        public static IEnumerable<List<T>> GetCombo<T>(this List<T> items, int count)
+        {
+            if (count == 0)
+            {
+                yield return new List<T>();
+                yield break;
+            }
+            for (var first = 0; first <= items.Count - count; first++)
+            {
+                foreach (var rest in items.GetRange(first + 1, items.Count - first - 1).GetCombo(count - 1))
+                {
+                    rest.Insert(0, items[first]);
+                    yield return rest;
+                }
+            }
+        }
+
+        /// <summary>The smallest and the largest of the values (left as they are for no values).</summary>
+        public static void GetMinMax(this List<int> values, ref int min, ref int max)
+        {
+            if (values.Count == 0) return;
+            min = values.Min();
+            max = values.Max();
+        }
+
+        /// <summary>Whether values that are all different make a run without gaps (such as 5, 3, 4, 6).</summary>
+        public static bool IsInARowForDistinct(this List<int> values)
+        {
+            return values.Count > 0 && values.Max() - values.Min() == values.Count - 1;
+        }
+
+        private sealed class KeyComparer<T, TKey> : IEqualityComparer<T>
+        {
+            private readonly Func<T, TKey> key;
+            private readonly Func<T, int> hash;
+
+            public KeyComparer(Func<T, TKey> key, Func<T, int> hash)
+            {
+                this.key = key;
+                this.hash = hash;
+            }
+
+            public bool Equals(T x, T y) => EqualityComparer<TKey>.Default.Equals(key(x), key(y));
+
+            public int GetHashCode(T obj) => hash(obj);
+        }
     }
 }
