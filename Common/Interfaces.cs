@@ -50,7 +50,7 @@ namespace Common
 
         event Action DialogCanceled;
 
-        T DialogResult { get; set; }
+        T DialogResult { get; }
     }
 
     /// <summary>Told when the window that shows it is closing.</summary>
