@@ -25,7 +25,7 @@ namespace ZenreVex.Common
             switch (currency)
             {
                 case Currencies.Dollar:
-                case Currencies.None:
+                case Currencies.Undefined:
 					return amount;
                 default:
                     throw new NotImplementedException();
@@ -45,7 +45,7 @@ namespace ZenreVex.Common
 
 				switch (currency)
             {
-				case Currencies.None:
+				case Currencies.Undefined:
                 case Currencies.Dollar:
 					return amount;
 				case Currencies.PlayMoney:
@@ -112,7 +112,7 @@ namespace ZenreVex.Common
 			switch (currency)
             {
                 case Currencies.Dollar:
-				case Currencies.None:
+				case Currencies.Undefined:
 					return value;
 				case Currencies.Chips:
 					return 0;
@@ -192,7 +192,7 @@ namespace ZenreVex.Common
                 case Currencies.Points:
                     return "Pt";
                 case Currencies.PlayMoney:
-                case Currencies.None:
+                case Currencies.Undefined:
 					return null;
 				case Currencies.Chips:
 					return null;
