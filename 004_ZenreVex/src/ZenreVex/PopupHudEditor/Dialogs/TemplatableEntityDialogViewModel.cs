@@ -9,7 +9,7 @@ namespace ZenreVex.PopupHudEditor
 {
     public class TemplatableEntityDialogViewModel<T, TViewModel>
         : ObservableObject, IMouseClickOnItemObserver
-        where TViewModel : IHasChangedEvent<TViewModel>, ViewModelBase<T>
+        where TViewModel : ViewModelBase<T>, IHasChangedEvent<TViewModel>
 
     {
         #region Members
