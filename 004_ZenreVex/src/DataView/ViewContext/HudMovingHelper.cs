@@ -6,9 +6,9 @@ using Common;
 
 namespace ZenreVex.Hud.Helpers;
 
-public class HudMovingHelper
+public static class HudMovingHelper
 {
-	public static void BindToMovingEvents(UIElement el, MovingHelper.MovedEventHandler handler)
+	public static void BindToMovingEvents(this UIElement el, MovingHelper.MovedEventHandler handler)
 	{
 		MovingHelper.SetEnabled(el, enabled: true);
 		MovingHelper.SetMoveByLeftMouse(el, enabled: true);
