@@ -181,7 +181,7 @@ namespace Common
         /// <summary>The items without repeats: two are the same when their keys are equal; hash is their hash code.</summary>
         public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key, Func<T, int> hash)
         {
-            return items.Distinct(new KeyComparer<T, TKey>(key, hash));
+            return items.Distinct(new ComparerLamda<T>(x => key(x), hash));
         }
 
         /// <summary>Every choice of count items out of the list, each in the list's order.</summary>
@@ -214,22 +214,6 @@ namespace Common
         public static bool IsInARowForDistinct(this List<int> values)
         {
             return values.Count > 0 && values.Max() - values.Min() == values.Count - 1;
-        }
-
-        private sealed class KeyComparer<T, TKey> : IEqualityComparer<T>
-        {
-            private readonly Func<T, TKey> key;
-            private readonly Func<T, int> hash;
-
-            public KeyComparer(Func<T, TKey> key, Func<T, int> hash)
-            {
-                this.key = key;
-                this.hash = hash;
-            }
-
-            public bool Equals(T x, T y) => EqualityComparer<TKey>.Default.Equals(key(x), key(y));
-
-            public int GetHashCode(T obj) => hash(obj);
         }
     }
 }
