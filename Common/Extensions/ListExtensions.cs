@@ -6,6 +6,38 @@ namespace Common
 {
     public static class ListExtensions
     {
+        /// <summary>The list's items as a set.</summary>
+        public static HashSet<T> ToHashSet<T>(this List<T> items)
+        {
+            return new HashSet<T>(items);
+        }
+
+        /// <summary>Removes the last items (one by default; none when the list is shorter than that).</summary>
+        public static void RemoveLast<T>(this List<T> items, int count = 1)
+        {
+            count = Math.Min(count, items.Count);
+            if (count > 0)
+                items.RemoveRange(items.Count - count, count);
+        }
+
+        /// <summary>Adds the item unless the collection holds it; whether it was added.</summary>
+        public static bool AddIfNotContains<T>(this ICollection<T> items, T item)
+        {
+            if (items.Contains(item)) return false;
+            items.Add(item);
+            return true;
+        }
+
+        /// <summary>Puts the new item in the place of each item that matches.</summary>
+        public static void Replace<T>(this IList<T> items, Func<T, bool> match, T newItem)
+        {
+            for (var i = 0; i < items.Count; i++)
+            {
+                if (match(items[i]))
+                    items[i] = newItem;
+            }
+        }
+
         /// <summary>The items, each through the selector, as a list.</summary>
         public static List<TResult> ToList<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
         {

@@ -8,6 +8,19 @@ namespace Common
 {
     public static class StringExtensions
     {
+        /// <summary>The string with its first occurrence of the old text replaced.</summary>
+        public static string ReplaceFirst(this string value, string oldValue, string newValue)
+        {
+            var index = value.IndexOf(oldValue, StringComparison.Ordinal);
+            return index < 0 ? value : value.Substring(0, index) + newValue + value.Substring(index + oldValue.Length);
+        }
+
+        /// <summary>The string without its last characters.</summary>
+        public static string RemoveLast(this string value, int count)
+        {
+            return value.Substring(0, Math.Max(0, value.Length - count));
+        }
+
         /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name (from <see cref="BrushCache.Default"/>).</summary>
         public static SolidColorBrush ToBrush(this string color)
         {

@@ -84,6 +84,44 @@ namespace Common
             return null;
         }
 
+        /// <summary>The nearest ancestor of type T through the logical tree; null when there is none.</summary>
+        public static T FindParentLogical<T>(this DependencyObject element) where T : DependencyObject
+        {
+            for (var current = element == null ? null : LogicalTreeHelper.GetParent(element); current != null; current = LogicalTreeHelper.GetParent(current))
+            {
+                if (current is T found) return found;
+            }
+            return null;
+        }
+
+        /// <summary>The ancestors whose DataContext is a T, nearest first.</summary>
+        public static IEnumerable<FrameworkElement> FindParentsWithDataContext<T>(this DependencyObject element)
+        {
+            for (var current = GetParent(element); current != null; current = GetParent(current))
+            {
+                if (current is FrameworkElement fe && fe.DataContext is T) yield return fe;
+            }
+        }
+
+        /// <summary>The nearest ancestor whose DataContext is a T; null when there is none.</summary>
+        public static FrameworkElement FindParentWithDataContext<T>(this DependencyObject element)
+        {
+            return element.FindParentsWithDataContext<T>().FirstOrDefault();
+        }
+
+        /// <summary>The DataContext of the nearest ancestor whose DataContext is a T; default when there is none.</summary>
+        public static T FindParentsDataContext<T>(this DependencyObject element)
+        {
+            var parent = element.FindParentWithDataContext<T>();
+            return parent == null ? default(T) : (T)parent.DataContext;
+        }
+
+        /// <summary>The DataContexts that are T of all the ancestors, nearest first, each once (children inherit them).</summary>
+        public static List<T> FindAllParentsDataContexts<T>(this DependencyObject element)
+        {
+            return element.FindParentsWithDataContext<T>().Select(x => (T)x.DataContext).Distinct().ToList();
+        }
+
         /// <summary>The window that holds the element.</summary>
         public static Window FindParentWindow(this DependencyObject element)
         {

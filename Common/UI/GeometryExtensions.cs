@@ -51,6 +51,36 @@ namespace Common
         {
             return thickness.Equals(default(Thickness));
         }
+
+        /// <summary>Whether no side is negative.</summary>
+        public static bool IsPositive(this Thickness thickness)
+        {
+            return thickness.Left >= 0 && thickness.Top >= 0 && thickness.Right >= 0 && thickness.Bottom >= 0;
+        }
+
+        /// <summary>The thickness with each side divided by the divisor given for it.</summary>
+        public static Thickness Divide(this Thickness thickness, double left, double top, double right, double bottom)
+        {
+            return new Thickness(thickness.Left / left, thickness.Top / top, thickness.Right / right, thickness.Bottom / bottom);
+        }
+
+        /// <summary>The point of the rectangle nearest to the given one (the point itself when it lies within).</summary>
+        public static Point GetNearestPointTo(this Rect rect, Point point)
+        {
+            return new Point(Math.Min(Math.Max(point.X, rect.Left), rect.Right), Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom));
+        }
+
+        /// <summary>The area both rectangles cover; Rect.Empty when they do not meet.</summary>
+        public static Rect GetIntersectionWith(this Rect rect, Rect other)
+        {
+            return Rect.Intersect(rect, other);
+        }
+
+        /// <summary>Whether the rectangles share an area (touching edges do not count).</summary>
+        public static bool OverlayedBy(this Rect rect, Rect other)
+        {
+            return rect.Left < other.Right && other.Left < rect.Right && rect.Top < other.Bottom && other.Top < rect.Bottom;
+        }
     }
 
     public static class ThicknessHelper

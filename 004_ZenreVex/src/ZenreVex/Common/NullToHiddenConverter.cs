@@ -3,7 +3,7 @@ namespace ZenreVex.Common
 	using System;
 	using System.Globalization;
 	using System.Windows;
-	using ObteTia;
+	using global::Common;
 
 	public class NullToHiddenConverter : MarkupConverter
 	{

@@ -8,7 +8,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-    public class NullToGridLengthConverter : Common.MarkupConverter
+    public class NullToGridLengthConverter : global::Common.MarkupConverter
     {
         #region Methods
 
@@ -23,7 +23,7 @@ namespace ZenreVex.DataView
         #endregion
     }
 
-    public class TournamentsCountToStringConverter : Common.MarkupConverter
+    public class TournamentsCountToStringConverter : global::Common.MarkupConverter
     {
         #region Methods
 
@@ -41,7 +41,7 @@ namespace ZenreVex.DataView
         #endregion
     }
 
-    public class TournamentsWinGraphSummaryToDateRangeConverter : Common.MarkupConverter
+    public class TournamentsWinGraphSummaryToDateRangeConverter : global::Common.MarkupConverter
     {
         #region Methods
 
@@ -69,7 +69,7 @@ namespace ZenreVex.DataView
         #endregion
     }
 
-    public class WonAmountToBrushLightBackgroundConverter : Common.MarkupConverter
+    public class WonAmountToBrushLightBackgroundConverter : global::Common.MarkupConverter
     {
         #region Methods
 

@@ -65,7 +65,7 @@ namespace ZenreVex.Model {
         public void Save(int longId, int shortId) {
             string query = $"INSERT INTO {_tableName} VALUES({longId}, {shortId})";
 
-            global::Common.QueryExtensions.ExecuteNonQuery(query);
+            ZenreVex.Database.QueryExtensions.ExecuteNonQuery(query);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace ZenreVex.Model {
             lock (_lock) {
                 string query = $"select long_id, short_id from {_tableName}";
 
-                foreach (var val in global::Common.QueryExtensions.ExecuteQuery(query, dr => {
+                foreach (var val in ZenreVex.Database.QueryExtensions.ExecuteQuery(query, dr => {
                     int longId = Convert.ToInt32(dr[0]);
                     int shortId = Convert.ToInt32(dr[1]);
 

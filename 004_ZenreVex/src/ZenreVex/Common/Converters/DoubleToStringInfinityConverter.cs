@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Common;
 
 namespace ZenreVex.Common
 {

@@ -8,7 +8,7 @@ namespace ZenreVex.DataView
     /// It is used to hack lack of possibility to change value bonded to DataGridComboBoxColumn.
     /// It assumes that there is a "DoesntMatter" element in a list instead of NULL.
     /// </summary>
-    public class NullableToDoesntMatterConverter : Common.MarkupConverter
+    public class NullableToDoesntMatterConverter : global::Common.MarkupConverter
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

@@ -4,7 +4,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.DataView
 {
-    public class ObjectToCommonTranslatedStringConverter : Common.MarkupConverter
+    public class ObjectToCommonTranslatedStringConverter : global::Common.MarkupConverter
     {
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using ObteTia;
+using Common;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Common

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Markup;
 
-namespace ZenreVex.Common
+namespace Common
 {
     /// <summary>
     /// Value converter that XAML can create in place, as a markup extension: Converter="{local:SomeConverter}"
