@@ -1,0 +1,7 @@
+namespace ZenreVex.Model
+{
+    public interface IHasPopup
+    {
+        Popup Popup { get; set; }
+    }
+}
