@@ -6,6 +6,12 @@ namespace Common
         T Clone();
     }
 
+    /// <summary>An object that takes over the data of another of its kind.</summary>
+    public interface ICopyable<in T>
+    {
+        void CopyFrom(T other);
+    }
+
     /// <summary>An object that knows its default state: Default() gives a new object in that state.</summary>
     public interface IHasDefault<out T>
     {

@@ -6,6 +6,40 @@ namespace Common
 {
     public static class DictionaryExtensions
     {
+        /// <summary>Whether both dictionaries hold the same keys with equal values (null counts as empty).</summary>
+        public static bool ContainsEqualItems<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> other)
+        {
+            var count = dictionary?.Count ?? 0;
+            if (count != (other?.Count ?? 0)) return false;
+            if (count == 0) return true;
+            var comparer = EqualityComparer<TValue>.Default;
+            foreach (var kv in dictionary)
+            {
+                if (!other.TryGetValue(kv.Key, out var value) || !comparer.Equals(kv.Value, value)) return false;
+            }
+            return true;
+        }
+
+        /// <summary>The dictionary's items split into the given number of dictionaries of about equal size
+        /// (fewer when it holds fewer items).</summary>
+        public static IEnumerable<Dictionary<TKey, TValue>> SplitOn<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, int chunksCount)
+        {
+            if (chunksCount < 1) throw new ArgumentOutOfRangeException(nameof(chunksCount));
+            var chunkSize = (dictionary.Count + chunksCount - 1) / chunksCount;
+            var chunk = new Dictionary<TKey, TValue>(dictionary.Comparer);
+            foreach (var kv in dictionary)
+            {
+                chunk.Add(kv.Key, kv.Value);
+                if (chunk.Count == chunkSize)
+                {
+                    yield return chunk;
+                    chunk = new Dictionary<TKey, TValue>(dictionary.Comparer);
+                }
+            }
+            if (chunk.Count > 0)
+                yield return chunk;
+        }
+
         /// <summary>The value under the key, or default(TValue) when there is none.</summary>
         public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
         {

@@ -8,6 +8,12 @@ namespace Common
 {
     public static class LinqExtensions
     {
+        /// <summary>Whether any item matches.</summary>
+        public static bool Contains<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            return items.Any(predicate);
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)

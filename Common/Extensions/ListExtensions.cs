@@ -20,6 +20,21 @@ namespace Common
                 items.RemoveRange(items.Count - count, count);
         }
 
+        /// <summary>Puts the item at the start of the list when insert is set, else at its end.</summary>
+        public static void AddOrInsert<T>(this List<T> items, T item, bool insert)
+        {
+            if (insert)
+                items.Insert(0, item);
+            else
+                items.Add(item);
+        }
+
+        /// <summary>The flags as a bit array of the same length.</summary>
+        public static System.Collections.BitArray ToBitArray(this bool[] values)
+        {
+            return new System.Collections.BitArray(values);
+        }
+
         /// <summary>Adds the item unless the collection holds it; whether it was added.</summary>
         public static bool AddIfNotContains<T>(this ICollection<T> items, T item)
         {

@@ -6,6 +6,7 @@ namespace ZenreVex.Poker
     [Flags]
     public enum Positions
     {
+        None        = 0,
         Straddle    = 1 << 10,
         UTG         = 1 << 9,
         UTG1        = 1 << 8,

@@ -4,15 +4,8 @@ using System.Linq;
 using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Interfaces;
-using ZenreVex.Interfaces.Replayer;
-using ZenreVex.Model.ConstantData;
-using ZenreVex.Model.DataService;
-using ZenreVex.Model.GameTree;
 using ZenreVex.Poker;
 using ProtoBuf;
-using ActionType = ZenreVex.Poker.ActionType;
-using GamePlayer = ZenreVex.Poker.GamePlayer;
 
 namespace ZenreVex.Model
 {
@@ -51,7 +44,7 @@ namespace ZenreVex.Model
 	}
 
 	[ProtoContract]
-	public class StreetFilterOptions
+	public partial class StreetFilterOptions
 	{
 		[ProtoMember(1)]
 		public Streets Street;

@@ -157,8 +157,8 @@ namespace ZenreVex.Model
 
         public static DisplayOptions Default = new DisplayOptions();
 
-        public string PositionDescription => $"{PopupHudEditor.PlayerPosition}: {(Position == Positions.NONE ? "NONE" : Position.ToStringRepresentation())}";
-        public string HerosPositionDescription => $"{PopupHudEditor.HerosPosition}: {(HerosPosition == Positions.NONE ? "NONE" : HerosPosition.ToStringRepresentation())}" ;
+        public string PositionDescription => $"{PopupHudEditor.PlayerPosition}: {(Position == Positions.None ? "NONE" : Position.ToStringRepresentation())}";
+        public string HerosPositionDescription => $"{PopupHudEditor.HerosPosition}: {(HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation())}" ;
         public string IsIgnoredDescription => $"{PopupHudEditor.DoNotShow}";
         
         public string OpportunitiesDescription => 

@@ -16,7 +16,6 @@ namespace ZenreVex.Model
 
   using Interfaces;
 
-  using Managers;
 
   using Poker;
   using Poker = ZenreVex.Poker;
@@ -25,7 +24,6 @@ namespace ZenreVex.Model
 
   using Properties;
 
-  using Stats;
 
   using System.Windows;
   using System.Windows.Controls;

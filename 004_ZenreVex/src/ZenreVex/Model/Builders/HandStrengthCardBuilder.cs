@@ -4,7 +4,7 @@ using System;
 
 namespace ZenreVex.Model.Builders
 {
-    public class HandStrengthCardBuilder
+    public partial class HandStrengthCardBuilder
     {
         public HandStrengthCard _card = null;
 

@@ -1,6 +1,6 @@
 namespace ZenreVex.Model.Builders
 {
-    public class HandStrengthCardCellBuilder
+    public partial class HandStrengthCardCellBuilder
     {
         public HandStrengthCardCell _cell = null;
 

@@ -9,7 +9,7 @@ using Common;
 namespace ZenreVex.Model
 {
     [ProtoContract]
-    public class ActionRow
+    public partial class ActionRow
     {
         [ProtoMember(1)]
         public List<ActionInFilter> Actions;

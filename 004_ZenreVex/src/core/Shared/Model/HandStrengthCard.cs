@@ -13,7 +13,7 @@ using ZenreVex.Poker;
 namespace ZenreVex.Model
 {
     [ProtoContract]
-    public class HandStrengthCard : ProtoObject
+    public partial class HandStrengthCard : ProtoObject
     {
         public bool IsEmpty
         {
@@ -151,7 +151,7 @@ namespace ZenreVex.Model
 
         class Expression
         {
-            public string Expr;
+            public string Expr = "";
             public int Position;
 
             [MethodImpl(MethodImplOptions.NoInlining)]
