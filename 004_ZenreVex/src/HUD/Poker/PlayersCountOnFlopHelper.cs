@@ -7,7 +7,7 @@ namespace ZenreVex.Poker
     public static class PlayersCountOnFlopHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PlayersCountOnFlop ToPlayersCountOnFlop(int playersCount)
+        public static PlayersCountOnFlop ToPlayersCountOnFlop(this int playersCount)
         {
 			switch (playersCount)
 			{

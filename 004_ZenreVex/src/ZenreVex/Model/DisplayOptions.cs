@@ -13,6 +13,7 @@ using ZenreVex.Poker;
 using ZenreVex.Properties;
 using KellermanSoftware.CompareNetObjects;
 using ProtoBuf;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
 
 namespace ZenreVex.Model
 {

@@ -3,18 +3,7 @@ using System.Collections.Generic;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
-using ZenreVex.Model.Aliases;
-using ZenreVex.Model.Badges;
-using ZenreVex.Model.ExpressionStats;
-using ZenreVex.Model.Favorites;
-using ZenreVex.Model.Filters;
-using ZenreVex.Model.HUD;
-using ZenreVex.Model.MarkedHands;
-using ZenreVex.Model.Notes;
 using ZenreVex.Model.Popups;
-using ZenreVex.Model.Profiles;
-using ZenreVex.Model.QuickNotes;
-using ZenreVex.Model.RangeReport;
 
 namespace ZenreVex.Model
 {
@@ -71,13 +60,13 @@ namespace ZenreVex.Model
                 {typeof(Template<FontOptions>), ".tfont" },
                 {typeof(Template<CellBackground>), ".tbckd" },
                 {typeof(Template<BorderOptions>), ".tborder" },
-                {typeof(HUD_Note), ".h2nnote2"},
+                {typeof(DataModel.PlayerNotes), ".h2nnote2"},
                 {typeof(QuickNote), ".qn" },
-                {typeof(ColorMark), ".cm" }, 
+                {typeof(ColorMarker), ".cm" }, 
                 {typeof(Badge), ".badge" },
                 {typeof(ExpressionStat), ".exst" },
-                { typeof(RangeReport), ".repinfo" },
-                { typeof(Alias), ".alias" },
+                { typeof(RangeResearch.RangeReport), ".repinfo" },
+                { typeof(PlayerAlias), ".alias" },
             };
 
             RelativeDirectories = new Dictionary<Type, string>
@@ -89,13 +78,13 @@ namespace ZenreVex.Model
                 { typeof(Template<FontOptions>), "\\Config\\Templates\\Fonts"},
                 { typeof(Template<CellBackground>), "\\Config\\Templates\\Backgrounds"},
                 { typeof(Template<BorderOptions>), "\\Config\\Templates\\Borders"},
-                { typeof(HUD_Note), "\\Notes"},
+                { typeof(DataModel.PlayerNotes), "\\Notes"},
                 { typeof(QuickNote), "\\Config\\QuickNotes"},
-                { typeof(ColorMark), "\\Notes\\ColorMarkers"},
+                { typeof(ColorMarker), "\\Notes\\ColorMarkers"},
                 { typeof(Badge), "\\Config\\Badges"},
                 { typeof(ExpressionStat), "\\Config\\ExpressionStats"},
-                { typeof(RangeReport), "\\Config\\RangeReports"},
-                { typeof(Alias), "\\Config\\Aliases"},
+                { typeof(RangeResearch.RangeReport), "\\Config\\RangeReports"},
+                { typeof(PlayerAlias), "\\Config\\Aliases"},
             };
         }
 

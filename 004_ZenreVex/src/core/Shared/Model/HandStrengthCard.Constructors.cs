@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZenreVex.Common;
 
 namespace ZenreVex.Model
 {
