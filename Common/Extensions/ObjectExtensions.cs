@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Common
@@ -13,6 +14,12 @@ namespace Common
         public static IEnumerable<T> ToIEnumerableWithSingleItem<T>(this T item)
         {
             yield return item;
+        }
+
+        /// <summary>Whether the value comes before the other or equals it (a street up to the flop, ...).</summary>
+        public static bool LessOrEqual<T>(this T value, T other) where T : IComparable
+        {
+            return value.CompareTo(other) <= 0;
         }
     }
 }

@@ -12,6 +12,21 @@ namespace Common
             return c >= '0' && c <= '9';
         }
 
+        public static bool IsNonZeroDigit(this char c)
+        {
+            return c >= '1' && c <= '9';
+        }
+
+        public static bool IsPointOrComma(this char c)
+        {
+            return c == '.' || c == ',';
+        }
+
+        public static bool IsDigitPointOrComma(this char c)
+        {
+            return c.IsDigit() || c.IsPointOrComma();
+        }
+
         /// <summary>Whether the character is a currency sign: $, €, £ or ¥.</summary>
         public static bool IsCurrencyChar(this char c)
         {

@@ -13,6 +13,7 @@ namespace ZenreVex.ParseAndProcess
         public double? Rake;
         public double? Bounty;
         public bool HasBounty;
+        public bool IsFreeroll;
         public Currencies? Currency;
         public TournamentSpeedTypes? SpeedType;
         public bool? IsDoubleOrNothing;

@@ -44,7 +44,7 @@ namespace ZenreVex.ParseAndProcess
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PlayerInHand GetUser() => Players.SingleOrDefault(x => Positions.User == x.Position);
+        public PlayerInHand GetUser() => Players.SingleOrDefault(x => x.IsHero);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StreetData GetStreetData(Streets street)
