@@ -5,7 +5,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
-	public class ColorMarkerResult
+	public partial class ColorMarkerResult
 	{
 		public ColorMarker ColorMarker;
 		public bool IsAutomated;
@@ -17,5 +17,10 @@ namespace ZenreVex.Database
 		{
 			return new ColorMarkerResult { ColorMarker = new ColorMarker(), IsAutomated = true };
 		}
+
+		public ColorMarker GetMarkerSetByUser(NicknameRoom player) => null;
+
+		public void SetMarker(NicknameRoom player, ColorMarker marker) =>
+			throw new System.NotSupportedException("Every marker of this provider is automated");
 	}
 }

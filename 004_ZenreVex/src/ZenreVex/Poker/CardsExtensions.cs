@@ -34,5 +34,16 @@ namespace ZenreVex.Poker
         /// Ranks of the cards, highest first
         /// </summary>
         public static List<int> GetCardValuesSorted(this IEnumerable<Card> cards) => cards.Select(x => x.Rank).OrderByDescending(x => x).ToList();
+
+        /// <summary>
+        /// Cards written together ("AhJs") written apart: "Ah Js" with a space as the separator
+        /// </summary>
+        public static string SplitCards(this string cards, string separator)
+        {
+            var result = new List<string>();
+            for (int i = 0; i + 1 < cards.Length; i += 2)
+                result.Add(cards.Substring(i, 2));
+            return string.Join(separator, result);
+        }
     }
 }

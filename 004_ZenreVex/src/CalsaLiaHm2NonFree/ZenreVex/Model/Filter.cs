@@ -75,7 +75,7 @@ namespace ZenreVex.Model
     }
 
     [ProtoContract]
-    public class PreflopRangeGroup
+    public partial class PreflopRangeGroup
     {
         [ProtoMember(1)] public bool[] PreflopRange;
         [ProtoMember(3)]

@@ -78,7 +78,7 @@ namespace ZenreVex.Live.Entities
 		}
 
 		public IEnumerable<InitialSeatStateLive> EnumerateSeats(Streets street) =>
-			street == Streets.preflop ? EnumerateSeatsPreflop() : EnumerateSeatsPostflop();
+			street == Streets.Preflop ? EnumerateSeatsPreflop() : EnumerateSeatsPostflop();
 		public IEnumerable<InitialSeatStateLive> EnumerateSeatsAfter(int initialSeatNmb)
 		{
 			for (var i = 1; i <= TableSize; ++i)

@@ -26,25 +26,19 @@ namespace ZenreVex.Live
         /// </summary>
         public ShowdownDataLive ShowdownData;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Streets CurrentStreet => (StreetActions.LastOrDefault() ?? throw new InvalidOperationException("StreetActions can't be empty")).Street;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Streets LastStreet => StreetActions.Last().Street;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int TableSize => InitialState.TableSize;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<ActionDataLive> AllActions => StreetActions.SelectMany(x => x.Actions);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionDataLive LastAction => StreetActions.LastOrDefault(x => x.Actions.Count > 0)?.Actions.LastOrDefault();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionDataLive LastActionOnStreet(Streets street) => StreetActions.FirstOrDefault(x => x.Street == street)?.Actions?.LastOrDefault();
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerable<InitialSeatStateLive> NotFoldedPlayers => InitialState.Seats.Where(x => !IsFolded(x.SeatNmb));
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -143,7 +137,6 @@ namespace ZenreVex.Live
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StreetActionsLive FindStreetActions(Streets street) => StreetActions.FirstOrDefault(x => x.Street == street);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsSinglePlayerLeft => NotFoldedPlayers.Count() == 1;
 
         /// <summary>
