@@ -23,6 +23,8 @@ namespace Common
                 return (T)(model ?? RuntimeTypeModel.Default).Deserialize(stream, null, typeof(T));
         }
 
+        public static T Deserialize<T>(string base64, RuntimeTypeModel model = null) => Deserialize<T>(Convert.FromBase64String(base64), model);
+
         /// <summary>The object's protobuf bytes as base64 text.</summary>
         public static string SerializeToString<T>(T value, RuntimeTypeModel model = null)
         {

@@ -138,7 +138,7 @@ namespace ConvertFrom2_0Lib
 			return new Popup
 			{
 				StatPages = oldPopup.StatPages.Select(ConvertStatPage).ToList(),
-				TabsPlacement = oldPopup.IsVertical ? PopupTabsPlacement.Vertical : PopupTabsPlacement.Horizontal,
+				TabsPlacement = oldPopup.IsVertical ? PopupTabsPlacement.LeftTop : PopupTabsPlacement.TopLeft,
 				Id = IdHelper.ToInt(oldPopup.Guid),
                 Background = oldPopup.IsBackgroundDefault ? new Popup().Background : oldPopup.CustomBackground,
 				IsSmallerTabsSize = oldPopup.IsSmallerTabsSize

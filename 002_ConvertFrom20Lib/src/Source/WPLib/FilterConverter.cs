@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using Filter = ZenreVex.Model.Filter;
 using StreetFilterOptions = ZenreVex.Model.StreetFilterOptions;
 using HandStrengthFilter = ZenreVex.Model.HandStrengthFilter;
-using BuildStatRules = ZenreVex.Model.BuildStatRules;
 using ConfigBetSizing = ZenreVex.Config.ConfigBetSizing;
 using HandStrengthCard = ZenreVex.Model.HandStrengthCard;
 using HandStrengthCardCell = ZenreVex.Model.HandStrengthCardCell;

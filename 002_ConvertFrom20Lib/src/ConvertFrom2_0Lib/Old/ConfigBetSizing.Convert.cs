@@ -1,0 +1,9 @@
+namespace ConvertFrom2_0Lib.Old;
+
+public partial class ConfigBetSizing : IOldConvert<ZenreVex.Config.ConfigBetSizing>
+{
+    public ZenreVex.Config.ConfigBetSizing Convert()
+    {
+        return FilterConverter.ConvertConfigBetSizing(this);
+    }
+}
