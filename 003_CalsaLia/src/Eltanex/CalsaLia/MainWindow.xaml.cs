@@ -14,7 +14,7 @@ using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Hud;
 using ZenreVex.Import;
-using ZenreVex.Loader;
+using static ZenreVex.Loader;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Properties;
 using ZenreVex.Telemetry;
