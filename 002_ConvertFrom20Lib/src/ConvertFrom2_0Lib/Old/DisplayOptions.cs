@@ -6,7 +6,7 @@ using ZenreVex.Poker;
 
 /// <summary>
 /// When an item or a cell of version 2.0 is shown: the ranges and positions of the hand and the player, the streets,
-/// and the filters the hand must (or must not) hit. A range that was not set takes any value
+/// and the filters the hand must (or must not) hit; by default on every street. A range that was not set takes any value
 /// ([0, -1]: -1 stands for no upper bound).
 /// </summary>
 [ProtoContract]
@@ -55,16 +55,16 @@ public class DisplayOptions
     public List<int> FiltersToHit;
 
     [ProtoMember(15, IsRequired = true)]
-    public bool ShowOnPreflop;
+    public bool ShowOnPreflop = true;
 
     [ProtoMember(16, IsRequired = true)]
-    public bool ShowOnFlop;
+    public bool ShowOnFlop = true;
 
     [ProtoMember(17, IsRequired = true)]
-    public bool ShowOnTurn;
+    public bool ShowOnTurn = true;
 
     [ProtoMember(18, IsRequired = true)]
-    public bool ShowOnRiver;
+    public bool ShowOnRiver = true;
 
     [ProtoMember(19)]
     public Range HerosStacksizeInBBRange = Range.Any;

@@ -63,7 +63,7 @@ public class StatPageItem
     public double Height;
 
     [ProtoMember(5)]
-    public DisplayOptions DisplayOptions;
+    public DisplayOptions DisplayOptions = new DisplayOptions();
 }
 
 /// <summary>

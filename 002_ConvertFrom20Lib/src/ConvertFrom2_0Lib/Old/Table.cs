@@ -65,7 +65,7 @@ public class TableCell
     public int OnHoverContentId;
 
     [ProtoMember(12)]
-    public DisplayOptions DisplayOptions;
+    public DisplayOptions DisplayOptions = new DisplayOptions();
 
     /// <summary>A <see cref="FilterCell"/>, <see cref="TextCellContent"/>, <see cref="PostflopDiagramCell"/> or
     /// <see cref="NotesIcon"/> (declared in <see cref="ProtobufOldModel"/>).</summary>
