@@ -28,7 +28,7 @@ namespace CalsaLia
             LanguageHelper.OnPreviewApplicatonLoading();
             if (ConfigLanguage.I.CustomLanguage.HasValue)
             {
-                string culture = ConfigLanguage.I.CustomLanguage.Value == Languages.EnUs ? "en-US" : "ru";
+                string culture = ConfigLanguage.I.CustomLanguage.Value == Languages.English ? "en-US" : "ru";
                 Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
                 FrameworkElement.LanguageProperty.OverrideMetadata(typeof(FrameworkElement), new FrameworkPropertyMetadata(XmlLanguage.GetLanguage(CultureInfo.CurrentCulture.IetfLanguageTag)));
