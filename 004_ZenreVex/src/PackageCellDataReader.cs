@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ZenreVex.Common;
-using ZenreVex.Interfaces;
 using ZenreVex.Poker;
-using ZenreVex.Stats.ListStats;
 using Common;
-using ZenreVex.Stats;
-using ZenreVex.Stats.Wpf.StatListData;
 
 namespace ZenreVex.Packages
 {

@@ -6,8 +6,6 @@ using System.Text;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Poker;
-using ZenreVex.Stats.ListStats;
-using ZenreVex.Stats.Wpf.StatListData;
 using NCalc;
 
 namespace ZenreVex.Packages

@@ -2,7 +2,6 @@ using System.Windows;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
-using ZenreVex.PopupHudEditor.Model;
 using ProtoBuf;
 
 namespace ZenreVex.DataView

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using ZenreVex.Helpers;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView

@@ -1,5 +1,4 @@
 using ZenreVex.Poker;
-using ZenreVex.Controller;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView

@@ -4,6 +4,7 @@ namespace ZenreVex
     using global::Common;
     using ParseAndProcess;
     using Poker;
+    using PokerActionType = Poker.ActionTypes;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,4 +1,3 @@
-using ZenreVex.Logic.Managers;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using System;

@@ -83,7 +83,7 @@ namespace ZenreVex.DataView
         }
     }
     
-    public class HandViewProps
+    public partial class HandViewProps
     {
         public Hand Hand;
         public string PlayerInFocus;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.Hand;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 

@@ -1,6 +1,5 @@
 using ZenreVex.Config;
 using ZenreVex.DataModel;
-using ZenreVex.GeneralUi;
 using ZenreVex.Poker;
 using ProtoBuf;
 using System;

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Common;
-using ZenreVex.Statistics;
-using ZenreVex.StatisticsLogical;
 
 namespace ZenreVex.DataView
 {

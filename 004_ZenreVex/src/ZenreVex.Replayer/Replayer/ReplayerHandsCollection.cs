@@ -1,7 +1,6 @@
 using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Common.Controls.ViewModels;
-using ZenreVex.Common.ExtensionMethods;
 using ZenreVex.DataView;
 using ZenreVex.Database;
 using ZenreVex.ParseAndProcess;

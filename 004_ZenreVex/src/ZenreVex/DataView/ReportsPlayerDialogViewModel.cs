@@ -1,6 +1,5 @@
 using System;
 using Common;
-using ZenreVex.DataModel.DataProviders;
 
 namespace ZenreVex.DataView
 {

@@ -7,7 +7,6 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
-using ZenreVex.Model.Parser;
 using Common;
 
 namespace ZenreVex.DataView

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Common;
-using ZenreVex.Messages;
 using ZenreVex.Common;
 
 namespace ZenreVex.DataView

@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
-using ZenreVex.Db;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,14 +5,10 @@ using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.CommonCommands;
 using ZenreVex.Database;
 using ZenreVex.Database.Providers;
 using ZenreVex.DataView;
-using ZenreVex.DialogHelpers;
-using ZenreVex.MainMenu;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.ParseAndProcess.Providers;
 
 namespace ZenreVex.Replayer
 {

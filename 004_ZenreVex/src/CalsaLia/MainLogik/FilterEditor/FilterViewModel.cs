@@ -4,7 +4,6 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.Properties;
-using ZenreVex.Utils;
 
 namespace ZenreVex.FilterEditor
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Common;
 using ZenreVex.Common.Controls.ViewModels;
-using ZenreVex.Common.Session;
 using ZenreVex.DataModel;
 using ZenreVex.DataView.Controls;
 using ZenreVex.DataView.HandList;
@@ -10,7 +9,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView.HandsTabs
 {
-	public class HandsInTabLazyCollection : ScrollableLazyObservableCollection<ReportHandData, HandInTabsData>,
+	public partial class HandsInTabLazyCollection : ScrollableLazyObservableCollection<ReportHandData, HandInTabsData>,
 		IReplayerHandListProvider
 	{
 		private readonly List<ReportHandData> _reportHandDatas;

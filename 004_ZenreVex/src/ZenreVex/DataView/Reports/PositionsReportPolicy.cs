@@ -1,5 +1,4 @@
 using ZenreVex.DataModel;
-using ZenreVex.DataModel.DataProviders;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView

@@ -3,7 +3,6 @@ using PokerMasterLicenseProvider.Entities;
 using Common;
 using System.ComponentModel;
 using Common.Helpers;
-using ZenreVex.Extensions;
 using ZenreVex.PokerMaster;
 
 namespace ZenreVex.License

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Common;
-using ObteTia.Ripple;
 using ZenreVex.Properties;
 
 namespace ZenreVex.FilterEditor

@@ -6,7 +6,6 @@ using ZenreVex.Config;
 using ZenreVex.DataView.Controls;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
-using ZenreVex.ParseAndProcess.Street;
 
 namespace ZenreVex.DataView.HandList
 {

@@ -2,7 +2,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView
 {
-    public class HandInTabsData
+    public partial class HandInTabsData
     {
         private HandViewProps handViewProps;
 

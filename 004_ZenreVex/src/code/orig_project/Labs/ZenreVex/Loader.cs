@@ -162,7 +162,7 @@ namespace ZenreVex
             LogSessions.Enable();
             LogSessions.OnStart();
 
-            new CommonModule().Initialize();
+            new global::Common.CommonModule().Initialize();
             if (!PgBundledServerHelper.IsServerActive(ConfigDbServer.I.DataDirectory, LogSessions.Database))
                 PgBundledServerHelper.StartServer(ConfigDbServer.I.DataDirectory, ConfigDbServer.I.BundledServerConnection.Port, null);
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Common;
-using ZenreVex.DataModel.Noting;
 using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;

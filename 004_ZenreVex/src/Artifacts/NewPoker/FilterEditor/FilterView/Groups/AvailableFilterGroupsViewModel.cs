@@ -1,7 +1,6 @@
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
-using ObteTia.Input;
 
 namespace ZenreVex.FilterEditor
 {

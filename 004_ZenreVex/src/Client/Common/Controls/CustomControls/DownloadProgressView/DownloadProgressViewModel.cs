@@ -4,7 +4,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 using Common;
-using TargetAssemblyUpdater;
 
 #endregion
 

@@ -5,7 +5,6 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
-using ZenreVex.View;
 
 namespace ZenreVex.DataView
 {
