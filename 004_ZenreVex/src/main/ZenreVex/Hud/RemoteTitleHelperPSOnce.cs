@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace ZenreVex.Hud
 {
-    public class RemoteTitleHelperPSOnce : ITableTitleDataHelper
+    public partial class RemoteTitleHelperPSOnce : ITableTitleDataHelper
     {
         private readonly object _lockObject;
         private ITableTitleDataHelper _titleDataHelper;
