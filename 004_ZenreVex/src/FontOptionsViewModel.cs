@@ -5,7 +5,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-    public class FontOptionsViewModel : ViewModelBase<FontOptions>, IHasChangedEvent<FontOptionsViewModel>
+    public partial class FontOptionsViewModel : ViewModelBase<FontOptions>, IHasChangedEvent<FontOptionsViewModel>
     {
         static FontOptionsViewModel()
         {

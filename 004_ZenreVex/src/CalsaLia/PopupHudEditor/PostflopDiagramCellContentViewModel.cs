@@ -10,7 +10,7 @@ namespace ZenreVex.PopupHudEditor
     using System;
     using System.Windows;
 
-    public class PostflopDiagramCellContentViewModel :
+    public partial class PostflopDiagramCellContentViewModel :
       ViewModelBase<PostflopDiagramCellContent>, IDragObserverViewModel, IResizableCellContent, IFilterContainer, IDropReceiver<Filter>,
       IDropReceiver<StatsTableCellViewModel>
     {

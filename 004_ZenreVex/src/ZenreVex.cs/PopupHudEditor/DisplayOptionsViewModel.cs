@@ -9,7 +9,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class DisplayOptionsViewModel : ViewModelBase<DisplayOptions>
+    public partial class DisplayOptionsViewModel : ViewModelBase<DisplayOptions>
     {
         public event Action ModelUpdated;
 

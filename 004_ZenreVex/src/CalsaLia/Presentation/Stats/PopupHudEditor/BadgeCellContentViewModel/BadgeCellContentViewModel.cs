@@ -7,7 +7,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class BadgeCellContentViewModel : ViewModelBase<BadgeCellContent>, IMultiEntityContainer<Badge>, IMultiEntityCellContent
+    public partial class BadgeCellContentViewModel : ViewModelBase<BadgeCellContent>, IMultiEntityContainer<Badge>, IMultiEntityCellContent
     {
         private string nameField;
         private int entityIdField;

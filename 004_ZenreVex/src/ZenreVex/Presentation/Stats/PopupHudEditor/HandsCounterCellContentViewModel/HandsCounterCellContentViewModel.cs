@@ -5,7 +5,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class HandsCounterCellContentViewModel : ViewModelBase<HandsCounterCellContent>, IFilterContainer, IMultiEntityCellContent, IMultiEntityContainer<Filter>, IHasTemplatableFontOptionsViewModel, IHasAlignment
+    public partial class HandsCounterCellContentViewModel : ViewModelBase<HandsCounterCellContent>, IFilterContainer, IMultiEntityCellContent, IMultiEntityContainer<Filter>, IHasTemplatableFontOptionsViewModel, IHasAlignment
     {
         private Common.UndoRedo.Zenmenia.UndoRedoManager undoRedoManagerField;
         private int entityIdField;

@@ -8,7 +8,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-	public abstract class SystemStatCellContentViewModel : ViewModelBase<SystemStatCellContent>, IHasTemplatableFontOptionsViewModel, IHasAlignment
+	public abstract partial class SystemStatCellContentViewModel : ViewModelBase<SystemStatCellContent>, IHasTemplatableFontOptionsViewModel, IHasAlignment
 	{
 		public abstract string Name { get; }
 		private readonly UndoRedoManager undoRedoManager;
