@@ -5,7 +5,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-    public class AlignmentDialogViewModel : ObservableObject
+    public partial class AlignmentDialogViewModel : ObservableObject
     {
         public event Action<AlignmentDialogViewModel, AlignmentDialogChangedEventArgs> AlignmentChanged;
         public event Action<AlignmentDialogViewModel, AlignmentDialogChangedEventArgs> PreviewAlignmentChanged;

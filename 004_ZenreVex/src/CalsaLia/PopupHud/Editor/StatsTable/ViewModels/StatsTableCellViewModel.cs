@@ -1,7 +1,6 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.HudSource;
 using ZenreVex.Model;
 using System;
 using System.Collections.Generic;
