@@ -2,7 +2,6 @@ namespace ZenreVex.Model
 {
   using System;
   using System.Collections.Generic;
-  using System.ComponentModel;
   using System.Linq;
 
   using Common;

@@ -52,7 +52,7 @@ namespace ZenreVex.DataView {
     }
 
     [NotNull]
-    public static IEnumerable<Run> GetDescription<T>(Dictionary<T, double> pars, Func<T, string> getParDescription)
+    public static IEnumerable<Run> GetDescription<T>(this Dictionary<T, double> pars, Func<T, string> getParDescription)
     {
       var styles = ConfigFilterDescription.I;
       var usedArgs = new List<T>();
