@@ -9,8 +9,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Editor.Model;
-using ZenreVex.Editor.Model.Native;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Common

@@ -1,8 +1,6 @@
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Editor.Model;
-using ZenreVex.Editor.ViewModel;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.Properties;

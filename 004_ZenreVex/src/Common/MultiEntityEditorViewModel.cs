@@ -1,6 +1,4 @@
 using Common;
-using CalsaLia;
-using ZenreVex.Extentions;
 using ZenreVex.Properties;
 using System;
 using System.Windows.Input;

@@ -3,7 +3,7 @@ using KellermanSoftware.CompareNetObjects;
 
 namespace ZenreVex.Common
 {
-    public static class ComparisonHelper
+    public static partial class ComparisonHelper
     {
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,4 +1,3 @@
-using ZenreVex.StatFilters;
 using Hand2NoteInterface;
 using System;
 using System.Runtime.CompilerServices;

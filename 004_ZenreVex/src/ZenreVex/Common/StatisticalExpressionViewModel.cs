@@ -3,7 +3,6 @@ using System.Windows.Input;
 
 using Common;
 using Common.Helpers;
-using ZenreVex.BLL.Version;
 using ZenreVex.Config;
 using ZenreVex.Model;
 using ZenreVex.Properties;

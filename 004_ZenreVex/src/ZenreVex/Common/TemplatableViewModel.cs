@@ -1,10 +1,7 @@
 using System;
 
 using Common;
-using ZenreVex.BLL;
-using ZenreVex.BLL.Version;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.DAL.CH;
 using ZenreVex.Model;
 
 using ProtoBuf;

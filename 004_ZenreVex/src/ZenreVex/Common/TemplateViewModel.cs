@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Input;
 using Common;
-using ZenreVex.BLL;
-using ZenreVex.DAL.CH;
 using ZenreVex.Model;
 
 namespace ZenreVex.Common

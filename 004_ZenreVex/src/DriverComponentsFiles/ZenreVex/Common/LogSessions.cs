@@ -5,7 +5,6 @@ using Common;
 using Common.CompositeEvents;
 using static Common.Workflow;
 using Gurock.SmartInspect;
-using CalsaLia.PokerMasterCore.Services;
 using ZenreVex.Config;
 using ZenreVex.Poker;
 using JalriVo;

@@ -1,5 +1,5 @@
 using ZenreVex.Common;
-using Poker;
+using ZenreVex.Poker;
 using ProtoBuf;
 
 namespace ZenreVex.DataModel

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 namespace ZenreVex.Common
 {
-    using ZenreVex.RangeEditorModule;
     using System;
     using System.Windows;
     using System.Windows.Controls;
