@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
-using ZenreVex.Model.Popups;
 
 namespace ZenreVex.Model
 {

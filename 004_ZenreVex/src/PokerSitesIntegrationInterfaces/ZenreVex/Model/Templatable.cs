@@ -7,7 +7,7 @@ using ProtoBuf;
 namespace ZenreVex.Model
 {
     [ProtoContract]
-    public class Templatable<T> : IHasIsDefault
+    public partial class Templatable<T> : IHasIsDefault
     {
         #region Fields
 

@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     /// Вычисляемый моделью статистический показатель.
     /// </summary>
     [ProtoContract]
-    public class ExpressionStat : MultiEntity, IHasFiltersToImport
+    public partial class ExpressionStat : MultiEntity, IHasFiltersToImport
     {
         [ProtoMember(1)]
         public StatisticalExpression Expression;

@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     /// Статистическое выражение.
     /// </summary>
     [ProtoContract]
-    public class StatisticalExpression
+    public partial class StatisticalExpression
     {
         [ProtoMember(1)]
         public string Value;
