@@ -16,7 +16,7 @@ namespace Common
         }
 
         /// <summary>The smallest positive id that none of the given ids takes.</summary>
-        public static int GenerateUniqueShortId(ICollection<int> usedIds)
+        public static int GenerateUniqueShortId(this ICollection<int> usedIds)
         {
             var id = 1;
             while (usedIds.Contains(id)) id++;
