@@ -1,6 +1,6 @@
 namespace ZenreVex.Common
 {
-    public class ObjectExtensions
+    public partial class ObjectExtensions
     {
     }
 }

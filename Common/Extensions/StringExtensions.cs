@@ -21,6 +21,14 @@ namespace Common
             return value.Substring(0, Math.Max(0, value.Length - count));
         }
 
+        /// <summary>The color's brush made the given opacity (0 to 1).</summary>
+        public static SolidColorBrush ToBrush(this string color, double opacity)
+        {
+            var brush = new SolidColorBrush(color.ToBrush().Color) { Opacity = opacity };
+            brush.Freeze();
+            return brush;
+        }
+
         /// <summary>The frozen brush of a colour written as "#rrggbb", "#aarrggbb" or a colour name (from <see cref="BrushCache.Default"/>).</summary>
         public static SolidColorBrush ToBrush(this string color)
         {

@@ -6,12 +6,13 @@ namespace Common
 {
     public static class FileHelper
     {
-        /// <summary>Creates the file, empty, when it does not exist.</summary>
-        public static void CreateIfNotExists(this string filePath)
+        /// <summary>Creates the file, empty, when it does not exist; whether it was created.</summary>
+        public static bool CreateIfNotExists(this string filePath)
         {
-            if (File.Exists(filePath)) return;
+            if (File.Exists(filePath)) return false;
             CreateDirectory(filePath);
             File.WriteAllBytes(filePath, new byte[0]);
+            return true;
         }
 
         /// <summary>Creates the folder that the file goes into.</summary>

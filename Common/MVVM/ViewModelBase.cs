@@ -27,6 +27,11 @@ namespace Common
     /// </summary>
     public abstract class ViewModelBase<TModel> : ViewModelBase
     {
+        /// <summary>A view model whose model comes later, through SetModel.</summary>
+        protected ViewModelBase()
+        {
+        }
+
         protected ViewModelBase(TModel model, bool setModel = true, object parent = null) : base(parent)
         {
             Model = model;

@@ -74,16 +74,6 @@ namespace Common
             return element;
         }
 
-        /// <summary>The nearest ancestor of type T (through the visual tree, else the logical tree); null when there is none.</summary>
-        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
-        {
-            for (var current = GetParent(element); current != null; current = GetParent(current))
-            {
-                if (current is T found) return found;
-            }
-            return null;
-        }
-
         /// <summary>The nearest ancestor of type T through the logical tree; null when there is none.</summary>
         public static T FindParentLogical<T>(this DependencyObject element) where T : DependencyObject
         {
@@ -157,7 +147,7 @@ namespace Common
             }
         }
 
-        private static DependencyObject GetParent(DependencyObject element)
+        internal static DependencyObject GetParent(DependencyObject element)
         {
             if (element == null) return null;
             if (element is Visual || element is System.Windows.Media.Media3D.Visual3D)

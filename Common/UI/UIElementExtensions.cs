@@ -44,6 +44,22 @@ namespace Common
             return animation;
         }
 
+        /// <summary>The nearest ancestor of type T (through the visual tree, else the logical tree); null when there is none.</summary>
+        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            return (T)element.FindParent(x => x is T);
+        }
+
+        /// <summary>The nearest ancestor that matches (through the visual tree, else the logical tree); null when none does.</summary>
+        public static DependencyObject FindParent(this DependencyObject element, Func<DependencyObject, bool> match)
+        {
+            for (var current = FrameworkElementExtensions.GetParent(element); current != null; current = FrameworkElementExtensions.GetParent(current))
+            {
+                if (match(current)) return current;
+            }
+            return null;
+        }
+
         /// <summary>Whether a logical ancestor of <paramref name="element"/> below <paramref name="until"/> matches the condition.</summary>
         public static bool ContainsLogicalParentUntil(UIElement element, UIElement until, Func<DependencyObject, bool> condition)
         {

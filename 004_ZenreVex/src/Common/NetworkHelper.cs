@@ -6,7 +6,7 @@ namespace ZenreVex.Common
 {
     public class NetworkHelper
     {
-        public static async Task<TAnswer> RequestOrShutdown<TAnswer>(IRequestClientPacket<TAnswer> packet, EncryptedMessageSender messageSender)
+        public static async Task<TAnswer> RequestOrShutdown<TAnswer>(IRequestClientPacket<TAnswer> packet, EncryptedMessageSender messageSender) where TAnswer : ServerAnswerPacket
         {
             try
             {

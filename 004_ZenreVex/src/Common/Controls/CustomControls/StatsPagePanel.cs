@@ -9,7 +9,7 @@ namespace ZenreVex.Common
 {
     public class StatsPagePanel : Panel
     {
-        public List<ElementSlot> Slots;
+        public List<ElementSlot> Slots = new List<ElementSlot>();
 
         public double MinGapBetweenElements
         {
