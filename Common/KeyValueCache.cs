@@ -20,7 +20,7 @@ namespace Common
 
         public IItemLoader<TKey, TValue> Loader { get; set; }
 
-        protected Dictionary<TKey, TValue> CachedItems { get; } = new Dictionary<TKey, TValue>();
+        public Dictionary<TKey, TValue> CachedItems { get; } = new Dictionary<TKey, TValue>();
 
         /// <summary>Loads the item of the key (not from the cache).</summary>
         public virtual TValue LoadItem(TKey key)

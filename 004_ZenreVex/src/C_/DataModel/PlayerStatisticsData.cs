@@ -68,7 +68,7 @@ namespace ZenreVex.DataModel
 
         public bool IsAlias { [MethodImpl(MethodImplOptions.NoInlining)] get => AliasPlayers != null; }
 
-        public IPlayersProvider Players { [MethodImpl(MethodImplOptions.NoInlining)] get => IsAlias ? new MultiplePlayerProvider(AliasPlayers) : new SinglePlayersProvider(Player); }
+        public IPlayersProvider Players { [MethodImpl(MethodImplOptions.NoInlining)] get => IsAlias ? new MultiplePlayerProvider(AliasPlayers) : new DataView.Controls.SinglePlayerProvider(Player); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StatData GetStatDataFull(int filterId, int gameTypeId)

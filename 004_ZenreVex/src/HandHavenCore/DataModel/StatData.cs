@@ -146,7 +146,7 @@ namespace ZenreVex.DataModel
 			return this;
 		}
 
-        public StatData Update(CheckFilterData checkData, bool insert = true, bool allowDuplicatesInDiagram = false)
+        public StatData Update(CheckFilterData checkData, bool insert = true, bool allowDuplicatesInDiagrams = false)
         {
             if (checkData.HitCaseOpp.Opp == false)
                 return this;
@@ -187,7 +187,7 @@ namespace ZenreVex.DataModel
                                this.GetPreflopDiagramData().AddHand(checkData.PlayerInHand.PocketCards, checkData.Hand.IdInDatabase, insert, checkData.IsVsHero, ZenreVex.Common.DateExtensions.ToDateHash(checkData.Hand.DatePlayed),
                                           checkData.HitedActionType == ActionTypes.Raise, betSizingId, checkData.ActionProfit,
                                           checkData.NextVillainsActionType == ActionTypes.Raise || checkData.NextVillainsActionType == ActionTypes.Bet,
-                                          allowDuplicatesInDiagram);
+                                          allowDuplicatesInDiagrams);
                            };
 
                         if (!preflopBetSizings.Any())
@@ -216,7 +216,7 @@ namespace ZenreVex.DataModel
                        {
                            this.GetPostflopDiagramData().AddHand(checkData.Hand.IdInDatabase, checkData.HitedGroups, insert, checkData.IsVsHero, checkData.HitedBoardGroups, ZenreVex.Common.DateExtensions.ToDateHash(checkData.Hand.DatePlayed), id, checkData.ActionProfit,
                                       checkData.NextVillainsActionType == ActionTypes.Raise || checkData.NextVillainsActionType == ActionTypes.Bet,
-                                      allowDuplicatesInDiagram);
+                                      allowDuplicatesInDiagrams);
                        };
 
                     if (!betSizigns.Any())

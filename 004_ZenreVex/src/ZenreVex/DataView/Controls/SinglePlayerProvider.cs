@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace ZenreVex.DataView.Controls
 {
-    public class SinglePlayerProvider : IPlayersProvider
+    public partial class SinglePlayerProvider : IPlayersProvider
     {
         private readonly NicknameRoom nicknameRoom;
 
