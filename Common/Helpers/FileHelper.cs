@@ -66,7 +66,7 @@ namespace Common
         }
 
         /// <summary>The file's lines, read while other programs may still be writing to it.</summary>
-        public static IEnumerable<string> GetLinesEnumeratorShared(string filePath)
+        public static IEnumerator<string> GetLinesEnumeratorShared(string filePath)
         {
             using (var reader = new StreamReader(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
             {

@@ -7,7 +7,7 @@ using Common;
 
 namespace ZenreVex.Import
 {
-    public class HhFromFileEnumerator : IEnumerator<StringBuilder>
+    public partial class HhFromFileEnumerator : IEnumerator<StringBuilder>
     {
         private readonly string filePath;
         private IEnumerator<string> linesEnumerator;
