@@ -41,5 +41,31 @@ namespace Common
             }
             return BitConverter.ToInt32(prefix, 0);
         }
+
+        /// <summary>Reads a 4-byte little-endian int (as BitConverter writes it).</summary>
+        public static int ReadInt(this Stream stream)
+        {
+            return BitConverter.ToInt32(stream.ReadExactly(4), 0);
+        }
+
+        /// <summary>Reads a 2-byte little-endian ushort (as BitConverter writes it).</summary>
+        public static ushort ReadUshort(this Stream stream)
+        {
+            return BitConverter.ToUInt16(stream.ReadExactly(2), 0);
+        }
+
+        private static byte[] ReadExactly(this Stream stream, int count)
+        {
+            var bytes = new byte[count];
+            var read = 0;
+            while (read < count)
+            {
+                var n = stream.Read(bytes, read, count - read);
+                if (n <= 0)
+                    throw new EndOfStreamException();
+                read += n;
+            }
+            return bytes;
+        }
     }
 }
