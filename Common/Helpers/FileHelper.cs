@@ -32,7 +32,7 @@ namespace Common
         }
 
         /// <summary>The file's name without its folder.</summary>
-        public static string GetJustFileName(string filePath)
+        public static string GetJustFileName(this string filePath)
         {
             return Path.GetFileName(filePath);
         }

@@ -247,7 +247,7 @@ namespace ZenreVex.Import
             if (IsFileContainsTempData(file))
                 yield break;
 
-            if (ImportedFilesService.IsFileImportedOrCatch(file, useCache: true))
+            if (ImportedFilesService.IsFileImportedOrCatch(file, true))
                 yield break;
 
             bool anyHandReturned = false;

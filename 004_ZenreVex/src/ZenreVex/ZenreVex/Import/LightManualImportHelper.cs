@@ -15,7 +15,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
-    public class LightManualImportHelper : IDisposable
+    public partial class LightManualImportHelper : IDisposable
     {
         public CancellationToken CancellationToken { get; set; }
 
@@ -61,7 +61,7 @@ namespace ZenreVex.Import
                         break;
                     }
 
-                    if (ImportedFilesService.IsFileImportedOrCatch(file, wasModifiedByUser: true))
+                    if (ImportedFilesService.IsFileImportedOrCatch(file, true))
                     {
                         observer.OnDuplicateFile();
                         continue;
@@ -81,7 +81,7 @@ namespace ZenreVex.Import
                     {
                         if (TournamentSummaryParseHelper.IsTournamentSummary(FileHelper.GetJustFileName(file)) &&
                             File.ReadAllText(file).Trim() is var summaryText && 
-                            TournamentSummaryParseHelper.ParseOrCatch(text: summaryText) is { } parseData)
+                            TournamentSummaryParseHelper.ParseOrCatch(summaryText) is { } parseData)
                         {
                             processedSummaries += ImportTournamentSummary(summaryText, parseData) ? 1 : 0;
                             observer.OnFileProcessed(file);
