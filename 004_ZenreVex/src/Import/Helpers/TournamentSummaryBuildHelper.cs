@@ -10,7 +10,7 @@ using Gurock.SmartInspect;
 
 namespace ZenreVex.Import.Helpers
 {
-    public class TournamentSummaryBuildHelper
+    public partial class TournamentSummaryBuildHelper
     {
         private readonly IPsdForTournamentSummaryProvider _provider;
         private readonly TournamentInfoRepository _infoRepository;

@@ -12,7 +12,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
-	public class BuildStatsHelper
+	public partial class BuildStatsHelper
 	{
 		private static TrialInfo trialInfoAnswer;
 		private static SubscriptionInfo licenseInfoAnswer;
