@@ -3,7 +3,7 @@ using Common;
 
 namespace ZenreVex.Database.Services
 {
-    public class ImportMemoryLimitPolicy : IMemoryLimitReachedPolicy
+    public partial class ImportMemoryLimitPolicy : IMemoryLimitReachedPolicy
     {
         private readonly float _handledMemoryUsage;
 
