@@ -150,9 +150,9 @@ public class StreetDetails
     [ProtoMember(4)]
     public double InitialPotRight;
 
-    /// <summary>Any count of players (two or more) and any pot.</summary>
+    /// <summary>Any count of players (from two to a full table of ten) and any pot.</summary>
     public bool IsDefault =>
-        PlayersLeft <= 2 && (PlayersRight < 0 || PlayersRight == double.MaxValue)
+        PlayersLeft <= 2 && (PlayersRight < 0 || PlayersRight >= 10)
         && InitialPotLeft <= 0 && (InitialPotRight < 0 || InitialPotRight == double.MaxValue);
 }
 
