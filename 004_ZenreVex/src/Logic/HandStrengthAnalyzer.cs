@@ -7,7 +7,7 @@ namespace ZenreVex
     using global::ZenreVex.ParseAndProcess;
     using global::ZenreVex.Poker;
 
-    public class HandStrengthAnalyzer
+    public partial class HandStrengthAnalyzer
     {
         private readonly Dictionary<string, HandHsMask> _handMaskDict = new Dictionary<string, HandHsMask>();
 

@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex
 {
-    public class HandAnalyzer
+    public partial class HandAnalyzer
     {
         private Hand _hand;
         private HandStrengthAnalyzer _handStrengthAnalyzer;

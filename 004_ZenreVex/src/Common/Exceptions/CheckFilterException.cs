@@ -3,7 +3,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Common
 {
-    public class CheckFilterException : Exception
+    public partial class CheckFilterException : Exception
     {
         Filter filter;
         ParseAndProcess.Hand hand;

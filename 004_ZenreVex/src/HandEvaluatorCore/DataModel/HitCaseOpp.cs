@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataModel
 {
-    public class HitCaseOpp : IEquatable<HitCaseOpp>
+    public partial class HitCaseOpp : IEquatable<HitCaseOpp>
     {
         public bool Hit;
         public bool Case;

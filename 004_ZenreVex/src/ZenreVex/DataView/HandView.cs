@@ -21,7 +21,7 @@ using ZenreVex.Replayer;
 
 namespace ZenreVex.DataView
 {
-    public class HandView : Grid
+    public partial class HandView : Grid
     {
         private static readonly IMarkedHandsProvider MarkedHandsProvider = Workflow.Get<IMarkedHandsProvider>();
         private readonly HandViewProps _handProps;
