@@ -922,5 +922,131 @@ namespace ZenreVex.Properties {
                 return ResourceManager.GetString("WhereX", resourceCulture);
             }
         }
+        
+        public static string ExcludeRegVsFish {
+            get {
+                return ResourceManager.GetString("ExcludeRegVsFish", resourceCulture);
+            }
+        }
+        
+        public static string HadLimpOpp {
+            get {
+                return ResourceManager.GetString("HadLimpOpp", resourceCulture);
+            }
+        }
+        
+        public static string IsCallAllinPossible {
+            get {
+                return ResourceManager.GetString("IsCallAllinPossible", resourceCulture);
+            }
+        }
+        
+        public static string IsCallNotAllinPossible {
+            get {
+                return ResourceManager.GetString("IsCallNotAllinPossible", resourceCulture);
+            }
+        }
+        
+        public static string IsFirstRaiseOnStreetPossible {
+            get {
+                return ResourceManager.GetString("IsFirstRaiseOnStreetPossible", resourceCulture);
+            }
+        }
+        
+        public static string IsRaiseNotAllinPossible {
+            get {
+                return ResourceManager.GetString("IsRaiseNotAllinPossible", resourceCulture);
+            }
+        }
+        
+        public static string IsRaisePossible {
+            get {
+                return ResourceManager.GetString("IsRaisePossible", resourceCulture);
+            }
+        }
+        
+        public static string PossibleBetAmount {
+            get {
+                return ResourceManager.GetString("PossibleBetAmount", resourceCulture);
+            }
+        }
+        
+        public static string PossibleBetAmountToInitialPot {
+            get {
+                return ResourceManager.GetString("PossibleBetAmountToInitialPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleBetAmountToPot {
+            get {
+                return ResourceManager.GetString("PossibleBetAmountToPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleBetAmountToPrevAction {
+            get {
+                return ResourceManager.GetString("PossibleBetAmountToPrevAction", resourceCulture);
+            }
+        }
+        
+        public static string PossibleCallRange {
+            get {
+                return ResourceManager.GetString("PossibleCallRange", resourceCulture);
+            }
+        }
+        
+        public static string PossibleCallRangeToEffStacksize {
+            get {
+                return ResourceManager.GetString("PossibleCallRangeToEffStacksize", resourceCulture);
+            }
+        }
+        
+        public static string PossibleCallRangeToInitialPot {
+            get {
+                return ResourceManager.GetString("PossibleCallRangeToInitialPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleCallRangeToPot {
+            get {
+                return ResourceManager.GetString("PossibleCallRangeToPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleCallRangeToPrevAction {
+            get {
+                return ResourceManager.GetString("PossibleCallRangeToPrevAction", resourceCulture);
+            }
+        }
+        
+        public static string PossibleRaiseRange {
+            get {
+                return ResourceManager.GetString("PossibleRaiseRange", resourceCulture);
+            }
+        }
+        
+        public static string PossibleRaiseRangeToEffStacksize {
+            get {
+                return ResourceManager.GetString("PossibleRaiseRangeToEffStacksize", resourceCulture);
+            }
+        }
+        
+        public static string PossibleRaiseRangeToInitialPot {
+            get {
+                return ResourceManager.GetString("PossibleRaiseRangeToInitialPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleRaiseRangeToPot {
+            get {
+                return ResourceManager.GetString("PossibleRaiseRangeToPot", resourceCulture);
+            }
+        }
+        
+        public static string PossibleRaiseRangeToPrevAction {
+            get {
+                return ResourceManager.GetString("PossibleRaiseRangeToPrevAction", resourceCulture);
+            }
+        }
     }
 }
