@@ -4,7 +4,7 @@ using ZenreVex.Config;
 using ZenreVex.Model.Interfaces;
 using ProtoBuf;
 
-namespace ZenreVex.Model.Popups.PostflopScreenZones
+namespace ZenreVex.Model
 {
     [ProtoContract]
     public class PostflopDiagramCellContent : ProtoObject, IHasFiltersToImport, IFilterContainer
