@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace ZenreVex.Common
 {
-    public class DragInfo
+    public partial class DragInfo
     {
         public Dictionary<Type, object> Datas;
         public Point DropPoint;
