@@ -35,7 +35,7 @@ namespace Common
         }
 
         /// <summary>The model this view model was made from (or last filled from).</summary>
-        public TModel Model { get; protected set; }
+        public TModel Model { get; set; }
 
         /// <summary>Fills the view model from the model.</summary>
         public abstract void SetModel(TModel model);

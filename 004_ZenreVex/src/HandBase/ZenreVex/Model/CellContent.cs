@@ -9,7 +9,7 @@ namespace ZenreVex.Model {
     [ProtoContract]
     [ProtoInclude(100, typeof(NicknameCellContent))]
     [ProtoInclude(101, typeof(CashWinRateCellContent))]
-    public class TextCellContent : ProtoObject, IHasFontOptions, IHasTemplatableFontOptions, IPopupAssignable, IAlignable, IHasFiltersToImport, global::Common.IHasIsDefault {
+    public partial class TextCellContent : ProtoObject, IHasFontOptions, IHasTemplatableFontOptions, IPopupAssignable, IAlignable, IHasFiltersToImport, global::Common.IHasIsDefault {
         [ProtoMember(1)]
         public string Text { get; set; }
 

@@ -9,7 +9,7 @@ using System.Windows;
 namespace ZenreVex.Model
 {
     [ProtoContract]
-    public class BadgeCellContent : ProtoObject, IHasFiltersToImport, IAlignable, IPopupAssignable
+    public partial class BadgeCellContent : ProtoObject, IHasFiltersToImport, IAlignable, IPopupAssignable
     {
         [ProtoMember(1)]
         public Badge Badge;

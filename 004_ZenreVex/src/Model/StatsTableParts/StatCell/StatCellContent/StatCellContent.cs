@@ -10,7 +10,7 @@ using ProtoBuf;
 namespace ZenreVex.Model
 {
 	[ProtoContract]
-	public class StatCellContent<T> : StatCellContent, IMultiEntityContainer<T>, IMultiEntityContainer where T : MultiEntity
+	public partial class StatCellContent<T> : StatCellContent, IMultiEntityContainer<T>, IMultiEntityContainer where T : MultiEntity
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StatCellContent()

@@ -11,7 +11,7 @@ using System.Windows.Controls;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>, IDropReceiver<Filter>, IDropReceiver<Badge>, IDropReceiver<ExpressionStat>, IHasDisplayOptionsViewModel, ISelectable<StatsTableCellViewModel>, IMultipleDragSource, IDropReceiver<StatsTableCellViewModel>, IHasIsDisplayOptionsHidden
+    public partial class StatsTableCellViewModel : ViewModelBase<StatsTableCell>, IFocusable<StatsTableCellViewModel>, IDropReceiver<Filter>, IDropReceiver<Badge>, IDropReceiver<ExpressionStat>, IHasDisplayOptionsViewModel, ISelectable<StatsTableCellViewModel>, IMultipleDragSource, IDropReceiver<StatsTableCellViewModel>, IHasIsDisplayOptionsHidden
     {
         [CompareIgnore]
         public UndoRedoManager UndoRedoManager;
