@@ -5,7 +5,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-    public class BorderOptionsViewModel : ViewModelBase<BorderOptions>, IHasChangedEvent<BorderOptionsViewModel>
+    public partial class BorderOptionsViewModel : ViewModelBase<BorderOptions>, IHasChangedEvent<BorderOptionsViewModel>
     {
         public event Action<BorderOptionsViewModel> Changed;
         List<double> availableThicknesses;

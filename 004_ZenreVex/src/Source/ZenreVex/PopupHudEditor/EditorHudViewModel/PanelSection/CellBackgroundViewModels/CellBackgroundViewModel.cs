@@ -5,7 +5,7 @@ using ZenreVex.PopupHudEditor;
 
 namespace ZenreVex.Model
 {
-    public class CellBackgroundViewModel : ViewModelBase<CellBackground>, IHasChangedEvent<CellBackgroundViewModel>
+    public partial class CellBackgroundViewModel : ViewModelBase<CellBackground>, IHasChangedEvent<CellBackgroundViewModel>
     {
         public override void SetModel(CellBackground model)
         {
