@@ -9,7 +9,7 @@ using ZenreVex.Services;
 
 namespace ZenreVex.Hud.Controls;
 
-public class ShowdownHudBoardViewLogical : FrameworkElementLogical
+public partial class ShowdownHudBoardViewLogical : FrameworkElementLogical
 {
 	private readonly HudDeltaParams _hudDeltaParams;
 

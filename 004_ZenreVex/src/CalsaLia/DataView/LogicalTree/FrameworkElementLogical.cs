@@ -16,7 +16,7 @@ namespace ZenreVex.DataView
 		public VerticalAlignment VerticalAlignment;
 		public HorizontalAlignment HorizontalAlignment;
 
-		public List<FrameworkElementLogical> Children;
+		public List<FrameworkElementLogical> Children = new List<FrameworkElementLogical>();
 
 		public int Column, Row;
 

@@ -7,8 +7,8 @@ namespace ZenreVex.DataView
 {
 	public class GridLogical : FrameworkElementLogical
 	{
-		public List<ColumnDefinitionLogical> Columns;
-		public List<RowDefinitionLogical> Rows;
+		public List<ColumnDefinitionLogical> Columns = new List<ColumnDefinitionLogical>();
+		public List<RowDefinitionLogical> Rows = new List<RowDefinitionLogical>();
 
 		public void AddColumns(int count, double minWidth = 0)
 		{

@@ -14,7 +14,7 @@ namespace ZenreVex.Hud.Controls
     using Helpers;
     using Poker;
 
-    public class ShowdownHudSeatViewLogical : FrameworkElementLogical
+    public partial class ShowdownHudSeatViewLogical : FrameworkElementLogical
     {
         private readonly int seatNmb;
         private readonly StatisticsViewContext context;
