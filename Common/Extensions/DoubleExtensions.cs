@@ -8,7 +8,7 @@ namespace Common
         /// <summary>The tolerance under which two amounts count as equal.</summary>
         public const double DefaultEpsilon = 1e-06;
 
-        public static double Rounded(this double value, int digits)
+        public static double Rounded(this double value, int digits = 0)
         {
             return Math.Round(value, digits, MidpointRounding.AwayFromZero);
         }

@@ -4,7 +4,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class AssignablePopupViewModel : ObservableObject, IHasId
+    public partial class AssignablePopupViewModel : ObservableObject, IHasId
     {
         private ObservableCollection<object> statPages;
 

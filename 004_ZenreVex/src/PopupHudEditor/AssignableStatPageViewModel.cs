@@ -3,7 +3,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class AssignableStatPageViewModel : ObservableObject, IHasId
+    public partial class AssignableStatPageViewModel : ObservableObject, IHasId
     {
         private string name;
 

@@ -7,7 +7,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class AssignedPopupDialogViewModel : ObservableObject
+    public partial class AssignedPopupDialogViewModel : ObservableObject
     {
         private Repository<PopupProfile> repository;
         private ObservableCollection<AssignablePopupViewModel> popups;

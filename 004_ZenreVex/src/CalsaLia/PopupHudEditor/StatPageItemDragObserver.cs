@@ -28,7 +28,7 @@ namespace ZenreVex.PopupHudEditor
                 if (mParentStatPageItemHoverStatPage != null)
                 {
                     StatPageItemViewModel statPageItemViewModel = ViewModelTreeHelper.FindParent<StatPageItemViewModel>(mParentStatPageItemHoverStatPage);
-                    Rect bounds = statPageItemViewModel != null ? RectExtensions.Shift(statPageItemViewModel.GetBoundsRelativeToRoot(), statPageItemViewModel.GetGapBetweenContent().Left, statPageItemViewModel.GetGapBetweenContent().Top) : new Rect(0, 0, double.PositiveInfinity, double.PositiveInfinity);
+                    Rect bounds = statPageItemViewModel != null ? GeometryExtensions.Shift(statPageItemViewModel.GetBoundsRelativeToRoot(), statPageItemViewModel.GetGapBetweenContent().Left, statPageItemViewModel.GetGapBetweenContent().Top) : new Rect(0, 0, double.PositiveInfinity, double.PositiveInfinity);
 
                     Rect curr = mDragedItem.GetBoundsRelativeToRoot();
                     double x = Math.Max(2, curr.X - bounds.X);

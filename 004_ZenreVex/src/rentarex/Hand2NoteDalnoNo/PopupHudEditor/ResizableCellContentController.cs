@@ -11,7 +11,7 @@ namespace ZenreVex.PopupHudEditor
 
     public class ResizableCellContentController : IDragObserver
     {
-        List<StatsTableCellViewModel> cellsToUnmerge;
+        List<StatsTableCellViewModel> cellsToUnmerge = new List<StatsTableCellViewModel>();
         Rect lastBounds;
 
         public IResizableCellContent CellContent { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
