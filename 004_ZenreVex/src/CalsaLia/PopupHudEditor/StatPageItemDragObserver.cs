@@ -9,7 +9,7 @@ using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class StatPageItemDragObserver : IDragObserver
+    public partial class StatPageItemDragObserver : IDragObserver
     {
         private readonly StatPageItemViewModel mDragedItem;
         private List<object> mDragedItemChildren;

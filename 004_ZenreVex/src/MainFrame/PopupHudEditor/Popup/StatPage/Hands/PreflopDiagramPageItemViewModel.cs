@@ -3,11 +3,10 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.DataView;
 using ZenreVex.Model;
-using ZenreVex.PokerStatCode;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class PreflopDiagramPageItemViewModel : StatPageItemViewModel
+    public partial class PreflopDiagramPageItemViewModel : StatPageItemViewModel
     {
         private readonly PreflopDiagramViewModel _diagramViewModel;
         private readonly UndoRedoManager _undoRedoManager;

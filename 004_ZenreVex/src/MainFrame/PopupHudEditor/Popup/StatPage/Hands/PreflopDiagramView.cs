@@ -3,7 +3,6 @@ using ZenreVex.Config;
 using ZenreVex.DataView;
 using System.Windows;
 using System.Windows.Shapes;
-using ZenreVex.Config.Hud;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor

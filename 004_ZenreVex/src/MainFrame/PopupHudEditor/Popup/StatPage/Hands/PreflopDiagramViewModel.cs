@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
-using ZenreVex.Config.Hud;
 using ZenreVex.DataView;
 using ZenreVex.Model;
 
