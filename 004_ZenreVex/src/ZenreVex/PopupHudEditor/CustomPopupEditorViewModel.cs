@@ -5,7 +5,7 @@ namespace ZenreVex.PopupHudEditor
     using System.Windows;
     using System.Windows.Input;
 
-    public class CustomPopupEditorViewModel : EditorViewModel, global::Common.IDialogViewModel<Model.Popup>
+    public partial class CustomPopupEditorViewModel : EditorViewModel, global::Common.IDialogViewModel<Model.Popup>
     {
         ICommand miOkCommand;
         Action miDialogSuccess;
@@ -113,15 +113,15 @@ namespace ZenreVex.PopupHudEditor
         #endregion Properties
     }
 
-    public class FontTemplateViewModel : TemplateViewModel<FontOptions, FontOptionsViewModel>
+    public partial class FontTemplateViewModel : TemplateViewModel<FontOptions, FontOptionsViewModel>
     {
     }
 
-    public class BorderTemplateViewModel : TemplateViewModel<BorderOptions, BorderOptionsViewModel>
+    public partial class BorderTemplateViewModel : TemplateViewModel<BorderOptions, BorderOptionsViewModel>
     {
     }
 
-    public class CellBackgroundTemplateViewModel : TemplateViewModel<Model.CellBackground, Model.CellBackgroundViewModel>
+    public partial class CellBackgroundTemplateViewModel : TemplateViewModel<Model.CellBackground, Model.CellBackgroundViewModel>
     {
     }
 
