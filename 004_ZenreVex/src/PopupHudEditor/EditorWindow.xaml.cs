@@ -5,8 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.PopupHudEditor.ViewModel;
-using ZenreVex.HudView;
 using ZenreVex.PopupHudEditor;
 
 namespace ZenreVex.PopupHudEditor

@@ -5,7 +5,6 @@ using ZenreVex.DataView;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Hud.Helpers;
-using ZenreVex.Services;
 
 namespace ZenreVex.Hud.Controls;
 

@@ -9,13 +9,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Effects;
 using Common;
-using ZenreVex.Common.Attributes;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using Newtonsoft.Json.Linq;
 using System.Windows.Threading;
 using Common.Helpers;
-using ZenreVex.Services;
 using Color = System.Windows.Media.Color;
 using Vector = System.Windows.Vector;
 

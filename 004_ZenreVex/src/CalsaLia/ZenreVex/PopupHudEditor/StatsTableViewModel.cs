@@ -5,9 +5,6 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using Common;
-using ZenreVex.Common.ObjectsInteraction;
-using ZenreVex.PopupHudEditor.UIInfoList;
-using ZenreVex.Common.NumberFiltering;
 using Buffer = ZenreVex.Common.Buffer;
 
 namespace ZenreVex.PopupHudEditor

@@ -8,7 +8,6 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using Common;
-using MaterialDesignThemes.Wpf;
 
 namespace ZenreVex.PopupHudEditor
 {

@@ -3,7 +3,6 @@ using Common;
 using static Common.Workflow;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.GUI.CommandManagers;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
