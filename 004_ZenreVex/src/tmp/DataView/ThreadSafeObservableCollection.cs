@@ -6,7 +6,7 @@ using System.Windows.Threading;
 
 namespace ZenreVex.DataView
 {
-    public class ThreadSafeObservableCollection<T> : ObservableCollection<T>
+    public partial class ThreadSafeObservableCollection<T> : ObservableCollection<T>
     {
         public override event NotifyCollectionChangedEventHandler CollectionChanged;
 
