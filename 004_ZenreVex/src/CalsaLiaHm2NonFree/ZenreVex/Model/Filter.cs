@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using ZenreVex.Annotations;
 using ZenreVex.Common;
 using ZenreVex.Poker;
-using ZenreVex.ViewModels;
 using ProtoBuf;
 
 namespace ZenreVex.Model

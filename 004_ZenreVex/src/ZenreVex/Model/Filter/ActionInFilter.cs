@@ -13,7 +13,7 @@ namespace ZenreVex.Model {
     using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
 
     [ProtoContract]
-    public class ActionInFilter {
+    public partial class ActionInFilter {
         [ProtoMember(1)]
         public ActionTypes Type;
 
