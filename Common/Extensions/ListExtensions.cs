@@ -20,6 +20,19 @@ namespace Common
                 items.RemoveRange(items.Count - count, count);
         }
 
+        /// <summary>The first item that matches; when none does, a new T made with the argument given to its
+        /// constructor, added to the list.</summary>
+        public static T GetOrCreate<T, TArg>(this List<T> items, Func<T, bool> match, TArg constructorArgument)
+        {
+            foreach (var item in items)
+            {
+                if (match(item)) return item;
+            }
+            var created = (T)Activator.CreateInstance(typeof(T), constructorArgument);
+            items.Add(created);
+            return created;
+        }
+
         /// <summary>Puts the item at the start of the list when insert is set, else at its end.</summary>
         public static void AddOrInsert<T>(this List<T> items, T item, bool insert)
         {

@@ -9,7 +9,7 @@ namespace ZenreVex.DataModel
 	/// Stat for boardGroup
 	/// </summary>
 	[ProtoContract]
-	public class BoardGroupStatData : ICloneable<BoardGroupStatData>
+	public partial class BoardGroupStatData : ICloneable<BoardGroupStatData>
 	{
 		[ProtoMember(1)]
 		public ushort BoardGroupId;
