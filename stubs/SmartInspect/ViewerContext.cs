@@ -22,7 +22,12 @@ namespace Gurock.SmartInspect
         public void AppendLine(string line) => Data.AppendLine(line);
     }
 
-    public class ValueListViewerContext : ViewerContext
+    public class ListViewerContext : ViewerContext
+    {
+        public void AppendLine(string line) => Data.AppendLine(line);
+    }
+
+    public class ValueListViewerContext : ListViewerContext
     {
         public void AppendKeyValue(string key, object value) => Data.AppendLine(key + "=" + value);
     }
