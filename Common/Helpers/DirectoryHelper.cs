@@ -82,12 +82,17 @@ namespace Common
             return Path.GetDirectoryName(Path.GetFullPath(filePath));
         }
 
-        /// <summary>Copies the files of the folder (not its subfolders) into the destination folder, overwriting.</summary>
-        public static void CopyFiles(string sourceDirectory, string destinationDirectory)
+        /// <summary>Copies the files of the folder into the destination folder, overwriting; with AllDirectories its subfolders too, each into its namesake.</summary>
+        public static void CopyFiles(string sourceDirectory, string destinationDirectory, SearchOption searchOption = SearchOption.TopDirectoryOnly)
         {
             CreateIfNotExists(destinationDirectory);
             foreach (var file in Directory.GetFiles(sourceDirectory))
                 File.Copy(file, Path.Combine(destinationDirectory, Path.GetFileName(file)), true);
+            if (searchOption == SearchOption.AllDirectories)
+            {
+                foreach (var directory in Directory.GetDirectories(sourceDirectory))
+                    CopyFiles(directory, Path.Combine(destinationDirectory, Path.GetFileName(directory)), searchOption);
+            }
         }
 
         private static string Normalize(string folder)

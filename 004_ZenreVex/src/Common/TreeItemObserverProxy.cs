@@ -5,7 +5,7 @@ namespace ZenreVex.Common
     /// <summary>
     /// Proxy
     /// </summary>
-    public class TreeItemObserverProxy : ITreeObserver
+    public partial class TreeItemObserverProxy : ITreeObserver
     {
         private ITreeObserver[] _Observers;
 

@@ -9,7 +9,7 @@ using ZenreVex.Config;
 
 namespace ZenreVex.Common
 {
-    public class RootFolder : FolderTreeItem, IParentWindowClosingObserver, ISelectionScope, IUndoRedoScope
+    public partial class RootFolder : FolderTreeItem, IParentWindowClosingObserver, ISelectionScope, IUndoRedoScope
     {
         private UndoRedoManager undoRedoManager;
         

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
+using Popup = System.Windows.Controls.Primitives.Popup;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Model;

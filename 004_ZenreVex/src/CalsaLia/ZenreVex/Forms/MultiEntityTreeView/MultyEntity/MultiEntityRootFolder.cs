@@ -9,7 +9,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Common
 {
-    public class MultiEntityRootFolder<T> : RootFolder where T : MultiEntity
+    public partial class MultiEntityRootFolder<T> : RootFolder where T : MultiEntity
     {
         [CompareIgnore]
         public ITreeObserver Observer { get; set; }

@@ -1,0 +1,15 @@
+using ZenreVex.Common.UndoRedo.Zenmenia;
+
+namespace ZenreVex.Common
+{
+    public partial class MultiEntityRootFolder<T>
+    {
+        /// <summary>The tree of the entities of type T saved under the relative folder given.</summary>
+        public MultiEntityRootFolder(string relativeDir, UndoRedoManager undoRedoManager, ITreeObserver observer)
+            : base(relativeDir, undoRedoManager, observer)
+        {
+            Observer = observer;
+            InitializeCommands();
+        }
+    }
+}
