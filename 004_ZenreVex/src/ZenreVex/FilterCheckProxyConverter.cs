@@ -35,7 +35,7 @@ namespace ZenreVex
                     UsesPlayersIds = filter.GetAllActions().Any(x => x.PlayerId != 0)
                 };
 
-                res.LastStreet = res.LastActionStreet.MaxStreet(res.LastHandSrengthStreet);
+                res.LastStreet = StreetsHelper.MaxStreet(res.LastActionStreet, res.LastHandSrengthStreet);
 
                 if (res.LastActionStreet.HasValue)
                 {
@@ -274,63 +274,63 @@ namespace ZenreVex
             {
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountInBBLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountInBBLeft,
-                     lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountInBBLeft :
-                         ActionParameters.PossibleRaiseAmountInBBLeft);
+                     lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeInBBLeft :
+                         ActionParameters.PossibleRaiseRangeInBBLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountInBBRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountInBBRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountInBBRight :
-                            ActionParameters.PossibleRaiseAmountInBBRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeInBBRight :
+                            ActionParameters.PossibleRaiseRangeInBBRight);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountInMLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountInMLeft,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountInMLeft :
-                            ActionParameters.PossibleRaiseAmountInMLeft);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeInMLeft :
+                            ActionParameters.PossibleRaiseRangeInMLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountInMRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountInMRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountInMRight :
-                            ActionParameters.PossibleRaiseAmountInMRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeInMRight :
+                            ActionParameters.PossibleRaiseRangeInMRight);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToPotLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToPotLeft,
-                lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToPotLeft :
-                    ActionParameters.PossibleRaiseAmountToPotLeft);
+                lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToPotLeft :
+                    ActionParameters.PossibleRaiseRangeToPotLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToPotRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToPotRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToPotRight :
-                            ActionParameters.PossibleRaiseAmountToPotRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToPotRight :
+                            ActionParameters.PossibleRaiseRangeToPotRight);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToInitialPotLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToInitialPotLeft,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToInitialPotLeft :
-                            ActionParameters.PossibleRaiseAmountToInitialPotLeft);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToInitialPotLeft :
+                            ActionParameters.PossibleRaiseRangeToInitialPotLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToInitialPotRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToInitialPotRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToInitialPotRight :
-                            ActionParameters.PossibleRaiseAmountToInitialPotRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToInitialPotRight :
+                            ActionParameters.PossibleRaiseRangeToInitialPotRight);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToPrevActionLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToPrevActionLeft,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToPrevActionLeft :
-                            ActionParameters.PossibleRaiseAmountToPrevActionLeft);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToPrevActionLeft :
+                            ActionParameters.PossibleRaiseRangeToPrevActionLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.AmountToPrevActionRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.AmountToPrevActionRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallAmountToPrevActionRight :
-                            ActionParameters.PossibleRaiseAmountToPrevActionRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToPrevActionRight :
+                            ActionParameters.PossibleRaiseRangeToPrevActionRight);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.BetSizeToEffStackLeft))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.BetSizeToEffStackLeft,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallSizeToEffStackLeft :
-                            ActionParameters.PossibleRaiseSizeToEffStackLeft);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToEffStacksizeLeft :
+                            ActionParameters.PossibleRaiseRangeToEffStacksizeLeft);
 
                 if (oppAction.Pars.ContainsKey(ActionParameters.BetSizeToEffStackRight))
                     ReplaceirrelevantPars(oppAction.Pars, ActionParameters.BetSizeToEffStackRight,
-                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallSizeToEffStackRight :
-                            ActionParameters.PossibleRaiseSizeToEffStackRight);
+                        lastHeroActions.Type == ActionTypes.Call ? ActionParameters.PossibleCallRangeToEffStacksizeRight :
+                            ActionParameters.PossibleRaiseRangeToEffStacksizeRight);
             }
 
             if (lastHeroActions.Type == ActionTypes.Bet)

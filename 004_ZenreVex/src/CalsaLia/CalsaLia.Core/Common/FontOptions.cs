@@ -9,7 +9,7 @@ namespace ZenreVex.Common
 {
     [Serializable]
     [ProtoContract]
-    public class FontOptions : ICloneable<FontOptions>, IHasDefault<FontOptions>, IHasIsDefault, IEquatable<FontOptions>
+    public partial class FontOptions : ICloneable<FontOptions>, IHasDefault<FontOptions>, IHasIsDefault, IEquatable<FontOptions>
     {
         #region Static Fields
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Common;
-using PokerMasterLicenseProvider.Entities;
 
 namespace ZenreVex.License
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PokerMasterLicenseProvider.Entities;
 using Common;
 using System.ComponentModel;
 using Common.Helpers;
