@@ -4,7 +4,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class NicknameCellContentViewModel : TextCellContentViewModel
+    public partial class NicknameCellContentViewModel : TextCellContentViewModel
     {
         private int maxLength;
 

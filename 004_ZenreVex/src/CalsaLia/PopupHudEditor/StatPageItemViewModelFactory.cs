@@ -12,7 +12,7 @@ namespace ZenreVex.PopupHudEditor
             if (statPageItem.Content is StatsTable)
                 return new StatsTablePageItemViewModel(statPageItem, new StatsTableViewModel(statPageItem.Content.Cast<StatsTable>(), undoRedoManager, null), undoRedoManager, parent);
             if (statPageItem.Content is PreflopDiagramOptions)
-                return new PreflopDiagramPageItemViewModel(statPageItem, new PreflopDiagramViewModel(statPageItem.Content.Cast<PreflopDiagramOptions>(), null, undoRedoManager), undoRedoManager, parent);
+                return new PreflopDiagramPageItemViewModel(statPageItem, new PreflopDiagramViewModel(statPageItem.Content.Cast<PreflopDiagramOptions>(), undoRedoManager, null), undoRedoManager, parent);
             return new StatPageItemViewModel(statPageItem, EditorFactory.GetViewModel<ProtoObject>(statPageItem.Content, undoRedoManager, parent), undoRedoManager, parent);
         }
     }

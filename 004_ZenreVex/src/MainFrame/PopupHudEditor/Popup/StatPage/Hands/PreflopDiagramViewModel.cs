@@ -19,7 +19,7 @@ namespace ZenreVex.PopupHudEditor
 
         #region Constructor
 
-        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent) :
+        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent = null) :
             base(model, undoRedoManager, parent)
         {
         }
