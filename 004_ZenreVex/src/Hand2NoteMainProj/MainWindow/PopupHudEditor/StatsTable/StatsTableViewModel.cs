@@ -41,7 +41,7 @@ namespace ZenreVex.PopupHudEditor
                 
                 Cells.Insert(index, cell);
                 cell.Parent = this;
-                gxv?.Invoke(cell);
+                CellAdded?.Invoke(cell);
             }
             
             return cell;
@@ -81,7 +81,7 @@ namespace ZenreVex.PopupHudEditor
 
             int index = Cells.IndexOf(cell);
 
-            gxr?.Invoke(cell);
+            PreviewCellDeleted?.Invoke(cell);
             cell.IsSelected = false;
             Cells.Remove(cell);
 
@@ -101,7 +101,7 @@ namespace ZenreVex.PopupHudEditor
 
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(viewModel => viewModel.InsertCell(index, cell)), this);
 
-            gxv?.Invoke(cell);
+            CellRemoved?.Invoke(cell);
         }
 
         public StatsTableCellViewModel MergeCells(List<StatsTableCellViewModel> cells)
@@ -264,14 +264,14 @@ namespace ZenreVex.PopupHudEditor
 
         public void SetColumnsCount(int count)
         {
-            var columnsCountBuffer = gya;
+            var columnsCountBuffer = ColumnsCount;
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(viewModel => viewModel.SetColumnsCount(columnsCountBuffer)), this);
             ColumnsCount = count;
         }
 
         public void SetRowsCount(int count)
         {
-            var rowsCountBuffer = gxz;
+            var rowsCountBuffer = RowsCount;
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(viewModel => viewModel.SetRowsCount(rowsCountBuffer)), this);
             RowsCount = count;
         }
