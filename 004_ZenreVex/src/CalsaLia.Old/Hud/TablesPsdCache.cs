@@ -9,7 +9,7 @@ using ZenreVex.Import;
 
 namespace ZenreVex.Hud
 {
-	public class TablesPsdCache
+	public partial class TablesPsdCache
 	{
 		private class AbsentPlayer
 		{

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud;
 
-public class HeroNameProviderByHh : IHeronameProvider
+public partial class HeroNameProviderByHh : IHeronameProvider
 {
 	private readonly Rooms _room;
 
