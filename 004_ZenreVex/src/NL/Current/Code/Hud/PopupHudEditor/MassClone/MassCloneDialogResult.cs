@@ -49,12 +49,12 @@ namespace ZenreVex.PopupHudEditor
 			{
 				var result = name;
 
-				if (PlayerPosition != Positions.NoPositions && PlayerPosition != AllPositions)
+				if (PlayerPosition != Positions.None && PlayerPosition != AllPositions)
 				{
 					result += " " + PlayerPosition.ToStringRepresentation();
 				}
 
-				if (VillainPosition != Positions.NoPositions && VillainPosition != AllPositions)
+				if (VillainPosition != Positions.None && VillainPosition != AllPositions)
 				{
 					result += " vs " + VillainPosition.ToStringRepresentation();
 				}
