@@ -17,7 +17,7 @@ using ZenreVex.Telemetry;
 
 namespace ZenreVex.PopupHudEditor
 {
-  public class HudEditorViewModel : EditorViewModel<HudProfile>
+  public partial class HudEditorViewModel : EditorViewModel<HudProfile>
   {
     private bool inPreviewMode;
 

@@ -39,8 +39,8 @@ namespace ZenreVex.PopupHudEditor
         Telemetric.TrackEventOnce(TeleEvents.CustomFilterShownInEditorPreview);
       }
 
-      StatisticsPopupService.ShowMainPopup(player.Player.Nickname, player.Player.Room,
-        statisticsArgs: new StatisticsViewContext()
+      StatisticsPopupService.ShowMainPopup(player.Player.Nickname, player.Player.Room, null,
+        context: new StatisticsViewContext()
         {
           IsEditorsPreview = true,
           PopupProfile = new PopupProfile { Popup = popup, Id = Profile.Id }

@@ -9,7 +9,7 @@ using ProtoBuf;
 namespace ZenreVex.Model
 {
     [ProtoContract]
-    public class StatsTable : ProtoObject, IHasFiltersToImport, IHasDisplayFilters, IHasRequiredStatsToImport
+    public partial class StatsTable : ProtoObject, IHasFiltersToImport, IHasDisplayFilters, IHasRequiredStatsToImport
     {
         [ProtoMember(1)]
         public int RowCount;

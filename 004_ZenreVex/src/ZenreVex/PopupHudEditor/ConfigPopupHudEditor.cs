@@ -13,7 +13,7 @@ namespace ZenreVex.PopupHudEditor
     [Serializable]
     [ProtoContract]
     [Config]
-    public class ConfigPopupHudEditor : SingleFileObject<ConfigPopupHudEditor>
+    public partial class ConfigPopupHudEditor : SingleFileObject<ConfigPopupHudEditor>
     {
         private static ConfigPopupHudEditor instance;
 

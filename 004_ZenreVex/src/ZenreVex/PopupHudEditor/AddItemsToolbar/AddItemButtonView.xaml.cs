@@ -105,7 +105,7 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 			}, new PreflopDiagramViewModel(new PreflopDiagramOptions
 			{
 				SizeId = ConfigPreflopDiagram.I.LastCreatedDiagramSizeId
-			}, UndoRedoManager.HasRedoOperations), UndoRedoManager);
+			}, UndoRedoManager), UndoRedoManager);
 
 		}
 
