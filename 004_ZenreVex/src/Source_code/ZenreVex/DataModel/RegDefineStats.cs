@@ -3,7 +3,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {
-	public class RegDefineStats
+	public partial class RegDefineStats
 	{
 		public NicknameRoom NicknameRoom;
 		public int          Hands;
