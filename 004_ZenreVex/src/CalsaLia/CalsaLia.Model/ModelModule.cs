@@ -77,10 +77,10 @@ namespace ZenreVex.Model
             if (!IsProtoMetadataLoaded)
             {
                 ProtoBuf.Meta.RuntimeTypeModel.Default
-                    .Add(typeof (FloatBounds), applyDefaultBehavior: false)
+                    .Add(typeof (FloatBounds), false)
                     .Add("X", "Y");
                 ProtoBuf.Meta.RuntimeTypeModel.Default
-                    .Add(typeof (FloatRectangle), applyDefaultBehavior: false)
+                    .Add(typeof (FloatRectangle), false)
                     .Add("X", "Y", "Width", "Height");
                 IsProtoMetadataLoaded = true;
             }
