@@ -9,7 +9,7 @@ namespace ZenreVex
     using System.Runtime.CompilerServices;
     using NCalc;
 
-    public static class ExpressionHelper
+    public static partial class ExpressionHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static object TryEvaluate(StatisticalExpression statisticalExpression, PsdStatMap psdStatMap)

@@ -23,7 +23,7 @@ namespace ZenreVex.Common
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get => new RelayCommand(() => 
-                WebBrowserHelper.OpenUrl(ConfigLanguage.I.Language == ConfigLanguage.Language_en ? 
+                global::Common.Helpers.UrlHelper.OpenUrl(ConfigLanguage.I.Language == Languages.English ? 
                     "http://www.poker-tools.example/processing?id=4" : "http://www.poker-tools.example/ru/processing?id=4",
                     LogSessions.Main));
 		}

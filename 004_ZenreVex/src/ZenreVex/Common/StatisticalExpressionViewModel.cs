@@ -135,7 +135,7 @@ namespace ZenreVex.Common
 
 		public void OpenHelpExecute()
 		{
-			var url = ((ConfigLanguage.I.Language == Language.Russian) ? "http://help.example/Help/Index/ExpressionSyntax" : "http://help.example/Help/Index/ExpressionSyntax");
+			var url = ((ConfigLanguage.I.Language == Languages.Русский) ? "http://help.example/Help/Index/ExpressionSyntax" : "http://help.example/Help/Index/ExpressionSyntax");
 			UrlHelper.OpenUrl(url, LogSessions.Main);
 		}
 	}
