@@ -6,7 +6,7 @@ using Common;
 
 namespace ZenreVex.Model
 {
-    public class FilterGroupProxyProvider : MultiEntityProxyProvider<FilterGroup, FilterGroupProxy>
+    public partial class FilterGroupProxyProvider : MultiEntityProxyProvider<FilterGroup, FilterGroupProxy>
     {
         private void UpdateProxy(Filter filter)
         {

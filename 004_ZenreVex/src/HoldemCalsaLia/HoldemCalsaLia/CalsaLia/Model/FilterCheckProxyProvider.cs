@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Model
 {
-    public class FilterCheckProxyProvider : MultiEntityProxyProvider<Filter, FilterCheckProxy>
+    public partial class FilterCheckProxyProvider : MultiEntityProxyProvider<Filter, FilterCheckProxy>
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnConfigStatsBuildingChanged(ConfigStatsBuilding config)
