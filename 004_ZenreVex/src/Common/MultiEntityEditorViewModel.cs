@@ -8,7 +8,7 @@ namespace ZenreVex.Common
     /// <summary>
     /// Базовая модель представления редактора сущностей.
     /// </summary>
-    public class MultiEntityEditorViewModel<T, TViewModel> : ObservableObject, IDialogViewModel<T>
+    public partial class MultiEntityEditorViewModel<T, TViewModel> : ObservableObject, IDialogViewModel<T>
         where T : MultiEntity
         where TViewModel : ViewModelBase<T>
     {

@@ -15,7 +15,7 @@ using System.Windows.Input;
 
 namespace ZenreVex.Common
 {
-    public class NavigationMenuViewModel : ObservableObject
+    public partial class NavigationMenuViewModel : ObservableObject
     {
         private ImportStateProvider importStateProvider;
         private bool isOpened;
