@@ -1,5 +1,6 @@
 namespace ZenreVex
 {
+    using Common;
     using global::Common;
     using Model;
     using System;

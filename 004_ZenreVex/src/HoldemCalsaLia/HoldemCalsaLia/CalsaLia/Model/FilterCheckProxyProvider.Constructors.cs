@@ -1,4 +1,5 @@
 using Common;
+using Common.CompositeEvents;
 using ZenreVex.Config;
 
 namespace ZenreVex.Model
