@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Model
 {
-    public class PopupProxy
+    public partial class PopupProxy
     {
         public List<int> DisplayFiltersIds;
         private readonly FilterCheckProxyProvider displayFiltersProvider = new FilterCheckProxyProvider();
