@@ -3,7 +3,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView.HandList
 {
-    public class HandGrouped
+    public partial class HandGrouped
     {
         public Hand Hand;
         public FilterGroup Group;

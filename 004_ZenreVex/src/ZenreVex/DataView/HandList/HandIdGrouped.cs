@@ -2,7 +2,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView.HandList
 {
-    public class HandIdGrouped
+    public partial class HandIdGrouped
     {
         public int HandId;
         public FilterGroup Group;
