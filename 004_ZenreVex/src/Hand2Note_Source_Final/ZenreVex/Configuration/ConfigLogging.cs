@@ -1,6 +1,5 @@
 using System;
 using Common;
-using ZenreVex.ControlsViewModels;
 using ProtoBuf;
 
 namespace ZenreVex.Config
@@ -9,7 +8,7 @@ namespace ZenreVex.Config
     [ProtoContract]
     [Config]
     [AutoView]
-    [ViewModel(typeof(ConfigViewModel))]
+    [ViewModel(typeof(ConfigLogginViewModel))]
     public class ConfigLogging : SingleFileObject<ConfigLogging>
     {
         private static ConfigLogging instance;
