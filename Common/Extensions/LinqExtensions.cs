@@ -41,6 +41,15 @@ namespace Common
             return list;
         }
 
+        /// <summary>Sorts the list in place by the key, the greatest first as the comparer orders them (items with equal keys keep their order), and returns it.</summary>
+        public static List<T> SortByDesc<T, TKey>(this List<T> list, Func<T, TKey> key, IComparer<TKey> comparer = null)
+        {
+            var sorted = list.OrderByDescending(key, comparer ?? Comparer<TKey>.Default).ToList();
+            list.Clear();
+            list.AddRange(sorted);
+            return list;
+        }
+
         /// <summary>The item with the smallest key; default(T) for no items.</summary>
         public static T WithMinValue<T, TKey>(this IEnumerable<T> items, Func<T, TKey> key)
         {

@@ -1,6 +1,6 @@
 namespace ZenreVex.Config
 {
-	public class ExternalSoftwareViewModel
+	public partial class ExternalSoftwareViewModel
 	{
 		private string _name;
 		private string _link;

@@ -11,7 +11,7 @@ using System.Windows;
 
 namespace ZenreVex.Config
 {
-    public class RoomOptionsViewModel : ViewModelBase<RoomOptions>
+    public partial class RoomOptionsViewModel : ViewModelBase<RoomOptions>
     {
         public override void SetModel(RoomOptions model)
         {
