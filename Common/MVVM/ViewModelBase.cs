@@ -27,6 +27,11 @@ namespace Common
     /// </summary>
     public abstract class ViewModelBase<TModel> : ViewModelBase
     {
+        /// <summary>A view model whose model comes later, through SetModel.</summary>
+        protected ViewModelBase()
+        {
+        }
+
         protected ViewModelBase(TModel model, bool setModel = true, object parent = null) : base(parent)
         {
             Model = model;
@@ -35,7 +40,7 @@ namespace Common
         }
 
         /// <summary>The model this view model was made from (or last filled from).</summary>
-        public TModel Model { get; protected set; }
+        public TModel Model { get; set; }
 
         /// <summary>Fills the view model from the model.</summary>
         public abstract void SetModel(TModel model);

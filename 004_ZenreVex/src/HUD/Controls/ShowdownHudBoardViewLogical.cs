@@ -5,11 +5,10 @@ using ZenreVex.DataView;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Hud.Helpers;
-using ZenreVex.Services;
 
 namespace ZenreVex.Hud.Controls;
 
-public class ShowdownHudBoardViewLogical : FrameworkElementLogical
+public partial class ShowdownHudBoardViewLogical : FrameworkElementLogical
 {
 	private readonly HudDeltaParams _hudDeltaParams;
 

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
-using ZenreVex.Config.Hud;
 using ZenreVex.DataView;
 using ZenreVex.Model;
 
@@ -20,7 +19,7 @@ namespace ZenreVex.PopupHudEditor
 
         #region Constructor
 
-        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent) :
+        public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent = null) :
             base(model, undoRedoManager, parent)
         {
         }
