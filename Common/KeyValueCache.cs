@@ -44,6 +44,13 @@ namespace Common
             }
         }
 
+        /// <summary>The cached item of the key; default when it is not cached (nothing is loaded).</summary>
+        public TValue FindItem(TKey key)
+        {
+            lock (CachedItems)
+                return CachedItems.TryGetValue(key, out var item) ? item : default(TValue);
+        }
+
         public void AddToCache(TKey key, TValue item)
         {
             lock (CachedItems)
@@ -100,6 +107,12 @@ namespace Common
         {
             var diff = (7 + (date.DayOfWeek - firstDay)) % 7;
             return date.Date.AddDays(-diff);
+        }
+
+        /// <summary>Whether the two times are at most the given milliseconds apart (file times read back from the database).</summary>
+        public static bool AlmostEqual(this DateTime value, DateTime other, double milliseconds)
+        {
+            return Math.Abs((value - other).TotalMilliseconds) <= milliseconds;
         }
     }
 }

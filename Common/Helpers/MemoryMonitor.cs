@@ -29,7 +29,7 @@ namespace Common
     /// <summary>
     /// Looks at the memory every interval and raises MemoryLimitReached when the policy finds it out of its limit.
     /// </summary>
-    public class MemoryMonitor
+    public class MemoryMonitor : IDisposable
     {
         private readonly IMemoryLimitReachedPolicy policy;
         private readonly Session log;
@@ -54,6 +54,11 @@ namespace Common
         public void Stop()
         {
             timer.Stop();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
         }
 
         private void Check()

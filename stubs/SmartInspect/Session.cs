@@ -46,6 +46,8 @@ namespace Gurock.SmartInspect
 
         public void LogException(string title, Exception e) => Send(Level.Error, title, e?.ToString());
 
+        public void LogStackTrace(string title, System.Diagnostics.StackTrace stackTrace) => Send(Level.Debug, title, stackTrace?.ToString());
+
         public void EnterMethod(string methodName) => Send(Level.Message, "Enter: " + methodName);
 
         public void LeaveMethod(string methodName) => Send(Level.Message, "Leave: " + methodName);

@@ -80,7 +80,7 @@ namespace ZenreVex.ParseAndProcess.Entities
         public string SummaryText { get; set; }
     }
 
-    public class TournamentSummarySaveData
+    public partial class TournamentSummarySaveData
     {
         public TournamentSummaryParseData ParseData;
 

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Common;
 using Gurock.SmartInspect;
+using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;

@@ -7,7 +7,7 @@ using Npgsql;
 
 namespace ZenreVex.Database
 {
-  public class TELVAREL2Service : ISideTrackerService
+  public partial class TELVAREL2Service : ISideTrackerService
   {
     public string DatabaseName { get; set; }
     public ServerConnection ServerConnection { get; set; }

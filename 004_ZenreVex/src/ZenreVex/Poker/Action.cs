@@ -6,6 +6,7 @@ namespace ZenreVex.Poker
         Call,
         Raise,
         Check,
-        Bet
+        Bet,
+        Undefined
     }
 }

@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Database;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Import

@@ -9,6 +9,7 @@ using System.Text;
 using Common;
 using Common.MethodBoundaryAspect.Fody.Attributes;
 using ZenreVex.Common;
+using ZenreVex.Database;
 
 namespace ZenreVex.Import {
     public class AutoImportedFilesCache {
