@@ -58,6 +58,8 @@ namespace Gurock.SmartInspect
 
         public void LogString(string name, string value) => Send(Level.Message, name + " = \"" + value + "\"");
 
+        public void LogString(Level level, string name, string value) => Send(level, name + " = \"" + value + "\"");
+
         public void LogInt(string name, int value) => Send(Level.Message, name + " = " + value);
 
         public void LogObject(string title, object instance) => LogObject(Level.Message, title, instance);

@@ -100,7 +100,7 @@ namespace ZenreVex.Import
                         LogSessions.AutoImport.LogString(Level.Verbose, "Auto imported hh", handLight.HH.ToString());
                         LogSessions.AutoImport.IncCounter("Autoimoprted hhs");
 
-                        Hand hand = Hand.FromHandHistory(handLight.HH, regHelper: null, room: handLight.Room);
+                        Hand hand = Hand.FromHandHistory(handLight.HH, iRegHelper: null, room: handLight.Room);
 
                         if (hand != null)
                         {
@@ -108,7 +108,7 @@ namespace ZenreVex.Import
 
                             LogSessions.AutoImport.LogMessage("Entry1 #" + hand.GameNumber);
 
-                            buildHelper.HandleHand(hand, replaceIfExists: true, saveToCommon: true);
+                            buildHelper.HandleHand(hand, true, true);
 
                             UnbuiltHandsProvider.IncreamentBuiltHandsCount(1);
 
@@ -165,7 +165,7 @@ namespace ZenreVex.Import
 
                 Workflow.Get<UnbuiltTournamentSummariesProvider>().IncrementSummariesCount(1);
 
-                TournamentSummariesImportHelper.ImportSingleSummary(summary, replaceIfExists: true);
+                TournamentSummariesImportHelper.ImportSingleSummary(summary, true);
 
                 EventAggregator.GetEvent<TournamentSummaryAutoImported>().Publish(summary);
             }
