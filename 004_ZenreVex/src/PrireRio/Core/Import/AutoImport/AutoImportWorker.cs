@@ -70,7 +70,7 @@ namespace ZenreVex.Import
                             LogSessions.AutoImport.LogWarning("Too many files in auto import folders. Files count = " + filesInAutoImportFolder);
                             DispatcherHelper.InvokeIfNotSTA(() =>
                                 {
-                                    MessageBox.Show(ConfigLanguage.I.Language == Language.ENG
+                                    MessageBox.Show(ConfigLanguage.I.Language == Languages.English
                                         ? $"Too many files ({filesInAutoImportFolder} files) in auto import folders. \n"
                                           + "Please clear the following folders: \n" + (ZenreVex.Config.ConfigAutoImport.I.AutoImportFolders
                                               .Where(x => !DirectoryHelper.NotExistOrEmpty(x))
