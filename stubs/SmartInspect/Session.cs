@@ -46,6 +46,8 @@ namespace Gurock.SmartInspect
 
         public void LogException(string title, Exception e) => Send(Level.Error, title, e?.ToString());
 
+        public void LogStackTrace(string title, System.Diagnostics.StackTrace stackTrace) => Send(Level.Debug, title, stackTrace?.ToString());
+
         public void EnterMethod(string methodName) => Send(Level.Message, "Enter: " + methodName);
 
         public void LeaveMethod(string methodName) => Send(Level.Message, "Leave: " + methodName);
@@ -55,6 +57,8 @@ namespace Gurock.SmartInspect
         public void LeaveThread(string threadName) => Send(Level.Message, "Leave thread: " + threadName);
 
         public void LogString(string name, string value) => Send(Level.Message, name + " = \"" + value + "\"");
+
+        public void LogString(Level level, string name, string value) => Send(level, name + " = \"" + value + "\"");
 
         public void LogInt(string name, int value) => Send(Level.Message, name + " = " + value);
 
