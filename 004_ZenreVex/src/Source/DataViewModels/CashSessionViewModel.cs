@@ -7,7 +7,7 @@ using ZenreVex.DataView.HandList;
 namespace ZenreVex.DataView
 {
     /// <summary>A cash session of the sessions report: its dates, its win graph and its hands.</summary>
-    public class CashSessionViewModel : ObservableObject
+    public class CashSessionViewModel : ObservableObject, ISessionViewModel, IDisposable
     {
         private DateTime _dateStarts;
         private DateTime _dateEnds;
@@ -101,6 +101,12 @@ namespace ZenreVex.DataView
         private bool CanRefresh()
         {
             return IsRefreshRequired;
+        }
+
+        /// <summary>Stops the loading of the session's hands.</summary>
+        public void Dispose()
+        {
+            Hands?.StopLoading();
         }
     }
 }

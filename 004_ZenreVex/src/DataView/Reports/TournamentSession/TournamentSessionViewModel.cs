@@ -14,7 +14,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class TournamentSessionViewModel : ObservableObject
+    public partial class TournamentSessionViewModel : ObservableObject
     {
         private DateTime _dateStarts;
         private DateTime _dateEnds;

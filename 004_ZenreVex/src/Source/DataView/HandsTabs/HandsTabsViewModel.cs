@@ -36,6 +36,13 @@ namespace ZenreVex.DataView
         public PlayerStatisticsData Psd { get; }
 
         public ObservableCollection<HandsTabViewModel> Tabs { get; }
+
+        /// <summary>Stops the loading of the tabs' hands, as their list is closed.</summary>
+        public void StopLoading()
+        {
+            foreach (var tab in Tabs)
+                tab.Hands.CancelLoadingRequested = true;
+        }
     }
 
     public class HandsTabViewModel : ObservableObject
