@@ -3,7 +3,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-	public class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
+	public partial class FiltersDataChangedEventAggregator : PlayerDataEventAggregator
 	{
 		private void _filterDataChanged(PsdChangedEventArgs e)
 		{

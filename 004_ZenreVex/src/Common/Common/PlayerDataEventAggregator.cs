@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
   /// <summary>
   /// Provides a notification sustem about new player data.
   /// </summary>
-  public class PlayerDataEventAggregator
+  public partial class PlayerDataEventAggregator
   {
     /// <summary>
     /// Keeps track of data event subscribers.
@@ -121,7 +121,7 @@ namespace ZenreVex.DataView
   /// Provides a notification sustem about new player data.
   /// </summary>
   /// <typeparam name="T">Data that is published.</typeparam>
-  public class PlayerDataEventAggregator<T>
+  public partial class PlayerDataEventAggregator<T>
   {
     /// <summary>
     /// Keeps track of data event subscribers.
