@@ -14,7 +14,7 @@ namespace ZenreVex.Hud
     using ClientServerCommon;
     using ZenreVex.ParseAndProcess;
 
-    public class HandFromMessageManager
+    public partial class HandFromMessageManager
 	{
 		private readonly SideSoftware sideSoftware;
 		private readonly IHeronameProvider heronameProvider;

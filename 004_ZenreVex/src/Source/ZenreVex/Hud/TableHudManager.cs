@@ -18,7 +18,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
-  public class TableHudManager : ISwitchProfileDialogObserver, IDisposable
+  public partial class TableHudManager : ISwitchProfileDialogObserver, IDisposable
   {
     private readonly object _syncLock;
     private int _lastProcessedMessageIndex;

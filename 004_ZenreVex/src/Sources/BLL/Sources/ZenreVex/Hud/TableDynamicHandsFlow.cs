@@ -6,7 +6,7 @@ namespace ZenreVex.Hud
 {
     public class TableDynamicHandsFlow
     {
-        private List<Hand> dynamicHandsList;
+        private List<Hand> dynamicHandsList = new List<Hand>();
         public long СurrentGamenumber;
         public bool IsHerosFoldHappened { get; private set; }
 
