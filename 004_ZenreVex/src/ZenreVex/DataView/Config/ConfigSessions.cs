@@ -1,7 +1,5 @@
 using System.Data;
 using Common;
-using DatabaseWorker.Data;
-using Hand2Note.Utils;
 using ZenreVex.Poker;
 using Npgsql;
 using ProtoBuf;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using DatabaseWorker.Data;
 using Gurock.SmartInspect;
 using ZenreVex.Config;
 using ZenreVex.DataModel;

@@ -12,7 +12,6 @@ using ZenreVex.Common.Controls.ViewModels;
 using ZenreVex.DataView.Controls;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
-using Xceed.Wpf.Toolkit;
 
 namespace ZenreVex.DataView.HandList
 {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataView.Reports
 {
-	public class ReportFilterFileInfoRepository
+	public partial class ReportFilterFileInfoRepository
 	{
 		private readonly IReportFilterSaveLoad reportFilterSaveLoad;
 		public Dic FileInfos;
