@@ -10,14 +10,13 @@ using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using ZenreVex.Replayer;
-using ClientServerCommon.Application;
 
 namespace ZenreVex.Hud
 {
 	/// <summary>
 	/// Displays HUD for hands in replayer when hand changes. Listens to the replayer.
 	/// </summary>
-	public class ReplayerHudController : IDisposable
+	public partial class ReplayerHudController : IDisposable
 	{
 		ReplayerViewModel _replayerViewModel;
 		readonly IntPtr tableHwnd;

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Common
+{
+    public static class EnumerableIndexExtensions
+    {
+        /// <summary>The place of the item among the items (compared by Equals), -1 when it is not there.</summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, T item)
+        {
+            var comparer = EqualityComparer<T>.Default;
+            int index = 0;
+            foreach (T x in items)
+            {
+                if (comparer.Equals(x, item))
+                    return index;
+                index++;
+            }
+            return -1;
+        }
+    }
+}
