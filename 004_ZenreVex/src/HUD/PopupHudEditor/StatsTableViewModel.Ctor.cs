@@ -20,6 +20,7 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager = undoRedoManager;
             Cells = new ObservableCollection<StatsTableCellViewModel>();
             SelectedCells = new ObservableCollection<StatsTableCellViewModel>();
+            SelectedCells.CollectionChanged += SelectedCells_CollectionChanged;
             HighlightedCells = new List<StatsTableCellViewModel>();
             InitCommands();
             SetModel(model);

@@ -20,7 +20,7 @@ namespace ZenreVex.PopupHudEditor
 			if (SelectedCells.Count >= 1 && SelectedCells.Count < 100)
 			{
 				//get first options
-				StatsTableCellDisplayOptions firstOptions = null;
+				ZenreVex.Model.DisplayOptions firstOptions = null;
 
 				Cells_Join(SelectedCells);
 				firstOptions = SelectedCells[0].DisplayOptions.GetModel();

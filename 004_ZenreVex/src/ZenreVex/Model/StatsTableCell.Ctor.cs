@@ -1,3 +1,5 @@
+using ZenreVex.Common;
+
 namespace ZenreVex.Model
 {
 	public partial class StatsTableCell

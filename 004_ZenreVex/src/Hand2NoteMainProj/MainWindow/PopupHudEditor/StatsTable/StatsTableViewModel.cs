@@ -27,16 +27,16 @@ namespace ZenreVex.PopupHudEditor
                     UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(viewModel => viewModel.RemoveCell(cell)), this);
                 }
 
-                cell.GotFocus += OnCellGotFocus;
+                cell.GotFocus += Cell_IsFocusedChanged;
 
-                cell.LostFocus += OnCellLostFocus;
+                cell.LostFocus += Cell_IsClosedChanged;
 
-                cell.Selected += OnCellSelected;
-                cell.Unselected += OnCellSelected;
+                cell.Selected += Cell_IsSelectedChanged;
+                cell.Unselected += Cell_IsSelectedChanged;
 
-                cell.DisplayOptionsChanged += OnDisplayOptionsChanged;
+                cell.DisplayOptionsChanged += cell_OnDisplayOptionsChanged;
 
-                cell.IsHighLightedChanged += OnCellHighLightedChanged;
+                cell.IsHighLightedChanged += HighlightCell;
                 
                 
                 Cells.Insert(index, cell);
@@ -85,16 +85,16 @@ namespace ZenreVex.PopupHudEditor
             cell.IsSelected = false;
             Cells.Remove(cell);
 
-            cell.GotFocus -= OnCellGotFocus;
+            cell.GotFocus -= Cell_IsFocusedChanged;
 
-            cell.LostFocus -= OnCellLostFocus;
+            cell.LostFocus -= Cell_IsClosedChanged;
 
-            cell.Selected -= OnCellSelected;
-            cell.Unselected -= OnCellSelected;
+            cell.Selected -= Cell_IsSelectedChanged;
+            cell.Unselected -= Cell_IsSelectedChanged;
 
-            cell.DisplayOptionsChanged -= OnDisplayOptionsChanged;
+            cell.DisplayOptionsChanged -= cell_OnDisplayOptionsChanged;
 
-            cell.IsHighLightedChanged -= OnCellHighLightedChanged;
+            cell.IsHighLightedChanged -= HighlightCell;
 
             HighlightedCells.RemoveIfExists(cell);
             gxw.RemoveIfExists(cell);
