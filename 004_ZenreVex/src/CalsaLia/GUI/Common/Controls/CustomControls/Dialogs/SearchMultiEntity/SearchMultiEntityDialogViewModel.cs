@@ -8,7 +8,7 @@ using ZenreVex.Common.SearchDialog;
 
 namespace ZenreVex.Common
 {
-    public class SearchMultiEntityDialogViewModel<T> : ObservableObject
+    public partial class SearchMultiEntityDialogViewModel<T> : ObservableObject
         , ISearchableItemsProvider
         , IKeyUpDownObserver
         , IDialogViewModel<T> where T : MultiEntity
