@@ -102,7 +102,7 @@ namespace ZenreVex.DataModel
 
 				if (hitCase)
 				{
-					if (hitedActionType != Poker.ActionTypes.None)
+					if (hitedActionType != default(Poker.ActionTypes))
 					{
 						if (nextHerosAction != null)
 						{
