@@ -131,5 +131,11 @@ namespace Common
         {
             return "<root>" + xml + "</root>";
         }
+
+        /// <summary>The XML fragment wrapped in an element of the name (iPoker's general part of a game).</summary>
+        public static string PackIntoXmlNode(this string xml, string nodeName)
+        {
+            return "<" + nodeName + ">" + xml + "</" + nodeName + ">";
+        }
     }
 }
