@@ -20,6 +20,14 @@ namespace Common
                 action(item);
         }
 
+        /// <summary>The enumerator's items as a sequence that can be enumerated again: each enumeration resets it and reads it anew.</summary>
+        public static IEnumerable<T> ToRepeatableIEnumerable<T>(this IEnumerator<T> enumerator)
+        {
+            enumerator.Reset();
+            while (enumerator.MoveNext())
+                yield return enumerator.Current;
+        }
+
         public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items)
         {
             return items.Where(x => x != null);

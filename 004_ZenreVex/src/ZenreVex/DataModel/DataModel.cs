@@ -242,7 +242,7 @@ namespace ZenreVex.DataModel
         }
     }
 
-    public class BetSizingCheckData
+    public partial class BetSizingCheckData
     {
         public int Id;
         public BetSizingOption BetSizingOption;
