@@ -21,7 +21,7 @@ namespace ZenreVex.Database
   {
   }
 
-  public class PlayersBadgeEventArgs
+  public partial class PlayersBadgeEventArgs
   {
     public Poker.NicknameRoom Player;
     public int BadgeId;
