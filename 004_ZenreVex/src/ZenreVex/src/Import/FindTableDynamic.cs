@@ -5,14 +5,12 @@ using System.Runtime.CompilerServices;
 using Common;
 
 using ZenreVex.Hud;
-using ZenreVex.Hud.ChildWindowAnalyzer;
 using ZenreVex.ParseAndProcess;
-using Windows;
 using ZenreVex.Common;
 
 
 namespace ZenreVex.Import {
-    public class FindTableDynamic : IFindTable {
+    public partial class FindTableDynamic : IFindTable {
 
         private ExpirableDictionary<long, IntPtr> expirableFoundTables;
 

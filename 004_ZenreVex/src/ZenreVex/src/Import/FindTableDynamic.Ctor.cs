@@ -1,0 +1,15 @@
+using System;
+using Common;
+
+namespace ZenreVex.Import {
+    public partial class FindTableDynamic {
+
+        /// <summary>
+        /// The tables that the rooms' dynamic messages named for their hands, kept for half an hour; a hand found
+        /// in none of them is looked for among the open windows.
+        /// </summary>
+        public FindTableDynamic() {
+            expirableFoundTables = new ExpirableDictionary<long, IntPtr>(TimeSpan.FromMinutes(30));
+        }
+    }
+}
