@@ -2,7 +2,7 @@ using Common;
 
 namespace ZenreVex.Config
 {
-    public class DatabaseViewModel : ObservableObject
+    public partial class DatabaseViewModel : ObservableObject
     {
         public string Name
         {

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Config
 {
-    public class GameTypeOptionViewModel : ViewModelBase<GameTypeOption>
+    public partial class GameTypeOptionViewModel : ViewModelBase<GameTypeOption>
     {
         private GameTypeViewModel gameType;
         private string name;
