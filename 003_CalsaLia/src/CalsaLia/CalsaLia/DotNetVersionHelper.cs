@@ -9,15 +9,15 @@ namespace CalsaLia
     {
         private const string NdpFullKey = @"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\";
 
-        /// <summary>The release number of .NET Framework 4.6 RC, the first release of 4.6.</summary>
-        private const int Net46RCRelease = 393273;
+        /// <summary>The release number of .NET Framework 4.5.2, the last one before 4.6 and its release candidate.</summary>
+        private const int Net452Release = 379893;
 
         /// <summary>
         /// True when .NET Framework 4.6 (from its release candidate on) or a later one is installed.
         /// </summary>
         public static bool Is46RCOrHigher()
         {
-            return GetRelease() >= Net46RCRelease;
+            return GetRelease() > Net452Release;
         }
 
         private static int GetRelease()
