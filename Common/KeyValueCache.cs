@@ -68,28 +68,28 @@ namespace Common
         public T Value { get; set; }
     }
 
-    /// <summary>A span of time from Start to End (both included).</summary>
+    /// <summary>A span of time from StartDate to EndDate (both included).</summary>
     public class DateRange
     {
         public DateRange(DateTime start, DateTime end)
         {
-            Start = start;
-            End = end;
+            StartDate = start;
+            EndDate = end;
         }
 
-        public DateTime Start { get; }
+        public DateTime StartDate { get; }
 
-        public DateTime End { get; }
+        public DateTime EndDate { get; }
 
         public bool Contains(DateTime date)
         {
-            return date >= Start && date <= End;
+            return date >= StartDate && date <= EndDate;
         }
 
         /// <summary>Whether the span from start to end has a moment in this range.</summary>
         public bool Intersects(DateTime start, DateTime end)
         {
-            return start <= End && end >= Start;
+            return start <= EndDate && end >= StartDate;
         }
     }
 

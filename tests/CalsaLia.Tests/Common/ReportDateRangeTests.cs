@@ -30,9 +30,9 @@ namespace CalsaLia.Tests.Common
         {
             var range = new ReportDateRange { ThisWeek = true }.GetDateRange();
 
-            Assert.Equal(DayOfWeek.Monday, range.Start.DayOfWeek);
-            Assert.Equal(TimeSpan.Zero, range.Start.TimeOfDay);
-            Assert.True(DateTime.Now - range.Start < TimeSpan.FromDays(7));
+            Assert.Equal(DayOfWeek.Monday, range.StartDate.DayOfWeek);
+            Assert.Equal(TimeSpan.Zero, range.StartDate.TimeOfDay);
+            Assert.True(DateTime.Now - range.StartDate < TimeSpan.FromDays(7));
         }
 
         [Fact]

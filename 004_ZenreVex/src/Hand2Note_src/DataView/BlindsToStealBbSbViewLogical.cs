@@ -52,8 +52,8 @@ namespace ZenreVex.DataView
             var sbData = object.Equals(sb.Value, _viewData.Player) ? _viewData.Psd : _psdCache.GetPsd(sb.Value);
             var bbData = object.Equals(bb.Value, _viewData.Player) ? _viewData.Psd : _psdCache.GetPsd(bb.Value);
 
-            var statSb = sbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(cellContent.ActionType.GetBlindsVsStealSbStat());
-            var statBb = bbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(cellContent.ActionType.GetBlindsVsStealBbStat());
+            var statSb = sbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealSbStat(cellContent.ActionType));
+            var statBb = bbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealBbStat(cellContent.ActionType));
             var sbGtData = sbData.GetGameTypeData(_viewData.GameTypeOption.Id);
             var bbGtData = bbData.GetGameTypeData(_viewData.GameTypeOption.Id);
 

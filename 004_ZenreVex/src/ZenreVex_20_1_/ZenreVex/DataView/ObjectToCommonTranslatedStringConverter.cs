@@ -9,7 +9,7 @@ namespace ZenreVex.DataView
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value == null) return null;
-            return Common.PropertiesHelper<ZenreVex.Properties.Common>.FindValue(value.ToString()) ?? value.ToString();
+            return global::Common.PropertiesHelper<ZenreVex.Properties.Common>.FindValue(value.ToString()) ?? value.ToString();
         }
     }
 }

@@ -126,7 +126,7 @@ namespace ZenreVex.DataView
                 return new PreflopDiagramCellDrawnElement(cellRenderData.CallHands, false, cellRenderData.CellNmb);
             if (cellRenderData.IsRaiseOnlyCell)
                 return new PreflopDiagramCellDrawnElement(cellRenderData.RaiseHands, true, cellRenderData.CellNmb);
-            var pointInCell = PointExtensions.Shift(point, -cellRenderData.Column * cellRenderData.CellEdge,
+            var pointInCell = GeometryExtensions.Shift(point, -cellRenderData.Column * cellRenderData.CellEdge,
                 -cellRenderData.Row * cellRenderData.CellEdge);
             if (
                 PreflopDiagramGeomertiesCache.CreateCallWithEllipseGeometry(cellRenderData.CellEdge, 0, 0)
