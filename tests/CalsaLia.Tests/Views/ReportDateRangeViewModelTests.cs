@@ -1,0 +1,41 @@
+using System;
+using ZenreVex.DataView;
+using Xunit;
+
+namespace CalsaLia.Tests.Views
+{
+    /// <summary>The date range box of the reports: specific dates typed in, the range they select, their check.</summary>
+    public class ReportDateRangeViewModelTests
+    {
+        [Fact]
+        public void SpecificDatesSelectTheirWholeLastDayAndComeBackInTheModel()
+        {
+            var vm = new ReportDateRangeViewModel();
+            vm.SetModel(new ReportDateRange
+            {
+                IsSpecificDatesSelected = true,
+                DateStarts = new DateTime(2026, 3, 1),
+                DateEnds = new DateTime(2026, 3, 5)
+            });
+
+            Assert.Equal(new DateTime(2026, 3, 1), vm.SelectedDateStart);
+            Assert.Equal(new DateTime(2026, 3, 6), vm.SelectedDateEnd);
+
+            var model = vm.GetModel();
+            Assert.True(model.Hits(new DateTime(2026, 3, 5, 23, 0, 0)));
+            Assert.False(model.Hits(new DateTime(2026, 3, 6, 1, 0, 0)));
+            Assert.False(model.Hits(new DateTime(2026, 2, 28, 23, 0, 0)));
+        }
+
+        [Fact]
+        public void ADateNotInTheBoxFormatIsReported()
+        {
+            var vm = new ReportDateRangeViewModel();
+            vm.SetModel(new ReportDateRange { AllTime = true, DateEnds = new DateTime(2026, 3, 5) });
+
+            Assert.Null(vm["DateStarts"]);
+            vm.DateStarts = "2026-03-01";
+            Assert.Equal("Incorrect format", vm["DateStarts"]);
+        }
+    }
+}
