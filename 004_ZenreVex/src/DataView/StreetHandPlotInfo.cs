@@ -7,7 +7,7 @@ using ProtoBuf;
 namespace ZenreVex.DataView
 {
 	[ProtoContract]
-	public class StreetHandPlotInfo
+	public partial class StreetHandPlotInfo
 	{
 		[ProtoMember(1)]
 		public Streets Street;
@@ -32,7 +32,7 @@ namespace ZenreVex.DataView
 			int currentFoldsCount = 0;
 			foreach (var action in streetData.Actions)
 			{
-				if (action.Type == ActionType.FOLD)
+				if (action.Type == ActionTypes.Fold)
 				{
 					currentFoldsCount++;
 					continue;

@@ -91,7 +91,7 @@ namespace ZenreVex.DataView
                 HorizontalGridLines = WinGraphHelper.GetAmountGridLines (
                     minAmount: ( int ) ( vRange.Left * 100 ),
                     maxAmount: ( int ) ( vRange.Right * 100 ),
-                    amountUnit: currency.ToAmountUnits ()
+                    amountUnits: currency.ToAmountUnits ()
                 ),
                 TournamensCount = summariesCount,
                 Points = new List<Point>

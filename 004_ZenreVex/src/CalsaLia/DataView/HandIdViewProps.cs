@@ -86,7 +86,7 @@ namespace ZenreVex.DataView
         }
     }
 
-    public class HandIdViewProps
+    public partial class HandIdViewProps
     {
         public int HandId;
 

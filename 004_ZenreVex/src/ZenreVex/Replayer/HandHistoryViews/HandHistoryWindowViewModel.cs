@@ -4,7 +4,7 @@ using Common.Helpers;
 
 namespace ZenreVex.Replayer
 {
-    public class HandHistoryWindowViewModel : ObservableObject
+    public partial class HandHistoryWindowViewModel : ObservableObject
     {
         string _handHistory;
         public string HandHistory
