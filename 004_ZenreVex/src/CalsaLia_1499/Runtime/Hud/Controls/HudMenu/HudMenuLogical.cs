@@ -10,7 +10,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Hud
 {
-    public class HudMenuLogical : FrameworkElementLogical
+    public partial class HudMenuLogical : FrameworkElementLogical
     {
         private readonly StatisticsViewContext m_StatisticsViewContext;
 
