@@ -29,10 +29,9 @@ namespace Common
         }
 
         /// <summary>The rectangle shrunk by the margin on each side (not below a zero size).</summary>
-        public static Rect SubsctractMargin(this Rect rect, Thickness margin)
+        public static Rect SubsctractMargin(this Rect rect, double margin)
         {
-            return new Rect(rect.X + margin.Left, rect.Y + margin.Top,
-                Math.Max(0, rect.Width - margin.Left - margin.Right), Math.Max(0, rect.Height - margin.Top - margin.Bottom));
+            return new Rect(rect.X + margin, rect.Y + margin, Math.Max(0, rect.Width - 2 * margin), Math.Max(0, rect.Height - 2 * margin));
         }
 
         /// <summary>The rectangle with its top edge moved up by the value (down for a negative one), the bottom kept.</summary>
