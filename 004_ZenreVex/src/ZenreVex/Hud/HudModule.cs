@@ -20,6 +20,7 @@ namespace ZenreVex.Hud
 			Workflow.RegisterInstance<TablesPsdCache>(new TablesPsdCache()); //used in HudService.GetHudForTable
 			Workflow.RegisterInstance<HudManager>(new HudManager(instance)); //used in HudService.GetHudForTable
 			Workflow.RegisterInstance<RemoteTitleHelperPSOnce>(new RemoteTitleHelperPSOnce());
+			Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges()); //used in ReplayerHudController: actions' stat ranges from the players' statistics
 		}
 	}
 }
