@@ -37,12 +37,6 @@ namespace Common
                 Send(level, title);
         }
 
-        /// <summary>Logs the value of a named object (its text, or "null").</summary>
-        public void LogObjectValue(string name, object value)
-        {
-            LogString(name, value?.ToString() ?? "null");
-        }
-
         private bool FirstTime(string key)
         {
             lock (loggedKeys) return loggedKeys.Add(key ?? string.Empty);

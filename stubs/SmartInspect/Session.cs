@@ -33,6 +33,9 @@ namespace Gurock.SmartInspect
 
         public bool IsOn(Level level) => Active && level >= Level;
 
+        /// <summary>Whether entries of the default level (Message) are written.</summary>
+        public bool IsOn() => IsOn(Level.Message);
+
         protected void Send(Level level, string title, string text = null)
         {
             if (IsOn(level)) Parent.Write(this, level, title, text);
@@ -57,6 +60,8 @@ namespace Gurock.SmartInspect
         public void LeaveThread(string threadName) => Send(Level.Message, "Leave thread: " + threadName);
 
         public void LogString(string name, string value) => Send(Level.Message, name + " = \"" + value + "\"");
+
+        public void LogObjectValue(string name, object value) => LogString(name, value?.ToString() ?? "null");
 
         public void LogString(Level level, string name, string value) => Send(level, name + " = \"" + value + "\"");
 
