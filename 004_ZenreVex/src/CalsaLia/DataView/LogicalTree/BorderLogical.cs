@@ -5,7 +5,7 @@ using ZenreVex.DataView.LogicalTree.Helpers;
 
 namespace ZenreVex.DataView
 {
-	public class BorderLogical : FrameworkElementLogical
+	public partial class BorderLogical : FrameworkElementLogical
 	{
 		public Thickness BorderThickness;
 		public string BorderBrush;

@@ -1,0 +1,10 @@
+namespace ZenreVex.Replayer
+{
+    public partial class HandHistoryWindow
+    {
+        public HandHistoryWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
