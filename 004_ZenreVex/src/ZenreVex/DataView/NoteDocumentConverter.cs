@@ -11,7 +11,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.DataView
 {
-    public class NoteDocumentConverter : global::Common.IConverter<NoteBoxData, FlowDocument>, global::Common.IConverter<FlowDocument, NoteBoxData>
+    public partial class NoteDocumentConverter : global::Common.IConverter<NoteBoxData, FlowDocument>, global::Common.IConverter<FlowDocument, NoteBoxData>
     {
         private readonly string heroName;
 
