@@ -35,6 +35,19 @@ namespace ZenreVex.Common
 
         public ObservableCollection<TViewModel> Items { get; }
 
+        private TViewModel selectedItem;
+
+        /// <summary>The item selected in the list's view (a dialog selects the template it was opened with).</summary>
+        public TViewModel SelectedItem
+        {
+            get => selectedItem;
+            set
+            {
+                selectedItem = value;
+                RaisePropertyChanged(nameof(SelectedItem));
+            }
+        }
+
         public ICommand AddNewItemCommand { get; }
 
         public ICommand RemoveItemCommand { get; }
