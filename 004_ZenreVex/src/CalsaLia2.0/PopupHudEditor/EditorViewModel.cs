@@ -10,7 +10,7 @@ using ZenreVex.PopupHudEditor.AddItemsToolbar;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class EditorViewModel : ObservableObject, ITemplatedEntityDialogObserver<FontOptions>, ITemplatedEntityDialogObserver<CellBackground>, ITemplatedEntityDialogObserver<BorderOptions>, IAddTable, IHasUndoRedoCommands, IParentWindowClosingObserver, IKeyboardScope
+    public partial class EditorViewModel : ObservableObject, ITemplatedEntityDialogObserver<FontOptions>, ITemplatedEntityDialogObserver<CellBackground>, ITemplatedEntityDialogObserver<BorderOptions>, IAddTable, IHasUndoRedoCommands, IParentWindowClosingObserver, IKeyboardScope
     {
         protected PlayersRepository PlayersRepository;
         private NavigationMenuViewModel _navigationMenu;

@@ -7,7 +7,7 @@ using Common;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class TemplatableEntityDialogViewModel<T, TViewModel>
+    public partial class TemplatableEntityDialogViewModel<T, TViewModel>
         : ObservableObject, IMouseClickOnItemObserver
         where TViewModel : ViewModelBase<T>, IHasChangedEvent<TViewModel>
 
