@@ -2,6 +2,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Model;
+using ZenreVex.PopupHudEditor.AddItemsToolbar;
 
 namespace ZenreVex.PopupHudEditor
 {
