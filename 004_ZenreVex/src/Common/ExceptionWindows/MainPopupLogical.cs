@@ -8,7 +8,7 @@ using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 namespace ZenreVex.DataView
 {
-	public class MainPopupLogical : PopupViewLogical
+	public partial class MainPopupLogical : PopupViewLogical
 	{
 		private StatisticsViewData data = default;
 		private StatisticsViewContext context = default;
