@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace ZenreVex.Hud
 {
-	public class DynamicHandHelperPartyCaption : IDynamicHandHelper
+	public partial class DynamicHandHelperPartyCaption : IDynamicHandHelper
 	{
 		private readonly IHeronameProvider _heroNameProvider;
 		private object _o = new object();
