@@ -11,7 +11,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud
 {
-    public class HudMenuViewModel : ObservableObject
+    public partial class HudMenuViewModel : ObservableObject
     {
         private IntPtr m_TableHwnd;
 
