@@ -13,11 +13,10 @@ namespace Common
         }
 
         /// <summary>Removes the last items (one by default; none when the list is shorter than that).</summary>
-        public static void RemoveLast<T>(this List<T> items, int count = 1)
+        public static void RemoveLast<T>(this IList<T> items, int count = 1)
         {
-            count = Math.Min(count, items.Count);
-            if (count > 0)
-                items.RemoveRange(items.Count - count, count);
+            for (count = Math.Min(count, items.Count); count > 0; count--)
+                items.RemoveAt(items.Count - 1);
         }
 
         /// <summary>The first item that matches; when none does, a new T made with the argument given to its

@@ -8,6 +8,25 @@ namespace Common
 {
     public static class StringExtensions
     {
+        /// <summary>The format filled with the arguments, in the invariant culture (queries, file names).</summary>
+        public static string F(this string format, params object[] args)
+        {
+            return string.Format(CultureInfo.InvariantCulture, format, args);
+        }
+
+        /// <summary>Each word starting with a capital letter ("top pair" gives "Top Pair").</summary>
+        public static string ToTitleCase(this string value)
+        {
+            return CultureInfo.InvariantCulture.TextInfo.ToTitleCase(value);
+        }
+
+        /// <summary>The text cut to the length given, ending with "..." when it was longer.</summary>
+        public static string CutOverflow(this string value, int maxLength)
+        {
+            if (value == null || value.Length <= maxLength) return value;
+            return value.Substring(0, Math.Max(0, maxLength - 3)) + "...";
+        }
+
         /// <summary>The string with its first occurrence of the old text replaced.</summary>
         public static string ReplaceFirst(this string value, string oldValue, string newValue)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -21,6 +22,22 @@ namespace Common
             var margin = element.Margin;
             element.Margin = new Thickness(margin.Left + dx, margin.Top + dy, margin.Right, margin.Bottom);
             return element;
+        }
+
+        public static T WithOpacity<T>(this T element, double opacity) where T : UIElement
+        {
+            element.Opacity = opacity;
+            return element;
+        }
+
+        /// <summary>Removes from the element's adorner layer its adorners of the type given.</summary>
+        public static void RemoveAdornersByType(this UIElement element, Type adornerType)
+        {
+            var layer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(element);
+            var adorners = layer?.GetAdorners(element);
+            if (adorners == null) return;
+            foreach (var adorner in adorners.Where(adornerType.IsInstanceOfType))
+                layer.Remove(adorner);
         }
 
         public static T WithMaxHeight<T>(this T element, double maxHeight) where T : FrameworkElement

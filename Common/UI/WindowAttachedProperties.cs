@@ -20,6 +20,33 @@ namespace Common
             return CloseOnClick(window, MouseButton.Right, enabled, condition);
         }
 
+        public static readonly DependencyProperty CloseAfterNoteProperty =
+            DependencyProperty.RegisterAttached("CloseAfterNote", typeof(bool), typeof(WindowAttachedProperties), new PropertyMetadata(false));
+
+        /// <summary>Whether the window closes once a note has been taken in it.</summary>
+        public static bool GetCloseAfterNote(Window window)
+        {
+            return (bool)window.GetValue(CloseAfterNoteProperty);
+        }
+
+        /// <summary>The window closes once a note has been taken in it (the quick note menu closes it).</summary>
+        public static T ToCloseAfterNote<T>(this T window) where T : Window
+        {
+            window.SetValue(CloseAfterNoteProperty, true);
+            return window;
+        }
+
+        /// <summary>The collection runs once the window (or, for another element, the element) is closed or unloaded,
+        /// so that what it held is freed at once.</summary>
+        public static T ToForceGCOnClosed<T>(this T element, Action collect) where T : FrameworkElement
+        {
+            if (element is Window window)
+                window.Closed += (s, e) => collect();
+            else
+                element.Unloaded += (s, e) => collect();
+            return element;
+        }
+
         private static T CloseOnClick<T>(T window, MouseButton button, bool enabled, Func<bool> condition) where T : Window
         {
             if (!enabled) return window;
