@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenreVex.Common;
 using ZenreVex.Model;
+using ZenreVex.Model.Helpers;
 
 namespace ZenreVex.Packages
 {
