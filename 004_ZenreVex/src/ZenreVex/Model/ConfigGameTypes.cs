@@ -43,9 +43,9 @@ namespace ZenreVex.Model
         public bool RequiresProfilesDialog;
 
         [ProtoMember(3)]
-        public ExpirableList<GameTypeOption> PreviousGameTypesInPopup;
+        public ExpirableList<GameTypeOption> PreviousGameTypesInPopup = new ExpirableList<GameTypeOption>();
         [ProtoMember(4)]
-        public ExpirableList<GameTypeOption> PreviousGameTypesInHud;
+        public ExpirableList<GameTypeOption> PreviousGameTypesInHud = new ExpirableList<GameTypeOption>();
         
         /// <summary>
         /// Returns gametype by gameTypeOptionId
