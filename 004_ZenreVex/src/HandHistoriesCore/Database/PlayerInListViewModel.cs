@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Database
 {
-  public class PlayerInListViewModel : ObservableObject
+  public partial class PlayerInListViewModel : ObservableObject
   {
     private string nickname;
     private Rooms room;
