@@ -7,7 +7,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Import
 {
-    public class FiltersGraphNode
+    public partial class FiltersGraphNode
     {
         public Filter Filter;
         public FilterCheckProxy FilterCheckProxy;
@@ -81,7 +81,7 @@ namespace ZenreVex.Import
         public bool Contains(FiltersGraphNode node) => AllChildNodes.Contains(node);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Print(StringBuilder sb, string prefix, bool? isCase)
+        public void Print(StringBuilder sb, string prefix = "", bool? isCase = null)
         {
             if (isCase != null) sb.AppendLine($"{prefix}{(isCase.Value ? "[case]" : "[opp]")} {Filter.Name} -> {ChildNodesCase.Count}, {ChildNodesOpp.Count}");
             else sb.AppendLine(prefix + Filter.Name + $" -> {ChildNodesCase.Count}, {ChildNodesOpp.Count}");

@@ -12,7 +12,7 @@ namespace ZenreVex.Import
     /// 2) если утверждать, что какой-то фильтр является подфильтром текущего, то фильтр будет меньше текущего.
     ///    Такие правила позволяют быстро понять для данного фильтра, какие фильтры заведомо должны быть после него для их успешной проверки.
     /// </summary>
-    public class SubfilterComparer : IComparer<Filter>
+    public partial class SubfilterComparer : IComparer<Filter>
     {
         private readonly SubfiltersCache _subfiltersCache;
 

@@ -6,7 +6,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Import
 {
-    public class SubfiltersCache
+    public partial class SubfiltersCache
     {
         private readonly Dictionary<Filter, int> _fitlersIndex;
         private readonly bool[][] _subfilterPairs;
