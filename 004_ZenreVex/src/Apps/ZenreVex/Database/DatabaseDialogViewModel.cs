@@ -8,7 +8,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.Database
 {
-    public class DatabaseDialogViewModel : ObservableObject, IDialogViewModel<DatabaseDialogResult>
+    public partial class DatabaseDialogViewModel : ObservableObject, IDialogViewModel<DatabaseDialogResult>
     {
         #region Fields
 
