@@ -16,7 +16,7 @@ namespace ZenreVex.Config
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PreflopRangeGroupViewModel()
-		  : base((object)null)
+		  : base()
 		{
 		}
 
