@@ -145,12 +145,6 @@ namespace Common
             return value.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries).ToList();
         }
 
-        /// <summary>The format filled with the arguments, written as invariant text (the numbers of a query).</summary>
-        public static string F(this string format, params object[] args)
-        {
-            return string.Format(CultureInfo.InvariantCulture, format, args);
-        }
-
         /// <summary>The XML fragment wrapped in one root element, so that it parses as a document.</summary>
         public static string PackIntoRootNode(this string xml)
         {
