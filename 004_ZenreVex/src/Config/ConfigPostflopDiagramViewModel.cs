@@ -7,6 +7,7 @@ using Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Common;
 using ZenreVex.FilterEditor;
+using ZenreVex.Model;
 using ZenreVex.Properties;
 
 namespace ZenreVex.Config
