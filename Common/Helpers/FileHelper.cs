@@ -15,10 +15,11 @@ namespace Common
             return true;
         }
 
-        /// <summary>Creates the folder that the file goes into.</summary>
-        public static void CreateDirectory(string filePath)
+        /// <summary>Creates the folder that the file goes into; the file's path.</summary>
+        public static string CreateDirectory(string filePath)
         {
             DirectoryHelper.CreateIfNotExists(GetDirFromPath(filePath));
+            return filePath;
         }
 
         public static void RemoveIfExists(string filePath)

@@ -11,7 +11,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Config
 {
-    public class BadgeViewModel : MultiEntityViewModel<Badge>
+    public partial class BadgeViewModel : MultiEntityViewModel<Badge>
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(Badge model)
@@ -129,7 +129,7 @@ namespace ZenreVex.Config
             }
         }
 
-        private ColorPickerViewModel backgroundPicker;
+        private ColorPickerViewModel backgroundPicker = new ColorPickerViewModel();
 
         public ColorPickerViewModel BackgroundPicker
         {

@@ -1,5 +1,4 @@
 using ZenreVex.Database;
-using ZenreVex.HandHistories;
 
 namespace ZenreVex.Config
 {

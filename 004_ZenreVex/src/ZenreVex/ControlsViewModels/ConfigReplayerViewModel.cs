@@ -1,7 +1,5 @@
 using Common;
 using ZenreVex.Config;
-using ZenreVex.Controls.AutoHUD;
-using ZenreVex.Configuration;
 using ZenreVex.Poker;
 using ZenreVex.Replayer;
 

@@ -23,7 +23,7 @@ namespace ZenreVex.Import
                 if (Directory.Exists(directoryToGetHands))
                 {
                     var hands = HandsFromFilesProvider.GetHandsExludingTempData(directoryToGetHands);
-                    var handsSaveResult = Workflow.Get<HandsSaveService>().SaveHands(hands, dirOut);
+                    var handsSaveResult = Workflow.Get<HandsSaveService>().SaveHands(hands, dirOut, System.Threading.CancellationToken.None, null);
 
                     LogSessions.AutoImport.LogMessage($"{handsSaveResult.HandsSaved} hands saved");
 
@@ -96,7 +96,7 @@ namespace ZenreVex.Import
                         }
 
                         var handsToArchive = HandsFromFilesProvider.GetHandsFromFile(filePath);
-                        var handsSaveResult = Workflow.Get<HandsSaveService>().SaveHands(handsToArchive, dirOut);
+                        var handsSaveResult = Workflow.Get<HandsSaveService>().SaveHands(handsToArchive, dirOut, System.Threading.CancellationToken.None, null);
 
                         if (toLog)
                             LogSessions.AutoImport.LogMessage($"{handsSaveResult.HandsSaved} hands saved");

@@ -6,7 +6,6 @@ using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
-using ZenreVex.ParseAndProcess.Providers;
 using ZenreVex.Poker;
 using NicknameRoom = ZenreVex.Poker.NicknameRoom;
 

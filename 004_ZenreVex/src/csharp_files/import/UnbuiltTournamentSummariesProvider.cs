@@ -4,7 +4,6 @@ using Common;
 using ZenreVex.Database;
 using Npgsql;
 using ZenreVex.ParseAndProcess.Entities;
-using ZenreVex.ParseAndProcess.Providers;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Import

@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Common;
-using PokerCom;
 
 using ProtoBuf;
-using ZenreVex.StatisticPopUp;
 
 namespace ZenreVex.Config
 {

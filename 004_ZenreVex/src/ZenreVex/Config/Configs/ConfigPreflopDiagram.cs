@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Runtime.CompilerServices;
 using Common;
-using ZenreVex.Helpers;
 using ZenreVex.Model;
 using ProtoBuf;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using static Common.Workflow;
-using ZenreVex.Configuration.DataView;
 using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;

@@ -16,15 +16,9 @@ using ZenreVex.Common;
 using ZenreVex.Common.Extensions;
 using ZenreVex.Config;
 using ZenreVex.Database;
-using ZenreVex.Database.SqlDat;
 using ZenreVex.Localization;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
-using ZenreVex.ParseAndProcess.Mtt;
-using ZenreVex.ParseAndProcess.Mtt.Parser;
-using ZenreVex.ParseAndProcess.Not_Used;
-using ZenreVex.ParseAndProcess.ParseAction;
-using ZenreVex.ParseAndProcess.ParseAction.Not_Used;
 using ZenreVex.Telemetry;
 using Microsoft.ApplicationInsights.Extensibility;
 

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using Common;
 
 using ZenreVex.Hud;
+using ZenreVex.Hud.Helpers;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Common;
 

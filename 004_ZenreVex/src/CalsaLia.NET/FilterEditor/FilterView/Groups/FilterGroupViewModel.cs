@@ -10,7 +10,7 @@ namespace ZenreVex.FilterEditor
     /// <summary>
     /// Представление группы фильтра
     /// </summary>
-    public class FilterGroupViewModel : ViewModelBase<FilterGroup>, ISelectable
+    public partial class FilterGroupViewModel : ViewModelBase<FilterGroup>, ISelectable
     {
         #region Fields
 

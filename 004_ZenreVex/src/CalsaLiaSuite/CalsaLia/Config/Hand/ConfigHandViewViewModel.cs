@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Model;
-using ZenreVex.Packet;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 

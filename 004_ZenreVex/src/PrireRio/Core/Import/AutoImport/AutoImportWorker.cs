@@ -14,7 +14,6 @@ using ZenreVex.Database;
 using ZenreVex.ParseAndProcess.Entities;
 using ZenreVex.ParseAndProcess.Helpers;
 using ZenreVex.Import.AutoImport;
-using ZenreVex.Import.Providers.HandsFromFiles;
 using ZenreVex.Telemetry;
 
 namespace ZenreVex.Import

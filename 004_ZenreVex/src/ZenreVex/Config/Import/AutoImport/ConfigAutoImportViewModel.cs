@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.Database;
-using ZenreVex.Sql;
 using System.Linq;
 using System.Windows.Input;
 

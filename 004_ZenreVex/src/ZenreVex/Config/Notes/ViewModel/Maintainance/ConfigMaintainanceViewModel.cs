@@ -1,6 +1,5 @@
 using Common;
 using ZenreVex.DataView;
-using ZenreVex.DataView.NoteDataView;
 
 namespace ZenreVex.Config
 {

@@ -1,0 +1,13 @@
+namespace ZenreVex.FilterEditor
+{
+    using Model;
+
+    public partial class FilterGroupViewModel
+    {
+        /// <summary>The group's view, filled from the model (its filter, colour, abbreviation and weakness).</summary>
+        public FilterGroupViewModel(FilterGroup model)
+            : base(model)
+        {
+        }
+    }
+}
