@@ -16,7 +16,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     [ProtoInclude(100, typeof(StatCellContent<Filter>))]
     [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
-    public class StatCellContent : ProtoObject, IHasFontOptions, IPopupAssignable, IHasFiltersToImport, IHasTemplatableFontOptions, IAlignable, IHasIsDefault
+    public partial class StatCellContent : ProtoObject, IHasFontOptions, IPopupAssignable, IHasFiltersToImport, IHasTemplatableFontOptions, IAlignable, IHasIsDefault
     {
         [ProtoMember(1)]
         public int EntityId { get; set; }

@@ -47,6 +47,13 @@ namespace Common
             return element;
         }
 
+        /// <summary>The window's data context, when it is disposable, is disposed once the window is closed.</summary>
+        public static T DisposeDataContextOnClosed<T>(this T window) where T : Window
+        {
+            window.Closed += (s, e) => (window.DataContext as IDisposable)?.Dispose();
+            return window;
+        }
+
         private static T CloseOnClick<T>(T window, MouseButton button, bool enabled, Func<bool> condition) where T : Window
         {
             if (!enabled) return window;

@@ -11,7 +11,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.Config
 {
-    public class BadgeViewModel : MultiEntityViewModel<Badge>
+    public partial class BadgeViewModel : MultiEntityViewModel<Badge>
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(Badge model)

@@ -5,7 +5,7 @@ using ZenreVex.Common.SearchDialog;
 
 namespace ZenreVex.Common
 {
-    public class MultiEntityViewModel<T> : ViewModelBase<T>, ISearchableItem where T : MultiEntity
+    public partial class MultiEntityViewModel<T> : ViewModelBase<T>, ISearchableItem where T : MultiEntity
     {
         protected bool IsSettingModel;
 

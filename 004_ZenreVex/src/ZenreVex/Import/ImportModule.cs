@@ -6,7 +6,8 @@ namespace ZenreVex.Import
 {
     /// <summary>
     /// The import's part of the start: the providers of the last hands (of a player, on a table), of the hands and
-    /// tournament summaries not built yet, the tournament summaries and the saving of hands to files.
+    /// tournament summaries not built yet, the tournament summaries, the saving of hands to files
+    /// and the state of the manual import (which the menus and dialogs read).
     /// </summary>
     public class ImportModule
     {
@@ -18,6 +19,7 @@ namespace ZenreVex.Import
             Workflow.RegisterInstance(new UnbuiltTournamentSummariesProvider());
             Workflow.RegisterInstance(new TournamentSummaryRepository());
             Workflow.RegisterInstance(new HandsSaveService());
+            Workflow.RegisterInstance(new ImportStateProvider());
         }
     }
 }

@@ -1,7 +1,6 @@
 using Common;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 
 namespace ZenreVex.Common
 {

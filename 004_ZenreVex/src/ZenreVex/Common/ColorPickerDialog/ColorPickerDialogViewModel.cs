@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Common
 {
-    public class ColorPickerDialogViewModel : ObservableObject
+    public partial class ColorPickerDialogViewModel : ObservableObject
     {
         public delegate void OnSelectedColorChanged(string newColor);
 
