@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace ZenreVex
 {
-  public class Board
+  public partial class Board
   {
     public string BoardStr;
     public Streets LastStreet;
