@@ -129,7 +129,7 @@ namespace ZenreVex.Config
             }
         }
 
-        private ColorPickerViewModel backgroundPicker;
+        private ColorPickerViewModel backgroundPicker = new ColorPickerViewModel();
 
         public ColorPickerViewModel BackgroundPicker
         {
