@@ -6,7 +6,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class NotesContainerViewLogical : FrameworkElementLogical
+    public partial class NotesContainerViewLogical : FrameworkElementLogical
     {
         private readonly NotesContainer _container;
         private readonly StatisticsViewData _data;

@@ -14,7 +14,7 @@ namespace ZenreVex.DataView
     using Model.Interfaces;
     using ParseAndProcess;
 
-    public class StatsTableViewLogical : GridLogical
+    public partial class StatsTableViewLogical : GridLogical
     {
         private readonly StatisticsViewData _statisticsViewData;
         private readonly StatisticsViewContext _statisticsViewContext;
@@ -93,7 +93,7 @@ namespace ZenreVex.DataView
                 _statisticsViewData,
                 _statisticsViewContext);
 
-            var cellBorder = new BorderLogical(content)
+            var cellBorder = (BorderLogical)new BorderLogical(content)
             {
                 Background = (cell.Background?.Value?.Background ?? "Transparent"),
                 BorderBrush = cell.BorderThickness.IsDefault() ? null : cell.Border?.Value?.Brush,
@@ -259,7 +259,7 @@ namespace ZenreVex.DataView
         {
             switch (cell.Content)
             {
-                case TextCellContent textCell:
+                case TextCellContent textCell when !(textCell is NicknameCellContent || textCell is CashWinRateCellContent):
                     if (string.IsNullOrWhiteSpace(textCell.Text))
                     {
                         return null;

@@ -11,10 +11,10 @@ namespace ZenreVex.DataView
 		/// runs, a hand of the player imported updates it.
 		/// </summary>
 		public MainPopupLogical(StatisticsViewData data, StatisticsViewContext context, PopupProfile popupProfile)
+			: base(popupProfile?.Popup, data, context)
 		{
 			Data = data;
 			Context = context;
-			Popup = popupProfile?.Popup;
 			Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(UpdateTabStatsControl);
 		}
 	}

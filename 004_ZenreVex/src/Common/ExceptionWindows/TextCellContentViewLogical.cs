@@ -4,7 +4,7 @@ using Common;
 using ZenreVex.Model;
 namespace ZenreVex.DataView
 {
-	public class TextCellContentViewLogical : TextBlockLogical
+	public partial class TextCellContentViewLogical : TextBlockLogical
 	{
 		private readonly TextCellContent model;
 		protected readonly StatisticsViewData Data;

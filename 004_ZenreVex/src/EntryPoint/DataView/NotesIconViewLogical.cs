@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace ZenreVex.DataView
 {
-    public class NotesIconViewLogical : FrameworkElementLogical
+    public partial class NotesIconViewLogical : FrameworkElementLogical
     {
         private readonly StatisticsViewData statisticsViewData;
         private readonly StatisticsViewContext context;

@@ -2,7 +2,7 @@ using System.Windows;
 
 namespace ZenreVex.DataView
 {
-    public class CashWinRateViewLogical : TextCellContentViewLogical
+    public partial class CashWinRateViewLogical : TextCellContentViewLogical
     {
         public string PositiveColor;
         public string NegativeColor;

@@ -13,7 +13,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	/// view для ручного счетчика рук
 	/// </summary>
-	public class HandsCounterManualView : Border
+	public partial class HandsCounterManualView : Border
 	{
 		private readonly HandsCounterCellContent handsCounterCellContent;
 		private readonly NicknameRoom player;

@@ -10,7 +10,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class ExpressionStatCellContentViewLogical : TextBlockLogical
+    public partial class ExpressionStatCellContentViewLogical : TextBlockLogical
     {
         private readonly StatCellContent<ExpressionStat> _statCellContent;
         private readonly StatisticsViewData _statisticsViewData;

@@ -12,7 +12,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-	public class FilterCellContentViewLogical : FrameworkElementLogical, IAssignPopupHelper
+	public partial class FilterCellContentViewLogical : FrameworkElementLogical, IAssignPopupHelper
 	{
 		#region Private Fields
 

@@ -26,7 +26,7 @@ using Rectangle = System.Windows.Shapes.Rectangle;
 
 namespace ZenreVex.DataView
 {
-    public class PreflopDiagramViewLogical : GridLogical
+    public partial class PreflopDiagramViewLogical : GridLogical
     {
         public static BrushCache PreflopDiagramBrushCache = new BrushCache();
         public Dictionary<PreflopRangeGroup, PreflopRangeGroupData> PreflopRangeGroupDatas = new Dictionary<PreflopRangeGroup, PreflopRangeGroupData>();

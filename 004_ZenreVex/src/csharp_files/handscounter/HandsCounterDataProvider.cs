@@ -6,13 +6,12 @@ using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
-using ZenreVex.ParseAndProcess.Providers;
 using ZenreVex.Poker;
 using NicknameRoom = ZenreVex.Poker.NicknameRoom;
 
 namespace ZenreVex.Import
 {
-    public class HandsCounterDataProvider
+    public partial class HandsCounterDataProvider
     {
         private List<int> _filterIds;
         private Dictionary<HandsCounterDataProvider.Key, HandsCounterDataProvider.CounterData> _countersData;

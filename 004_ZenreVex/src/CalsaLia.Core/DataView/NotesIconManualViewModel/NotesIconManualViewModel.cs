@@ -13,7 +13,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-  public class NotesIconManualViewModel : ObservableObject
+  public partial class NotesIconManualViewModel : ObservableObject
   {
     public StatisticsViewContext Context { get; set; }
 

@@ -11,7 +11,7 @@ using ProtoBuf;
 namespace ZenreVex.Poker.Entities
 {
 	[ProtoContract]
-	public class PreflopRangeHoldem : IEquatable<PreflopRangeHoldem>
+	public partial class PreflopRangeHoldem : IEquatable<PreflopRangeHoldem>
 	{
 		private List<byte> _preflopHandNumbers;
 		private bool[] _range;

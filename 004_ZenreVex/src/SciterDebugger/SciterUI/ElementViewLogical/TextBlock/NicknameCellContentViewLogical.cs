@@ -9,7 +9,7 @@ namespace ZenreVex.DataView;
 /// <summary>
 /// Nickname cell content.
 /// </summary>
-public class NicknameCellContentViewLogical : TextBlockLogical
+public partial class NicknameCellContentViewLogical : TextBlockLogical
 {
     /// <summary>
     /// The is observed value.

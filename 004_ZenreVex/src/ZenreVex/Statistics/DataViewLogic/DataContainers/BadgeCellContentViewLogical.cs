@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	///     For displaying badge as cell content
 	/// </summary>
-	public class BadgeCellContentViewLogical : FrameworkElementLogical
+	public partial class BadgeCellContentViewLogical : FrameworkElementLogical
 	{
 		private static BadgesCache badgesCache = Workflow.Get<BadgesCache>();
 		private readonly BadgeCellContent badgeCellContent;

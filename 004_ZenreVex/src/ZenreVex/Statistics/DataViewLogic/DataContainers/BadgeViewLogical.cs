@@ -13,7 +13,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	///     For displaying badge
 	/// </summary>
-	public class BadgeViewLogical : FrameworkElementLogical
+	public partial class BadgeViewLogical : FrameworkElementLogical
 	{
 		readonly Badge badge;
 		public static ImageCache ImageCache = Workflow.Get<ImageCache>();

@@ -17,7 +17,7 @@ namespace ZenreVex.DataView
 	/// <summary>
 	///     For displaying list of hands
 	/// </summary>
-	public class HandsContainerViewLogical : FrameworkElementLogical
+	public partial class HandsContainerViewLogical : FrameworkElementLogical
 	{
 		readonly StatisticsViewData statData;
 		readonly StatisticsViewContext context;

@@ -5,7 +5,7 @@ using ObteTia;
 
 namespace ZenreVex.DataView
 {
-    public class PopupViewLogical : FrameworkElementLogical
+    public partial class PopupViewLogical : FrameworkElementLogical
     {
         public Model.Popup Popup { get; set; }
 
