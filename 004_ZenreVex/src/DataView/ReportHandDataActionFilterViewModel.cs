@@ -5,7 +5,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-	public class ReportHandDataActionFilterViewModel : ViewModelBase<ReportHandDataActionFilter>
+	public partial class ReportHandDataActionFilterViewModel : ViewModelBase<ReportHandDataActionFilter>
 	{
 		public override void SetModel(ReportHandDataActionFilter model)
 		{

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace ZenreVex.DataView
 {
-    public class PreflopActionFacingViewModel
+    public partial class PreflopActionFacingViewModel
     {
         public Poker.PreflopActionFacing Action { get; set; }
         public bool IsSelected { get; set; }
@@ -11,7 +11,7 @@ namespace ZenreVex.DataView
         public int GridColumn { get; set; }
     }
 
-    public class PreflopActionRowViewModel : IFilterActionRowViewModel
+    public partial class PreflopActionRowViewModel : IFilterActionRowViewModel
     {
         public Poker.PreflopActionRows Row { get; set; }
         public int GridRow { get; set; }

@@ -6,7 +6,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class PostflopActionRowViewModel : IFilterActionRowViewModel
+    public partial class PostflopActionRowViewModel : IFilterActionRowViewModel
     {
         public PostflopActionRows Row { get; set; }
         public int GridRow { get; set; }

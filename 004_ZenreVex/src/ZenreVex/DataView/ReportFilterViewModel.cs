@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataView
 {
-    public class ReportFilterViewModel : ViewModelBase<ReportFilter>, 
+    public partial class ReportFilterViewModel : ViewModelBase<ReportFilter>, 
         IReportHandDataFilterChangedObserver, ITournamentFilterChangedObserver, IRangeChangedObserver
     {
         private bool isLoadingModel;

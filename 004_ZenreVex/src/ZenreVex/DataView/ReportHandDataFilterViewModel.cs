@@ -11,7 +11,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-	public class ReportHandDataFilterViewModel : ViewModelBase<ReportHandDataFilter>, IRangeChangedObserver
+	public partial class ReportHandDataFilterViewModel : ViewModelBase<ReportHandDataFilter>, IRangeChangedObserver
 	{
 		#region nested Types
 

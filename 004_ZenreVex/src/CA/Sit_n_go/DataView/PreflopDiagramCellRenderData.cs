@@ -6,7 +6,7 @@ namespace ZenreVex.DataView
    using ZenreVex.Model;
    using ZenreVex.Poker;
 
-   public class PreflopDiagramCellRenderData
+   public partial class PreflopDiagramCellRenderData
    {
       readonly bool? isRaiseFilter;
 

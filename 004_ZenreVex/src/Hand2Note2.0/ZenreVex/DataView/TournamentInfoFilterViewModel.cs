@@ -8,7 +8,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-	public class TournamentInfoFilterViewModel : ViewModelBase<TournamentInfoFilter>, IRangeChangedObserver
+	public partial class TournamentInfoFilterViewModel : ViewModelBase<TournamentInfoFilter>, IRangeChangedObserver
 	{
 		public event Action<TournamentInfoFilter> FilterChanged;
 

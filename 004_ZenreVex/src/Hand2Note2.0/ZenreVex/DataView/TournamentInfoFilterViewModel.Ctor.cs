@@ -1,0 +1,14 @@
+using Common;
+
+namespace ZenreVex.DataView
+{
+	public partial class TournamentInfoFilterViewModel
+	{
+		/// <summary>The report's tournaments filter read from the model; each change of it is told to the observer.</summary>
+		public TournamentInfoFilterViewModel(TournamentInfoFilter model, ITournamentFilterChangedObserver tournamentFilterChangedObserver, bool setModel = true, object parent = null)
+			: base(model, setModel, parent)
+		{
+			_tournamentFilterChangedObserver = tournamentFilterChangedObserver;
+		}
+	}
+}

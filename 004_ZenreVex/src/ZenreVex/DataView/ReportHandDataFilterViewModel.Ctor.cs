@@ -1,0 +1,14 @@
+using Common;
+
+namespace ZenreVex.DataView
+{
+	public partial class ReportHandDataFilterViewModel
+	{
+		/// <summary>The report's hands filter read from the model; each change of it is told to the observer.</summary>
+		public ReportHandDataFilterViewModel(ReportHandDataFilter model, IReportHandDataFilterChangedObserver observer, bool setModel = true, object parent = null)
+			: base(model, setModel, parent)
+		{
+			obs = observer;
+		}
+	}
+}
