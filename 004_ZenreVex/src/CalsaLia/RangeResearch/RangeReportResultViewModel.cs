@@ -179,7 +179,7 @@ namespace ZenreVex.RangeResearch
 
             var popup = new PopupWindowLogical(vm) {PinOnMoved = false};
 
-            var w = popup.GetRootView().ToForceGCOnClosed(GCHelper.CollectAndLog);
+            var w = ((System.Windows.Window)popup.GetRootView()).ToForceGCOnClosed(GCHelper.CollectAndLog);
             switchDialogObserver.PopupWindow = w;
             popup.RootView = w;
 

@@ -13,7 +13,7 @@ using ZenreVex.PopupHudEditor;
 
 namespace ZenreVex.Replayer
 {
-	public class ReplayerViewModel : ObservableObject
+	public partial class ReplayerViewModel : ObservableObject
 	{
 		public List<ReplayerProfile> AvailableProfiles { get; set; }
 

@@ -46,7 +46,7 @@ namespace ZenreVex.DataView
 				DataContext = new MainPopupViewModel(Data, Context),
 				Background = Popup.Background.ToBrush(),
 				TabsPlacement = Popup.TabsPlacement,
-				TabStripPlacement = Popup.TabsPlacement == PopupTabsPlacement.Top ? Dock.Top : Popup.TabsPlacement == PopupTabsPlacement.LeftTop ? Dock.Left : Dock.Bottom,
+				TabStripPlacement = Popup.TabsPlacement == PopupTabsPlacement.TopLeft ? System.Windows.Controls.Dock.Top : Popup.TabsPlacement == PopupTabsPlacement.LeftTop ? System.Windows.Controls.Dock.Left : System.Windows.Controls.Dock.Bottom,
 				IsContentSwitchAnimated = false
 			};
 		}

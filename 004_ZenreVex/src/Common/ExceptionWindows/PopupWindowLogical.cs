@@ -3,7 +3,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 namespace ZenreVex.DataView
 {
-	public class PopupWindowLogical : FrameworkElementLogical
+	public partial class PopupWindowLogical : FrameworkElementLogical
 	{
 		public bool PinOnMoved = false;
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

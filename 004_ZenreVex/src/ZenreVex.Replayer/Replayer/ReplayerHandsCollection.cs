@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerHandsCollection : ScrollableLazyObservableCollection<HandIdViewProps, ReplayerHandListItemViewModel>
+    public partial class ReplayerHandsCollection : ScrollableLazyObservableCollection<HandIdViewProps, ReplayerHandListItemViewModel>
     {
         public ReplayerHandListFilter Filter { get; set; }
 

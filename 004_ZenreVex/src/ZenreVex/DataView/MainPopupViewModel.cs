@@ -8,7 +8,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class MainPopupViewModel : ObservableObject, ISwitchProfileDialogObserver
+    public partial class MainPopupViewModel : ObservableObject, ISwitchProfileDialogObserver
     {
         #region Члены
 

@@ -4,7 +4,7 @@ namespace ZenreVex.DataView
     using ZenreVex.Common.Infrastructure;
     using ParseAndProcess;
 
-    public class HandsLazyObservableCollection : LazyObservableCollection<int, Hand>
+    public partial class HandsLazyObservableCollection : LazyObservableCollection<int, Hand>
     {
         public override Hand LoadItem(int handId)
         {

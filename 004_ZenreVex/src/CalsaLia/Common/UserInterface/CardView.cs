@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class CardView : FrameworkElement
+    public partial class CardView : FrameworkElement
     {
         public static readonly BrushCache CardBrushCache = new BrushCache();
         public static double HeightToWidthRatio = 1.42; //height to width ratio

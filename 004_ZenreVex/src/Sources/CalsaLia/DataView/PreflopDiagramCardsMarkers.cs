@@ -7,7 +7,7 @@ using ZenreVex.Common;
 
 namespace ZenreVex.DataView
 {
-	public class PreflopDiagramCardsMarkers : Adorner
+	public partial class PreflopDiagramCardsMarkers : Adorner
 	{
 		private Brush _brush;
 

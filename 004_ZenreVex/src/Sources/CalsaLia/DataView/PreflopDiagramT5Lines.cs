@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 namespace ZenreVex.DataView
 {
-	public class PreflopDiagramT5Lines : Adorner
+	public partial class PreflopDiagramT5Lines : Adorner
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnRender(DrawingContext drawingContext)

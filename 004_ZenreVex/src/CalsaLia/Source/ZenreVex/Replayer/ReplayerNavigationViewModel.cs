@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerNavigationViewModel : ObservableObject
+    public partial class ReplayerNavigationViewModel : ObservableObject
     {
         #region Attributes
 

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace ZenreVex.DataView
 {
-    public class LastTournamentsReportRow
+    public partial class LastTournamentsReportRow
     {
         TournamentInfo _tournamentInfo;
         public TournamentInfo TournamentInfo

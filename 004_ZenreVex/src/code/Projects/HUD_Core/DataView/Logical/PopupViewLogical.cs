@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
                 new MaterialTabControl
                 {
                     Background = Popup.Background.ToBrush(),
-                    TabStripPlacement = Popup.TabsPlacement == Model.PopupTabsPlacement.RightBottom
+                    TabStripPlacement = Popup.TabsPlacement == Model.PopupTabsPlacement.TopLeft
                                         ? System.Windows.Controls.Dock.Top
                                         : (Popup.TabsPlacement == Model.PopupTabsPlacement.LeftTop
                                             ? System.Windows.Controls.Dock.Left

@@ -1,9 +1,8 @@
 using System;
 using Common;
 using ProtoBuf;
-using ZenreVex.DataView;
 
-namespace ZenreVex.Config
+namespace ZenreVex.DataView
 {
     /// <summary>
     /// The lines and amount units last chosen for the win graphs: one choice for the cash graphs, one for the
