@@ -15,7 +15,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class PostflopStatPopupView : StatPopupView
+    public partial class PostflopStatPopupView : StatPopupView
     {
         public static System.Windows.Media.Brush SeparatorBrush = "#26ffffff".ToBrush();
 

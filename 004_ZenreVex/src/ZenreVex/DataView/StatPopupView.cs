@@ -11,7 +11,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-    public class StatPopupView : StackPanel
+    public partial class StatPopupView : StackPanel
     {
         protected readonly StatisticsViewData Data;
         protected readonly StatisticsViewContext Context;

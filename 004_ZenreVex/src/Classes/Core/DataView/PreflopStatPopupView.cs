@@ -11,7 +11,7 @@ using ObteTia;
 
 namespace ZenreVex.DataView
 {
-	public class PreflopStatPopupView : StatPopupView
+	public partial class PreflopStatPopupView : StatPopupView
 	{
 		private FrameworkElement GetContentForDiagram()
 		{
