@@ -1,4 +1,5 @@
 using System.Globalization;
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView

@@ -14,7 +14,7 @@ using ZenreVex.Common.Controls.AttachedEvents;
 
 namespace ZenreVex.DataView
 {
-    public class PostflopDiagramViewLogical : FrameworkElementLogical
+    public partial class PostflopDiagramViewLogical : FrameworkElementLogical
     {
         public const double MinWidthPerCell = 25;
         public const double MinHeightPerCell = 15;

@@ -5,7 +5,7 @@ namespace ZenreVex.DataModel
     using ZenreVex.Model;
     using ZenreVex.Poker.Entities;
 
-    public class PreflopRangeGroupData
+    public partial class PreflopRangeGroupData
     {
         public PreflopRangeGroup Group;
         public PreflopRangeHoldem IntersectionRange;

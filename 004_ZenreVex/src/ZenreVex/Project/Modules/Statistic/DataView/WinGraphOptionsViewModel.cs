@@ -3,7 +3,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-    public class WinGraphOptionsViewModel : ViewModelBase<WinGraphOptions>
+    public partial class WinGraphOptionsViewModel : ViewModelBase<WinGraphOptions>
     {
         private List<AmountUnits> possibleAmountUnits;
         public override void SetModel(WinGraphOptions model)
