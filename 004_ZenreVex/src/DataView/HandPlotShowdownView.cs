@@ -8,7 +8,7 @@ using ZenreVex.Common;
 
 namespace ZenreVex.DataView
 {
-	public class HandPlotShowdownView: StackPanel
+	public partial class HandPlotShowdownView: StackPanel
 	{
 		public void Populate()
 		{

@@ -5,7 +5,7 @@ using ZenreVex.Replayer;
 
 namespace ZenreVex.DataView
 {
-	public class HandPlotTextButton: Button
+	public partial class HandPlotTextButton: Button
 	{
 		readonly HandPlotInfo hand;
 
