@@ -6,7 +6,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.FilterEditor
 {
-    public class FilterEditorViewModel : MultiEntityEditorViewModel<Filter, FilterViewModel>
+    public partial class FilterEditorViewModel : MultiEntityEditorViewModel<Filter, FilterViewModel>
     {
         private bool _isFiltersPanelCollapsed;
         private ICommand _switchIsCollapsedFiltersCommand;

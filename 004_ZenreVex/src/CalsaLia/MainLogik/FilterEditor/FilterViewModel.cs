@@ -7,7 +7,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.FilterEditor
 {
-	public class FilterViewModel : ViewModelBase<Filter>
+	public partial class FilterViewModel : ViewModelBase<Filter>
 	{
 		public UndoRedoManager UndoRedoManager;
 
