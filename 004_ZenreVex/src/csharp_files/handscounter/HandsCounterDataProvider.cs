@@ -11,7 +11,7 @@ using NicknameRoom = ZenreVex.Poker.NicknameRoom;
 
 namespace ZenreVex.Import
 {
-    public class HandsCounterDataProvider
+    public partial class HandsCounterDataProvider
     {
         private List<int> _filterIds;
         private Dictionary<HandsCounterDataProvider.Key, HandsCounterDataProvider.CounterData> _countersData;
