@@ -254,20 +254,20 @@ namespace ZenreVex.PopupHudEditor
                     {
                         firstAction.Pars.AddOrSet(
                             isEffStackAmongVpiped
-                                ? (isEffStackInBB ? ActionParameters.MinimumEffectiveStackInBBAmongVPIPedPlayers
-                                    : ActionParameters.MinimumEffectiveStackAmongVPIPedPlayers)
-                                : (isEffStackInBB ? ActionParameters.MinimumEffectiveStackInBB
-                                    : ActionParameters.MinimumEffectiveStack), playerEffStacksize.Left);
+                                ? (isEffStackInBB ? ActionParameters.EffStacksizeAmongVpipedInBBLeft
+                                    : ActionParameters.EffStacksizeAmongVpipedInMLeft)
+                                : (isEffStackInBB ? ActionParameters.EffStacksizeInBBLeft
+                                    : ActionParameters.EffStacksizeInMLeft), playerEffStacksize.Left);
                     }
 
                     if (!double.IsPositiveInfinity(playerEffStacksize.Right))
                     {
                         firstAction.Pars.AddOrSet(
                             isEffStackAmongVpiped
-                                ? (isEffStackInBB ? ActionParameters.EffectiveStackInBBAmongVPIPedPlayers
-                                    : ActionParameters.EffectiveStackAmongVPIPedPlayers)
-                                : (isEffStackInBB ? ActionParameters.EffectiveStackInBB
-                                    : ActionParameters.EffectiveStack), playerEffStacksize.Right);
+                                ? (isEffStackInBB ? ActionParameters.EffStacksizeAmongVpipedInBBRight
+                                    : ActionParameters.EffStacksizeAmongVpipedInMRight)
+                                : (isEffStackInBB ? ActionParameters.EffStacksizeInBBRight
+                                    : ActionParameters.EffStacksizeInMRight), playerEffStacksize.Right);
                     }
                 }
             }

@@ -226,6 +226,26 @@ namespace ZenreVex.Common
                 File.Delete(binPath);
         }
 
+        /// <summary>
+        /// The source takes the target's place: the target's id (what refers to it now finds the source), folder and file;
+        /// the source's own file and the target go
+        /// </summary>
+        public void Overwrite(T source, T target)
+        {
+            var sourcePath = Remove(source);
+            if (sourcePath != null && File.Exists(sourcePath))
+                File.Delete(sourcePath);
+
+            var targetPath = Remove(target);
+            source.Id = target.Id;
+            source.PathDirectory = target.PathDirectory;
+            if (targetPath != null)
+                lock (_lock)
+                    _filePaths[source.Id] = targetPath;
+
+            SaveObject(source);
+        }
+
         private string Remove(T obj)
         {
             lock (_lock)

@@ -107,7 +107,7 @@ namespace ZenreVex.Hud
                 if (action.Amount / x.BBAmount > raisePotAmount)
                     return true;
 
-                if (action.Type == ActionType.Unknown)
+                if (action.Type == Poker.ActionTypes.Undefined)
                     continue;
 
                 if (isRaise)
