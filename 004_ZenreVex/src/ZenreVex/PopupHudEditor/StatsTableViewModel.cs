@@ -37,6 +37,7 @@ namespace ZenreVex.PopupHudEditor
             cellsToClear.ForEach(cell => cell.ClearContent());
         }
 
+#if false // left out: the SetColumnsCount and SetRowsCount of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs are built (README)
         public void SetColumnsCount(int column)
         {
             var diff = Math.Max(memColumnsCount, Math.Max(MaxColumn + 1, column)) - Math.Max(MaxColumn + 1, column);
@@ -61,6 +62,7 @@ namespace ZenreVex.PopupHudEditor
 
             RowsCount = Math.Max(MaxRow + 1, row);
         }
+#endif
 
         #endregion
 
@@ -333,6 +335,7 @@ namespace ZenreVex.PopupHudEditor
         }
         #endregion //Drag&Drop
 
+#if false // left out: the IsColumnIntersectsWith and IsRowIntersectsWith of src/PopupHudEditor/StatsTableEditor/StatsTableViewModel.cs are built (README)
         public bool IsColumnIntersectsWith(int column, System.Windows.Rect area)
         {
             System.Windows.Rect columnArea = new System.Windows.Rect(column * Settings.GetInstance<MiscSettings>().DesignerCellSize, -1, Settings.GetInstance<MiscSettings>().DesignerCellSize, double.MaxValue);
@@ -344,6 +347,7 @@ namespace ZenreVex.PopupHudEditor
             System.Windows.Rect rowArea = new System.Windows.Rect(-1, row * Settings.GetInstance<MiscSettings>().DesignerCellSize, double.MaxValue, Settings.GetInstance<MiscSettings>().DesignerCellSize);
             return area.IntersectsWith(rowArea);
         }
+#endif
 
         public IEnumerable<StatsTableCellViewModel> GetCells(System.Windows.Rect area)
         {

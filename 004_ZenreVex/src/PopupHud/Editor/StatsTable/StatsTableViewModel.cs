@@ -297,11 +297,13 @@ namespace ZenreVex.PopupHudEditor
             ShiftCells(0, row + 1, 0, -1);
         }
 
+#if false // left out: the RemoveCell of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs is built (README)
         private void RemoveCell(StatsTableCellViewModel cell)
         {
             RemoveCellConsiderSpan(cell, cell.Column + cell.ColumnSpan - 1, cell.Row + cell.RowSpan - 1);
         }
 
+#endif
         private bool CanRemoveCell(StatsTableCellViewModel cell)
         {
             return cell.Column < ColumnsCount && cell.Row < RowsCount;

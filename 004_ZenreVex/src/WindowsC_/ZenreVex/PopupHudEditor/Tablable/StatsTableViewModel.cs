@@ -38,23 +38,23 @@ namespace ZenreVex.PopupHudEditor
 
         private void InitCommands()
         {
-            AddColumnLeftCommand = new RelayCommand(AddColumnLeftExecute, AddColumnLeftCanExecute);
-            AddColumnRightCommand = new RelayCommand(AddColumnRightExecute, AddColumnRightCanExecute);
-            DeleteColumnCommand = new RelayCommand(DeleteColumnExecute, DeleteColumnCanExecute);
-            DeleteColumnsCommand = new RelayCommand(DeleteColumnsExecute, DeleteColumnsCanExecute);
-            AddRowAboveCommand = new RelayCommand(AddRowAboveExecute, AddRowAboveCanExecute);
-            AddRowBelowCommand = new RelayCommand(AddRowBelowExecute, AddRowBelowCanExecute);
-            DeleteRowCommand = new RelayCommand(DeleteRowExecute, DeleteRowCanExecute);
-            DeleteRowsCommand = new RelayCommand(DeleteRowsExecute, DeleteRowsCanExecute);
-            MergeCellsCommand = new RelayCommand(MergeCellsExecute, MergeCellsCanExecute);
-            UnmergeCellsCommand = new RelayCommand(UnmergeCellsExecute, UnmergeCellsCanExecute);
-            CopyCommand = new RelayCommand(CopyExecute, CopyCanExecute);
-            CutCommand = new RelayCommand(CutExecute, CutCanExecute);
-            PasteCommand = new RelayCommand(PasteExecute, PasteCanExecute);
-            CopyStyleCommand = new RelayCommand(CopyStyleExecute, CopyStyleCanExecute);
-            PasteStyleCommand = new RelayCommand(PasteStyleExecute, PasteStyleCanExecute);
-            ClearCommand = new RelayCommand(ClearExecute, ClearCanExecute);
-            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, AddPostflopDiagramCanExecute);
+            AddColumnLeftCommand = new RelayCommand(AddColumnBeforeSelected, CanAddColumnBeforeSelected);
+            AddColumnRightCommand = new RelayCommand(AddColumnAfterSelected, CanAddColumnAfterSelected);
+            DeleteColumnCommand = new RelayCommand(DeleteColumnExecute, CanRemoveSelectedColumns);
+            DeleteColumnsCommand = new RelayCommand(RemoveSelectedColumns, CanRemoveSelectedColumns);
+            AddRowAboveCommand = new RelayCommand(AddRowBeforeSelected, CanAddRowBeforeSelected);
+            AddRowBelowCommand = new RelayCommand(AddRowAfterSelected, CanAddRowAfterSelected);
+            DeleteRowCommand = new RelayCommand(DeleteRowExecute, CanRemoveSelectedRows);
+            DeleteRowsCommand = new RelayCommand(RemoveSelectedRows, CanRemoveSelectedRows);
+            MergeCellsCommand = new RelayCommand(MergeSelected, CanMergeCells);
+            UnmergeCellsCommand = new RelayCommand(UnmergeSelected, CanUnmergeCells);
+            CopyCommand = new RelayCommand(Copy, CanCopy);
+            CutCommand = new RelayCommand(CopyFormat, CanCut);
+            PasteCommand = new RelayCommand(PasteExecute, CanPasteFormat);
+            CopyStyleCommand = new RelayCommand(CopyStyleExecute, CanCopyStyle);
+            PasteStyleCommand = new RelayCommand(PasteStyleExecute, CanPasteStyle);
+            ClearCommand = new RelayCommand(ClearFormat, CanClearFormat);
+            AddPostflopDiagramCommand = new RelayCommand(AddPostflopDiagramExecute, CanAddCellBehavior);
             CreateFilterCommand = new RelayCommand<StatsTableCellViewModel>(CreateFilterExecute, x => x.CanInsertFilter());
             CreateBadgeCommand = new RelayCommand<StatsTableCellViewModel>(CreateBadgeExecute, x => x.CanInsertBadge());
             CreateExpressionStatCommand = new RelayCommand<StatsTableCellViewModel>(CreateExpressionStatExecute, x => x.CanInsertExpressionStat());
@@ -65,11 +65,11 @@ namespace ZenreVex.PopupHudEditor
             CloneCommand = new RelayCommand<StatsTableCellViewModel>(x => x.Clone(), x => x.CanClone());
             CloneAndReplaceCommand = new RelayCommand<StatsTableCellViewModel>(x => x.CloneAndReplace(), x => x.CanClone());
             AddNotesIconCommand = new RelayCommand<StatsTableCellViewModel>(x => x.AddNotesIcon());
-            AddNicknameCommand = new RelayCommand<StatsTableCellViewModel>(AddNicknameExecute);
-            AddCashWinRateCommand = new RelayCommand<StatsTableCellViewModel>(AddCashWinRateExecute);
-            AddStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(AddStacksizeExecute);
-            AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksizeExecute);
-            AddEffStacksizeVsHeroCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksizeVsHeroExecute);
+            AddNicknameCommand = new RelayCommand<StatsTableCellViewModel>(AddNickname);
+            AddCashWinRateCommand = new RelayCommand<StatsTableCellViewModel>(AddPostflopBBWB20);
+            AddStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(AddStacksize);
+            AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksize);
+            AddEffStacksizeVsHeroCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksizeVsHero);
             AddHandsCounterCommand = new RelayCommand<StatsTableCellViewModel>(AddHandsCounterExecute, x => false);
         }
 
