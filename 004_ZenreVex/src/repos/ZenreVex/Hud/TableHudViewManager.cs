@@ -32,7 +32,7 @@ namespace ZenreVex.Hud
 
         private Grid viewGrid;
 
-        public HudBaseController HudBaseController;
+        public HudBaseController HudBaseController = Workflow.Get<HudBaseController>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Create(HudViewLogical hudViewLogical, HudData hudData, SessionAdvanced log)
