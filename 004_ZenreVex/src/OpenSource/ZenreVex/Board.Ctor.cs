@@ -1,136 +1,155 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex
 {
   public partial class Board
   {
-    /// <summary>A board from its cards written one after another ("Ah7c2dKs"): the cards of each street, the distinct ranks high to low,
-    /// the gaps between them, the pairs, suits and straights on the flop, turn and river that the board masks read.</summary>
-    public Board(string boardStr)
+    /// <summary>
+    /// The board of the cards written one after another ("AhKd7s2c"): its cards by street and what the board
+    /// groups read of each street (high cards, pairs, suits, gaps and cards in a row).
+    /// </summary>
+    public Board(string board)
     {
-      BoardStr = boardStr ?? "";
+      BoardStr = (board ?? string.Empty).Replace(" ", string.Empty);
       Cards = new List<Card>();
       for (int i = 0; i + 1 < BoardStr.Length; i += 2)
+      {
         Cards.Add(new Card(BoardStr.Substring(i, 2)));
+      }
 
-      IsEmpty = Cards.Count == 0;
-      LastStreet = Cards.Count >= 5 ? Streets.River : Cards.Count == 4 ? Streets.Turn : Cards.Count == 3 ? Streets.Flop : Streets.Preflop;
-      if (Cards.Count < 3)
+      IsEmpty = Cards.Count < 3;
+      LastStreet = IsEmpty ? Streets.Preflop : (Streets)Math.Min(Cards.Count, 5);
+      if (IsEmpty)
+      {
         return;
+      }
 
-      FlopCards = Cards.Take(3).ToList();
-      var flopDistinct = DistinctHighToLow(FlopCards);
+      FlopCards = Cards.GetRange(0, 3);
+      var flop = FlopCards.OrderByDescending(x => x.Rank).ToList();
+      var flopDistinct = Distinct(FlopCards);
       FlopHighCard = flopDistinct[0];
       FlopSecondCard = flopDistinct.ElementAtOrDefault(1);
       FlopThirdCard = flopDistinct.ElementAtOrDefault(2);
-      GapFlop1 = FlopSecondCard != null ? FlopHighCard.Rank - FlopSecondCard.Rank : 0;
-      GapFlop2 = FlopThirdCard != null ? FlopSecondCard.Rank - FlopThirdCard.Rank : 0;
       IsFlopXXX = flopDistinct.Count == 1;
-      IsFlop3f = MaxSameSuit(FlopCards) == 3;
-      IsFlop2f = MaxSameSuit(FlopCards) == 2;
+      IsFlop3f = MaxOfOneSuit(FlopCards) == 3;
+      IsFlop2f = MaxOfOneSuit(FlopCards) == 2;
+      GapFlop1 = flop[0].Rank - flop[1].Rank;
+      GapFlop2 = flop[1].Rank - flop[2].Rank;
+
       if (Cards.Count < 4)
+      {
         return;
+      }
 
       TurnCard = Cards[3];
-      TurnBoardCards = Cards.Take(4).ToList();
-      var turnDistinct = DistinctHighToLow(TurnBoardCards);
+      TurnBoardCards = Cards.GetRange(0, 4);
+      var turnDistinct = Distinct(TurnBoardCards);
       TurnHighCard = turnDistinct[0];
       TurnSecondCard = turnDistinct.ElementAtOrDefault(1);
-      TurnGaps = new List<int>();
-      for (int i = 1; i < turnDistinct.Count; i++)
-        TurnGaps.Add(turnDistinct[i - 1].Rank - turnDistinct[i].Rank);
-      MinNonZeroGapTurn = TurnGaps.Where(x => x > 0).DefaultIfEmpty(0).Min();
-      MaxGapTurn = TurnGaps.DefaultIfEmpty(0).Max();
-      var turnRankCounts = RankCounts(TurnBoardCards);
-      IsTurnXXYZ = turnRankCounts.SequenceEqual(new[] { 2, 1, 1 });
-      IsTurnXXYY = turnRankCounts.SequenceEqual(new[] { 2, 2 });
-      IsTurnXXXY = turnRankCounts.SequenceEqual(new[] { 3, 1 });
-      IsTurnXXXX = turnRankCounts.SequenceEqual(new[] { 4 });
-      IsTurnOverCard = TurnCard.Rank > FlopHighCard.Rank;
-      int turnSuits = MaxSameSuit(TurnBoardCards);
-      IsTurnBoard4f = turnSuits == 4;
-      IsTurnBoard3f = turnSuits == 3;
-      IsTurn2f = turnSuits == 2;
+      IsTurnOverCard = FlopCards.All(x => x.Rank < TurnCard.Rank);
+      var turnPairs = RankCounts(TurnBoardCards);
+      IsTurnXXYZ = turnPairs == "211";
+      IsTurnXXYY = turnPairs == "22";
+      IsTurnXXXY = turnPairs == "31";
+      IsTurnXXXX = turnPairs == "4";
+      var turnSuited = MaxOfOneSuit(TurnBoardCards);
+      IsTurn2f = turnSuited == 2;
+      IsTurnBoard3f = turnSuited == 3;
+      IsTurnBoard4f = turnSuited == 4;
       IsTurnBoardRainbow = TurnBoardCards.Select(x => x.Suit).Distinct().Count() == 4;
-      IsTurnBoard4s = LongestRun(TurnBoardCards) >= 4;
-      IsTurnBoardInARowWith1Gap = turnDistinct.Count == 4 && !IsTurnBoard4s && Spans(TurnBoardCards, 4, 5);
+      TurnGaps = Gaps(turnDistinct);
+      MinNonZeroGapTurn = TurnGaps.Where(x => x != 0).DefaultIfEmpty(0).Min();
+      MaxGapTurn = TurnGaps.DefaultIfEmpty(0).Max();
+      IsTurnBoard4s = turnDistinct.Count == 4 && HasInARow(turnDistinct, 4);
+      IsTurnBoardInARowWith1Gap = !IsTurnBoard4s && turnDistinct.Count == 4 && IsInARowWith1Gap(turnDistinct);
+
       if (Cards.Count < 5)
+      {
         return;
+      }
 
       RiverCard = Cards[4];
-      RiverBoardCards = Cards.Take(5).ToList();
-      var riverDistinct = DistinctHighToLow(RiverBoardCards);
+      RiverBoardCards = Cards.GetRange(0, 5);
+      var riverDistinct = Distinct(RiverBoardCards);
       RiverHighCard = riverDistinct[0];
       RiverSecondCard = riverDistinct.ElementAtOrDefault(1);
-      var riverRankCounts = RankCounts(RiverBoardCards);
-      IsRiverXXYYZ = riverRankCounts.SequenceEqual(new[] { 2, 2, 1 });
-      IsRiverXXXYZ = riverRankCounts.SequenceEqual(new[] { 3, 1, 1 });
-      IsRiverXXXYY = riverRankCounts.SequenceEqual(new[] { 3, 2 });
-      IsRiverXXXXY = riverRankCounts.SequenceEqual(new[] { 4, 1 });
-      IsRiverOvercard = RiverCard.Rank > TurnHighCard.Rank;
-      int riverSuits = MaxSameSuit(RiverBoardCards);
-      IsRiverBoard5f = riverSuits == 5;
-      IsRiverBoard4f = riverSuits == 4;
-      IsRiverBoard3f = riverSuits == 3;
-      int riverRun = LongestRun(RiverBoardCards);
-      IsRiver5s = riverRun >= 5;
-      IsRiverBoard4s = riverRun == 4;
+      IsRiverOvercard = TurnBoardCards.All(x => x.Rank < RiverCard.Rank);
+      var riverPairs = RankCounts(RiverBoardCards);
+      IsRiverXXYYZ = riverPairs == "221";
+      IsRiverXXXYZ = riverPairs == "311";
+      IsRiverXXXYY = riverPairs == "32";
+      IsRiverXXXXY = riverPairs == "41";
+      var riverSuited = MaxOfOneSuit(RiverBoardCards);
+      IsRiverBoard3f = riverSuited == 3;
+      IsRiverBoard4f = riverSuited == 4;
+      IsRiverBoard5f = riverSuited == 5;
+      IsRiver5s = riverDistinct.Count == 5 && HasInARow(riverDistinct, 5);
+      IsRiverBoard4s = !IsRiver5s && HasInARow(riverDistinct, 4);
       IsRiverBoardInARowWith1Gap = CheckRiverInARowWith1Gap(riverDistinct);
     }
 
-    private static List<Card> DistinctHighToLow(IEnumerable<Card> cards)
+    /// <summary>The cards of distinct ranks, the highest first.</summary>
+    private static List<Card> Distinct(List<Card> cards)
     {
-      return cards.OrderByDescending(x => x.Rank).GroupBy(x => x.Rank).Select(x => x.First()).ToList();
+      return cards.OrderByDescending(x => x.Rank).DistinctBy(x => x.Rank, x => x.Rank).ToList();
     }
 
-    /// <summary>How many cards of each rank, most first.</summary>
-    private static int[] RankCounts(IEnumerable<Card> cards)
+    /// <summary>The differences between the ranks one after another (of cards of distinct ranks, the highest first).</summary>
+    private static List<int> Gaps(List<Card> distinctCards)
     {
-      return cards.GroupBy(x => x.Rank).Select(x => x.Count()).OrderByDescending(x => x).ToArray();
+      var gaps = new List<int>();
+      for (int i = 1; i < distinctCards.Count; i++)
+      {
+        gaps.Add(distinctCards[i - 1].Rank - distinctCards[i].Rank);
+      }
+      return gaps;
     }
 
-    private static int MaxSameSuit(IEnumerable<Card> cards)
+    /// <summary>How many cards of each rank, the most first ("211": a pair and two other cards).</summary>
+    private static string RankCounts(List<Card> cards)
+    {
+      return string.Concat(cards.GroupBy(x => x.Rank).Select(x => x.Count()).OrderByDescending(x => x));
+    }
+
+    private static int MaxOfOneSuit(List<Card> cards)
     {
       return cards.GroupBy(x => x.Suit).Max(x => x.Count());
     }
 
-    /// <summary>The ranks, an ace counted high and low.</summary>
-    private static HashSet<int> Ranks(IEnumerable<Card> cards)
+    /// <summary>Whether count of the ranks follow one another (the ace also below the two).</summary>
+    private static bool HasInARow(List<Card> distinctCards, int count)
     {
-      var ranks = new HashSet<int>(cards.Select(x => x.Rank));
+      var ranks = distinctCards.Select(x => x.Rank).ToList();
       if (ranks.Contains(14))
-        ranks.Add(1);
-      return ranks;
-    }
-
-    /// <summary>The most ranks in a row.</summary>
-    private static int LongestRun(IEnumerable<Card> cards)
-    {
-      var ranks = Ranks(cards);
-      int longest = 0;
-      foreach (int rank in ranks)
       {
-        if (ranks.Contains(rank - 1))
-          continue;
-        int length = 1;
-        while (ranks.Contains(rank + length))
-          length++;
-        if (length > longest)
-          longest = length;
+        ranks.Add(1);
       }
-      return longest;
+      int run = 1;
+      for (int i = 1; i < ranks.Count; i++)
+      {
+        run = ranks[i - 1] - ranks[i] == 1 ? run + 1 : 1;
+        if (run >= count)
+        {
+          return true;
+        }
+      }
+      return count <= 1;
     }
 
-    /// <summary>Whether count distinct ranks fit within span ranks in a row (an ace high or low).</summary>
-    private static bool Spans(IEnumerable<Card> cards, int count, int span)
+    /// <summary>Whether four cards of distinct ranks lie within five ranks (one missing between them), the ace also
+    /// below the two.</summary>
+    private static bool IsInARowWith1Gap(List<Card> distinctCards)
     {
-      var ranks = Ranks(cards);
-      for (int low = 1; low + span - 1 <= 14; low++)
-        if (Enumerable.Range(low, span).Count(ranks.Contains) >= count)
-          return true;
-      return false;
+      var gaps = string.Concat(Gaps(distinctCards));
+      if (gaps == "112" || gaps == "211" || gaps == "121")
+      {
+        return true;
+      }
+      return distinctCards.Any(x => x.Rank == 14) && distinctCards.Count(x => x.Rank <= 5) == 3;
     }
   }
 }

@@ -5,7 +5,7 @@ using ObteTia;
 
 namespace ZenreVex.DataView
 {
-    public class PopupViewLogical : FrameworkElementLogical
+    public partial class PopupViewLogical : FrameworkElementLogical
     {
         public Model.Popup Popup { get; set; }
 
@@ -19,7 +19,7 @@ namespace ZenreVex.DataView
                 new MaterialTabControl
                 {
                     Background = Popup.Background.ToBrush(),
-                    TabStripPlacement = Popup.TabsPlacement == Model.PopupTabsPlacement.RightBottom
+                    TabStripPlacement = Popup.TabsPlacement == Model.PopupTabsPlacement.TopLeft
                                         ? System.Windows.Controls.Dock.Top
                                         : (Popup.TabsPlacement == Model.PopupTabsPlacement.LeftTop
                                             ? System.Windows.Controls.Dock.Left
