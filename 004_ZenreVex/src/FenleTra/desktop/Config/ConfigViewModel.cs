@@ -8,7 +8,7 @@ using ZenreVex.Properties;
 
 namespace ZenreVex.Config
 {
-    public class ConfigViewModel : ObservableObject
+    public partial class ConfigViewModel : ObservableObject
     {
         #region Variables
         private ConfigHandViewViewModel           configHandView;
