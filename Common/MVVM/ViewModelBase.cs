@@ -12,7 +12,7 @@ namespace Common
         public object Parent { get; set; }
 
         /// <summary>Drops what the view model holds so that it can be collected once its view is gone.</summary>
-        public virtual void ClearReferences()
+        protected virtual void ClearReferences()
         {
             Parent = null;
         }
@@ -75,7 +75,7 @@ namespace Common
             SetModel(Model);
         }
 
-        public override void ClearReferences()
+        protected override void ClearReferences()
         {
             Model = default(TModel);
             base.ClearReferences();

@@ -30,7 +30,7 @@ namespace ZenreVex.PopupHudEditor
 
         public void ClearContent()
         {
-            var cellsToClear = this.GetSelectedCells();
+            var cellsToClear = SelectedCells.ToList();
             if (cellsToClear.Any() == false)
                 return;
 
@@ -117,12 +117,12 @@ namespace ZenreVex.PopupHudEditor
 
         public void Clear()
         {
-            var existingCells = Model.GetCells().ToArray();
+            var existingCells = Model.Cells.ToArray();
             foreach (var cell in existingCells)
-                Model.RemoveCell(cell);
+                Model.Cells.Remove(cell);
 
-            Model.RowsCount = Model.MinRowsCount;
-            Model.ColumnsCount = Model.MinColumnsCount;
+            Model.RowCount = Model.MinRowsCount;
+            Model.ColumnCount = Model.MinColumnsCount;
             Model.ForceUpdateCategories = true;
         }
 
@@ -174,8 +174,8 @@ namespace ZenreVex.PopupHudEditor
             if (model != null)
             {
                 Model.UpdateRowsColumnsCountFromCells();
-                ColumnsCount = Model.ColumnsCount;
-                RowsCount = Model.RowsCount;
+                ColumnsCount = Model.ColumnCount;
+                RowsCount = Model.RowCount;
             }
 
             return model;
@@ -184,16 +184,16 @@ namespace ZenreVex.PopupHudEditor
         {
             base.UpdateFromModel();
 
-            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.GetCells().Any(_1 => _1.LinkGuid == _.LinkGuid) == false))
+            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.Cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false))
             {
                 RemoveCell(cell);
                 break;
             }
 
-            this.Model.GetCells().Where(_ => cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ForEach(_ => AddCell(_));
+            this.Model.Cells.Where(_ => cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ForEach(_ => AddCell(_));
 
-            ColumnsCount = Model.ColumnsCount;
-            RowsCount = Model.RowsCount;
+            ColumnsCount = Model.ColumnCount;
+            RowsCount = Model.RowCount;
         }
 
         protected Point? getNearestFreeCellPoint(StatsTableCellViewModel findCell)
@@ -254,14 +254,14 @@ namespace ZenreVex.PopupHudEditor
 
         protected override void OnAddCell(StatsTableCellViewModel cell, bool isModel)
         {
-            this.Model.AddCell(cell.Model);
+            this.Model.Cells.Add(cell.Model);
 
             UpdateRowsColumnsFromCells();
         }
 
         protected override void OnRemoveCell(StatsTableCellViewModel cell, bool isModel)
         {
-            this.Model.RemoveCell(cell.Model);
+            this.Model.Cells.Remove(cell.Model);
 
             UpdateRowsColumnsFromCells();
         }
@@ -503,7 +503,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(ColumnsCount, column + 1); i++)
             {
                 if (cells.Any(_ => (_.Column <= i && _.Column + _.ColumnSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.GetCells().Find(_ => _.Column == i)));
+                    RemoveCell(new StatsTableCellViewModel(Model.Cells.Find(_ => _.Column == i)));
             }
 
             base.OnColumnsCountChanged();
@@ -519,7 +519,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(RowsCount, top + 1); i++)
             {
                 if (cells.Any(_ => (_.Row <= i && _.Row + _.RowSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.GetCells().Find(_ => _.Row == i)));
+                    RemoveCell(new StatsTableCellViewModel(Model.Cells.Find(_ => _.Row == i)));
             }
 
             base.OnRowsCountChanged();
@@ -615,7 +615,7 @@ namespace ZenreVex.PopupHudEditor
         public void SelectCell(int column, int row)
         {
             if (CtrlPressed == false)
-                ClearSelection();
+                UnselectAllCells();
 
             var cell = cells.Find(_ => _.Column == column && _.Row == row);
             if (cell != null)
