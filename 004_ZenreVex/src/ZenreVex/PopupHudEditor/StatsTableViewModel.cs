@@ -68,7 +68,7 @@ namespace ZenreVex.PopupHudEditor
 
         protected StatsTableCellViewModel CreateCellViewModel(StatsTableCell cell)
         {
-            var vm = new StatsTableCellViewModel(cell);
+            var vm = new StatsTableCellViewModel(this, cell, UndoRedoManager);
 
             if (StaticHelper.IsInDesignMode == false)
                 vm.OnMouseOverChanged += onMouseOverChanged;
@@ -109,7 +109,7 @@ namespace ZenreVex.PopupHudEditor
         {
             Model.ForceUpdateCategories = true;
             Clear();
-            vm.Cells.ForEach(AddCell);
+            vm.Cells.ForEach(cell => AddCell(cell));
             ColumnsCount = vm.ColumnsCount;
             RowsCount = vm.RowsCount;
             UpdateRowsColumnsFromCells();
@@ -159,7 +159,7 @@ namespace ZenreVex.PopupHudEditor
             double offsetY = dragStartY / Settings.GetInstance<MiscSettings>().DesignerCellSize - minRow;
             foreach (var cell in vm.Cells)
             {
-                var offesetcell = new StatsTableCellViewModel(cell, true);
+                var offesetcell = new StatsTableCellViewModel(this, cell.Cell, UndoRedoManager);
                 offesetcell.Position += new Vector(offsetX, offsetY);
                 AddCell(offesetcell);
             }
@@ -211,7 +211,7 @@ namespace ZenreVex.PopupHudEditor
                 foreach (StatsTableCellViewModel currGridElt in rowGridElts)
                 {
                     if ((currGridElt != findCell) &&
-                        (currGridElt.Intersects(findCell) == false))
+                        (currGridElt.Intersects(findCell.Column, findCell.Row, findCell.ColumnSpan, findCell.RowSpan) == false))
                     {
                         found = false;
                         break;
@@ -449,7 +449,7 @@ namespace ZenreVex.PopupHudEditor
         #region Clone
         public ViewModelBase Clone()
         {
-            var obj = new StatsTableViewModel();
+            var obj = new StatsTableViewModel(new StatsTable(), UndoRedoManager, Parent);
             obj.CopyFrom(this as StatsTableViewModel);
             return obj;
         }
@@ -503,7 +503,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(ColumnsCount, column + 1); i++)
             {
                 if (cells.Any(_ => (_.Column <= i && _.Column + _.ColumnSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.Cells.Find(_ => _.Column == i)));
+                    RemoveCell(new StatsTableCellViewModel(this, Model.Cells.Find(_ => _.Column == i), UndoRedoManager));
             }
 
             base.OnColumnsCountChanged();
@@ -519,7 +519,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(RowsCount, top + 1); i++)
             {
                 if (cells.Any(_ => (_.Row <= i && _.Row + _.RowSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.Cells.Find(_ => _.Row == i)));
+                    RemoveCell(new StatsTableCellViewModel(this, Model.Cells.Find(_ => _.Row == i), UndoRedoManager));
             }
 
             base.OnRowsCountChanged();
@@ -548,7 +548,7 @@ namespace ZenreVex.PopupHudEditor
 
         public IMultipleFiltersContainer DeepClone()
         {
-            var obj = new StatsTableViewModel();
+            var obj = new StatsTableViewModel(new StatsTable(), UndoRedoManager, Parent);
             obj.CopyFrom(this);
             return obj;
         }
