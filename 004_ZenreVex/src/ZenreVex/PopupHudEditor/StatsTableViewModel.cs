@@ -34,7 +34,7 @@ namespace ZenreVex.PopupHudEditor
             if (cellsToClear.Any() == false)
                 return;
 
-            cellsToClear.ForEach(cell => cell.ClearContent());
+            cellsToClear.ForEach(cell => cell.Clear());
         }
 
 #if false // left out: the SetColumnsCount and SetRowsCount of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs are built (README)
@@ -562,7 +562,7 @@ namespace ZenreVex.PopupHudEditor
 
             Point point = new Point(startAtColumn, startAtRow);
 
-            var sortedCells = cells.OrderBy(_ => Point.Subtract((Point)_.Position, point).GetMagnitude());
+            var sortedCells = cells.OrderBy(_ => Point.Subtract((Point)_.Position, point).Length);
 
             var cell = sortedCells.FirstOrDefault();
             if (cell == null)
