@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public partial class StatsTableCellViewModel
+    public partial class StatsTableCellViewModel : IDisposable
     {
         /// <summary>Raised with the cell when the mouse comes over it or leaves it.</summary>
         public event Action<StatsTableCellViewModel> OnMouseOverChanged;
@@ -21,6 +21,13 @@ namespace ZenreVex.PopupHudEditor
                 RaisePropertyChanged("IsMouseOver");
                 OnMouseOverChanged?.Invoke(this);
             }
+        }
+
+        /// <summary>Lets go of the cell's model and table when its table is cleared away.</summary>
+        public void Dispose()
+        {
+            OnMouseOverChanged = null;
+            ClearReferences();
         }
 
         /// <summary>The cell's place in its table as a vector (column, row); moving it moves the cell.</summary>
