@@ -8,7 +8,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-    public static class GridExtensions
+    public static partial class GridExtensions
     {
         /// <summary>
         /// Добавляет столбцы в грид 

@@ -8,9 +8,6 @@ using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Properties;
 using ZenreVex.Telemetry;
-using ZenreVex.UI.Core;
-using ZenreVex.UI.Core.Events;
-using ZenreVex.UI.ViewModel;
 using Timer = System.Timers.Timer;
 
 namespace ZenreVex.Import

@@ -61,6 +61,11 @@ namespace ZenreVex.Common
         public bool Overlaps(Range range, double deviation = Deviation) => Left <= range.Left + deviation && Right >= range.Right - deviation;
 
         /// <summary>
+        /// True if the two ranges have a point in common (within the deviation)
+        /// </summary>
+        public bool Intersect(Range range, double deviation = Deviation) => Left <= range.Right + deviation && range.Left <= Right + deviation;
+
+        /// <summary>
         /// True if range covers the whole of this range
         /// </summary>
         public bool IsOverlappedBy(Range range) => range.Overlaps(this);

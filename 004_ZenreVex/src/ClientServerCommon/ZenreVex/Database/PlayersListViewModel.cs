@@ -20,11 +20,8 @@ using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.ParseAndProcess.Entities;
-using ZenreVex.Input.OffsetPacketCapture;
-using ZenreVex.Common.OfflineHands;
 using ZenreVex.DataView;
 using ZenreVex.Poker;
-using ZenreVex.Appearance;
 
 using ZenreVex.Common.SearchDialog;
 

@@ -1,3 +1,6 @@
+using System.Reflection;
+using ClientServerCommon;
+
 namespace ZenreVex.Common.Providers
 {
     /// <summary>
@@ -30,5 +33,18 @@ namespace ZenreVex.Common.Providers
         public static string PlanetConverterUrlRu { get; set; } = Fallback;
         public static string KingsConverterUrlEn { get; set; } = Fallback;
         public static string KingsConverterUrlRu { get; set; } = Fallback;
+
+        /// <summary>Takes the links the server sent with the version answer; a link it did not send stays as it was.</summary>
+        public static void ReadLinksFromVersionInfo(VersionInfo versionInfo)
+        {
+            if (versionInfo?.Links == null)
+                return;
+
+            foreach (var property in typeof(ExternalUrlProvider).GetProperties(BindingFlags.Public | BindingFlags.Static))
+            {
+                if (versionInfo.Links.TryGetValue(property.Name, out var link) && !string.IsNullOrWhiteSpace(link))
+                    property.SetValue(null, link);
+            }
+        }
     }
 }
