@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace ZenreVex.Common
 {
-    public class MultiEntityListViewModel<T, TViewModel> : ListViewModel<T, TViewModel>
+    public partial class MultiEntityListViewModel<T, TViewModel> : ListViewModel<T, TViewModel>
         where T : MultiEntity, new()
         where TViewModel : ViewModelBase<T>
     {

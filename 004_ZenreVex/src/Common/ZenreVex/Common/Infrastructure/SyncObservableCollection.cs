@@ -5,7 +5,7 @@ using Common;
 
 namespace ZenreVex.Common.Infrastructure
 {
-    public class SyncObservableCollection<TIn, TOut> : ObservableCollection<TOut>
+    public partial class SyncObservableCollection<TIn, TOut> : ObservableCollection<TOut>
     {
         private readonly ObservableCollection<TIn> _source;
 
