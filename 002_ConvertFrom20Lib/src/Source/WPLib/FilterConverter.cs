@@ -150,8 +150,8 @@ namespace ConvertFrom2_0Lib
 				return p;
 			switch (par)
 			{
-				case ConvertFrom2_0Lib.Old.ActionParameters.IsFirstOnStreet: return ActionParameters.IsFirstActionInRoundOnStreet;
-				case ConvertFrom2_0Lib.Old.ActionParameters.IsLastOnStreet: return ActionParameters.IsLastActionInRoundOnStreet;
+				case ConvertFrom2_0Lib.Old.ActionParameters.IsFirstOnStreet: return ActionParameters.IsFirstNonFoldActionOnStreet;
+				case ConvertFrom2_0Lib.Old.ActionParameters.IsLastOnStreet: return ActionParameters.IsLastNonFoldActionOnStreet;
 				case ConvertFrom2_0Lib.Old.ActionParameters.IsLastInRoundOnStreet: return ActionParameters.IsLastInRoundActionOnStreet;
 				case ConvertFrom2_0Lib.Old.ActionParameters.IsFirstHerosActionOnStreet: return ActionParameters.IsFirstPlayersActionOnStreet;
 				case ConvertFrom2_0Lib.Old.ActionParameters.IsLastHerosActionOnStreet: return ActionParameters.IsLastPlayersActionOnStreet;
@@ -445,9 +445,8 @@ namespace ConvertFrom2_0Lib
 					result |= hv;
 				else if (x == ConvertFrom2_0Lib.Old.HandValues.TwoPairOrTrips)
 				{
-					result |= HandValues.ThreeOfAKind;
+					result |= HandValues.Trips;
 					result |= HandValues.Set;
-					result |= HandValues.DrySet;
 				}
 				else
 					throw new System.NotImplementedException("Should convert " + x);
@@ -467,46 +466,46 @@ namespace ConvertFrom2_0Lib
 					result |= hv;
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.HighCardQJ)
 				{
-					result |= FlopBoard.PrimaryThirdCard;
-					result |= FlopBoard.SecondaryThirdCard;
+					result |= FlopBoard.HighCardQ;
+					result |= FlopBoard.HighCardJ;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.SecondCardQJ)
 				{
-					result |= FlopBoard.PrimarySecondCard;
-					result |= FlopBoard.SecondarySecondCard;
+					result |= FlopBoard.SecondCardQ;
+					result |= FlopBoard.SecondCardJ;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.ThirdCardQJ)
 				{
-					result |= FlopBoard.PrimaryPairedThirdCard;
-					result |= FlopBoard.SecondaryPairedThirdCard;
+					result |= FlopBoard.ThirdCardQ;
+					result |= FlopBoard.ThirdCardJ;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.HighCardT8)
 				{
-					result |= FlopBoard.PrimaryFourthCard;
-					result |= FlopBoard.SecondaryFourthCard;
-					result |= FlopBoard.OneMoreFourthCard;
+					result |= FlopBoard.HighCardT;
+					result |= FlopBoard.HighCard9;
+					result |= FlopBoard.HighCard8;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.HighCard98)
 				{
-					result |= FlopBoard.SecondaryFourthCard;
-					result |= FlopBoard.OneMoreFourthCard;
+					result |= FlopBoard.HighCard9;
+					result |= FlopBoard.HighCard8;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.SecondCardT8)
 				{
-					result |= FlopBoard.PrimarySecondFourthCard;
-					result |= FlopBoard.SecondarySecondFourthCard;
-					result |= FlopBoard.OneMoreSecondFourthCard;
+					result |= FlopBoard.SecondCardT;
+					result |= FlopBoard.SecondCard9;
+					result |= FlopBoard.SecondCard8;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.SecondCard98)
 				{
-					result |= FlopBoard.SecondarySecondFourthCard;
-					result |= FlopBoard.OneMoreSecondFourthCard;
+					result |= FlopBoard.SecondCard9;
+					result |= FlopBoard.SecondCard8;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.FlopBoard.ThirdCardT8)
 				{
-					result |= FlopBoard.PrimaryPairedFourthCard;
-					result |= FlopBoard.SecondaryPairedFourthCard;
-					result |= FlopBoard.OneMorePairedFourthCard;
+					result |= FlopBoard.ThirdCardT;
+					result |= FlopBoard.ThirdCard9;
+					result |= FlopBoard.ThirdCard8;
 				}
 				else
 					throw new System.NotImplementedException("Should convert " + x);
@@ -525,19 +524,19 @@ namespace ConvertFrom2_0Lib
 				if (Enum.TryParse(x.ToString(), out hv))
 					result |= hv;
 				else if (x == ConvertFrom2_0Lib.Old.TurnBoard.A)
-					result |= TurnBoard.AboveKJ;
+					result |= TurnBoard.TurnCardA;
 				else if (x == ConvertFrom2_0Lib.Old.TurnBoard.KJ)
 				{
-					result |= TurnBoard.BetweenKJ;
-					result |= TurnBoard.PairAbove;
-					result |= TurnBoard.TripsAbove;
+					result |= TurnBoard.TurnCardK;
+					result |= TurnBoard.TurnCardQ;
+					result |= TurnBoard.TurnCardJ;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.TurnBoard.TLower)
 				{
-					result |= TurnBoard.BelowT;
-					result |= TurnBoard.PairBelow;
-					result |= TurnBoard.TripsBelow;
-					result |= TurnBoard.QuadsBelow;
+					result |= TurnBoard.TurnCardT;
+					result |= TurnBoard.TurnCard9;
+					result |= TurnBoard.TurnCard8;
+					result |= TurnBoard.TurnCard72;
 				}
 				else
 					throw new System.NotImplementedException("Should convert " + x);
@@ -556,19 +555,19 @@ namespace ConvertFrom2_0Lib
 				if (Enum.TryParse(x.ToString(), out hv))
 					result |= hv;
 				else if (x == ConvertFrom2_0Lib.Old.RiverBoard.A)
-					result |= RiverBoard.AboveKJ;
+					result |= RiverBoard.RiverCardA;
 				else if (x == ConvertFrom2_0Lib.Old.RiverBoard.KJ)
 				{
-					result |= RiverBoard.BetweenKJ;
-					result |= RiverBoard.PairAbove;
-					result |= RiverBoard.TripsAbove;
+					result |= RiverBoard.RiverCardK;
+					result |= RiverBoard.RiverCardQ;
+					result |= RiverBoard.RiverCardJ;
 				}
 				else if (x == ConvertFrom2_0Lib.Old.RiverBoard.TLower)
 				{
-					result |= RiverBoard.BelowT;
-					result |= RiverBoard.PairBelow;
-					result |= RiverBoard.TripsBelow;
-					result |= RiverBoard.QuadsBelow;
+					result |= RiverBoard.RiverCardT;
+					result |= RiverBoard.RiverCard9;
+					result |= RiverBoard.RiverCard8;
+					result |= RiverBoard.RiverCard72;
 				}
 				else
 					throw new System.NotImplementedException("Should convert " + x);
