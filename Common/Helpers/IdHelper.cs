@@ -15,6 +15,12 @@ namespace Common
             }
         }
 
+        /// <summary>The id that a GUID stands for (its first four bytes, as GenerateUniqueId takes them): the same GUID gives the same id.</summary>
+        public static int ToInt(Guid guid)
+        {
+            return BitConverter.ToInt32(guid.ToByteArray(), 0);
+        }
+
         /// <summary>The smallest positive id that none of the given ids takes.</summary>
         public static int GenerateUniqueShortId(this ICollection<int> usedIds)
         {

@@ -11,7 +11,7 @@ using ProtoBuf;
 namespace ZenreVex.Model
 {
 	[ProtoContract]
-	public class StatPageItem : ProtoObject, IHasFiltersToImport, IHasDisplayFilters, IHasRequiredStatsToImport
+	public partial class StatPageItem : ProtoObject, IHasFiltersToImport, IHasDisplayFilters, IHasRequiredStatsToImport
 	{
 		[ProtoMember(1)]
 		public Guid IdInPage;
