@@ -16,7 +16,7 @@ namespace CalsaLia
 			InitializeComponent();
 
 			_regHelper = Workflow.Get<IRegHelper>();
-			_dynamicHandHelper = new DynamicHandHelperPartyCaption(HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker), _regHelper);
+			_dynamicHandHelper = new DynamicHandHelperPartyCaption(HeronameProviderFactory.GetHeronameProvider(Rooms.PartyPoker));
 			_hudManager = Workflow.Get<HudManager>();
 
 			Loaded += OnLoaded;

@@ -148,7 +148,7 @@ namespace CalsaLia
 							             _readBuffer, 0, data.cbData);
 							var message1 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-							OnMsgReceived(message1, SideSoftware.Pt2);
+							OnMsgReceived(message1, SideSoftware.StarsHelper);
 
 							handled = true;
 						}
@@ -166,7 +166,7 @@ namespace CalsaLia
 							Marshal.Copy(data.lpData, _readBuffer, 0, data.cbData);
 							var tome = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-							OnMsgReceived(tome, SideSoftware.Tom);
+							OnMsgReceived(tome, SideSoftware.IPokerTools);
 
 							handled = true;
 						}
@@ -183,7 +183,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message2 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message2, SideSoftware.Holdem);
+						OnMsgReceived(message2, SideSoftware.PacificCaption);
 					}
 					else if (data.dwData == (IntPtr) 0x8882)
 					{
@@ -191,7 +191,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message3 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message3, SideSoftware.EquityHoldem);
+						OnMsgReceived(message3, SideSoftware.PacificCaption2);
 					}
 					else if (data.dwData == (IntPtr) 0xF117)
 					{
@@ -199,7 +199,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message4 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message4, SideSoftware.PlayerOracle);
+						OnMsgReceived(message4, SideSoftware.FullTiltCaption);
 					}
 					else if (data.dwData == (IntPtr) 102)
 					{
@@ -207,7 +207,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message5 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message5, SideSoftware.Idn);
+						OnMsgReceived(message5, SideSoftware.SessionLord);
 					}
 					else if (data.dwData == (IntPtr) 258)
 					{
@@ -215,7 +215,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message6 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message6, SideSoftware.Pot);
+						OnMsgReceived(message6, SideSoftware.StarsCaption);
 					}
 					else if (data.dwData == (IntPtr) 274)
 					{
@@ -223,7 +223,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message7 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message7, SideSoftware.Spin);
+						OnMsgReceived(message7, SideSoftware.WPNTools);
 					}
 					else if (data.dwData == (IntPtr) 0x113)
 					{
@@ -231,7 +231,7 @@ namespace CalsaLia
 						             _readBuffer, 0, data.cbData);
 						var message8 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message8, SideSoftware.GtoPlus);
+						OnMsgReceived(message8, SideSoftware.MPNTools);
 					}
 					else if (data.dwData == (IntPtr) 0x200)
 					{
@@ -240,7 +240,7 @@ namespace CalsaLia
 
 						var text = Encoding.GetEncoding(1252).GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(text, SideSoftware.PostflopBot);
+						OnMsgReceived(text, SideSoftware.TableOptimizer);
 					}
 				}
 			}
@@ -345,7 +345,7 @@ namespace CalsaLia
 					                                                      GameNumber = hand.GameNumber, 
 					                                                      TableHwnd = hand.TableHwnd },
 					                                                  null,
-					                                                  SideSoftware.PartyDynamic,
+					                                                  SideSoftware.PartyCaption,
 					                                                  0,
 					                                                  0) { IndexOverall = _incomingMessageIndex };
 

@@ -18,6 +18,21 @@ namespace ZenreVex.Common
             return CultureInfo.InstalledUICulture.TwoLetterISOLanguageName == "ru" ? Languages.Русский : Languages.English;
         }
 
+        /// <summary>
+        /// Before the program loads: the language chosen in the settings becomes the culture of every thread the program
+        /// starts (the loader's, the import's), as the application gives it to its main thread.
+        /// </summary>
+        public static void OnPreviewApplicatonLoading()
+        {
+            var customLanguage = ZenreVex.Config.ConfigLanguage.I.CustomLanguage;
+            if (!customLanguage.HasValue)
+                return;
+
+            var culture = new CultureInfo(customLanguage.Value == Languages.English ? "en-US" : "ru");
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+        }
+
         /// <summary>The ending of the word's root (Properties.Common.LastRoot, MonthRoot) that agrees with the number in the language.</summary>
         public static string GetNumericSuffix(int number, NumericStringKeys key, Languages language)
         {

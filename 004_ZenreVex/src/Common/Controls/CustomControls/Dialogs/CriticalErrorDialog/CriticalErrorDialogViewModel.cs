@@ -4,7 +4,7 @@ using Common;
 
 namespace ZenreVex.Common
 {
-	public class CriticalErrorDialogViewModel : ObservableObject
+	public partial class CriticalErrorDialogViewModel : ObservableObject
 	{
 		private string errorTitle;
 
