@@ -1,5 +1,6 @@
 using System.Linq;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.DataView

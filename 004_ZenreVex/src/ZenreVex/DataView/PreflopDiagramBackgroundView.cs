@@ -5,7 +5,7 @@ using ZenreVex.Config;
 
 namespace ZenreVex.DataView
 {
-    public class PreflopDiagramBackgroundView : Grid
+    public partial class PreflopDiagramBackgroundView : Grid
     {
         private Brush suitBackground_;
         private Brush offsuitBackground_;

@@ -9,7 +9,7 @@ namespace ZenreVex.DataView
    using ZenreVex.Common;
    using ZenreVex.Config;
 
-   public class PostflopDiagramViewRendered : Border, IDrawnElementsHitTester
+   public partial class PostflopDiagramViewRendered : Border, IDrawnElementsHitTester
    {
       readonly PostflopDiagramViewLogical logical;
       readonly global::Common.BrushCache brushCache;

@@ -2,7 +2,7 @@ using System.Windows.Controls;
 
 namespace ZenreVex.DataView
 {
-	public class PreflopDiagramForegroundView : Grid
+	public partial class PreflopDiagramForegroundView : Grid
 	{
 	}
 }

@@ -18,8 +18,8 @@ namespace ZenreVex.DataView
             bool vsHero = false, int betSizingId = 0, bool? isRaiseDiagram = null, double dx = -1, double dy = -1, bool[] preflopRange = null) where T: UIElement
         {
             new PopupTreeController(
-                uiElement: el,
-                getWindow: () => new PopupWindow(dx, dy) {
+                el,
+                () => new PopupWindow(dx, dy) {
                         Content = new PreflopDiagramViewLogical(diagram, data, context, vsHero, betSizingId, isRaiseDiagram, preflopRange)
                             .GetRootView()
                             .PackedIntoDarkScrollViewer()
@@ -27,7 +27,7 @@ namespace ZenreVex.DataView
                     .ToMoveWindowByLeftMouse()
                     .ToPinOnRightClick()
                     .ToCloseOnLeftClick(),
-                duration: ConfigStatsPopupGeneral.HoverDelay(context.IsHud)
+                ConfigStatsPopupGeneral.HoverDelay(context.IsHud)
             );
 
             return el;
@@ -40,8 +40,8 @@ namespace ZenreVex.DataView
             if (data != null)
             {
                 new PopupTreeController(
-                    uiElement: el,
-                    getWindow: () => new PopupWindow(5, 5) {
+                    el,
+                    () => new PopupWindow(5, 5) {
                             Content = new PostflopDiagramLargeView(
                                 data, iFocusedPlayerProvider, noteGroups, context, filterId,
                                 handsGrouped?.NotNull().Select(x => HandViewProps.Create(x.Hand).Player(iFocusedPlayerProvider).Group(x.Group).NoteGroups(noteGroups).Filter(filterId).Build())
@@ -51,7 +51,7 @@ namespace ZenreVex.DataView
                         .ToMoveWindowByLeftMouse(allowMoveOnly: true)
                         .ToCloseOnLeftClick()
                         .ToPinOnRightClick(),
-                    duration: ConfigStatsPopupGeneral.HoverDelay(context.IsHud)
+                    ConfigStatsPopupGeneral.HoverDelay(context.IsHud)
                 );
             }
 
@@ -64,8 +64,8 @@ namespace ZenreVex.DataView
             if (hands != null)
             {
                 new PopupTreeController(
-                    uiElement: el,
-                    getWindow: () => PopupWindow
+                    el,
+                    () => PopupWindow
                         .CreateHandsListPopup(
                             HandListView.Create(hands).RestrictHeight()
                         )
@@ -79,7 +79,7 @@ namespace ZenreVex.DataView
                             if (onClosed != null) w.Closed += (s, e) => onClosed();
                             if (onLoaded != null) w.Loaded += (s, e) => onLoaded();
                         }),
-                    duration: ConfigStatsPopupGeneral.HoverDelay(isHud)
+                    ConfigStatsPopupGeneral.HoverDelay(isHud)
                 );
             }
 
@@ -89,14 +89,14 @@ namespace ZenreVex.DataView
         public static T WithPopupOnHover<T>(this T el, FrameworkElement contentView, bool isHud) where T: FrameworkElement
         {
             new PopupTreeController(
-                uiElement: el,
-                getWindow: () => new PopupWindow(5, 5){ Content = contentView }
+                el,
+                () => new PopupWindow(5, 5){ Content = contentView }
                     .ReduceHeightToFitWorkingArea()
                     .ToMoveWindowByLeftMouse()
                     .ToPinOnRightClick()
                     .ToPinOnMoved()
                     .ToCloseOnLeftClick(),
-                duration: ConfigStatsPopupGeneral.HoverDelay(isHud)
+                ConfigStatsPopupGeneral.HoverDelay(isHud)
             );
 
             return el;

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataView.Reports
 {
-	public class ReportFilterFileInfoViewModel : ObservableObject
+	public partial class ReportFilterFileInfoViewModel : ObservableObject
 	{
 		public ReportFilterFileInfo Model { get; set; }
 

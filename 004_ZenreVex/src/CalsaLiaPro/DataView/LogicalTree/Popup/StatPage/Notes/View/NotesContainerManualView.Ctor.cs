@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using ZenreVex.DataModel;
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataView
+{
+    public partial class NotesContainerManualView
+    {
+        /// <summary>
+        /// The player's notes of a note group under its title: the notes given are put in once it is loaded, with an
+        /// empty note on top to write in; quick notes added to the group for the player come in too.
+        /// </summary>
+        public NotesContainerManualView(string noteGroupTitle, Guid noteGroupId, List<Note> notes, NicknameRoom player, double minWidth, double maxWidth)
+        {
+            InitializeComponent();
+            NoteGroupTitle = noteGroupTitle;
+            NoteGroupId = noteGroupId;
+            InitialNotes = notes ?? new List<Note>();
+            Player = player;
+            this.minWidth = minWidth;
+            this.maxWidth = maxWidth;
+            tbNoteGroup.Text = noteGroupTitle;
+            Loaded += OnLoaded;
+            Workflow.EventAggregator.GetEvent<QuickNoteAdded>().Subscribe(OnQuickNoteAdded);
+        }
+    }
+}
