@@ -8,7 +8,7 @@ using Common;
 using ProtoBuf;
 namespace ZenreVex.DataView
 {
-    public class WinGraphViewModel : ObservableObject
+    public partial class WinGraphViewModel : ObservableObject
     {
         readonly Common.Range _xRange;
         readonly Common.Range _yRange;
