@@ -129,7 +129,7 @@ namespace ZenreVex.Config
             }
         }
 
-        private ColorPickerViewModel backgroundPicker = new ColorPickerViewModel();
+        private ColorPickerViewModel backgroundPicker;
 
         public ColorPickerViewModel BackgroundPicker
         {
