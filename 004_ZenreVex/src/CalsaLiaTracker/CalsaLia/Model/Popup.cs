@@ -13,7 +13,7 @@ namespace ZenreVex.Model
 {
 	[Serializable]
 	[ProtoContract]
-	public class Popup : ProtoObject, IHasFiltersToImport, IHasId, IHasDisplayFilters, ICloneable<Popup>, IHasRequiredStatsToImport
+	public partial class Popup : ProtoObject, IHasFiltersToImport, IHasId, IHasDisplayFilters, ICloneable<Popup>, IHasRequiredStatsToImport
 	{
 
 		[ProtoMember(1)]
