@@ -30,11 +30,11 @@ namespace ZenreVex.PopupHudEditor
 
         public void ClearContent()
         {
-            var cellsToClear = this.GetSelectedCells();
+            var cellsToClear = SelectedCells.ToList();
             if (cellsToClear.Any() == false)
                 return;
 
-            cellsToClear.ForEach(cell => cell.ClearContent());
+            cellsToClear.ForEach(cell => cell.Clear());
         }
 
 #if false // left out: the SetColumnsCount and SetRowsCount of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs are built (README)
@@ -68,7 +68,7 @@ namespace ZenreVex.PopupHudEditor
 
         protected StatsTableCellViewModel CreateCellViewModel(StatsTableCell cell)
         {
-            var vm = new StatsTableCellViewModel(cell);
+            var vm = new StatsTableCellViewModel(this, cell, UndoRedoManager);
 
             if (StaticHelper.IsInDesignMode == false)
                 vm.OnMouseOverChanged += onMouseOverChanged;
@@ -109,7 +109,7 @@ namespace ZenreVex.PopupHudEditor
         {
             Model.ForceUpdateCategories = true;
             Clear();
-            vm.Cells.ForEach(AddCell);
+            vm.Cells.ForEach(cell => AddCell(cell));
             ColumnsCount = vm.ColumnsCount;
             RowsCount = vm.RowsCount;
             UpdateRowsColumnsFromCells();
@@ -117,12 +117,12 @@ namespace ZenreVex.PopupHudEditor
 
         public void Clear()
         {
-            var existingCells = Model.GetCells().ToArray();
+            var existingCells = Model.Cells.ToArray();
             foreach (var cell in existingCells)
-                Model.RemoveCell(cell);
+                Model.Cells.Remove(cell);
 
-            Model.RowsCount = Model.MinRowsCount;
-            Model.ColumnsCount = Model.MinColumnsCount;
+            Model.RowCount = Model.MinRowsCount;
+            Model.ColumnCount = Model.MinColumnsCount;
             Model.ForceUpdateCategories = true;
         }
 
@@ -159,7 +159,7 @@ namespace ZenreVex.PopupHudEditor
             double offsetY = dragStartY / Settings.GetInstance<MiscSettings>().DesignerCellSize - minRow;
             foreach (var cell in vm.Cells)
             {
-                var offesetcell = new StatsTableCellViewModel(cell, true);
+                var offesetcell = new StatsTableCellViewModel(this, cell.Cell, UndoRedoManager);
                 offesetcell.Position += new Vector(offsetX, offsetY);
                 AddCell(offesetcell);
             }
@@ -174,8 +174,8 @@ namespace ZenreVex.PopupHudEditor
             if (model != null)
             {
                 Model.UpdateRowsColumnsCountFromCells();
-                ColumnsCount = Model.ColumnsCount;
-                RowsCount = Model.RowsCount;
+                ColumnsCount = Model.ColumnCount;
+                RowsCount = Model.RowCount;
             }
 
             return model;
@@ -184,16 +184,16 @@ namespace ZenreVex.PopupHudEditor
         {
             base.UpdateFromModel();
 
-            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.GetCells().Any(_1 => _1.LinkGuid == _.LinkGuid) == false))
+            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.Cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false))
             {
                 RemoveCell(cell);
                 break;
             }
 
-            this.Model.GetCells().Where(_ => cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ForEach(_ => AddCell(_));
+            this.Model.Cells.Where(_ => cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ForEach(_ => AddCell(_));
 
-            ColumnsCount = Model.ColumnsCount;
-            RowsCount = Model.RowsCount;
+            ColumnsCount = Model.ColumnCount;
+            RowsCount = Model.RowCount;
         }
 
         protected Point? getNearestFreeCellPoint(StatsTableCellViewModel findCell)
@@ -211,7 +211,7 @@ namespace ZenreVex.PopupHudEditor
                 foreach (StatsTableCellViewModel currGridElt in rowGridElts)
                 {
                     if ((currGridElt != findCell) &&
-                        (currGridElt.Intersects(findCell) == false))
+                        (currGridElt.Intersects(findCell.Column, findCell.Row, findCell.ColumnSpan, findCell.RowSpan) == false))
                     {
                         found = false;
                         break;
@@ -254,14 +254,14 @@ namespace ZenreVex.PopupHudEditor
 
         protected override void OnAddCell(StatsTableCellViewModel cell, bool isModel)
         {
-            this.Model.AddCell(cell.Model);
+            this.Model.Cells.Add(cell.Model);
 
             UpdateRowsColumnsFromCells();
         }
 
         protected override void OnRemoveCell(StatsTableCellViewModel cell, bool isModel)
         {
-            this.Model.RemoveCell(cell.Model);
+            this.Model.Cells.Remove(cell.Model);
 
             UpdateRowsColumnsFromCells();
         }
@@ -449,7 +449,7 @@ namespace ZenreVex.PopupHudEditor
         #region Clone
         public ViewModelBase Clone()
         {
-            var obj = new StatsTableViewModel();
+            var obj = new StatsTableViewModel(new StatsTable(), UndoRedoManager, Parent);
             obj.CopyFrom(this as StatsTableViewModel);
             return obj;
         }
@@ -503,7 +503,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(ColumnsCount, column + 1); i++)
             {
                 if (cells.Any(_ => (_.Column <= i && _.Column + _.ColumnSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.GetCells().Find(_ => _.Column == i)));
+                    RemoveCell(new StatsTableCellViewModel(this, Model.Cells.Find(_ => _.Column == i), UndoRedoManager));
             }
 
             base.OnColumnsCountChanged();
@@ -519,7 +519,7 @@ namespace ZenreVex.PopupHudEditor
             for (var i = 0; i < Math.Min(RowsCount, top + 1); i++)
             {
                 if (cells.Any(_ => (_.Row <= i && _.Row + _.RowSpan >= i)) == false)
-                    RemoveCell(new StatsTableCellViewModel(Model.GetCells().Find(_ => _.Row == i)));
+                    RemoveCell(new StatsTableCellViewModel(this, Model.Cells.Find(_ => _.Row == i), UndoRedoManager));
             }
 
             base.OnRowsCountChanged();
@@ -548,7 +548,7 @@ namespace ZenreVex.PopupHudEditor
 
         public IMultipleFiltersContainer DeepClone()
         {
-            var obj = new StatsTableViewModel();
+            var obj = new StatsTableViewModel(new StatsTable(), UndoRedoManager, Parent);
             obj.CopyFrom(this);
             return obj;
         }
@@ -562,7 +562,7 @@ namespace ZenreVex.PopupHudEditor
 
             Point point = new Point(startAtColumn, startAtRow);
 
-            var sortedCells = cells.OrderBy(_ => Point.Subtract((Point)_.Position, point).GetMagnitude());
+            var sortedCells = cells.OrderBy(_ => Point.Subtract((Point)_.Position, point).Length);
 
             var cell = sortedCells.FirstOrDefault();
             if (cell == null)
@@ -615,7 +615,7 @@ namespace ZenreVex.PopupHudEditor
         public void SelectCell(int column, int row)
         {
             if (CtrlPressed == false)
-                ClearSelection();
+                UnselectAllCells();
 
             var cell = cells.Find(_ => _.Column == column && _.Row == row);
             if (cell != null)
