@@ -498,7 +498,7 @@ namespace ZenreVex.Model
     /// <summary>
     ///   Gets user friendly description of filter.
     /// </summary>
-    public StackPanel GetDescriptionView(bool isExpanded)
+    public StackPanel GetDescriptionView(bool isExpanded = true)
     {
       var descriptionConfig = ConfigFilterDescription.I;
 
