@@ -4,6 +4,7 @@ namespace ZenreVex.DataView
 
    using ZenreVex.Config;
    using ZenreVex.Model;
+   using ZenreVex.Poker;
 
    public partial class PreflopDiagramCellRenderData
    {
