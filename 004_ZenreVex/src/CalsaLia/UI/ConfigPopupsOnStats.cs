@@ -21,7 +21,7 @@ namespace ZenreVex.DataView
         public bool IsPostflopActionProfitDetailsExpanded { get; set; }
         [ProtoBuf.ProtoMember(6)]
         public bool IsBoardsExpanded { get; set; }
-        [ProtoBuf.ProtoMember(6)]
+        [ProtoBuf.ProtoMember(7)]
         public bool IsBetSizingsExpanded { get; set; }
 
         public int MinHandsCountToGroup;
