@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using Common;
 using Newtonsoft.Json;
+using ZenreVex.Common;
 
 namespace ZenreVex.Replayer
 {
