@@ -1,0 +1,10 @@
+namespace ZenreVex.Replayer
+{
+    public partial class ReplayerHandListView
+    {
+        public ReplayerHandListView()
+        {
+            InitializeComponent();
+        }
+    }
+}
