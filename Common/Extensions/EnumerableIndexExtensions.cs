@@ -8,14 +8,7 @@ namespace Common
         public static int IndexOf<T>(this IEnumerable<T> items, T item)
         {
             var comparer = EqualityComparer<T>.Default;
-            int index = 0;
-            foreach (T x in items)
-            {
-                if (comparer.Equals(x, item))
-                    return index;
-                index++;
-            }
-            return -1;
+            return items.IndexOf(x => comparer.Equals(x, item));
         }
     }
 }
