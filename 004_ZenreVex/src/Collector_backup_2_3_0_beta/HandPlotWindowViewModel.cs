@@ -8,7 +8,7 @@ using System.Windows.Input;
 
 namespace ZenreVex.DataView
 {
-    public class HandPlotWindowViewModel : ObservableObject
+    public partial class HandPlotWindowViewModel : ObservableObject
     {
         private readonly IHandPlotNavigationProvider _navigationProvider;
         private readonly IHandNotesProvider _handNotesProvider;

@@ -25,4 +25,15 @@ namespace ZenreVex.DataView
 			this.viewStateObserver = viewStateObserver;
 		}
 	}
+
+	public partial class HandPlotLinkButton
+	{
+		/// <summary>The button under a hand plot that posts the hand's history and opens the link it gets back.</summary>
+		public HandPlotLinkButton(HandPlotInfo hand)
+		{
+			this.hand = hand;
+			IsPosting = false;
+			Click += (s, e) => GetLinkExecute();
+		}
+	}
 }

@@ -11,7 +11,7 @@ using System.Windows.Media.Imaging;
 
 namespace ZenreVex.DataView
 {
-	public class HandPlotLinkButton: Button
+	public partial class HandPlotLinkButton: Button
 	{
 		readonly HandPlotInfo hand;
 

@@ -7,7 +7,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class AutoDescriptionView : ContentControl
+    public partial class AutoDescriptionView : ContentControl
     {
         private readonly Filter _filter;
 

@@ -219,7 +219,7 @@ namespace ZenreVex.RangeResearch
 
         private RangeReportResultData _getReportData()
         {
-            return Workflow.Get<IRangeResearchDbService>().GetReportData(Result.Header.Report.Id, Result.Header.Report.GameTypeOptionId);
+            return Workflow.Get<IRangeResearchDbService>().GetReportData(Result.Header.Report.Id, Result.Header.Report.GameTypeOptionId, null);
         }
     }
 }

@@ -132,17 +132,17 @@ namespace ZenreVex.DataView {
                 out summary);
 
             return new GraphViewModel (
-                points: new List<GraphLineViewModel>
+                graphLines: new List<GraphLineViewModel>
                 {
                     new GraphLineViewModel(
-                        points: tournamentWinningsGraphViewData.Points,colorHex: "#11bb73",label:Properties.Poker.NetWon )
+                        points: tournamentWinningsGraphViewData.Points,brush: "#11bb73",graphName:Properties.Poker.NetWon )
                 },
-                verticalLines: tournamentWinningsGraphViewData.VerticalGridLines,
-                horisontalLines: tournamentWinningsGraphViewData.HorizontalGridLines,
-                verticalTitle: Properties.Poker.Tournaments,
-                horisontalTitle: currency.ToAbbreviation(),
-                verticalRange: new Range ( 0, tournamentWinningsGraphViewData.TournamensCount ),
-                horisontalRange: tournamentWinningsGraphViewData.AmountRange
+                verticalGridLines: tournamentWinningsGraphViewData.VerticalGridLines,
+                horizontalGridLines: tournamentWinningsGraphViewData.HorizontalGridLines,
+                unitsX: Properties.Poker.Tournaments,
+                unitsY: currency.ToAbbreviation(),
+                rangeX: new Range ( 0, tournamentWinningsGraphViewData.TournamensCount ),
+                rangeY: tournamentWinningsGraphViewData.AmountRange
             );
         }
 
@@ -158,9 +158,9 @@ namespace ZenreVex.DataView {
             {
                 var model = Options.GetModel();
                 ChipsGraph = WinGraphReportViewModel.GetGraph (
-                    options: model,
-                    reportHandDatas: cachedReportHandDatas ?? ( cachedReportHandDatas = reportHandDatasProvider?.Invoke () ?? new List<ReportHandData>() ),
-                    chipsGraphSummary: out WinGraphSummary summary
+                    winGraphOptions: model,
+                    graphPointDatas: cachedReportHandDatas ?? ( cachedReportHandDatas = reportHandDatasProvider?.Invoke () ?? new List<ReportHandData>() ),
+                    summary: out WinGraphSummary summary
                 );
 
                 ChipsGraphSummary = summary;

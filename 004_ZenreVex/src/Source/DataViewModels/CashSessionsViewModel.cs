@@ -22,7 +22,7 @@ namespace ZenreVex.DataView
     public class CashSessionsViewModel : SessionsViewModel<CashSessionViewModel, SessionsSummary>
     {
         public IPlayersProvider Players;
-        private readonly PlayersBaseStatsRepository repository = new PlayersBaseStatsRepository(GlobalVariables.PlayersBaseFolder);
+        private readonly PlayersBaseStatsRepository repository = Workflow.Get<PlayersBaseStatsRepository>();
 
         #region Protected Methods
 

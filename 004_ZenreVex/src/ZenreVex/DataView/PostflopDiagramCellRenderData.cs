@@ -4,7 +4,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
-    public class PostflopDiagramCellRenderData
+    public partial class PostflopDiagramCellRenderData
     {
         #region Члены
 

@@ -427,7 +427,7 @@ namespace ZenreVex.DataView
 			{
 				IsRightInfinityPossible = false
 			};
-			BbAmount = new RangeViewModel(null, ReportHandDataFilter.Default.BbAmount, this);
+			BbAmount = new RangeViewModel(null, ReportHandDataFilter.Default.BbAmount, this, null);
 			PlayersInHand = new RangeViewModel(null, this)
 			{
 				IsRightInfinityPossible = false

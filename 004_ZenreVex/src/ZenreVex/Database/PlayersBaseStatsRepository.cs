@@ -15,7 +15,7 @@ namespace ZenreVex.Database
     /// The base stats (hands, vpip, pfr, limp) of every player, kept in the players table: loaded once, added to
     /// as hands are imported, the changed and new players written back by FlushChanges.
     /// </summary>
-    public class PlayersBaseStatsRepository
+    public class PlayersBaseStatsRepository : IBaseStatsProvider
     {
         private readonly Dictionary<NicknameRoom, Player> _players = new Dictionary<NicknameRoom, Player>();
         private readonly ManualResetEvent _loaded = new ManualResetEvent(false);

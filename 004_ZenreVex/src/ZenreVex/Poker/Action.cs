@@ -7,6 +7,8 @@ namespace ZenreVex.Poker
         Raise,
         Check,
         Bet,
-        Undefined
+        Undefined,
+        /// <summary>A preflop entry the hand view leaves out of the preflop actions (HandView.CreateActionsOnStreet); no parser makes one yet.</summary>
+        Hu
     }
 }

@@ -16,7 +16,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.RangeResearch
 {
-    public class RangeReportViewModel : MultiEntityViewModel<RangeReport>, IReportLoadingObserver
+    public partial class RangeReportViewModel : MultiEntityViewModel<RangeReport>, IReportLoadingObserver
     {
         private readonly IRangeResearchDbService _dbService;
         private CancellationTokenSource _cancellation;
@@ -80,7 +80,7 @@ namespace ZenreVex.RangeResearch
             {
                 EntityName = PropertiesHelper<Properties.Common>.GetValue("Stat")
             };
-            CustomPopupDialog = new CustomPopupDialogViewModel(model.CustomPopup);
+            CustomPopupDialog = new CustomPopupDialogViewModel(model.CustomPopup, new PopupHudEditor.PopupEditorService());
             CustomPopupDialog.SelectedEntityChanged += OnCustomPopupChanged;
             CustomFilterDialog.SelectedEntityChanged += OnCustomFilterChanged;
             IsCustomFilterDialogAvailable = model.CustomPopup == null;

@@ -107,10 +107,10 @@ namespace ZenreVex.DataView
 
 					TextBlock stat = StatTextBlock(betSizingStatValue.ValueString, betSizingStatValue.Opps);
 
-					stat.WithPreflopDiagramOnHover(new PreflopDiagramOptions(FilterId),
+					stat.WithPreflopDiagramOnHover(new PreflopDiagramOptions { FilterId = FilterId },
 					                               Data,
 					                               Context,
-					                               additionalOppIdShort: betSizingOption.IdShort);
+					                               betSizingId: betSizingOption.IdShort);
 
 					grid.AddChild(stat.WithMargin(left: 8).AlignLeftCenter(),
 					              1,

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZenreVex.FilterEditor.FilterView.HandDetails;
 
 namespace ZenreVex.FilterEditor
 {

@@ -5,7 +5,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-    public class TournamentWinGraphOptionsViewModel : ViewModelBase<WinGraphOptions>
+    public partial class TournamentWinGraphOptionsViewModel : ViewModelBase<WinGraphOptions>
     {
         public event Action GraphOptionsChanged;
 

@@ -2,6 +2,6 @@ namespace ZenreVex.Common
 {
     public interface IHasParent
     {
-        object Parent { get; }
+        object Parent { get; set; }
     }
 }

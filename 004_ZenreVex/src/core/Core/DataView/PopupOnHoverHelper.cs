@@ -48,7 +48,7 @@ namespace ZenreVex.DataView
                             ).PackedIntoDarkScrollViewer()
                         }
                         .ReduceHeightToFitWorkingArea()
-                        .ToMoveWindowByLeftMouse(allowMoveOnly: true)
+                        .ToMoveWindowByLeftMouse(true)
                         .ToCloseOnLeftClick()
                         .ToPinOnRightClick(),
                     ConfigStatsPopupGeneral.HoverDelay(context.IsHud)

@@ -23,7 +23,7 @@ namespace ZenreVex.RangeResearch
 
             DeleteReport(result.Header.Report.Id);
 
-            LogSessions.RangeResearch.EnterMethod();
+            LogSessions.RangeResearch.EnterMethod(nameof(SaveReport));
 
             var stopwatch = Stopwatch.StartNew();
 
@@ -60,7 +60,7 @@ namespace ZenreVex.RangeResearch
                 LogSessions.RangeResearch.LogMessage($"Report saved for {stopwatch.Elapsed}");
             }
 
-            LogSessions.RangeResearch.LeaveMethod();
+            LogSessions.RangeResearch.LeaveMethod(nameof(SaveReport));
         }
 
         public RangeReportResultData GetReportData(int reportId, int gameTypeOptionId, IReportLoadingObserver observer)

@@ -154,7 +154,7 @@ namespace ZenreVex.RangeResearch
 
                                 observer?.OnFindingPlayerProcessed();
                                 // check all conditions from psd map (big data & stats treatments)
-                                if (ExpressionHelper.TryEvaluate(report.Expression, helper.Map))
+                                if (ExpressionHelper.TryEvaluate(report.Expression, helper.Map) is true)
                                 {
                                     observer?.OnPlayerFound();
                                     yield return nicknameRoom;

@@ -20,6 +20,6 @@ namespace ZenreVex.DataView {
     }
   }
 
-  public class ExpressionStatToDescriptionViewModel : MarkupConverter {
+  public partial class ExpressionStatToDescriptionViewModel : MarkupConverter {
   }
 }

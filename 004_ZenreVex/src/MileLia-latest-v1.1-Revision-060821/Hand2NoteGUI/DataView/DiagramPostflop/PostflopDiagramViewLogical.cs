@@ -72,9 +72,8 @@ namespace ZenreVex.DataView
             {
                 return _statData.StatData.GetPostlopDiagramDataProxy(
                     filter: f,
-                    applyCellFilter: CellDataFilter,
-                    addTotalLine: !_statsContext.IsRangeResearchReport,
-                    restorePlayers: _isHeroStatisticsMode);
+                    handFilter: CellDataFilter,
+                    toSort: !_statsContext.IsRangeResearchReport);
             }
             return null;
         }
@@ -249,7 +248,7 @@ namespace ZenreVex.DataView
         {
             WindowsPositionHelper.ReduceHeightToFitWorkingArea(popup)
                 .ToMoveWindowByLeftMouse(true)
-                .ToPinOnRightClick(true)
+                .ToPinOnRightClick()
                 .ToPinOnMoved()
                 .ToCloseOnLeftClick(true, null);
             return popup;

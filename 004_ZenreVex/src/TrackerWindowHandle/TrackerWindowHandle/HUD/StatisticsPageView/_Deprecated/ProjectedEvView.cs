@@ -10,7 +10,7 @@ namespace ZenreVex.DataView;
 /// <summary>
 /// Contains the presenter and view for the diagram view.
 /// </summary>
-public class PostflopDiagramLargeView : Grid
+public partial class PostflopDiagramLargeView : Grid
 {
     /// <summary>
     /// Font options for texts on the diagram cell views.
