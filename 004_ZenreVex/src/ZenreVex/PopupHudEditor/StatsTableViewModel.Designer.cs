@@ -55,6 +55,25 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
+        private Rect m_selection;
+        /// <summary>The grid area (columns, rows) being selected by drag; no size while there is none.</summary>
+        public Rect Selection
+        {
+            get { return m_selection; }
+            set
+            {
+                m_selection = value;
+                RaisePropertyChanged("Selection");
+            }
+        }
+
+        /// <summary>The columns and rows a drag spans before it selects (none: any move of the mouse over another cell selects).</summary>
+        private readonly int resizeColumns = 0;
+        private readonly int resizeRows = 0;
+
+        /// <summary>The table was copied by a click, not dragged: its cells are pasted from the point given, not from their own column and row.</summary>
+        public bool IsCopyPasteByClick { get; set; }
+
         /// <summary>The table's cells, as a list of their own.</summary>
         public List<StatsTableCellViewModel> GetCells()
         {

@@ -93,7 +93,7 @@ namespace ZenreVex.PopupHudEditor
 
             if (StaticHelper.IsInDesignMode == false &&
                 (Settings.GetInstance<AppHotkeys>().EditPopupGeneral[AppHotkeys.EditPopupGeneralEnum.PopupSelectCellByDrag].IsActive() || 
-                Selection.Rect.LongSize > 0))
+                Math.Max(Selection.Width, Selection.Height) > 0))
             {
                 if (cell.IsMouseOver)
                 {
@@ -252,6 +252,7 @@ namespace ZenreVex.PopupHudEditor
             AddCell(vm);
         }
 
+#if false // left out: the cells' model is kept by InsertCell and RemoveCell of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs and GetModel of src/HUD/PopupHudEditor/StatsTableViewModel.cs, which are built (README)
         protected override void OnAddCell(StatsTableCellViewModel cell, bool isModel)
         {
             this.Model.Cells.Add(cell.Model);
@@ -265,6 +266,7 @@ namespace ZenreVex.PopupHudEditor
 
             UpdateRowsColumnsFromCells();
         }
+#endif
 
         protected bool isCentralCell(StatsTableCellViewModel cell)
         {
@@ -275,6 +277,7 @@ namespace ZenreVex.PopupHudEditor
         }
 
         #region Drag&Drop
+#if false // left out: the drop of a postflop diagram on the table is OnDragOver(PostflopDiagramDragInfo) and Receive of src/PopupHudEditor/StatsTableEditor/StatsTableViewModel.cs, which are built (README)
         public bool IsValidDropData(object data)
         {
             return data is PostflopDiagramDragInfo;
@@ -324,6 +327,7 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
         }
+#endif
 
         protected override void ClearReferences()
         {
@@ -426,6 +430,7 @@ namespace ZenreVex.PopupHudEditor
 
         #region Math
 
+#if false // left out: the overlap of cells is HasOverlayedCells of src/PopupHud/Editor/StatsTable/StatsTableViewModel.cs, which is built (README)
         public bool HasBorderOverlapped
         {
             get
@@ -433,6 +438,7 @@ namespace ZenreVex.PopupHudEditor
                 return overlappedCells.OfType<BorderCell>().Any();
             }
         }
+#endif
 
         #endregion
 
@@ -457,6 +463,7 @@ namespace ZenreVex.PopupHudEditor
 
         #region OnColumnsCountChanged / OnRowsCountChanged
 
+#if false // left out: a change of the selection is SelectedCells_CollectionChanged of src/PopupHudEditor/StatsTableEditor/StatsTableViewModel.cs, a change of the columns or rows count SetColumnsCount and SetRowsCount of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs (their callers add and remove the cells), which are built (README)
         protected void OnSelectedCellsChanged()
         {
             updateHighlightedCells();
@@ -524,9 +531,11 @@ namespace ZenreVex.PopupHudEditor
 
             base.OnRowsCountChanged();
         }
+#endif
 
         #endregion //OnColumnsCountChanged / OnRowsCountChanged
 
+#if false // left out: written for a DisplayOptions that holds the cell's layout (Columns, Rows, CornerRadius, Synchronized); this product's DisplayOptions holds the cell's display filters, and no file calls it (README)
         public void SynchronizeSizes()
         {
             var firstOptions = this.GetCells().ElementAtOrDefault(0)?.DisplayOptions.GetModel();
@@ -543,6 +552,7 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
         }
+#endif
 
         #region IMultipleFiltersContainer methods
 
@@ -596,10 +606,10 @@ namespace ZenreVex.PopupHudEditor
                 {
                     double roundDragStartX = snapCoord(DragStart.X);
                     double roundDragStartY = snapCoord(DragStart.Y);
-                    Selection = new Common.Rect(new Point(Math.Min(roundDragStartX, roundedX), Math.Min(roundDragStartY, roundedY)), new System.Windows.Size(Math.Abs(roundDragStartX - roundedX), Math.Abs(roundDragStartY - roundedY)));
+                    Selection = new System.Windows.Rect(new Point(Math.Min(roundDragStartX, roundedX), Math.Min(roundDragStartY, roundedY)), new System.Windows.Size(Math.Abs(roundDragStartX - roundedX), Math.Abs(roundDragStartY - roundedY)));
                 }
                 else
-                    Selection = new Common.Rect(new Point(), new System.Windows.Size());
+                    Selection = new System.Windows.Rect(new Point(), new System.Windows.Size());
             }
         }
 
@@ -633,10 +643,10 @@ namespace ZenreVex.PopupHudEditor
         {
             if (Selection.Width > 0 || Selection.Height > 0)
             {
-                var minColumn = (int)Selection.Position.X;
-                var minRow = (int)Selection.Position.Y;
-                var maxColumn = (int)(Selection.Position.X + Selection.Size.Width);
-                var maxRow = (int)(Selection.Position.Y + Selection.Size.Height);
+                var minColumn = (int)Selection.Location.X;
+                var minRow = (int)Selection.Location.Y;
+                var maxColumn = (int)(Selection.Location.X + Selection.Size.Width);
+                var maxRow = (int)(Selection.Location.Y + Selection.Size.Height);
 
                 for (int column = minColumn; column <= maxColumn; column++)
                 {
@@ -644,7 +654,7 @@ namespace ZenreVex.PopupHudEditor
                         SelectCell(column, row);
                 }
 
-                Selection = new Common.Rect(new Point(), new System.Windows.Size());
+                Selection = new System.Windows.Rect(new Point(), new System.Windows.Size());
             }
         }
 

@@ -206,7 +206,7 @@ namespace ZenreVex.PopupHudEditor
 			if (viewModel.IsDisplayOptionsHidden)
 				circle.ToolTip = "Locked";
 			else
-				circle.ToolTip = new DataView.DisplayOptionsDescriptionView(viewModel.DisplayOptions);
+				circle.ToolTip = new DataView.DisplayOptionsDescriptionView { DisplayOptionsVeiwModel = viewModel.DisplayOptions };
 			Panel.SetZIndex(this.FindParent<ItemsControl>().ItemContainerGenerator.ContainerFromItem(this.DataContext).Cast<UIElement>(), 1000);
 
 			return circle;

@@ -30,6 +30,9 @@ namespace ZenreVex.PopupHudEditor
             ClearReferences();
         }
 
+        /// <summary>Names the cell's model (StatsTableCell.LinkGuid): the table finds which view model stands for which model's cell by it.</summary>
+        public Guid LinkGuid => Model?.LinkGuid ?? Guid.Empty;
+
         /// <summary>The cell's place in its table as a vector (column, row); moving it moves the cell.</summary>
         public Vector Position
         {
