@@ -252,7 +252,7 @@ namespace ZenreVex.PopupHudEditor
             AddCell(vm);
         }
 
-#if false // left out: the cells' model is kept by InsertCell and RemoveCell of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs and GetModel of src/HUD/PopupHudEditor/StatsTableViewModel.cs, which are built (README)
+#if false // left out: the model's cells are written by GetModel of src/HUD/PopupHudEditor/StatsTableViewModel.cs from the cells that InsertCell and RemoveCell of src/Hand2NoteMainProj/MainWindow/PopupHudEditor/StatsTable/StatsTableViewModel.cs add and take out, which are built (README)
         protected override void OnAddCell(StatsTableCellViewModel cell, bool isModel)
         {
             this.Model.Cells.Add(cell.Model);
