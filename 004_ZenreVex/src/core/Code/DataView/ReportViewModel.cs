@@ -7,7 +7,7 @@ using ZenreVex.DataView.Reports;
 
 namespace ZenreVex.DataView
 {
-    public abstract class ReportViewModel : ObservableObject, IReportFiltersStateChangedObserver
+    public abstract partial class ReportViewModel : ObservableObject, IReportFiltersStateChangedObserver
     {
         private ReportTypes type;
         private ReportDateRangeViewModel dateRangeDialog;
