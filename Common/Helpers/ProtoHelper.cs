@@ -45,7 +45,7 @@ namespace Common
         }
 
         /// <summary>The object's protobuf bytes as base64 text.</summary>
-        public static string SerializeToString<T>(T value, RuntimeTypeModel model = null)
+        public static string SerializeToString<T>(this T value, RuntimeTypeModel model = null)
         {
             return Convert.ToBase64String(SerializeToBytes(value, model));
         }

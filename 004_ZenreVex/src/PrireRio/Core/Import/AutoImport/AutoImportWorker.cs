@@ -18,7 +18,7 @@ using ZenreVex.Telemetry;
 
 namespace ZenreVex.Import
 {
-    public class AutoImportWorker : Worker
+    public partial class AutoImportWorker : Worker
     {
         private readonly Timer _checkHandsTimer;
         private readonly Timer _savePlayersTimer;
