@@ -18,7 +18,8 @@ namespace Common
     /// <summary>
     /// A settings object kept whole in one file of its own, named after its type: in protobuf-net's format when the type is
     /// a [ProtoContract], else through the binary formatter ([Serializable]).
-    /// Load gives the saved object (or this one, holding the defaults, when nothing was saved or it cannot be read);
+    /// Load gives the saved object (or, when nothing was saved or it cannot be read, the type's Default() where it has
+    /// one, else this one);
     /// Save writes it and publishes SingletonChanged&lt;T&gt; with it.
     /// </summary>
     [Serializable]
@@ -29,22 +30,24 @@ namespace Common
         /// <summary>The file the object is kept in.</summary>
         public string Path => System.IO.Path.Combine(SingleFileObject.Directory, typeof(T).Name + ".cg");
 
-        /// <summary>The saved object; this one when there is no saved file or it cannot be read.</summary>
+        /// <summary>The saved object; the defaults when there is no saved file or it cannot be read.</summary>
         public virtual T Load()
         {
             var path = Path;
-            if (!File.Exists(path)) return (T)this;
+            if (!File.Exists(path)) return Unsaved();
             try
             {
                 using (var stream = File.OpenRead(path))
-                    return Read(stream) ?? (T)this;
+                    return Read(stream) ?? Unsaved();
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ProtoException ||
                                        ex is SerializationException || ex is InvalidCastException)
             {
-                return (T)this;
+                return Unsaved();
             }
         }
+
+        private T Unsaved() => this is IHasDefault<T> hasDefault ? hasDefault.Default() : (T)this;
 
         /// <summary>Writes the object to its file (through a temporary file, so that a failed write keeps the old one)
         /// and tells the subscribers; false when the file cannot be written.</summary>

@@ -64,7 +64,7 @@ namespace CalsaLia.Tests.Parsing
             Assert.True(hand.FindPlayer("PlayerB").PostedSmallBlindFirst);
             Assert.Equal(0.02, hand.FindPlayer("Hero").PostedBigBlindAmount, 6);
 
-            Assert.Equal(new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River }, hand.StreetDatas.Select(x => x.Street));
+            Assert.Equal(new[] { Streets.Preflop, Streets.Flop, Streets.Turn, Streets.River }, hand.StreetDatas.Select(x => x.Street).ToArray());
             Assert.Equal("2c7s9hKc3d", hand.ParseResult.GetStreetData(Streets.River).Board);
             var actions = hand.ParseResult.Actions()
                 .Select(x => $"{x.Street} {x.Nickname} {x.Type} {x.Amount?.ToString(CultureInfo.InvariantCulture)}").ToList();

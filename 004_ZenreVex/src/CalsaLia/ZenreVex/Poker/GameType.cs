@@ -35,6 +35,17 @@ namespace ZenreVex.Poker {
         [ProtoMember(15, IsRequired = true)]
         public bool HasStraddlePoster;
 
+        /// <summary>Any hold'em cash game, no limit or pot limit, of any players and table size and any blinds
+        /// (Empty and the default game types set their differences from this).</summary>
+        public GameType() {
+            IsHoldem = true;
+            IsCash = true;
+            IsNoLimitOrPotLimit = true;
+            PlayersInHandRange = new Range(2, 10);
+            BBAmountRange = Range.ZeroToInf;
+            TableSizeRange = new Range(2, 10);
+        }
+
         public static GameType Empty => new GameType {IsHoldem = false, IsCash = false, IsNoLimitOrPotLimit = false};
        
         public bool Equals(GameType other) {
