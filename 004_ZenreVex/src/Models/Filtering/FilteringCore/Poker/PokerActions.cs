@@ -120,6 +120,7 @@ namespace ZenreVex.Model
         IsLimp              = 90,
         IsNotLimp           = 91,
         HadLimpOpp          = 92,
+        IsLastInRoundActionOnStreet = 93,
 
     }
 
