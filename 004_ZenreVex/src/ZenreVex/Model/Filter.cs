@@ -30,7 +30,7 @@ namespace ZenreVex.Model
 
   [Serializable]
   [ProtoContract]
-  public class Filter : MultiEntity, ICopyable<Filter>, IHasFiltersToImport
+  public partial class Filter : MultiEntity, ICopyable<Filter>, IHasFiltersToImport
   {
     [ProtoMember(1)]
     public List<StreetFilterOptions> Streets;

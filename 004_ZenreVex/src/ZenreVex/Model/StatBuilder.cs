@@ -10,7 +10,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Model
 {
-    public class StatBuilder
+    public partial class StatBuilder
     {
         private Filter _filter;
         private Streets _street;
