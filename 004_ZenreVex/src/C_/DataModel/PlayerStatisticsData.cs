@@ -12,7 +12,7 @@ using ProtoBuf.Meta;
 namespace ZenreVex.DataModel
 {
     [ProtoContract]
-    public class PlayerStatisticsData
+    public partial class PlayerStatisticsData
     {
         public GameTypeStatDataCache GameTypeStatDataCache;
         public GameTypeStatDataCache HerosGameTypeStatDataCache;

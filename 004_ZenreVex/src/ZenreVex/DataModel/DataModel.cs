@@ -286,7 +286,7 @@ namespace ZenreVex.DataModel
 
     [ProtoContract]
     [SuppressMessage("ReSharper", "InconsistentNaming")]
-    public class GameTypeStatData
+    public partial class GameTypeStatData
     {
         /// <summary>
         /// Фильтр ИД : Стат дата

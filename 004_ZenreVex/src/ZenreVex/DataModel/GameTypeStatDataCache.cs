@@ -3,7 +3,7 @@ using ZenreVex.Model;
 
 namespace ZenreVex.DataModel
 {
-    public class GameTypeStatDataCache : KeyValueCache<int, GameTypeStatData>
+    public partial class GameTypeStatDataCache : KeyValueCache<int, GameTypeStatData>
     {
         private readonly bool _sumHerosGameTypeData;
         private PlayerStatisticsData _statsData;

@@ -10,7 +10,7 @@ namespace ZenreVex.DataModel
     using ProtoBuf;
 
     [ProtoContract]
-    public class PlayerTournamentSummaries
+    public partial class PlayerTournamentSummaries
     {
         [ProtoMember(01)]
         public Dictionary<long, PlayerTournamentSummary> Summaries;

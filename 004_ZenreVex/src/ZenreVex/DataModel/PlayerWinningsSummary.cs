@@ -60,7 +60,7 @@ namespace ZenreVex.DataModel
     }
 
     [ProtoContract]
-    public class PlayerWinningsSummary
+    public partial class PlayerWinningsSummary
     {
         [ProtoMember(01)]
         public PlayerStatisticsWinData CashWinData { get; set; }
