@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using ZenreVex;
+using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+
+namespace CalsaLia.Tests.Stats
+{
+    [Collection("Settings")] // the players' stats are summed by the game types of the settings
+    public class HandStatsTests
+    {
+        // PlayerA on the button raises, PlayerB in the small blind folds, Hero in the big blind calls; on the flop Hero
+        // checks and calls PlayerA's bet.
+        private const string RaiseHand =
+            "PokerStars Hand #230000000001:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]\n" +
+            "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
+            "Seat 1: PlayerA ($2.00 in chips)\n" +
+            "Seat 2: PlayerB ($2.10 in chips)\n" +
+            "Seat 3: Hero ($1.95 in chips)\n" +
+            "PlayerB: posts small blind $0.01\n" +
+            "Hero: posts big blind $0.02\n" +
+            "*** HOLE CARDS ***\n" +
+            "Dealt to Hero [Ah Kd]\n" +
+            "PlayerA: raises $0.04 to $0.06\n" +
+            "PlayerB: folds\n" +
+            "Hero: calls $0.04\n" +
+            "*** FLOP *** [2c 7s 9h]\n" +
+            "Hero: checks\n" +
+            "PlayerA: bets $0.08\n" +
+            "Hero: calls $0.08\n" +
+            "*** TURN *** [2c 7s 9h] [Kc]\n" +
+            "Hero: checks\n" +
+            "PlayerA: checks\n" +
+            "*** RIVER *** [2c 7s 9h Kc] [3d]\n" +
+            "Hero: bets $0.20\n" +
+            "PlayerA: folds\n" +
+            "Uncalled bet ($0.20) returned to Hero\n" +
+            "Hero collected $0.29 from pot\n" +
+            "*** SUMMARY ***\n" +
+            "Total pot $0.29 | Rake $0\n" +
+            "Board [2c 7s 9h Kc 3d]\n" +
+            "Seat 1: PlayerA (button) folded on the River\n" +
+            "Seat 2: PlayerB (small blind) folded before Flop\n" +
+            "Seat 3: Hero (big blind) collected ($0.29)\n";
+
+        // Everybody folds to Hero in the big blind.
+        private const string WalkHand =
+            "PokerStars Hand #230000000002:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:16:30 CET [2021/11/20 10:16:30 ET]\n" +
+            "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
+            "Seat 1: PlayerA ($2.00 in chips)\n" +
+            "Seat 2: PlayerB ($2.10 in chips)\n" +
+            "Seat 3: Hero ($2.24 in chips)\n" +
+            "PlayerB: posts small blind $0.01\n" +
+            "Hero: posts big blind $0.02\n" +
+            "*** HOLE CARDS ***\n" +
+            "Dealt to Hero [7c 2d]\n" +
+            "PlayerA: folds\n" +
+            "PlayerB: folds\n" +
+            "Uncalled bet ($0.01) returned to Hero\n" +
+            "Hero collected $0.02 from pot\n" +
+            "*** SUMMARY ***\n" +
+            "Total pot $0.02 | Rake $0\n" +
+            "Seat 1: PlayerA (button) folded before Flop (didn't bet)\n" +
+            "Seat 2: PlayerB (small blind) folded before Flop\n" +
+            "Seat 3: Hero (big blind) collected ($0.02)\n";
+
+        public HandStatsTests()
+        {
+            StatsTestData.Init();
+        }
+
+        private static Dictionary<string, HitCaseOpp> Check(Filter filter, Hand hand) =>
+            new HandAnalyzer(hand).CheckFilter(StatsTestData.Proxy(filter));
+
+        // The HUD's numbers: a stat (a filter built by StatBuilder) is checked on each hand as the stats are built at import
+        // (BuildStatsDataHelper over the filters' graph, BuildStatsHelper.UpdateFiltersData into each player's statistics),
+        // then read back by the hand's game type as the HUD's cells read it.
+        [Fact]
+        public void PfrIsCountedOverHandsIntoEachPlayersStatistics()
+        {
+            var pfr = Filter.Create("PFR").PlayerRaises.Compile();
+            pfr.Id = 1001;
+            var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
+            var psds = new Dictionary<string, PlayerStatisticsData>();
+            Hand hand = null;
+
+            foreach (var hh in new[] { RaiseHand, WalkHand })
+            {
+                hand = StatsTestData.Parse(hh);
+                foreach (var playerData in new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
+                {
+                    if (!psds.TryGetValue(playerData.Player.Nickname, out var psd))
+                        psds.Add(playerData.Player.Nickname, psd = new PlayerStatisticsData { Player = playerData.Player });
+                    BuildStatsHelper.UpdateFiltersData(psd, playerData, hand, false);
+                }
+            }
+
+            StatData Stat(string nickname) => psds[nickname].GetStatDataFull(pfr.Id, hand.GameTypeOption.Id);
+            Assert.Equal((1, 2), (Stat("PlayerA").Cases, Stat("PlayerA").Opportunities));
+            Assert.Equal("50", Stat("PlayerA").StatValue.ValueString);
+            Assert.Equal((0, 2), (Stat("PlayerB").Cases, Stat("PlayerB").Opportunities));
+            Assert.Equal((0, 1), (Stat("Hero").Cases, Stat("Hero").Opportunities)); // a walk gives the big blind no chance to raise
+            Assert.Equal(2, psds["Hero"].TotalHandsCount);
+        }
+
+        // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
+        // match a hand that ended before the flop.
+        [Fact]
+        public void FlopCheckCallMatchesTheHandItDescribesAndNotAHandWithoutFlop()
+        {
+            var checkCall = Filter.Create("Flop check call").Flop.PlayerChecks.VillainBets.PlayerCalls.Compile();
+
+            var hits = Check(checkCall, StatsTestData.Parse(RaiseHand));
+            Assert.Equal(new[] { "Hero" }, hits.Keys);
+            Assert.True(hits["Hero"].Case);
+
+            Assert.Null(Check(checkCall, StatsTestData.Parse(WalkHand)));
+        }
+
+        // Rows joined by Or: a hand hits the filter when any row is played.
+        [Fact]
+        public void VpipRowsJoinedByOrHitTheCallerAndTheRaiser()
+        {
+            var vpip = Filter.Create("VPIP").PlayerCalls.Or.PlayerRaises.Compile();
+
+            var hits = Check(vpip, StatsTestData.Parse(RaiseHand));
+            Assert.Equal(new[] { "PlayerA", "Hero" }, hits.Where(x => x.Value.Case).Select(x => x.Key));
+            Assert.False(hits["PlayerB"].Case);
+            Assert.True(hits["PlayerB"].Opp);
+        }
+    }
+}
