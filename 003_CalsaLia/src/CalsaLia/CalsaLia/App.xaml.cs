@@ -135,6 +135,7 @@ namespace CalsaLia
             splashForm.Show();
             Stopwatch stopwatch = Stopwatch.StartNew();
             ModelModule.LoadProtoMetadata();
+            new ConvertFrom2_0Lib.MainConverter().Convert();
             stopwatch.Stop();
             Telemetric.Main.TrackMetric(TeleMetrics.ConvertionFromOldTime, stopwatch.ElapsedMilliseconds, null);
             if (await Loader.LoadAsync(splashScreenViewModel))

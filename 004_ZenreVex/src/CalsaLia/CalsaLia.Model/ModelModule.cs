@@ -109,6 +109,7 @@ namespace ZenreVex.Model
             Workflow.RegisterInstance(tree);
             var repository = RepositoryLoadHelper.LoadRepositoryFromRootFolder(tree);
             Workflow.RegisterInstance(repository);
+            Workflow.RegisterInstance(new Factory<T>(new ObjectCopierProto(), GlobalConfig.AllowCreateBaseEntities));
             Logger.Main.LogMessage($"{repository.ListObjects.Count} {typeof (T).Name} loaded for {stopwatch.Elapsed}");
             stopwatch.Stop();
             Telemetric.Main.TrackMetric($"{typeof (T).Name}s total", repository.ListObjects.Count);

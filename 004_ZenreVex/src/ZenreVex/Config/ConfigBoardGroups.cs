@@ -22,13 +22,13 @@ namespace ZenreVex.Config
 		public static ConfigBoardGroups I => instance ?? (instance = new ConfigBoardGroups().Load());
 
 		[ProtoMember(1)]
-		public List<int> FlopGroups;
+		public List<int> FlopGroups = new List<int>();
 
 		[ProtoMember(2)]
-		public List<int> TurnGroups;
+		public List<int> TurnGroups = new List<int>();
 
 		[ProtoMember(3)]
-		public List<int> RiverGroups;
+		public List<int> RiverGroups = new List<int>();
 
 		public IEnumerable<int> GetAllBoardGroupsIds()
 		{

@@ -17,7 +17,7 @@ namespace ZenreVex
     {
         public static string NewestVersion;
 
-        public static string VersionString => FileVersionInfo.GetVersionInfo(Environment.CurrentDirectory + "\\hand2note.exe").ProductVersion;
+        public static string VersionString => FileVersionInfo.GetVersionInfo(Environment.CurrentDirectory + "\\CalsaLia.exe").ProductVersion;
 
         public static bool IsUpToDate => NewestVersion == null || VersionString == NewestVersion;
 

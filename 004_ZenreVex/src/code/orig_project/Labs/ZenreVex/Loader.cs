@@ -63,6 +63,7 @@ namespace ZenreVex
 
             observer.OnStatusChanged(@"Loading application...");
             await Task.Factory.StartNew(() => new ZenreVexModule().Initialize(null));
+            UpdateFirstRunner.Run(new Update3_2_1_177());
 
             ZenreVexModule.OverrideMetadata();
             observer.OnConnectionLost();

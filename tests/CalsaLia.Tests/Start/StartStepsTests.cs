@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Common;
+using ConvertFrom2_0Lib;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Config;
+
+namespace CalsaLia.Tests.Start
+{
+    [Collection("Settings")] // sets the settings directory and the current directory, where the 2.0 files are looked for
+    public class StartStepsTests : IDisposable
+    {
+        // Config\boardGroups.cg as version 2.0 wrote it (XML)
+        private const string OldBoardGroups =
+            "<?xml version=\"1.0\"?>\n" +
+            "<ConfigBoardGroups xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">\n" +
+            "  <FlopGroups><int>11</int><int>12</int></FlopGroups>\n" +
+            "  <TurnGroups><int>21</int></TurnGroups>\n" +
+            "  <RiverGroups />\n" +
+            "</ConfigBoardGroups>\n";
+
+        private readonly string previousSettingsDirectory = SingleFileObject.Directory;
+        private readonly string previousCurrentDirectory = Environment.CurrentDirectory;
+        private readonly string directory = Path.Combine(Path.GetTempPath(), "calsalia-start-" + Guid.NewGuid().ToString("N"));
+
+        public StartStepsTests()
+        {
+            Directory.CreateDirectory(directory);
+            SingleFileObject.Directory = Path.Combine(directory, "Settings");
+            Environment.CurrentDirectory = directory;
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = previousCurrentDirectory;
+            SingleFileObject.Directory = previousSettingsDirectory;
+            if (Directory.Exists(directory)) Directory.Delete(directory, true);
+        }
+
+        [Fact]
+        public void TheStartConvertsTheSettingsOfVersion2()
+        {
+            // the converter names the file by a Windows path under the current directory
+            var oldFile = Environment.CurrentDirectory + @"\Config\boardGroups.cg";
+            File.WriteAllText(oldFile, OldBoardGroups);
+
+            new MainConverter().Convert();
+
+            var saved = new ConfigBoardGroups().Load();
+            Assert.Equal(new[] { 11, 12 }, saved.FlopGroups);
+            Assert.Equal(new[] { 21 }, saved.TurnGroups);
+            Assert.Empty(saved.RiverGroups);
+            Assert.False(File.Exists(oldFile));
+        }
+
+        [Fact]
+        public void AnUpdateStepRunsOnTheFirstStartOfItsVersionOnly()
+        {
+            var step = new CountingStep();
+
+            UpdateFirstRunner.Run(step);
+            UpdateFirstRunner.Run(step);
+            Assert.Equal(1, step.Runs);
+
+            // the next start reads what was saved
+            Assert.False(new ConfigUpdates().Load().IsRunned(step.Version));
+            Assert.True(new ConfigUpdates().Load().IsRunned("9.9.9"));
+        }
+
+        private class CountingStep : IUpdateStartupHandler
+        {
+            public int Runs;
+
+            public string Version => "3.1.17";
+
+            public void OnUpdatedFirstRun() => Runs++;
+        }
+    }
+}
