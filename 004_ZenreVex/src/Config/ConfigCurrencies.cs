@@ -10,7 +10,7 @@ using ProtoBuf;
 namespace ZenreVex.Config
 {
     [ProtoContract]
-    public class ConfigCurrencies : SingleFileObject<ConfigCurrencies>
+    public class ConfigCurrencies : SingleFileObject<ConfigCurrencies>, IHasDefault<ConfigCurrencies>
     {
         private static ConfigCurrencies instance;
 
@@ -40,6 +40,13 @@ namespace ZenreVex.Config
         public double YuanToUSDRatio { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         public static AmountUnits MainUnits;
+
+        /// <summary>Nothing saved yet: amounts in dollars, the others converted to dollars at these rates (dollars for one
+        /// euro, pound, yuan), which the user sets in the currencies' settings.</summary>
+        public ConfigCurrencies Default()
+        {
+            return new ConfigCurrencies { MainCurrency = Currencies.Dollar, EuroToUsdRatio = 1.1, PountToUsdRatio = 1.3, YuanToUSDRatio = 0.14 };
+        }
     }
 
     [Serializable]

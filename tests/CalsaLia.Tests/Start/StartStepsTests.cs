@@ -5,7 +5,9 @@ using Common;
 using ConvertFrom2_0Lib;
 using Xunit;
 using ZenreVex;
+using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Start
 {
@@ -67,6 +69,15 @@ namespace CalsaLia.Tests.Start
             // the next start reads what was saved
             Assert.False(new ConfigUpdates().Load().IsRunned(step.Version));
             Assert.True(new ConfigUpdates().Load().IsRunned("9.9.9"));
+        }
+
+        [Fact]
+        public void WithNoCurrencySettingsSavedAmountsAreInDollarsAndOtherCurrenciesConvert()
+        {
+            Assert.Equal(ZenreVex.DataView.AmountUnits.USD, ConfigCurrencies.MainUnits);
+            Assert.Equal(10.0, 10.0.ToDollar(Currencies.Dollar));
+            Assert.Equal(10.0, 10.0.ToDollar(Currencies.Euro).DollarTo(Currencies.Euro), 6);
+            Assert.True(10.0.ToDollar(Currencies.Euro) > 0);
         }
 
         private class CountingStep : IUpdateStartupHandler
