@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Common;
 using ConvertFrom2_0Lib;
 using Xunit;
@@ -78,6 +79,21 @@ namespace CalsaLia.Tests.Start
             Assert.Equal(10.0, 10.0.ToDollar(Currencies.Dollar));
             Assert.Equal(10.0, 10.0.ToDollar(Currencies.Euro).DollarTo(Currencies.Euro), 6);
             Assert.True(10.0.ToDollar(Currencies.Euro) > 0);
+        }
+
+        [Fact]
+        public void ThePlayerDialogKeepsTheLastPlayersChosenNewestFirst()
+        {
+            var config = new ConfigPlayerDialog().Load();
+
+            for (int i = 0; i < ConfigPlayerDialog.MaxPlayersToKeep + 2; i++)
+                Assert.True(config.OnPlayerSelected(new NicknameRoom("Player" + i, Rooms.PokerStars)));
+            Assert.False(config.OnPlayerSelected(new NicknameRoom("Player11", Rooms.PokerStars)));
+            Assert.True(config.OnPlayerSelected(new NicknameRoom("Player5", Rooms.PokerStars)));
+
+            Assert.Equal(ConfigPlayerDialog.MaxPlayersToKeep, config.LastSelectedPlayers.Count);
+            Assert.Equal(new[] { "Player5", "Player11", "Player10", "Player9" }, config.LastSelectedPlayers.Take(4).Select(x => x.Nickname));
+            Assert.DoesNotContain(config.LastSelectedPlayers, x => x.Nickname == "Player1");
         }
 
         private class CountingStep : IUpdateStartupHandler

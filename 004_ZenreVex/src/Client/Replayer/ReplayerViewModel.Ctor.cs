@@ -23,6 +23,8 @@ namespace ZenreVex.Replayer
 			SwitchProfileCommand = new RelayCommand<ReplayerProfile>(SwitchProfile, CanSwitchProfile);
 
 			HandList = new ReplayerHandListViewModel(Workflow.Get<IMarkedHandsProvider>(), SetCurrentHand);
+			if (ShowHandList && Hands != null)
+				HandList.Hands = new ReplayerHandsCollection(Hands);
 			Navigation = ShowHandList ? new ReplayerNavigationViewModel(HandList, HandList) : new ReplayerNavigationViewModel(null, null);
 
 			CurrentReplayerProfile = ConfigReplayer.I.GetReplayerProfile(props.CurrentHand.Hand.Room);

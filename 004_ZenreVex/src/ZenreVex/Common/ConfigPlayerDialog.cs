@@ -17,13 +17,13 @@ namespace ZenreVex.Common
         public static ConfigPlayerDialog I => instance ?? (instance = new ConfigPlayerDialog().Load());
 
         [ProtoMember(1)]
-        public List<NicknameRoom> LastSelectedPlayers;
+        public List<NicknameRoom> LastSelectedPlayers = new List<NicknameRoom>();
 
         public IEnumerable<PlayerAlias> LastSelectedAliases =>
             LastSelectedAliasIds.Select(id => MultyEntityExtensions.GetEntity<PlayerAlias>(id)).NotNull();
 
         [ProtoMember(2)]
-        public List<int> LastSelectedAliasIds;
+        public List<int> LastSelectedAliasIds = new List<int>();
 
         public const int MaxAliasesToKeep = 5;
         public const int MaxPlayersToKeep = 10;

@@ -17,7 +17,7 @@ namespace ZenreVex.Common
 	using System.Windows.Threading;
 	using Common.SearchDialog;
 
-	public class PlayerDialogViewModel : ObservableObject, IPlayersProvider
+	public partial class PlayerDialogViewModel : ObservableObject, IPlayersProvider
 	{
 		private readonly IPlayerDialogObserver _playerDialogObserver;
 

@@ -9,7 +9,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.MarkedHands
 {
-    public class MarkedHandsWindowViewModel : ObservableObject
+    public partial class MarkedHandsWindowViewModel : ObservableObject
     {
         private readonly IMarkedHandsProvider markedHandsProvider;
         private readonly List<Hand> tmpMarkedHands;

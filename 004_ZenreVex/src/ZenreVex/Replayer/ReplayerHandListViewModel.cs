@@ -132,6 +132,20 @@ namespace ZenreVex.Replayer
 		{
 			this.markedHandsProvider = markedHandsProvider;
 			SelectedHandChanged += selectedHandChanged;
+			fullHandList = new List<HandIdViewProps>();
+			Hands = new ReplayerHandsCollection(new List<HandIdViewProps>());
+			RemoveSelectedHandCommand = new RelayCommand(RemoveSelectedHandExecute, CanSelectedHandNavigationNext);
+			MarkSelectedHandCommand = new RelayCommand(MarkSelectedHandExecute, CanSelectedHandBeMarked);
+			UnmarkSelectedHandCommand = new RelayCommand(UnmarkSelectedHandExecute, CanSelectedHandBeUnmarked);
+			ExportAllHandsCommand = new RelayCommand(ExportAllHandsExecute, CanHandsBeExported);
+			NextHandCommand = new RelayCommand(OnNextHand, CanSelectNextHand);
+			PreviousHandCommand = new RelayCommand(OnPreviousHand, CanSelectPreviousHand);
+			ShowSelectedHandHistoryCommand = new RelayCommand(ShowSelectedHandHistoryExecute, CanSelectedHandHistoryBeShown);
+			FilterHandsByCurrentTableCommand = new RelayCommand(FilterHandsByCurrentTableExecute, CanSelectedHandHistoryBeShown);
+			ClearFilterCommand = new RelayCommand(ClearFilterExecute, IsFilterActive);
+			HandDetailsCommand = new RelayCommand(HandDetailsExecute, CanSelectedHandDetailsBeShown);
+			Workflow.EventAggregator.GetEvent<MarkedHands.HandMarked>().Subscribe(markMatchingHand);
+			Workflow.EventAggregator.GetEvent<MarkedHands.HandUnmarked>().Subscribe(unmarkMatchingHand);
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ using ZenreVex.Import;
 
 namespace ZenreVex.Config
 {
-    public class ConfigDatabaseViewModel : ObservableObject
+    public partial class ConfigDatabaseViewModel : ObservableObject
     {
         private string databaseName;
 
