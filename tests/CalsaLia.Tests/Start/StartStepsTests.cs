@@ -96,6 +96,20 @@ namespace CalsaLia.Tests.Start
             Assert.DoesNotContain(config.LastSelectedPlayers, x => x.Nickname == "Player1");
         }
 
+        [Fact]
+        public void AReportsDateRangeIsAllTimeUntilOneIsAppliedAndTheAppliedOneIsKept()
+        {
+            var config = new ConfigReports().Load();
+            Assert.True(config.GetDateRange(ZenreVex.DataView.ReportTypes.Positions, false).AllTime);
+
+            config.SetDateRange(ZenreVex.DataView.ReportTypes.Positions, new ZenreVex.DataView.ReportDateRange { IsLastDaysSelected = true, LastDaysCount = 30 }, false);
+            config.Save();
+
+            var saved = new ConfigReports().Load();
+            Assert.Equal(30, saved.GetDateRange(ZenreVex.DataView.ReportTypes.Positions, false).LastDaysCount);
+            Assert.True(saved.GetDateRange(ZenreVex.DataView.ReportTypes.Positions, true).AllTime);
+        }
+
         private class CountingStep : IUpdateStartupHandler
         {
             public int Runs;

@@ -12,7 +12,7 @@ namespace ZenreVex.Config
 	[ProtoContract]
 	[ViewModel(typeof(ConfigHandViewViewModel))]
 	[Config]
-	public class ConfigHandView : SingleFileObject<ConfigHandView>
+	public partial class ConfigHandView : SingleFileObject<ConfigHandView>
 	{
 		private static ConfigHandView instance;
 

@@ -38,10 +38,10 @@ namespace ZenreVex.Config
 		public const int DefaultReplayerWidth = 700;
 
 		[ProtoMember(5)]
-		public int AutoPlayActionIntervalMs;
+		public int AutoPlayActionIntervalMs = 1000;
 
 		[ProtoMember(6), AutoView(IsIngored = true)]
-		public SerializableDictionary<Rooms, string> ReplayersForRooms;
+		public SerializableDictionary<Rooms, string> ReplayersForRooms = new SerializableDictionary<Rooms, string>();
 
 		[ProtoMember(7, IsRequired = true)]
 		public bool ShowHerosCards;

@@ -20,9 +20,9 @@ namespace ZenreVex.Config
         [ProtoMember(1, IsRequired = true)]
         public bool IsCashReportsSelected;
         [ProtoMember(2)]
-        public Dictionary<ReportTypes, ReportFiltersStateInfo> CashReportFilters;
+        public Dictionary<ReportTypes, ReportFiltersStateInfo> CashReportFilters = new Dictionary<ReportTypes, ReportFiltersStateInfo>();
         [ProtoMember(3)]
-        public Dictionary<ReportTypes, ReportFiltersStateInfo> TournamentsReportFilters;
+        public Dictionary<ReportTypes, ReportFiltersStateInfo> TournamentsReportFilters = new Dictionary<ReportTypes, ReportFiltersStateInfo>();
         [ProtoMember(4)]
         public int LastSelectedAliasId;
         [ProtoMember(5)]
@@ -30,10 +30,10 @@ namespace ZenreVex.Config
 
         //date ranges
         [ProtoMember(6)]
-        public Dictionary<ReportTypes, ReportDateRange> CashReportDateRanges;
+        public Dictionary<ReportTypes, ReportDateRange> CashReportDateRanges = new Dictionary<ReportTypes, ReportDateRange>();
 
         [ProtoMember(7)]
-        public Dictionary<ReportTypes, ReportDateRange> TournamentsReportDateRanges;
+        public Dictionary<ReportTypes, ReportDateRange> TournamentsReportDateRanges = new Dictionary<ReportTypes, ReportDateRange>();
 
         [ProtoMember(8)]
         public int MaxLastFiltersCount;
