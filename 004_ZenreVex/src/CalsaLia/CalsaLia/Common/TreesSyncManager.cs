@@ -9,7 +9,7 @@ namespace ZenreVex.Common
     /// <summary>
     /// Синхронизирует объекты вида MultiEntityTreeItem  в разных деревьях(старые/новые колоды/плеерные ренджи)
     /// </summary>
-    public class TreesSyncManager<T> : ITreeObserver where T : MultiEntity
+    public partial class TreesSyncManager<T> : ITreeObserver where T : MultiEntity
     {
         public List<MultiEntityRootFolder<T>> Trees;
 

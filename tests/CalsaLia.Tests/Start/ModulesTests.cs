@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using Common;
+using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Model;
+
+namespace CalsaLia.Tests.Start
+{
+    public class ModulesTests
+    {
+        // ModelModule.LoadMultiEntitiesTree's tree of expression stats and its sync manager, which the Factory<T> it
+        // registers tells of each entity created (saving the entity and the tree's own load need WPF types under Mono)
+        [Fact]
+        public void AnEntityCreatedOrClonedIsAddedToItsTreeAndRemovedWhenDeleted()
+        {
+            var syncManager = new TreesSyncManager<ExpressionStat>();
+            var tree = new MultiEntityRootFolder<ExpressionStat>(PathsProvider.GetRelativeDir<ExpressionStat>(), new ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager(),
+                new TreeItemObserverProxy(syncManager, new TreesFilesSyncManager<ExpressionStat>()));
+            syncManager.Add(tree);
+            var created = new ExpressionStat { Id = 1, Name = "VPIP-PFR gap" };
+            var clone = new ExpressionStat { Id = 2, Name = "VPIP-PFR gap (2)" };
+
+            Workflow.EventAggregator.GetEvent<MultiEntityCreated<ExpressionStat>>().Publish(created);
+            Workflow.EventAggregator.GetEvent<MultiEntityCloned<ExpressionStat>>().Publish(new MultiEntityClonedEventArgs<ExpressionStat>(created, clone));
+            Assert.Equal(new[] { created, clone }, tree.GetAllChildren().OfType<MultiEntityTreeItem<ExpressionStat>>().Select(x => x.Entity).OrderBy(x => x.Id));
+
+            Workflow.EventAggregator.GetEvent<MultiEntityDeleted<ExpressionStat>>().Publish(created);
+            Assert.Equal(new[] { clone }, tree.GetAllChildren().OfType<MultiEntityTreeItem<ExpressionStat>>().Select(x => x.Entity));
+            tree.OnParentWindowClosing();
+            Assert.Empty(syncManager.Trees);
+        }
+    }
+}
