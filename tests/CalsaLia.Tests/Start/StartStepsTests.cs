@@ -110,6 +110,20 @@ namespace CalsaLia.Tests.Start
             Assert.True(saved.GetDateRange(ZenreVex.DataView.ReportTypes.Positions, true).AllTime);
         }
 
+        [Fact]
+        public void TheHeroOfARoomIsKeptOnceLearned()
+        {
+            var config = new ConfigHeronames().Load();
+            Assert.Null(config.GetHeroname(Rooms.PokerStars));
+
+            config.SetHeroname(Rooms.PokerStars, "Hero");
+            config.Save();
+
+            var saved = new ConfigHeronames().Load();
+            Assert.Equal("Hero", saved.GetHeroname(Rooms.PokerStars));
+            Assert.Null(saved.GetHeroname(Rooms.PartyPoker));
+        }
+
         private class CountingStep : IUpdateStartupHandler
         {
             public int Runs;

@@ -10,7 +10,7 @@ namespace ZenreVex.Config
     [AutoView]
     [ProtoContract]
     [ViewModel(typeof(ConfigDataViewGeneralViewModel))]
-    public class ConfigDataViewGeneral : SingleFileObject<ConfigDataViewGeneral>
+    public class ConfigDataViewGeneral : SingleFileObject<ConfigDataViewGeneral>, IHasDefault<ConfigDataViewGeneral>
     {
         public static ConfigDataViewGeneral I => Instance ?? (Instance = new ConfigDataViewGeneral().Load());
         private static ConfigDataViewGeneral Instance;
@@ -42,5 +42,12 @@ namespace ZenreVex.Config
 
         [ProtoMember(9, IsRequired = true)]
         public int MaxOppsToEnableStatOpacity;
+
+        /// <summary>Nothing saved yet: the opportunities' text small and grey, badges of 16, a stat without data ("--")
+        /// half seen; the text of a stat needs a font size above zero. The values are assumed.</summary>
+        public ConfigDataViewGeneral Default()
+        {
+            return new ConfigDataViewGeneral { OppsFontSize = 9, OppsForegroundBrush = "#FF9E9E9E", BadgesSize = 16, StatOpacityInCaseOfSmallSample = 0.5 };
+        }
     }
 }
