@@ -30,5 +30,22 @@ namespace CalsaLia.Tests.Start
             tree.OnParentWindowClosing();
             Assert.Empty(syncManager.Trees);
         }
+
+        // the services that the modules' users take from Workflow.Get (DatabaseModule, HudModule and the WPF ones aside)
+        [Fact]
+        public void TheModulesRegisterTheServicesTheirUsersGet()
+        {
+            new ZenreVex.DataView.DataViewModule().Initialize();
+            new ZenreVex.RangeResearch.RangeResearchModule().Init();
+            new ZenreVex.Import.ImportModule().Initialize();
+
+            Assert.NotNull(Workflow.Get<ZenreVex.DataView.IUncheckedHandsService>());
+            Assert.NotNull(Workflow.Get<ZenreVex.DataView.Reports.ReportFilterFileInfoRepository>());
+            Assert.NotNull(Workflow.Get<ZenreVex.RangeResearch.IRangeResearchDbService>());
+            Assert.NotNull(Workflow.Get<ZenreVex.Import.ILastHandsProvider>());
+            Assert.NotNull(Workflow.Get<ZenreVex.Import.IHandsOnTableProvider>());
+            Assert.NotNull(Workflow.Get<ZenreVex.Import.IUnbuiltHandsProvider>());
+            Assert.False(Workflow.GetOrThrow<ZenreVex.Import.ImportStateProvider>().IsManualImportRunning);
+        }
     }
 }
