@@ -26,6 +26,7 @@ namespace CalsaLia.Tests.Start
 
         private readonly string previousSettingsDirectory = SingleFileObject.Directory;
         private readonly string previousCurrentDirectory = Environment.CurrentDirectory;
+        private readonly string previousRoot = Directories.Root;
         private readonly string directory = Path.Combine(Path.GetTempPath(), "calsalia-start-" + Guid.NewGuid().ToString("N"));
 
         public StartStepsTests()
@@ -33,11 +34,13 @@ namespace CalsaLia.Tests.Start
             Directory.CreateDirectory(directory);
             SingleFileObject.Directory = Path.Combine(directory, "Settings");
             Environment.CurrentDirectory = directory;
+            Directories.Root = Path.Combine(directory, "Root"); // where the converter writes the players' colour markers
         }
 
         public void Dispose()
         {
             Environment.CurrentDirectory = previousCurrentDirectory;
+            Directories.Root = previousRoot;
             SingleFileObject.Directory = previousSettingsDirectory;
             if (Directory.Exists(directory)) Directory.Delete(directory, true);
         }
