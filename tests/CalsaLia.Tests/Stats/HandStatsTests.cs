@@ -3,6 +3,7 @@ using System.Linq;
 using Xunit;
 using ZenreVex;
 using ZenreVex.DataModel;
+using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -75,35 +76,31 @@ namespace CalsaLia.Tests.Stats
         private static Dictionary<string, HitCaseOpp> Check(Filter filter, Hand hand) =>
             new HandAnalyzer(hand).CheckFilter(StatsTestData.Proxy(filter));
 
-        // The HUD's numbers: a stat (a filter built by StatBuilder) is checked on each hand as the stats are built at import
-        // (BuildStatsDataHelper over the filters' graph, BuildStatsHelper.UpdateFiltersData into each player's statistics),
-        // then read back by the hand's game type as the HUD's cells read it.
+        // The HUD's numbers: a stat (a filter built by StatBuilder) is checked on each hand as the stats are built
+        // (BuildStatsDataHelper over the filters' graph), counted into the statistics of the players at the table
+        // (TablePsdCacheData, the HUD's table stats) and read back by the hand's game type as the HUD's cells read it.
         [Fact]
         public void PfrIsCountedOverHandsIntoEachPlayersStatistics()
         {
             var pfr = Filter.Create("PFR").PlayerRaises.Compile();
             pfr.Id = 1001;
             var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
-            var psds = new Dictionary<string, PlayerStatisticsData>();
+            var table = new TablePsdCacheData(new TablePsdCacheId());
             Hand hand = null;
 
             foreach (var hh in new[] { RaiseHand, WalkHand })
             {
                 hand = StatsTestData.Parse(hh);
                 foreach (var playerData in new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
-                {
-                    if (!psds.TryGetValue(playerData.Player.Nickname, out var psd))
-                        psds.Add(playerData.Player.Nickname, psd = new PlayerStatisticsData { Player = playerData.Player });
-                    BuildStatsHelper.UpdateFiltersData(psd, playerData, hand, false);
-                }
+                    table.UpdateData(playerData.Player.Nickname, playerData, hand);
             }
 
-            StatData Stat(string nickname) => psds[nickname].GetStatDataFull(pfr.Id, hand.GameTypeOption.Id);
+            StatData Stat(string nickname) => table.FindData(nickname).GetStatDataFull(pfr.Id, hand.GameTypeOption.Id);
             Assert.Equal((1, 2), (Stat("PlayerA").Cases, Stat("PlayerA").Opportunities));
             Assert.Equal("50", Stat("PlayerA").StatValue.ValueString);
             Assert.Equal((0, 2), (Stat("PlayerB").Cases, Stat("PlayerB").Opportunities));
             Assert.Equal((0, 1), (Stat("Hero").Cases, Stat("Hero").Opportunities)); // a walk gives the big blind no chance to raise
-            Assert.Equal(2, psds["Hero"].TotalHandsCount);
+            Assert.Equal(2, table.FindData("Hero").TotalHandsCount);
         }
 
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not

@@ -5,7 +5,7 @@ using ProtoBuf;
 namespace ZenreVex.DataModel
 {
 	[ProtoContract]
-	public class PlayerReportData
+	public partial class PlayerReportData
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PlayerReportData Add(PlayerReportData reportData)

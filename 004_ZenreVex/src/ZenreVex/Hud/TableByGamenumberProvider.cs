@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Hud;
 
-public class TableByGamenumberProvider
+public partial class TableByGamenumberProvider
 {
 	private readonly Dictionary<nint, HashSet<long>> hwndByGameNumber = new Dictionary<nint, HashSet<long>>();
 
