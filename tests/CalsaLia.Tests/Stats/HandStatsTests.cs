@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common;
 using System.Linq;
 using Xunit;
 using ZenreVex;
@@ -76,31 +77,52 @@ namespace CalsaLia.Tests.Stats
         private static Dictionary<string, HitCaseOpp> Check(Filter filter, Hand hand) =>
             new HandAnalyzer(hand).CheckFilter(StatsTestData.Proxy(filter));
 
-        // The HUD's numbers: a stat (a filter built by StatBuilder) is checked on each hand as the stats are built
-        // (BuildStatsDataHelper over the filters' graph), counted into the statistics of the players at the table
-        // (TablePsdCacheData, the HUD's table stats) and read back by the hand's game type as the HUD's cells read it.
-        [Fact]
-        public void PfrIsCountedOverHandsIntoEachPlayersStatistics()
+        // The statistics of the players at the table (TablePsdCacheData, the HUD's table stats) after the hands, each
+        // hand checked by the filters as the stats are built (BuildStatsDataHelper over the filters' graph).
+        private static TablePsdCacheData TableStats(IEnumerable<Filter> filters, out int gameTypeId, params string[] hhs)
         {
-            var pfr = Filter.Create("PFR").PlayerRaises.Compile();
-            pfr.Id = 1001;
-            var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
+            var graph = new FiltersGraph { RootNodes = filters.Select(f => new FiltersGraphNode(f, null, StatsTestData.Proxy(f))).ToList() };
             var table = new TablePsdCacheData(new TablePsdCacheId());
-            Hand hand = null;
-
-            foreach (var hh in new[] { RaiseHand, WalkHand })
+            gameTypeId = 0;
+            foreach (var hh in hhs)
             {
-                hand = StatsTestData.Parse(hh);
+                var hand = StatsTestData.Parse(hh);
+                gameTypeId = hand.GameTypeOption.Id;
                 foreach (var playerData in new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
                     table.UpdateData(playerData.Player.Nickname, playerData, hand);
             }
+            return table;
+        }
 
-            StatData Stat(string nickname) => table.FindData(nickname).GetStatDataFull(pfr.Id, hand.GameTypeOption.Id);
+        private static Filter Pfr() => Filter.Create("PFR").PlayerRaises.Compile().Do(x => x.Id = 1001);
+        private static Filter Vpip() => Filter.Create("VPIP").PlayerCalls.Or.PlayerRaises.Compile().Do(x => x.Id = 1002);
+
+        // The HUD's numbers: a stat (a filter built by StatBuilder) counted over the hands and read back by the hands'
+        // game type as the HUD's cells read it.
+        [Fact]
+        public void PfrIsCountedOverHandsIntoEachPlayersStatistics()
+        {
+            var table = TableStats(new[] { Pfr() }, out var gameTypeId, RaiseHand, WalkHand);
+
+            StatData Stat(string nickname) => table.FindData(nickname).GetStatDataFull(1001, gameTypeId);
             Assert.Equal((1, 2), (Stat("PlayerA").Cases, Stat("PlayerA").Opportunities));
             Assert.Equal("50", Stat("PlayerA").StatValue.ValueString);
             Assert.Equal((0, 2), (Stat("PlayerB").Cases, Stat("PlayerB").Opportunities));
             Assert.Equal((0, 1), (Stat("Hero").Cases, Stat("Hero").Opportunities)); // a walk gives the big blind no chance to raise
             Assert.Equal(2, table.FindData("Hero").TotalHandsCount);
+        }
+
+        // An expression stat (NCalc over the filters' stats) as the HUD's expression cell evaluates it on the player's
+        // game type data: the gap between VPIP and PFR.
+        [Fact]
+        public void ExpressionStatIsEvaluatedOverThePlayersStats()
+        {
+            var table = TableStats(new[] { Pfr(), Vpip() }, out var gameTypeId, RaiseHand, WalkHand);
+            var gap = new StatisticalExpression("value(1002) - value(1001)", 1002, 1001);
+
+            Assert.Equal(100.0, ExpressionHelper.TryEvaluate(gap, table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
+            Assert.Equal(0.0, ExpressionHelper.TryEvaluate(gap, table.FindData("PlayerA").GetGameTypeDataFull(gameTypeId)));
+            Assert.Null(ExpressionHelper.TryEvaluate(new StatisticalExpression("value(1002) -"), table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
         }
 
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
@@ -121,7 +143,7 @@ namespace CalsaLia.Tests.Stats
         [Fact]
         public void VpipRowsJoinedByOrHitTheCallerAndTheRaiser()
         {
-            var vpip = Filter.Create("VPIP").PlayerCalls.Or.PlayerRaises.Compile();
+            var vpip = Vpip();
 
             var hits = Check(vpip, StatsTestData.Parse(RaiseHand));
             Assert.Equal(new[] { "PlayerA", "Hero" }, hits.Where(x => x.Value.Case).Select(x => x.Key));
