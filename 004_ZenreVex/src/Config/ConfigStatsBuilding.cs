@@ -24,7 +24,7 @@ namespace ZenreVex.Config
         public bool AutoHeroIsFishOr1RegLeft;
 
         [ProtoMember(2, IsRequired = true)]
-        public int MaxBreakDuringSessionMin;
+        public int MaxBreakDuringSessionMin = 30; // assumed: a break of more than half an hour ends a session
 
         [ProtoMember(3)]
         public bool ExcludePlayMoneyHandsFromStats;

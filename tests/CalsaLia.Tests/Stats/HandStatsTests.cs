@@ -16,7 +16,7 @@ namespace CalsaLia.Tests.Stats
     {
         // PlayerA on the button raises, PlayerB in the small blind folds, Hero in the big blind calls; on the flop Hero
         // checks and calls PlayerA's bet.
-        private const string RaiseHand =
+        internal const string RaiseHand =
             "PokerStars Hand #230000000001:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]\n" +
             "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
             "Seat 1: PlayerA ($2.00 in chips)\n" +
@@ -49,7 +49,7 @@ namespace CalsaLia.Tests.Stats
             "Seat 3: Hero (big blind) collected ($0.29)\n";
 
         // Everybody folds to Hero in the big blind.
-        private const string WalkHand =
+        internal const string WalkHand =
             "PokerStars Hand #230000000002:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:16:30 CET [2021/11/20 10:16:30 ET]\n" +
             "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
             "Seat 1: PlayerA ($2.00 in chips)\n" +

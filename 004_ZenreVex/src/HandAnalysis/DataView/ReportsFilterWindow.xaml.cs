@@ -8,7 +8,7 @@ using ZenreVex.Common;
 namespace ZenreVex.DataView
 {
 	[ProtoContract]
-	public class ReportFilter : IEquatable<ReportFilter>
+	public partial class ReportFilter : IEquatable<ReportFilter>
 	{
 		[ProtoMember(1)]
 		public ReportHandDataFilter ReportHandDataFilter;

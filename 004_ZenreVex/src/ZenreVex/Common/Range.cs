@@ -15,10 +15,10 @@ namespace ZenreVex.Common
         /// </summary>
         public const double Deviation = 0.000001;
 
-        [ProtoMember(1)]
+        [ProtoMember(1, IsRequired = true)]
         public double Left;
 
-        [ProtoMember(2)]
+        [ProtoMember(2, IsRequired = true)]
         public double Right;
 
         public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);

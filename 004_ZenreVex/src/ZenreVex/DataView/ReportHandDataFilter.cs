@@ -9,7 +9,7 @@ using ProtoBuf;
 namespace ZenreVex.DataView
 {
     [ProtoContract]
-    public class ReportHandDataFilter : IEquatable<ReportHandDataFilter>
+    public partial class ReportHandDataFilter : IEquatable<ReportHandDataFilter>
     {
         [ProtoMember(1)]
         public Rooms? Room;

@@ -6,7 +6,7 @@ using ProtoBuf;
 namespace ZenreVex.DataView
 {
     [ProtoContract]
-    public class TournamentInfoFilter : IEquatable<TournamentInfoFilter>
+    public partial class TournamentInfoFilter : IEquatable<TournamentInfoFilter>
     {
         [ProtoMember(1)]
         public Range BuyIn;

@@ -1,0 +1,67 @@
+using System.Linq;
+using Xunit;
+using ZenreVex.DataModel;
+using ZenreVex.DataView;
+using ZenreVex.Hud;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests.Stats
+{
+    [Collection("Settings")]
+    public class ReportDataTests
+    {
+        public ReportDataTests()
+        {
+            StatsTestData.Init();
+        }
+
+        // The report data of a player kept with the players' stats (each hand's ReportHandData), read by the reports as
+        // WinningsReportViewModel.GetRows does: a filter that hits all hands is not applied, another one through
+        // ReportFilterHelper; the hands kept are grouped by the report's policy (positions).
+        private static PlayerReportData PlayerAReportData()
+        {
+            var pfr = Filter.Create("PFR").PlayerRaises.Compile();
+            pfr.Id = 1001;
+            var graph = new ZenreVex.Import.FiltersGraph { RootNodes = new System.Collections.Generic.List<ZenreVex.Import.FiltersGraphNode> { new ZenreVex.Import.FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
+            var table = new TablePsdCacheData(new TablePsdCacheId());
+            foreach (var hh in new[] { HandStatsTests.RaiseHand, HandStatsTests.WalkHand })
+            {
+                var hand = StatsTestData.Parse(hh);
+                foreach (var playerData in new ZenreVex.Import.BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
+                    table.UpdateData(playerData.Player.Nickname, playerData, hand);
+            }
+            return table.FindData("PlayerA").ReportData;
+        }
+
+        [Fact]
+        public void ReportFilterKeepsTheHandsItDescribesAndTheRowsFollowThePositions()
+        {
+            var data = PlayerAReportData().CashDatas.ToList();
+            Assert.Equal(2, data.Count);
+            Assert.True(new ReportFilter().HitsAllHands());
+
+            var toRiver = new ReportFilter();
+            toRiver.ReportHandDataFilter.ActionFilter.LastStreet = Streets.River;
+            Assert.False(toRiver.HitsAllHands());
+            var helper = new ReportFilterHelper(toRiver, false, null);
+            var kept = data.Where(helper.ProcessReportHandData).ToList();
+
+            Assert.Equal(new[] { data.Min(x => x.Date) }, kept.Select(x => x.Date)); // the raise went to the river, the walk did not
+            Assert.Equal(new object[] { Positions.BTN }, kept.Select(new PositionsReportPolicy().GetGroup).Distinct());
+        }
+
+        // The length of the current session (the settings' longest break in a session, half an hour): the first hand starts
+        // a session, the next one a minute later is one minute in.
+        [Fact]
+        public void SessionLengthFilterCountsFromTheSessionsFirstHand()
+        {
+            var data = PlayerAReportData().CashDatas.OrderBy(x => x.Date).ToList();
+            var firstHalfMinute = new ReportFilter();
+            firstHalfMinute.ReportHandDataFilter.CurrentSessionLengthMinutes = new ZenreVex.Common.Range(0, 0.5);
+
+            var helper = new ReportFilterHelper(firstHalfMinute, false, null);
+            Assert.Equal(new[] { true, false }, data.Select(helper.ProcessReportHandData));
+        }
+    }
+}
