@@ -125,6 +125,28 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(ExpressionHelper.TryEvaluate(new StatisticalExpression("value(1002) -"), table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
         }
 
+        // A villain's action may ask for the villain's stats in a range (the HUD checks it through ActionHitsRanges on
+        // the players' statistics): Hero's call of PlayerA's raise counts when PlayerA's PFR is in the range only.
+        [Fact]
+        public void StatRangeOfAVillainsActionIsCheckedOnTheVillainsStats()
+        {
+            var table = TableStats(new[] { Pfr() }, out _, RaiseHand, WalkHand);
+            var playerA = ZenreVex.Poker.NicknameRoomExtensions.ToNicknameRoom("PlayerA", ZenreVex.Poker.Rooms.PokerStars);
+            Workflow.Get<ZenreVex.Database.PsdCache>().AddToCache(playerA, table.FindData("PlayerA")); // PFR 50 after 2 hands
+            var hand = StatsTestData.Parse(RaiseHand);
+
+            bool HeroCallsRaiserWithPfr(double left, double right)
+            {
+                var filter = Filter.Create("Call vs raiser").VillainRaises.PlayerCalls.Compile();
+                filter.FirstAction.StatRanges.Add(new FilterStatRange { FilterId = 1001, Range = new ZenreVex.Common.Range(left, right), MinOpportuniesCount = 2 });
+                var hits = new HandAnalyzer(hand, new ActionHitsRanges()).CheckFilter(StatsTestData.Proxy(filter));
+                return hits != null && hits.TryGetValue("Hero", out var hero) && hero.Case;
+            }
+
+            Assert.True(HeroCallsRaiserWithPfr(40, 100));
+            Assert.False(HeroCallsRaiserWithPfr(0, 30));
+        }
+
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
         // match a hand that ended before the flop.
         [Fact]
