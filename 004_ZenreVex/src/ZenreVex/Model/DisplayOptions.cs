@@ -20,7 +20,7 @@ namespace ZenreVex.Model
     using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
 
     [ProtoContract]
-    public class DisplayOptions: IHasDisplayFilters, IHasFiltersToImport
+    public partial class DisplayOptions: IHasDisplayFilters, IHasFiltersToImport
     {
         [ProtoMember(1), Initial]
         public Range InitialPlayersRange;
