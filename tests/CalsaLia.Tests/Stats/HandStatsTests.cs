@@ -147,6 +147,33 @@ namespace CalsaLia.Tests.Stats
             Assert.False(HeroCallsRaiserWithPfr(0, 30));
         }
 
+        // A filter's preflop range (HandStrengthFilter): the call counts for a player whose cards are in the range; a
+        // player whose cards are known and out of it had the chance only; players whose cards are unknown are left out.
+        [Fact]
+        public void PreflopRangeCountsKnownHandsInItOnly()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            var heroCell = hand.FindPlayer("Hero").PreflopCardsNmb; // AKo
+
+            Dictionary<string, HitCaseOpp> CallsWith(int cell)
+            {
+                var filter = Filter.Create("Calls with").PlayerCalls.Compile();
+                filter.HandStregth.PreflopRange = new bool[HandStrengthFilter.PreflopCellsCount];
+                filter.HandStregth.PreflopRange[cell] = true;
+                filter.HandStregth.IsFullPreflopRange = false;
+                return Check(filter, hand);
+            }
+
+            var inRange = CallsWith(heroCell);
+            Assert.Equal(new[] { "Hero" }, inRange.Keys);
+            Assert.True(inRange["Hero"].Case);
+
+            var outOfRange = CallsWith(heroCell == 0 ? 1 : 0);
+            Assert.Equal(new[] { "Hero" }, outOfRange.Keys);
+            Assert.False(outOfRange["Hero"].Case);
+            Assert.True(outOfRange["Hero"].Opp);
+        }
+
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
         // match a hand that ended before the flop.
         [Fact]

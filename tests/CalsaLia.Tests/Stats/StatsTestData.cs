@@ -59,6 +59,17 @@ namespace CalsaLia.Tests.Stats
                 BetSizingOptions = new List<BetSizingOption>(),
                 PlayersPosition = (Positions)Enum.GetValues(typeof(Positions)).Cast<int>().Aggregate(0, (a, b) => a | b),
             };
+            var handStrength = filter.HandStregth;
+            if (!handStrength.IsFullPreflopRange)
+            {
+                // the converter's hand strength part, for a filter of a preflop range and no hand strength card
+                proxy.IsEmptyPreflopRange = !handStrength.PreflopRange.Contains(true);
+                proxy.IsFullPreflopRange = proxy.IsJustFullPreflopRange = false;
+                proxy.PreflopRangeMask = handStrength.PreflopRange.ToBitArray();
+                proxy.HandStrengthProxy = handStrength.Card.GetHandStrengthProxy();
+                proxy.RequireKnownHand = !proxy.IsEmptyPreflopRange;
+                proxy.HasHandStrengthConditions = !proxy.IsEmptyPreflopRange;
+            }
             if (!filter.HasMultiplePreflopActionRows())
                 foreach (var action in filter.GetAllActions().Where(x => x.IsPlayersAction))
                     proxy.PlayersPosition &= action.Positions;
