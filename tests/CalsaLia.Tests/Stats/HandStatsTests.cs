@@ -7,6 +7,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 using ZenreVex.ParseAndProcess;
 
 namespace CalsaLia.Tests.Stats
@@ -123,6 +124,41 @@ namespace CalsaLia.Tests.Stats
             Assert.Equal(100.0, ExpressionHelper.TryEvaluate(gap, table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
             Assert.Equal(0.0, ExpressionHelper.TryEvaluate(gap, table.FindData("PlayerA").GetGameTypeDataFull(gameTypeId)));
             Assert.Null(ExpressionHelper.TryEvaluate(new StatisticalExpression("value(1002) -"), table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
+        }
+
+        // A game type's stats hold those of its subtypes (GameTypeStatDataCache), and a sum already read follows the hands
+        // counted later (UpdateCachedFilterStatData): the HUD of the "NL Cash 3-10 max" tables shows a 3 players table's stats.
+        [Fact]
+        public void GameTypeStatsSumTheirSubtypesAndFollowNewHands()
+        {
+            var threePlayers = new GameTypeOption(90, "NL Cash 3 players", new GameType { PlayersInHandRange = new ZenreVex.Common.Range(3, 3) }, "default", "default");
+            ConfigGameTypes.I.GameTypes.Insert(0, threePlayers);
+            try
+            {
+                var pfr = Pfr();
+                var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
+                var table = new TablePsdCacheData(new TablePsdCacheId());
+                void Play(string hh)
+                {
+                    var hand = StatsTestData.Parse(hh);
+                    Assert.Equal(90, hand.GameTypeOption.Id);
+                    foreach (var playerData in new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
+                        table.UpdateData(playerData.Player.Nickname, playerData, hand);
+                }
+                (int, int) PlayerA(int gameTypeId) =>
+                    table.FindData("PlayerA").GetStatDataFull(pfr.Id, gameTypeId) is StatData s ? (s.Cases, s.Opportunities) : (-1, -1);
+
+                Play(RaiseHand);
+                Assert.Equal((1, 1), PlayerA(1));
+                Play(WalkHand);
+                Assert.Equal((1, 2), PlayerA(1));
+                Assert.Equal((1, 2), PlayerA(90));
+                Assert.Equal((-1, -1), PlayerA(2)); // tournaments
+            }
+            finally
+            {
+                ConfigGameTypes.I.GameTypes.Remove(threePlayers);
+            }
         }
 
         // A villain's action may ask for the villain's stats in a range (the HUD checks it through ActionHitsRanges on
