@@ -210,6 +210,22 @@ namespace CalsaLia.Tests.Stats
             Assert.True(outOfRange["Hero"].Opp);
         }
 
+        // The blinds' answers to a steal from the button, as RequiredStatsBuilder defines them (the HUD's blinds vs steal
+        // cell reads them): on the button's raise the small blind folded and the big blind called.
+        [Fact]
+        public void BlindsVsStealStatsFindTheBlindsAnswerToTheButtonsRaise()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            Dictionary<string, HitCaseOpp> Hits(RequiredStats stat) => Check(RequiredStatsBuilder.Build(stat).Compile(), hand);
+
+            Assert.True(Hits(RequiredStats.FoldToStealSBvsBTN)["PlayerB"].Case);
+            Assert.True(Hits(RequiredStats.CallToStealBBvsBTN)["Hero"].Case);
+            var bbRaises = Hits(RequiredStats.RaiseToStealBBvsBTN);
+            Assert.Equal(new[] { "Hero" }, bbRaises.Keys);
+            Assert.False(bbRaises["Hero"].Case);
+            Assert.True(bbRaises["Hero"].Opp);
+        }
+
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
         // match a hand that ended before the flop.
         [Fact]
