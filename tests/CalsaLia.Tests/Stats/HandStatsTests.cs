@@ -240,6 +240,18 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(Check(checkCall, StatsTestData.Parse(WalkHand)));
         }
 
+        // A street's details (the pot at its start, in big blinds): the flop of the raise hand starts with 6.5 big blinds.
+        [Fact]
+        public void StreetDetailsAskForThePotAtTheStreetsStart()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            StatBuilder FlopCheckCall() => Filter.Create("Flop check call").Flop.PlayerChecks.VillainBets.PlayerCalls;
+
+            Assert.True(FlopCheckCall().Compile().GetStreetOptions(Streets.Flop).GetOrCreateStreetDetails().IsDefault());
+            Assert.True(Check(FlopCheckCall().Pot(5, 10).Compile(), hand)["Hero"].Case);
+            Assert.Null(Check(FlopCheckCall().Pot(10, 20).Compile(), hand));
+        }
+
         // Rows joined by Or: a hand hits the filter when any row is played.
         [Fact]
         public void VpipRowsJoinedByOrHitTheCallerAndTheRaiser()

@@ -128,7 +128,7 @@ namespace ZenreVex.Model
 
 	[Serializable]
 	[ProtoContract]
-	public class StreetDetails : IEquatable<StreetDetails>
+	public partial class StreetDetails : IEquatable<StreetDetails>
 	{
 		[ProtoMember(1)]
 		public Range InitialPlayersCountRange;
