@@ -113,6 +113,21 @@ namespace CalsaLia.Tests.Stats
             Assert.Equal(2, table.FindData("Hero").TotalHandsCount);
         }
 
+        // The bet sizing of a stat (the settings' options for its last action): PlayerA's flop bet of 0.08 into 0.13 is
+        // counted in the option of 0.6-0.8 pot, the others are not hit.
+        [Fact]
+        public void BetIsCountedInItsSizingOption()
+        {
+            var flopBet = Filter.Create("Flop bet").Flop.PlayerBets.Compile().Do(x => x.Id = 1003);
+            var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(flopBet, null, StatsTestData.Proxy(flopBet)) } };
+            var hand = StatsTestData.Parse(RaiseHand);
+
+            var playerA = new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas.Single(x => x.Player.Nickname == "PlayerA");
+            var sizings = playerA.FilterDatas[flopBet.Id].BetSizingData;
+
+            Assert.Equal(new[] { "0.6-0.8 pot" }, sizings.Where(x => x.Case).Select(x => x.BetSizingOption.Description));
+        }
+
         // An expression stat (NCalc over the filters' stats) as the HUD's expression cell evaluates it on the player's
         // game type data: the gap between VPIP and PFR.
         [Fact]

@@ -56,7 +56,7 @@ namespace CalsaLia.Tests.Stats
                 LastHerosActionTypeInFilter = filter.GetLastPlayersAction(),
                 FilterGroupsShortIds = new List<ushort>(),
                 BoardGroupsShortIds = new List<ushort>(),
-                BetSizingOptions = new List<BetSizingOption>(),
+                BetSizingOptions = filter.GetBetSizingOptions(),
                 PlayersPosition = (Positions)Enum.GetValues(typeof(Positions)).Cast<int>().Aggregate(0, (a, b) => a | b),
             };
             var handStrength = filter.HandStregth;

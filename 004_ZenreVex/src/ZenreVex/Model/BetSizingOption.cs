@@ -7,7 +7,7 @@ using System;
 namespace ZenreVex.Model
 {
 	[ProtoContract]
-	public class BetSizingOption : IEquatable<BetSizingOption>
+	public partial class BetSizingOption : IEquatable<BetSizingOption>
 	{
 		[ProtoMember(1)]
 		public int IdShort;
