@@ -226,7 +226,7 @@ namespace ZenreVex.Model
 	}
 
 	[ProtoContract]
-	public class HudProfile : MultiEntity, IHasPopup
+	public partial class HudProfile : MultiEntity, IHasPopup
 	{
 		[ProtoMember(1)]
 		public Popup Popup { get; set; }
