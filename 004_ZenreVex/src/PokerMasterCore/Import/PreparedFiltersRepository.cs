@@ -13,7 +13,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Import
 {
-	public class PreparedFiltersRepository
+	public partial class PreparedFiltersRepository
 	{
 		private class FiltersGraphForGameType
 		{

@@ -13,7 +13,7 @@ using ZenreVex.Telemetry;
 
 namespace ZenreVex.Database
 {
-	public class PlayersRepository
+	public partial class PlayersRepository
 	{
 		private List<PlayerHandsData> Players;
 		private readonly Dictionary<NicknameRoom, PlayerHandsData> _playerHandsDataDict = new Dictionary<NicknameRoom, PlayerHandsData>();

@@ -17,7 +17,7 @@ namespace ZenreVex.Config
         private static ConfigHeronames instance;
 
         [ProtoMember(1)]
-        public Dictionary<Rooms, string> Heronames;
+        public Dictionary<Rooms, string> Heronames = new Dictionary<Rooms, string>();
 
         public static ConfigHeronames I => instance ?? (instance = new ConfigHeronames().Load());
 

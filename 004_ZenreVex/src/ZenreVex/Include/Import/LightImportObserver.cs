@@ -8,7 +8,7 @@ using ZenreVex.Telemetry;
 
 namespace ZenreVex.Import
 {
-	public class LightImportObserver : ILightImportObserver, IWorkerObserver, IWorkerProgressProvider, IProgressProvider
+	public partial class LightImportObserver : ILightImportObserver, IWorkerObserver, IWorkerProgressProvider, IProgressProvider
 	{
 		public int FilesToImportCount { get; set; }
 		public int HandsProcessedCount;

@@ -24,7 +24,7 @@ using Microsoft.ApplicationInsights.Extensibility;
 
 namespace ZenreVex.Import
 {
-    public class ImportViewModel : ObservableObject
+    public partial class ImportViewModel : ObservableObject
     {
         #region Fields
 

@@ -303,7 +303,7 @@ namespace ZenreVex.Import
 
         protected override void WriteIntoStream(HandLightParseResult hand, Npgsql.NpgsqlBinaryImporter writer)
         {
-            writer.Write(hand.DatePlayed, NpgsqlTypes.NpgsqlDbType.Timestamp);
+            writer.Write((object)hand.DatePlayed, NpgsqlTypes.NpgsqlDbType.Timestamp);
             writer.Write((short)hand.Room, NpgsqlTypes.NpgsqlDbType.Smallint);
             writer.Write(hand.GameNumber, NpgsqlTypes.NpgsqlDbType.Bigint);
             var hand1 = hand.HH.ToString().Replace("\r\n", "\n").Remove(charToRemove).Remove("\0");

@@ -36,15 +36,15 @@ namespace ZenreVex.Config
         [JsonIgnore]
         public System.Lazy<ISideTrackerService> SideTrackerService;
         [JsonIgnore]
-        public int MonitorNewHandsIntervalMs;
+        public int MonitorNewHandsIntervalMs = 1000;
         [JsonIgnore]
-        public int ArchiveHandsIntervalMs;
+        public int ArchiveHandsIntervalMs = 600000;
         [JsonIgnore]
-        public int SavePlayersIntervalMs;
+        public int SavePlayersIntervalMs = 600000;
         [JsonIgnore]
-        public int FreshHandsPeriodMin;
+        public int FreshHandsPeriodMin = 60;
         [JsonIgnore]
-        public int DirectoryCreationMonitorIntervalSec;
+        public int DirectoryCreationMonitorIntervalSec = 10;
 
         public ConfigAutoImport Default()
         {
