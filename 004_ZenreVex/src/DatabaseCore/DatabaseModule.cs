@@ -44,6 +44,7 @@ namespace ZenreVex.Database {
 			Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
 			Workflow.RegisterInstance(new CheckDuplicates());
 
+			Workflow.RegisterInstance(new ProcessedSummariesProvider());
 			var playersRepo = new PlayersRepository();
 			Workflow.RegisterInstance(playersRepo);
 			if(LoadPlayersBaseStats) {
@@ -65,7 +66,6 @@ namespace ZenreVex.Database {
 				});
 			}
 
-			Workflow.RegisterInstance(new ProcessedSummariesProvider());
 			Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
 			#endregion
 

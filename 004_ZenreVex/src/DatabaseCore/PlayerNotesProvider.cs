@@ -5,7 +5,7 @@ using ZenreVex.DataView;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Database {
-	public class PlayerNotesProvider {
+	public partial class PlayerNotesProvider {
 		private KeyValueCache<NicknameRoom, PlayerNotes> cache;
 		private object lckCache;
 
@@ -15,7 +15,8 @@ namespace ZenreVex.Database {
 				PlayerNotes notes = cache.GetItem(player);
 				if(notes == null) {
 					notes = new PlayerNotes {
-						Player = player
+						Player = player,
+						Notes = new System.Collections.Generic.List<Note>()
 					};
 					cache.AddToCache(player, notes);
 				}
@@ -27,7 +28,7 @@ namespace ZenreVex.Database {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool HasNotes(NicknameRoom player) {
 			lock(lckCache) {
-				return cache.GetItem(player) == null;
+				return cache.GetItem(player)?.IsEmptyExceptStatNotes() == false;
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace ZenreVex.DataView
     [ViewModel(typeof(ConfigNotesViewModel))]
     [ConfigAttribute]
     [ProtoBuf.ProtoContract]
-    public class ConfigNotes : SingleFileObject<ConfigNotes>
+    public partial class ConfigNotes : SingleFileObject<ConfigNotes>
     {
         private static ConfigNotes _instance;
 

@@ -13,7 +13,7 @@ using ZenreVex.Telemetry;
 
 namespace ZenreVex.Database
 {
-	public class PlayersRepository
+	public partial class PlayersRepository
 	{
 		private List<PlayerHandsData> Players;
 		private readonly Dictionary<NicknameRoom, PlayerHandsData> _playerHandsDataDict = new Dictionary<NicknameRoom, PlayerHandsData>();
@@ -199,7 +199,7 @@ namespace ZenreVex.Database
 						});
 					}
 
-					PlayerUpdated(handsData);
+					PlayerUpdated?.Invoke(handsData);
 
 					if (hand.IsTourney && hand.TournamentInfo != null &&
 					    (winnginsSummary.TournamentsWinData.Prizes > 0 || winnginsSummary.TournamentsWinData.BuyIns > 0 ||

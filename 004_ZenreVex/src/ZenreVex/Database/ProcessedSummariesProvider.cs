@@ -13,7 +13,7 @@ using System.Collections.Concurrent;
 
 namespace ZenreVex.Database
 {
-	public class ProcessedSummariesProvider
+	public partial class ProcessedSummariesProvider
 	{
 		private HashSet<long> loadedTournamentIds;
 		private readonly ManualResetEvent waitHandle;

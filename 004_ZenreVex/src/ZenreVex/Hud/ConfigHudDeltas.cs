@@ -12,7 +12,7 @@ namespace ZenreVex.Hud
     using ZenreVex.Model;
 
     [Serializable]
-    public class ConfigHudDeltas : SingleFileObject<ConfigHudDeltas>
+    public partial class ConfigHudDeltas : SingleFileObject<ConfigHudDeltas>
     {
         private static ConfigHudDeltas _i;
 

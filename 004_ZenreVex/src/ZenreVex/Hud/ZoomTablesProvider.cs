@@ -6,7 +6,7 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud;
 
-public class ZoomTablesProvider
+public partial class ZoomTablesProvider
 {
 	private IFindTable _tableFinder;
 

@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
-	public class DeanonimManager
+	public partial class DeanonimManager
 	{
 		private readonly Dictionary<IntPtr, string[]> realNicknamesByTable;
 

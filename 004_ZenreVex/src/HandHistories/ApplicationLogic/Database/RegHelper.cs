@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Database
 {
-  public class RegHelper : IRegHelper
+  public partial class RegHelper : IRegHelper
   {
     public Dictionary<NicknameRoom, bool> _cache;
     public object _lockObject;

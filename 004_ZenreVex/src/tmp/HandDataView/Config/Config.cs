@@ -4,7 +4,7 @@ namespace ZenreVex.DataView
     using ProtoBuf;
 
     [ProtoContract]
-    public class ConfigHandPlot : SingleFileObject<ConfigHandPlot>
+    public partial class ConfigHandPlot : SingleFileObject<ConfigHandPlot>
     {
         private static ConfigHandPlot _instance;
 

@@ -8,7 +8,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
-  public class QuickNotesService
+  public partial class QuickNotesService
   {
     private readonly PlayerNotesProvider m_playerNotesProvider;
 

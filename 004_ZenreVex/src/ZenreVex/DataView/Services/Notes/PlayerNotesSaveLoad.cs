@@ -7,7 +7,7 @@ namespace ZenreVex.Database
 {
   public class PlayerNotesSaveLoad : IItemLoader<NicknameRoom, PlayerNotes>
   {
-    private object m_saveLock;
+    private static readonly object m_saveLock = new object();
 
     public PlayerNotes LoadItem(NicknameRoom player)
     {

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using Common;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.Import {
+    public partial class HandsOnTableProvider {
+        /// <summary>The hero's hands auto-imported, by table, the last first.</summary>
+        public HandsOnTableProvider() {
+            lastHandsTables = new Dictionary<IntPtr, List<Hand>>();
+            lockObj = new object();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(AddHand);
+        }
+    }
+}
