@@ -9,8 +9,8 @@ namespace Common
 {
     /// <summary>
     /// Items kept by key, each in a file of its own (JSON) in a folder named after the repository, under the settings
-    /// folder. KeyConverter takes an item's key (by default its one field or property of type TKey); ToStringConverter
-    /// makes the key into the file name (by default its text).
+    /// folder, unless the repository names its own folder and extension. KeyConverter takes an item's key (by default its
+    /// one field or property of type TKey); ToStringConverter makes the key into the file name (by default its text).
     /// </summary>
     public class KeyValueRepository<TKey, TValue> where TValue : class
     {
@@ -28,7 +28,10 @@ namespace Common
         public Dictionary<TKey, TValue> Values { get; } = new Dictionary<TKey, TValue>();
 
         /// <summary>The repository's folder.</summary>
-        public string Directory => Path.Combine(SingleFileObject.Directory, GetType().Name);
+        public virtual string Directory => Path.Combine(SingleFileObject.Directory, GetType().Name);
+
+        /// <summary>The extension of the items' files.</summary>
+        protected virtual string Extension => ".json";
 
         /// <summary>Reads every item of the folder (an unreadable file is skipped and logged).</summary>
         public void LoadAll()
@@ -37,7 +40,7 @@ namespace Common
             {
                 Values.Clear();
                 if (!System.IO.Directory.Exists(Directory)) return;
-                foreach (var file in System.IO.Directory.GetFiles(Directory, "*.json"))
+                foreach (var file in System.IO.Directory.GetFiles(Directory, "*" + Extension))
                 {
                     try
                     {
@@ -75,7 +78,7 @@ namespace Common
 
         private string GetPath(TKey key)
         {
-            return Path.Combine(Directory, FileHelper.ReplaceRestrictedCharsInFileName(ToStringConverter(key)) + ".json");
+            return Path.Combine(Directory, FileHelper.ReplaceRestrictedCharsInFileName(ToStringConverter(key)) + Extension);
         }
 
         private static Func<TValue, TKey> DefaultKeyConverter()

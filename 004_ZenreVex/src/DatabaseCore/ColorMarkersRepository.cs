@@ -4,7 +4,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
-    public class ColorMarkersRepository : KeyValueRepository<NicknameRoom, PlayerColorMarker>
+    public partial class ColorMarkersRepository : KeyValueRepository<NicknameRoom, PlayerColorMarker>
     {
     }
 }

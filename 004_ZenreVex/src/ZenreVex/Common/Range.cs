@@ -7,7 +7,7 @@ namespace ZenreVex.Common
     /// <summary>
     /// A closed range of values [Left, Right]; either bound may be infinite
     /// </summary>
-    [ProtoContract]
+    [ProtoContract, Serializable]
     public class Range : IEquatable<Range>
     {
         /// <summary>

@@ -8,6 +8,7 @@ namespace ZenreVex.Hud
 	/// <summary>
 	/// User defined delta for hud inside the table. Work for some uniq item inside certain table.
 	/// </summary>
+	[Serializable]
 	public class HudUserDelta
 	{
 		public Rooms Room;

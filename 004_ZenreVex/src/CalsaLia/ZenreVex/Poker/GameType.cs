@@ -4,7 +4,7 @@ using ZenreVex.ParseAndProcess;
 using ProtoBuf;
 
 namespace ZenreVex.Poker {
-    [ProtoContract]
+    [ProtoContract, Serializable]
     public class GameType : IEquatable<GameType> {
         [ProtoMember(1, IsRequired = true)]
         public bool IsHoldem { get; set; }
