@@ -10,7 +10,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class SessionsWindowViewModel : ObservableObject, IPlayerDialogObserver, IDisposable
+    public partial class SessionsWindowViewModel : ObservableObject, IPlayerDialogObserver, IDisposable
     {
         private readonly PlayersRepository _players = new PlayersRepository();
         private ReportDateRangeViewModel _dateRange;

@@ -125,7 +125,7 @@ namespace ZenreVex.DataView
 		}
 	}
 
-	public class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
+	public partial class ReportsWindowViewModel : ObservableObject, IPlayerDialogObserver
 	{
 		private TournamentInfoRepository tournamentInfoRepository;
 
