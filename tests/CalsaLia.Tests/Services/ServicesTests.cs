@@ -7,7 +7,9 @@ using Xunit;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Hud;
+using ZenreVex.Import;
 using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Services
@@ -85,6 +87,55 @@ namespace CalsaLia.Tests.Services
             var loaded = new ConfigHudDeltas().Load();
             Assert.Equal(new Point(6, -2), loaded.GetDelta(onTable));
             Assert.Equal(default(Point), loaded.GetDelta(onSeat));
+        }
+
+        private const string CashHand =
+            "PokerStars Hand #230000000001:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]\n" +
+            "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
+            "Seat 1: PlayerA ($2.00 in chips)\n" +
+            "Seat 2: PlayerB ($2.10 in chips)\n" +
+            "Seat 3: Hero ($1.95 in chips)\n" +
+            "PlayerB: posts small blind $0.01\n" +
+            "Hero: posts big blind $0.02\n" +
+            "*** HOLE CARDS ***\n" +
+            "Dealt to Hero [Ah Kd]\n" +
+            "PlayerA: raises $0.04 to $0.06\n" +
+            "PlayerB: folds\n" +
+            "Hero: calls $0.04\n" +
+            "*** FLOP *** [2c 7s 9h]\n" +
+            "Hero: bets $0.20\n" +
+            "PlayerA: folds\n" +
+            "Uncalled bet ($0.20) returned to Hero\n" +
+            "Hero collected $0.13 from pot\n" +
+            "*** SUMMARY ***\n" +
+            "Total pot $0.13 | Rake $0\n" +
+            "Board [2c 7s 9h]\n" +
+            "Seat 1: PlayerA (button) folded on the Flop\n" +
+            "Seat 2: PlayerB (small blind) folded before Flop\n" +
+            "Seat 3: Hero (big blind) collected ($0.13)\n";
+
+        // The players' repository (the player dialogs' list) takes the players of each hand auto-imported and forgets
+        // them all when the statistics are cleared.
+        [Fact]
+        public void AutoImportedHandsAddTheirPlayersUntilTheStatisticsAreCleared()
+        {
+            var repository = new PlayersRepository();
+            var villain = new NicknameRoom { Nickname = "PlayerA", Room = Rooms.PokerStars };
+            Assert.False(repository.ContainsPlayer(villain));
+
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Publish(Hand.FromHandHistoryOrThrow(CashHand, iRegHelper: new NoRegs()));
+            Assert.True(repository.ContainsPlayer(villain));
+            Assert.Equal(3, repository.PlayersCount);
+            Assert.Equal(1, repository.CashHandsCount);
+
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Publish(null);
+            Assert.False(repository.ContainsPlayer(villain));
+            Assert.Equal(0, repository.PlayersCount);
+        }
+
+        private class NoRegs : IRegHelper
+        {
+            public bool IsReg(string nickname, Rooms room, GameTypeOption gameTypeOption) => false;
         }
     }
 }
