@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common;
-using ZenreVex.DataModel;
 using ZenreVex.Import;
 
 namespace ZenreVex.Database
@@ -8,19 +7,18 @@ namespace ZenreVex.Database
 	public partial class PlayersRepository
 	{
 		/// <summary>
-		/// The players of the database with their winnings, loaded by Load (the summaries built are asked of the
-		/// ProcessedSummariesProvider that DatabaseModule registers first); the hands and tournament summaries
-		/// auto-imported are added, a manual import reloads them all, clearing the statistics empties them.
+		/// The players with their winnings, read by Load; the hands and summaries auto imported are added as they come,
+		/// the players are read again after a manual import and dropped when the statistics are cleared.
 		/// </summary>
 		public PlayersRepository()
 		{
 			Players = new List<PlayerHandsData>();
 			_processedSummariesProvider = Workflow.Get<ProcessedSummariesProvider>();
-			var events = Workflow.EventAggregator;
-			events.GetEvent<HandAutoImported>().Subscribe(AddHand);
-			events.GetEvent<TournamentSummaryAutoImported>().Subscribe(AddHand);
-			events.GetEvent<ManualImportStopped>().Subscribe(OnReloadRequested);
-			events.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsCleared);
+			PlayerUpdated = delegate { };
+			Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(AddHand);
+			Workflow.EventAggregator.GetEvent<TournamentSummaryAutoImported>().Subscribe(AddHand);
+			Workflow.EventAggregator.GetEvent<ManualImportStopped>().Subscribe(OnReloadRequested);
+			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsCleared);
 		}
 	}
 }

@@ -7,8 +7,10 @@ namespace ZenreVex.Database
 {
 	public partial class ProcessedSummariesProvider
 	{
-		/// <summary>The tournaments whose summaries are built, loaded on first use; reloaded after a manual import,
-		/// emptied when the statistics are cleared.</summary>
+		/// <summary>
+		/// The tournaments whose summaries are built, read from the database at the first question; read again
+		/// after a manual import, forgotten when the statistics are cleared.
+		/// </summary>
 		public ProcessedSummariesProvider()
 		{
 			loadedTournamentIds = new HashSet<long>();
