@@ -199,7 +199,7 @@ namespace ZenreVex.Database
 						});
 					}
 
-					PlayerUpdated(handsData);
+					PlayerUpdated?.Invoke(handsData);
 
 					if (hand.IsTourney && hand.TournamentInfo != null &&
 					    (winnginsSummary.TournamentsWinData.Prizes > 0 || winnginsSummary.TournamentsWinData.BuyIns > 0 ||

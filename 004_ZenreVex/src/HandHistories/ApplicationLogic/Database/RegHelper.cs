@@ -43,8 +43,8 @@ namespace ZenreVex.Database
         }
         else
         {
-          this.playersBaseStatsRepository.WaitLoadingPlayers();
-          BaseStats baseStats = this.playersBaseStatsRepository.Get(nickname, room);
+          this.PlayersBaseStats.WaitLoadingPlayers();
+          BaseStats baseStats = this.PlayersBaseStats.Get(nickname, room);
           result = baseStats != null ? gameTypeOption.FishRegOption.IsReg(baseStats) : false;
         }
         this._cache.Add(player, result);
