@@ -7,6 +7,7 @@ using ZenreVex.DataModel;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 using ZenreVex.ParseAndProcess;
 
 namespace CalsaLia.Tests.Stats
@@ -16,7 +17,7 @@ namespace CalsaLia.Tests.Stats
     {
         // PlayerA on the button raises, PlayerB in the small blind folds, Hero in the big blind calls; on the flop Hero
         // checks and calls PlayerA's bet.
-        private const string RaiseHand =
+        internal const string RaiseHand =
             "PokerStars Hand #230000000001:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]\n" +
             "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
             "Seat 1: PlayerA ($2.00 in chips)\n" +
@@ -49,7 +50,7 @@ namespace CalsaLia.Tests.Stats
             "Seat 3: Hero (big blind) collected ($0.29)\n";
 
         // Everybody folds to Hero in the big blind.
-        private const string WalkHand =
+        internal const string WalkHand =
             "PokerStars Hand #230000000002:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:16:30 CET [2021/11/20 10:16:30 ET]\n" +
             "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
             "Seat 1: PlayerA ($2.00 in chips)\n" +
@@ -125,6 +126,106 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(ExpressionHelper.TryEvaluate(new StatisticalExpression("value(1002) -"), table.FindData("Hero").GetGameTypeDataFull(gameTypeId)));
         }
 
+        // A game type's stats hold those of its subtypes (GameTypeStatDataCache), and a sum already read follows the hands
+        // counted later (UpdateCachedFilterStatData): the HUD of the "NL Cash 3-10 max" tables shows a 3 players table's stats.
+        [Fact]
+        public void GameTypeStatsSumTheirSubtypesAndFollowNewHands()
+        {
+            var threePlayers = new GameTypeOption(90, "NL Cash 3 players", new GameType { PlayersInHandRange = new ZenreVex.Common.Range(3, 3) }, "default", "default");
+            ConfigGameTypes.I.GameTypes.Insert(0, threePlayers);
+            try
+            {
+                var pfr = Pfr();
+                var graph = new FiltersGraph { RootNodes = new List<FiltersGraphNode> { new FiltersGraphNode(pfr, null, StatsTestData.Proxy(pfr)) } };
+                var table = new TablePsdCacheData(new TablePsdCacheId());
+                void Play(string hh)
+                {
+                    var hand = StatsTestData.Parse(hh);
+                    Assert.Equal(90, hand.GameTypeOption.Id);
+                    foreach (var playerData in new BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
+                        table.UpdateData(playerData.Player.Nickname, playerData, hand);
+                }
+                (int, int) PlayerA(int gameTypeId) =>
+                    table.FindData("PlayerA").GetStatDataFull(pfr.Id, gameTypeId) is StatData s ? (s.Cases, s.Opportunities) : (-1, -1);
+
+                Play(RaiseHand);
+                Assert.Equal((1, 1), PlayerA(1));
+                Play(WalkHand);
+                Assert.Equal((1, 2), PlayerA(1));
+                Assert.Equal((1, 2), PlayerA(90));
+                Assert.Equal((-1, -1), PlayerA(2)); // tournaments
+            }
+            finally
+            {
+                ConfigGameTypes.I.GameTypes.Remove(threePlayers);
+            }
+        }
+
+        // A villain's action may ask for the villain's stats in a range (the HUD checks it through ActionHitsRanges on
+        // the players' statistics): Hero's call of PlayerA's raise counts when PlayerA's PFR is in the range only.
+        [Fact]
+        public void StatRangeOfAVillainsActionIsCheckedOnTheVillainsStats()
+        {
+            var table = TableStats(new[] { Pfr() }, out _, RaiseHand, WalkHand);
+            var playerA = ZenreVex.Poker.NicknameRoomExtensions.ToNicknameRoom("PlayerA", ZenreVex.Poker.Rooms.PokerStars);
+            Workflow.Get<ZenreVex.Database.PsdCache>().AddToCache(playerA, table.FindData("PlayerA")); // PFR 50 after 2 hands
+            var hand = StatsTestData.Parse(RaiseHand);
+
+            bool HeroCallsRaiserWithPfr(double left, double right)
+            {
+                var filter = Filter.Create("Call vs raiser").VillainRaises.PlayerCalls.Compile();
+                filter.FirstAction.StatRanges.Add(new FilterStatRange { FilterId = 1001, Range = new ZenreVex.Common.Range(left, right), MinOpportuniesCount = 2 });
+                var hits = new HandAnalyzer(hand, new ActionHitsRanges()).CheckFilter(StatsTestData.Proxy(filter));
+                return hits != null && hits.TryGetValue("Hero", out var hero) && hero.Case;
+            }
+
+            Assert.True(HeroCallsRaiserWithPfr(40, 100));
+            Assert.False(HeroCallsRaiserWithPfr(0, 30));
+        }
+
+        // A filter's preflop range (HandStrengthFilter): the call counts for a player whose cards are in the range; a
+        // player whose cards are known and out of it had the chance only; players whose cards are unknown are left out.
+        [Fact]
+        public void PreflopRangeCountsKnownHandsInItOnly()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            var heroCell = hand.FindPlayer("Hero").PreflopCardsNmb; // AKo
+
+            Dictionary<string, HitCaseOpp> CallsWith(int cell)
+            {
+                var filter = Filter.Create("Calls with").PlayerCalls.Compile();
+                filter.HandStregth.PreflopRange = new bool[HandStrengthFilter.PreflopCellsCount];
+                filter.HandStregth.PreflopRange[cell] = true;
+                filter.HandStregth.IsFullPreflopRange = false;
+                return Check(filter, hand);
+            }
+
+            var inRange = CallsWith(heroCell);
+            Assert.Equal(new[] { "Hero" }, inRange.Keys);
+            Assert.True(inRange["Hero"].Case);
+
+            var outOfRange = CallsWith(heroCell == 0 ? 1 : 0);
+            Assert.Equal(new[] { "Hero" }, outOfRange.Keys);
+            Assert.False(outOfRange["Hero"].Case);
+            Assert.True(outOfRange["Hero"].Opp);
+        }
+
+        // The blinds' answers to a steal from the button, as RequiredStatsBuilder defines them (the HUD's blinds vs steal
+        // cell reads them): on the button's raise the small blind folded and the big blind called.
+        [Fact]
+        public void BlindsVsStealStatsFindTheBlindsAnswerToTheButtonsRaise()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            Dictionary<string, HitCaseOpp> Hits(RequiredStats stat) => Check(RequiredStatsBuilder.Build(stat).Compile(), hand);
+
+            Assert.True(Hits(RequiredStats.FoldToStealSBvsBTN)["PlayerB"].Case);
+            Assert.True(Hits(RequiredStats.CallToStealBBvsBTN)["Hero"].Case);
+            var bbRaises = Hits(RequiredStats.RaiseToStealBBvsBTN);
+            Assert.Equal(new[] { "Hero" }, bbRaises.Keys);
+            Assert.False(bbRaises["Hero"].Case);
+            Assert.True(bbRaises["Hero"].Opp);
+        }
+
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
         // match a hand that ended before the flop.
         [Fact]
@@ -137,6 +238,18 @@ namespace CalsaLia.Tests.Stats
             Assert.True(hits["Hero"].Case);
 
             Assert.Null(Check(checkCall, StatsTestData.Parse(WalkHand)));
+        }
+
+        // A street's details (the pot at its start, in big blinds): the flop of the raise hand starts with 6.5 big blinds.
+        [Fact]
+        public void StreetDetailsAskForThePotAtTheStreetsStart()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            StatBuilder FlopCheckCall() => Filter.Create("Flop check call").Flop.PlayerChecks.VillainBets.PlayerCalls;
+
+            Assert.True(FlopCheckCall().Compile().GetStreetOptions(Streets.Flop).GetOrCreateStreetDetails().IsDefault());
+            Assert.True(Check(FlopCheckCall().Pot(5, 10).Compile(), hand)["Hero"].Case);
+            Assert.Null(Check(FlopCheckCall().Pot(10, 20).Compile(), hand));
         }
 
         // Rows joined by Or: a hand hits the filter when any row is played.
