@@ -9,7 +9,7 @@ using Npgsql;
 
 namespace ZenreVex.Database
 {
-    public class GamenumbersDatabaseProvider
+    public partial class GamenumbersDatabaseProvider
     {
         private readonly ObjectReference<NpgsqlCommand> cmd;
 

@@ -12,7 +12,7 @@ using Timer = System.Timers.Timer;
 
 namespace ZenreVex.Import
 {
-    public class BuildStatsWorkerObserver : IBuildStatsWorkerObserver, IEnumerationWorkerObserver<Hand>, IWorkerObserver, IProgressProvider, IDisposable, ITournamentSummariesImportObserver
+    public partial class BuildStatsWorkerObserver : IBuildStatsWorkerObserver, IEnumerationWorkerObserver<Hand>, IWorkerObserver, IProgressProvider, IDisposable, ITournamentSummariesImportObserver
     {
         private readonly object _sync = new object();
         private bool _firstItemWasHandled;

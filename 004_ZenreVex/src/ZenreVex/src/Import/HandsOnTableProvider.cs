@@ -11,7 +11,7 @@ using ZenreVex.ParseAndProcess;
 
 
 namespace ZenreVex.Import {
-    public class HandsOnTableProvider : IHandsOnTableProvider {
+    public partial class HandsOnTableProvider : IHandsOnTableProvider {
 
         /// <summary>
         /// Словарь с ключем handle до стола и колекцией рук

@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.Import
 {
-    public class LastHandsProvider : ILastHandsProvider
+    public partial class LastHandsProvider : ILastHandsProvider
     {
         public Dictionary<long, LastHandProxy> LastHands;
 
