@@ -5,7 +5,9 @@ namespace ZenreVex.Database
 {
     public partial class GamenumbersDatabaseProvider
     {
-        /// <summary>The command of the game numbers' query running, kept so that CancelCommand can stop it.</summary>
+        /// <summary>
+        /// Reads the game numbers of the hands in the database; the command running is kept so that it can be cancelled.
+        /// </summary>
         public GamenumbersDatabaseProvider()
         {
             cmd = new ObjectReference<NpgsqlCommand>(null);

@@ -5,7 +5,9 @@ using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Import {
     public partial class HandsOnTableProvider {
-        /// <summary>The hero's hands auto-imported, by table, the last first.</summary>
+        /// <summary>
+        /// The hands auto imported (those with a hero) by the table they were played on, the last first.
+        /// </summary>
         public HandsOnTableProvider() {
             lastHandsTables = new Dictionary<IntPtr, List<Hand>>();
             lockObj = new object();

@@ -6,7 +6,9 @@ namespace ZenreVex.Database.Providers
 {
     public partial class TournamentSummaryRepository
     {
-        /// <summary>The tournament summaries of the database by tournament and room, loaded on first use (or by LoadAsync).</summary>
+        /// <summary>
+        /// The tournament summaries of the database, read at the first question (or by LoadAsync) and added to as imported.
+        /// </summary>
         public TournamentSummaryRepository()
         {
             _cache = new Dictionary<CacheKey, TournamentSummaryParseData>();

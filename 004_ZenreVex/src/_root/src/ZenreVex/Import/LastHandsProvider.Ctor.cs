@@ -5,7 +5,9 @@ namespace ZenreVex.Import
 {
     public partial class LastHandsProvider
     {
-        /// <summary>The hero's hands auto-imported, by game number, with the players who put money in voluntarily.</summary>
+        /// <summary>
+        /// The hands auto imported while the auto import runs (those with a hero), by game number.
+        /// </summary>
         public LastHandsProvider()
         {
             LastHands = new Dictionary<long, LastHandProxy>();
