@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Database
 {
-  public class RegHelper : IRegHelper
+  public partial class RegHelper : IRegHelper
   {
     public Dictionary<NicknameRoom, bool> _cache;
     public object _lockObject;
@@ -43,8 +43,8 @@ namespace ZenreVex.Database
         }
         else
         {
-          this.playersBaseStatsRepository.WaitLoadingPlayers();
-          BaseStats baseStats = this.playersBaseStatsRepository.Get(nickname, room);
+          this.PlayersBaseStats.WaitLoadingPlayers();
+          BaseStats baseStats = this.PlayersBaseStats.Get(nickname, room);
           result = baseStats != null ? gameTypeOption.FishRegOption.IsReg(baseStats) : false;
         }
         this._cache.Add(player, result);
