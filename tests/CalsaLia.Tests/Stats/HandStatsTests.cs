@@ -267,6 +267,31 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(Check(FlopCheckCall().Pot(10, 20).Compile(), hand));
         }
 
+        private class FoundHands : IFilterCheckObserver
+        {
+            public readonly System.Collections.Concurrent.ConcurrentBag<string> Found = new System.Collections.Concurrent.ConcurrentBag<string>();
+            public void OnHandProcessed(Hand hand) => Found.Add($"{hand.GameNumber}");
+            public void OnCaseFound(Hand hand, string hitedPlayer) => Found.Add($"{hand.GameNumber} case {hitedPlayer}");
+            public void OnOpportunitiyFound(Hand hand, string hitedPlayer) => Found.Add($"{hand.GameNumber} opp {hitedPlayer}");
+        }
+
+        // The filter editor's test of a filter over hands (FilterCheckHelper.CheckHands): each hand is told, then the
+        // players the filter hits and those who had the chance.
+        [Fact]
+        public void FilterTestOverHandsTellsTheHandsAndPlayersFound()
+        {
+            var hands = new[] { RaiseHand, WalkHand }.Select(StatsTestData.Parse).ToList();
+            var observer = new FoundHands();
+
+            FilterCheckHelper.CheckHands(StatsTestData.Proxy(Pfr()), hands, observer, System.Threading.CancellationToken.None, null, null);
+
+            Assert.Equal(new[]
+            {
+                "230000000001", "230000000001 case PlayerA", "230000000001 opp Hero", "230000000001 opp PlayerA", "230000000001 opp PlayerB",
+                "230000000002", "230000000002 opp PlayerA", "230000000002 opp PlayerB",
+            }, observer.Found.OrderBy(x => x, System.StringComparer.Ordinal));
+        }
+
         // Rows joined by Or: a hand hits the filter when any row is played.
         [Fact]
         public void VpipRowsJoinedByOrHitTheCallerAndTheRaiser()
