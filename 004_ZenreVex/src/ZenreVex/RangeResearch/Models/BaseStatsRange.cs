@@ -7,7 +7,7 @@ using ProtoBuf;
 namespace ZenreVex.RangeResearch;
 
 [ProtoContract]
-public class BaseStatsRange : IHasIsDefault
+public partial class BaseStatsRange : IHasIsDefault
 {
     [ProtoMember(1)]
     public Common.Range VpipRange;

@@ -10,7 +10,7 @@ using ProtoBuf;
 namespace ZenreVex.RangeResearch;
 
 [ProtoContract]
-public class RangeReport : MultiEntity
+public partial class RangeReport : MultiEntity
 {
     [ProtoMember(1)]
     public int GameTypeOptionId;
