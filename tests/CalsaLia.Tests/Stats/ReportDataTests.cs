@@ -63,5 +63,20 @@ namespace CalsaLia.Tests.Stats
             var helper = new ReportFilterHelper(firstHalfMinute, false, null);
             Assert.Equal(new[] { true, false }, data.Select(helper.ProcessReportHandData));
         }
+
+        // The cash sessions of a player's hands (the sessions window): hands a minute apart are one session, a break
+        // longer than the settings' half hour starts another.
+        [Fact]
+        public void HandsWithinTheBreakAreOneSession()
+        {
+            var data = PlayerAReportData().CashDatas.OrderBy(x => x.Date).ToList();
+            Assert.Single(SessionsHelper.GetSessions(data, out var summary));
+            Assert.Equal(System.TimeSpan.FromMinutes(1), summary.TotalLength);
+
+            var later = data[1];
+            later.Date = later.Date.AddHours(2);
+            var sessions = SessionsHelper.GetSessions(new[] { data[0], later }, out _);
+            Assert.Equal(new[] { 1, 1 }, sessions.Select(x => x.HandDatas.Count));
+        }
     }
 }
