@@ -7,7 +7,7 @@ using ProtoBuf;
 namespace ZenreVex.DataView
 {
     [System.Serializable]
-    public class ConfigFilterDescription : SingleFileObject<ConfigFilterDescription>
+    public partial class ConfigFilterDescription : SingleFileObject<ConfigFilterDescription>
     {
         private static ConfigFilterDescription _instance;
 

@@ -50,5 +50,21 @@ namespace CalsaLia.Tests.Stats
             Assert.True(During(playerA));
             Assert.False(During(hero));
         }
+
+        // The description of a cell's display options names the filters it asks for, each on a line indented as the
+        // filters' descriptions are (ConfigFilterDescription, nothing of it saved).
+        [Fact]
+        public void DescriptionNamesTheFiltersToHitIndented()
+        {
+            var repository = new ZenreVex.Common.Repository<Filter>();
+            Workflow.RegisterInstance(repository);
+            var pfr = Filter.Create("PFR").PlayerRaises.Compile();
+            pfr.Id = 1001;
+            repository.AddObject(pfr);
+
+            var options = new DisplayOptions { FiltersToHit = new List<int> { pfr.Id } };
+
+            Assert.EndsWith("\n    PFR", options.FiltersToHitDescription);
+        }
     }
 }
