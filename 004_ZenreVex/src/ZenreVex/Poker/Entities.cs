@@ -175,7 +175,7 @@ namespace ZenreVex.Poker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string ToStringRepresentation(this Positions positions)
         {
-            var list = EnumHelper.GetFlags(positions).ToList();
+            var list = EnumHelper.GetFlags(positions).Where(x => x != Positions.None).ToList();
             if (list.Count == 0) // none
                 return null;
 
