@@ -19,7 +19,7 @@ namespace CalsaLia.Tests.Stats
         // The report data of a player kept with the players' stats (each hand's ReportHandData), read by the reports as
         // WinningsReportViewModel.GetRows does: a filter that hits all hands is not applied, another one through
         // ReportFilterHelper; the hands kept are grouped by the report's policy (positions).
-        private static PlayerReportData PlayerAReportData()
+        private static PlayerReportData PlayerAReportData(string nickname = "PlayerA")
         {
             var pfr = Filter.Create("PFR").PlayerRaises.Compile();
             pfr.Id = 1001;
@@ -31,7 +31,7 @@ namespace CalsaLia.Tests.Stats
                 foreach (var playerData in new ZenreVex.Import.BuildStatsDataHelper().GetBuildStatsHandData(hand, null, graph).PlayerDatas)
                     table.UpdateData(playerData.Player.Nickname, playerData, hand);
             }
-            return table.FindData("PlayerA").ReportData;
+            return table.FindData(nickname).ReportData;
         }
 
         [Fact]
@@ -77,6 +77,26 @@ namespace CalsaLia.Tests.Stats
             later.Date = later.Date.AddHours(2);
             var sessions = SessionsHelper.GetSessions(new[] { data[0], later }, out _);
             Assert.Equal(new[] { 1, 1 }, sessions.Select(x => x.HandDatas.Count));
+        }
+
+        // The winnings report's numbers: Hero won 0.15 with the raise hand and the small blind of the walk, 8 big blinds in
+        // 2 hands, summed by position as the report's rows are (all in the big blind).
+        [Fact]
+        public void WinningsAreSummedInBigBlindsPerHundredHands()
+        {
+            var rows = new System.Collections.Generic.Dictionary<object, WinningsData>();
+            foreach (var data in PlayerAReportData("Hero").CashDatas)
+            {
+                var group = new PositionsReportPolicy().GetGroup(data);
+                if (rows.TryGetValue(group, out var row)) row.Add(data);
+                else rows.Add(group, new WinningsData(data));
+            }
+
+            var bb = Assert.Single(rows);
+            Assert.Equal(Positions.BB, bb.Key);
+            Assert.Equal(2, bb.Value.HandsCount);
+            Assert.Equal(0.16, bb.Value.AmountWon, 6);
+            Assert.Equal(400, bb.Value.WinRate, 6);
         }
     }
 }

@@ -707,7 +707,7 @@ public partial class Hand
             foreach (var player in currentActionsDatas.Values.Select(x => x.Player))
             {
                 player.UncalledBet = Math.Max(0, 
-                    GetTotalBetInHand(player) - Players.Where(x => x.Nickname != player.Nickname).Max(x => x.ReturnedBet)).RoundDeviation();
+                    GetTotalBetInHand(player) - Players.Where(x => x.Nickname != player.Nickname).Max(x => GetTotalBetInHand(x))).RoundDeviation();
                 player.ReturnedBet = player.UncalledBet;
                 if (player.UncalledBet.IsAlmostZero())
                     continue;
