@@ -74,18 +74,18 @@ namespace CalsaLia.Tests.Import
             Workflow.RegisterInstance(new Repository<Filter>(new SaveLoadObjectProto(), folder, ".flt", folder));
             Workflow.RegisterInstance(new Repository<FilterGroup>(new SaveLoadObjectProto(), folder, ".fg", folder));
             Workflow.RegisterInstance<IProfileForGametypeProvider>(new ProfilesForGametypeProvider());
-            new ImportModule().Initialize();
-            // LicenseModule's sender, never connected here: no licence nor trial is known, the hands built are the free ones
-            Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", 1, 1000),
-                new Session(new SmartInspect("CalsaLia.Tests"), "Network"),
-                new ClientPacketHeader("fingerprint", null, null, Environment.MachineName, null, ClientVersionInfo.Parse("3.2.1.177")), null));
-
             Directory.CreateDirectory(folder);
             // saved first: the defaults' folders name the Windows system drive, which Mono has not
             new ConfigAutoImport { AutoImportFolders = new[] { folder }.ToList() }.Save();
             ConfigAutoImport.I.AutoImportFolders = new[] { folder }.ToList();
             ConfigAutoImport.I.EnableArchive = false;
             ConfigAutoImport.I.EnableImportFromSideTracker = false;
+            new ImportModule().Initialize();
+            // LicenseModule's sender, never connected here: no licence nor trial is known, the hands built are the free ones
+            Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(new MessageSenderClient("127.0.0.1", 1, 1000),
+                new Session(new SmartInspect("CalsaLia.Tests"), "Network"),
+                new ClientPacketHeader("fingerprint", null, null, Environment.MachineName, null, ClientVersionInfo.Parse("3.2.1.177")), null));
+
         }
 
         public void Dispose()
@@ -96,14 +96,13 @@ namespace CalsaLia.Tests.Import
                 PgDatabaseHelper.DropDatabase(Server, databaseName);
         }
 
-        private AutoImportWorker StartAndStop()
+        // What the program does at the main window's load (ApplicationLoaded) and at its closing (ApplicationClosing).
+        private static void StartAndStop()
         {
-            var worker = new AutoImportWorker();
-            worker.Start();
+            AutoImportWorker.Instance.Start();
             Assert.True(AutoImportWorker.IsStarted);
-            worker.Stop();
+            AutoImportWorker.Instance.Stop();
             Assert.False(AutoImportWorker.IsStarted);
-            return worker;
         }
 
         // The auto import takes the hand history files of its folder at its start: the hands go into handhistory (the
