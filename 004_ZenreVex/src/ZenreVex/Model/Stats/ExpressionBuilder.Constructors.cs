@@ -23,8 +23,10 @@ namespace ZenreVex.Model
 
     public partial class StatisticalExpression
     {
+        /// <summary>An empty expression over no filter (a new stat's or report's, or as protobuf-net reads one).</summary>
         public StatisticalExpression()
         {
+            FiltersIds = new List<int>();
         }
 
         /// <summary>The expression's text over the ids of the filters it reads.</summary>
@@ -37,8 +39,10 @@ namespace ZenreVex.Model
 
     public partial class ExpressionStat
     {
+        /// <summary>A stat of an empty expression (as the stats' tree makes a new one).</summary>
         public ExpressionStat()
         {
+            Expression = new StatisticalExpression();
         }
 
         public ExpressionStat(StatisticalExpression expression)
