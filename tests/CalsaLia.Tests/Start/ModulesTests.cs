@@ -7,6 +7,7 @@ using ZenreVex.Model;
 
 namespace CalsaLia.Tests.Start
 {
+    [Collection("Settings")] // tests that set the settings directory run one at a time
     public class ModulesTests
     {
         // ModelModule.LoadMultiEntitiesTree's tree of expression stats and its sync manager, which the Factory<T> it
@@ -35,6 +36,10 @@ namespace CalsaLia.Tests.Start
         [Fact]
         public void TheModulesRegisterTheServicesTheirUsersGet()
         {
+            // ImportModule's auto import worker reads ConfigAutoImport, whose defaults name the Windows system drive,
+            // which Mono has not: saved first
+            SingleFileObject.Directory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CalsaLia.Tests", "Config");
+            new ZenreVex.Config.ConfigAutoImport { AutoImportFolders = new System.Collections.Generic.List<string>() }.Save();
             new ZenreVex.DataView.DataViewModule().Initialize();
             new ZenreVex.RangeResearch.RangeResearchModule().Init();
             new ZenreVex.Import.ImportModule().Initialize();
