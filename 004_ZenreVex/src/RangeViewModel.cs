@@ -189,7 +189,7 @@ namespace ZenreVex.Common
         {
             SetIsDefault();
 
-            if (observer == null)
+            if (observer == null || args.PropertyName != nameof(Left) && args.PropertyName != nameof(Right))
                 return;
 
             observer.OnRangeChanged(GetModel());

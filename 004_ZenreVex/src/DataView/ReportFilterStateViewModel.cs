@@ -20,7 +20,7 @@ namespace ZenreVex.DataView
 	using Poker = ZenreVex.Properties.Poker;
 	using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
 
-	public class ReportFilterStateViewModel : ObservableObject, IActiveReportFilterProvider
+	public partial class ReportFilterStateViewModel : ObservableObject, IActiveReportFilterProvider
 	{
 		private readonly IReportFiltersStateChangedObserver parent;
 		private ReportFiltersStateInfo reportFiltersState;

@@ -20,7 +20,7 @@ using Common;
 
 namespace ZenreVex.DataView
 {
-	public class TournamentWinningsReportViewModel : ReportViewModel
+	public partial class TournamentWinningsReportViewModel : ReportViewModel
 	{
 		private readonly ITournamentSummaryGroupPolicy groupPolicy;
 		private IPlayersProvider players;

@@ -19,7 +19,7 @@ using Gurock.SmartInspect;
 
 namespace ZenreVex.DataView
 {
-    public class CashSessionsViewModel : SessionsViewModel<CashSessionViewModel, SessionsSummary>
+    public partial class CashSessionsViewModel : SessionsViewModel<CashSessionViewModel, SessionsSummary>
     {
         public IPlayersProvider Players;
         private readonly PlayersBaseStatsRepository repository = Workflow.Get<PlayersBaseStatsRepository>();

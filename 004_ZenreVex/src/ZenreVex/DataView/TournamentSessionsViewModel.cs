@@ -15,7 +15,7 @@ using Button = System.Windows.Controls.Button;
 
 namespace ZenreVex.DataView
 {
-    public class TournamentSessionsViewModel : SessionsViewModel<TournamentSessionViewModel, TournamentSessionsSummary>
+    public partial class TournamentSessionsViewModel : SessionsViewModel<TournamentSessionViewModel, TournamentSessionsSummary>
     {//--------------------------------------------------------------------------Fields (Public)
         public IPlayersProvider Players;
 

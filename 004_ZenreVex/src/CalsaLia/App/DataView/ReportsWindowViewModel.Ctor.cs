@@ -13,7 +13,8 @@ namespace ZenreVex.DataView
 		/// <summary>
 		/// The reports window: the player dialog (whose player or alias chosen the reports are built on, the last one
 		/// chosen at the start), the cash reports of winnings by game, position, room, stack size, fish count and big
-		/// blind, the tournament reports of winnings by stack size and the last tournaments; the tab last chosen; a hand
+		/// blind, the tournament reports of winnings by tournament type, buy-in, room and stack size, the tournaments' graph
+		/// and the last tournaments, each report with the filters last kept for it; the tab last chosen; a hand
 		/// auto-imported for the player asks for a refresh. The grouping of each report is its policy's, its first
 		/// column's header and order its sorter's (the policies, converters and sorters the reports' files hold).
 		/// </summary>
@@ -38,12 +39,24 @@ namespace ZenreVex.DataView
 				Winnings(ReportTypes.FishCount, new FishCountReportPolicy(), null, false, new FishCountReportSorter(), Properties.Poker.FishCount),
 				Winnings(ReportTypes.BbAmount, new BbAmountReportPolicy(), null, false, null, Properties.Poker.BigBlindSize)
 			};
+			ReportViewModel TournamentWinnings(ReportTypes type, ITournamentSummaryGroupPolicy policy, IReportRowTitleConverter converter,
+				ICustomSorter sorter, string header) =>
+				new TournamentWinningsReportViewModel(type, policy, converter, PlayerDialog, sorter, header);
+
 			TournamentReports = new ObservableCollection<ReportViewModel>
 			{
+				TournamentWinnings(ReportTypes.TournamentsResults, new TournamentTypeReportGroupPolicy(), null, new TournamentTypeSorter(),
+					Properties.Poker.TournamentType),
+				TournamentWinnings(ReportTypes.BuyIns, new BuyInGroupPolicy(), new BuyinsReportRowTitleConverter(), new BuyinReportSorter(),
+					Properties.Poker.BuyIn),
+				TournamentWinnings(ReportTypes.Rooms, new RoomsTournamentsReportGroupPolicy(), null, null, Properties.Poker.Room),
 				Winnings(ReportTypes.StackSizes, new StackSizesReportPolicy(StackSizesReportPolicy.TourneysReportStacksizes),
 					new StacksizeReportRowTitleConverter(), true, new StacksizeReportSorter(), Properties.Poker.Stacksize),
+				new TournamentsGraphReportViewModel(),
 				new LastTournamentsReportViewModel { Type = ReportTypes.LastTournaments, IsTourney = true }
 			};
+			foreach (var report in CashAndTournamentReports())
+				report.FilterState = new ReportFilterStateViewModel(report, ConfigReports.I.GetLastFiltersInfo(report.Type, report.IsTourney));
 
 			selectedCashReport = CashReports[0];
 			selectedTournamentReport = TournamentReports[0];

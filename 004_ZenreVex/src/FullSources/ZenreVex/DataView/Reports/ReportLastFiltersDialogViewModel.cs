@@ -9,7 +9,7 @@ using Common;
 
 namespace ZenreVex.DataView.Reports
 {
-	public class ReportLastFiltersDialogViewModel : ObservableObject
+	public partial class ReportLastFiltersDialogViewModel : ObservableObject
 	{
 		private int? selectedIndex;
 		private Action<ReportFilterFileInfo> userChangedSelectedFilter;

@@ -36,7 +36,7 @@ namespace ZenreVex.Config
         public Dictionary<ReportTypes, ReportDateRange> TournamentsReportDateRanges = new Dictionary<ReportTypes, ReportDateRange>();
 
         [ProtoMember(8)]
-        public int MaxLastFiltersCount;
+        public int MaxLastFiltersCount = 10;
 
         public const string ReportFilterFileExtension = ".repf";
 

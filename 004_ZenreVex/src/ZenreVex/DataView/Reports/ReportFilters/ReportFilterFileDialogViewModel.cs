@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.DataView.Reports
 {
-	public class ReportFilterFileDialogViewModel : ObservableObject
+	public partial class ReportFilterFileDialogViewModel : ObservableObject
 	{
 		private readonly IActiveReportFilterProvider activeFilterProvider;
 		

@@ -34,7 +34,7 @@ namespace ZenreVex.DataView.Reports
 				ActiveFileFilter = filtersStateInfo.ActiveFilterFile != null ? rep.Get(filtersStateInfo.ActiveFilterFile)
 					: null,
 
-				LastFilters = filtersStateInfo.LastFiltersFiles
+				LastFilters = (filtersStateInfo.LastFiltersFiles ?? new List<string>())
 					.NotNull()
 					.Select(x => rep.Get(x))
 					.NotNull()

@@ -11,7 +11,7 @@ using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
-    public class TournamentsGraphReportViewModel : ReportViewModel
+    public partial class TournamentsGraphReportViewModel : ReportViewModel
     {
         private readonly Currencies currencies;
         
