@@ -85,7 +85,7 @@ namespace ZenreVex.DataView
             LogSessions.AutoImport.EnterMethod("TournamentSessionsViewModel.HandAutoImportedGlobalHandler");
             lock (LockObject)
             {
-                if (hand.IsTourney && ReportDateRange.Hits(hand.DatePlayed))
+                if (hand.IsTourney && Players != null && ReportDateRange.Hits(hand.DatePlayed))
                 {
                     var playerNick = Players.GetPlayers().FirstOrDefault(x => hand.FindPlayer(x.Nickname) != null);
                     if (!playerNick.Equals(default(NicknameRoom)))

@@ -387,7 +387,7 @@ namespace ZenreVex.DataView
 
 		private void OnHandAdded(Hand hand)
 		{
-			if (PlayerDialog.SelectedPlayersProvider.GetPlayers().Any((NicknameRoom x) => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
+			if (PlayerDialog.GetPlayers().Any((NicknameRoom x) => x.Room == hand.Room && hand.FindPlayer(x.Nickname) != null))
 			{
 				IsRefreshRequired = true;
 			}
