@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Database
 {
-    public class HashNumbers
+    public partial class HashNumbers
     {
         public long MinValue;
         public long MaxValue;

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Database
 {
-    public class HashSetBlock<T>
+    public partial class HashSetBlock<T>
     {
         public List<HashSet<T>> HashSets;
         private HashSet<T> current;

@@ -147,6 +147,26 @@ namespace CalsaLia.Tests.Import
             Assert.Equal(2, "select hands from players where nickname = 'Hero'".ExecuteInt());
         }
 
+        // The manual import's check of duplicates tells the hands in the database (read once, from the first number
+        // asked down to the one before) and the hands met twice in the import from the new ones.
+        [Fact]
+        public void TheManualImportTellsHandsInTheDatabaseFromNewOnes()
+        {
+            File.WriteAllText(Path.Combine(folder, "HH20211120 Aalbert II.txt"),
+                Hand(230000000041, "PlayerA") + "\r\n\r\n" + Hand(230000000043, "PlayerA") + "\r\n");
+            StartAndStop();
+
+            var checkDuplicates = Workflow.Get<CheckDuplicates>();
+            checkDuplicates.Reset(); // as LightManualImportHelper does at its start
+            Assert.True(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000043));
+            Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000042));
+            Assert.True(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000042));
+            Assert.True(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000041));
+            Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000040));
+            Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000044));
+            Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PartyPoker, 230000000043));
+        }
+
         // A hand that cannot be read is skipped: the hands around it in the file are imported.
         [Fact]
         public void ABrokenHandIsSkipped()
