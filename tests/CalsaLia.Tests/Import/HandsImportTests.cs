@@ -122,6 +122,7 @@ namespace CalsaLia.Tests.Import
             Assert.All(hands, x => Assert.Equal(Rooms.PokerStars, x.Room));
             Assert.Equal(new[] { "PlayerA", "PlayerB", "Hero" }, hands[1].Players.Select(x => x.Nickname));
             Assert.Equal(2, DatabaseService.GetHandsCount());
+            Assert.Empty(Workflow.Get<IUnbuiltHandsProvider>().GetUnbuiltHands()); // saved under the import number: built as they came, not again
 
             var baseStats = new PlayersBaseStatsRepository();
             baseStats.Load();

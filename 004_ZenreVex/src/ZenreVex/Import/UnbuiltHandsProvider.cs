@@ -8,7 +8,7 @@ using ZenreVex.Import.Entities;
 
 namespace ZenreVex.Import
 {
-    public class UnbuiltHandsProvider : IUnbuiltHandsProvider
+    public partial class UnbuiltHandsProvider : IUnbuiltHandsProvider
     {
         protected int CountBuiltFromLastSave;
         private int _hhIdOfLastBuiltHand;
