@@ -58,6 +58,9 @@ namespace CalsaLia.Tests.Import
             // DatabaseModule.Initialize's steps and services (its telemetry at the end loads WPF, which Mono lacks)
             UpdateDbHelper.Update();
             LargeObjectsTableHelper.CreateTableIfNotExists();
+            // the hands' static RegHelpers (Hand's, HandHelper's) may have taken the base stats from Workflow in an earlier
+            // test and wait on them: loaded (from the new, empty database), then a fresh one is registered as the program does
+            Workflow.Get<PlayersBaseStatsRepository>().Load();
             Workflow.RegisterInstance(new PlayersBaseStatsRepository()).Load(); // in the background in the program
             var markers = Workflow.RegisterInstance(new ColorMarkersRepository());
             markers.LoadAll();
@@ -110,7 +113,7 @@ namespace CalsaLia.Tests.Import
         // hands lists read them back), their players with their base statistics into players (the reg/fish marks and
         // HUDs read them). Its building of the hands' statistics reads ConfigPostflopDiagram, a WPF type Mono lacks:
         // player_pdi and the built hands count stay out of reach here.
-        [Fact(Skip = "In a full run the hands' reg check (RegHelper.IsReg) at times waits for ever on base stats of players never loaded, in the auto import's Start, whose lock then blocks Stop: the run hangs. Not found yet")]
+        [Fact]
         public void AutoImportTakesTheHandsOfItsFolderIntoTheDatabase()
         {
             File.WriteAllText(Path.Combine(folder, "HH20211120 Aalbert II.txt"),
@@ -136,7 +139,7 @@ namespace CalsaLia.Tests.Import
         }
 
         // A hand already in the database is not imported again when a later file holds it too; the new one is.
-        [Fact(Skip = "In a full run the hands' reg check (RegHelper.IsReg) at times waits for ever on base stats of players never loaded, in the auto import's Start, whose lock then blocks Stop: the run hangs. Not found yet")]
+        [Fact]
         public void AHandAlreadyImportedIsNotImportedTwice()
         {
             File.WriteAllText(Path.Combine(folder, "HH20211120 Aalbert II.txt"), Hand(230000000011, "PlayerA") + "\r\n");
@@ -151,7 +154,7 @@ namespace CalsaLia.Tests.Import
 
         // The manual import's check of duplicates tells the hands in the database (read once, from the first number
         // asked down to the one before) and the hands met twice in the import from the new ones.
-        [Fact(Skip = "In a full run the hands' reg check (RegHelper.IsReg) at times waits for ever on base stats of players never loaded, in the auto import's Start, whose lock then blocks Stop: the run hangs. Not found yet")]
+        [Fact]
         public void TheManualImportTellsHandsInTheDatabaseFromNewOnes()
         {
             File.WriteAllText(Path.Combine(folder, "HH20211120 Aalbert II.txt"),
@@ -170,7 +173,7 @@ namespace CalsaLia.Tests.Import
         }
 
         // A hand that cannot be read is skipped: the hands around it in the file are imported.
-        [Fact(Skip = "In a full run the hands' reg check (RegHelper.IsReg) at times waits for ever on base stats of players never loaded, in the auto import's Start, whose lock then blocks Stop: the run hangs. Not found yet")]
+        [Fact]
         public void ABrokenHandIsSkipped()
         {
             string broken = Hand(230000000022, "PlayerA").Replace("Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]", "??");
