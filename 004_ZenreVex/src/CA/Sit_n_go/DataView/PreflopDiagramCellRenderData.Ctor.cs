@@ -15,6 +15,16 @@ namespace ZenreVex.DataView
       /// </summary>
       public PreflopDiagramCellRenderData(int cellNmb, List<int> raiseHands, List<int> callHands, double callHandsRatio,
          double raiseHandsRatio, bool? isRaiseFilter, NicknameRoom player, bool isDoubleCell, PreflopDiagramSize size)
+         : this(cellNmb, raiseHands, callHands, callHandsRatio, raiseHandsRatio, isRaiseFilter, player, isDoubleCell, size, ConfigPreflopDiagram.I)
+      {
+      }
+
+      /// <summary>
+      /// A cell coloured on the colour ranges of the given diagram settings (the settings' preview, before they are saved)
+      /// rather than the saved ones.
+      /// </summary>
+      public PreflopDiagramCellRenderData(int cellNmb, List<int> raiseHands, List<int> callHands, double callHandsRatio,
+         double raiseHandsRatio, bool? isRaiseFilter, NicknameRoom player, bool isDoubleCell, PreflopDiagramSize size, ConfigPreflopDiagram config)
       {
          this.isRaiseFilter = isRaiseFilter;
          RaiseHands = raiseHands ?? new List<int>();
@@ -31,8 +41,8 @@ namespace ZenreVex.DataView
          HasDataToExport = RaiseHands.Count > 0 || CallHands.Count > 0;
 
          double weight = PreflopDiagramHelper.GetCellWeight(cellNmb);
-         RaiseColor = GetColor(ConfigPreflopDiagram.I.RaiseColorRanges, RaiseHands.Count, weight, raiseHandsRatio);
-         CallColor = GetColor(ConfigPreflopDiagram.I.CallColorRanges, CallHands.Count, weight, callHandsRatio);
+         RaiseColor = GetColor(config.RaiseColorRanges, RaiseHands.Count, weight, raiseHandsRatio);
+         CallColor = GetColor(config.CallColorRanges, CallHands.Count, weight, callHandsRatio);
 
          double fontSize = IsDoubleCell ? size.HandsCountFontSizeReduced : size.HandsCountFontSizeNormal;
          RaiseHandsCountFontSize = fontSize;
