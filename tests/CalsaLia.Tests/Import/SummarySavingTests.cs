@@ -54,5 +54,23 @@ namespace CalsaLia.Tests.Import
             var data = "select data from tournament_summaries".ExecuteQuery(dr => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])dr[0]));
             Assert.Equal(9, Assert.Single(data).TotalPlayers);
         }
+
+        // The import skips a summary it has saved before: the same tournament in the same room; the same number
+        // in another room is another tournament.
+        [Fact]
+        public void ASavedSummaryIsADuplicateInItsRoomOnly()
+        {
+            var duplicates = new TournamentSummaryDuplicatesService();
+            Assert.False(duplicates.IsImported(3100200300, Rooms.PokerStars));
+
+            using (var saver = new SaveTournamentSummaryCopyIn(1))
+                saver.Write(new TournamentSummarySaveData(
+                    new TournamentSummaryParseData { TournamentId = 3100200300, Room = Rooms.PokerStars, BuyIn = 10, Rake = 1, TotalPlayers = 9 },
+                    "PokerStars Tournament #3100200300"));
+
+            Assert.True(duplicates.IsImported(3100200300, Rooms.PokerStars));
+            Assert.False(duplicates.IsImported(3100200300, Rooms.Pacific));
+            Assert.False(duplicates.IsImported(3100200301, Rooms.PokerStars));
+        }
     }
 }
