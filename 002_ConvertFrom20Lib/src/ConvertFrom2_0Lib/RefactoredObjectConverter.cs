@@ -13,8 +13,9 @@ public static class RefactoredObjectConverter
     /// <summary>
     /// Converts every file with the extension in the folder (and its subfolders when includeSubDirectories); a file that
     /// cannot be read or converted is logged and left where it is. Nothing is done when the folder does not exist.
+    /// Whether every file was converted (the folder may then be deleted: no file left in it is lost).
     /// </summary>
-    public static void ConvertAll<TOld>(
+    public static bool ConvertAll<TOld>(
         string directory,
         string extension,
         Action<TOld> convert,
@@ -24,8 +25,9 @@ public static class RefactoredObjectConverter
     {
         if (!Directory.Exists(directory))
         {
-            return;
+            return true;
         }
+        var allConverted = true;
         var files = Directory.GetFiles(
             directory,
             "*" + extension,
@@ -47,7 +49,9 @@ public static class RefactoredObjectConverter
             catch (Exception e)
             {
                 Logger.Main.LogException($"Error when convert {typeof(TOld)} from \n{file}", e);
+                allConverted = false;
             }
         }
+        return allConverted;
     }
 }

@@ -13,7 +13,7 @@ using ZenreVex.Model;
 public class TemplatesConverter
 {
     /// <summary>
-    /// Converts the font templates (Config\Fonts\*.font, in XML) and deletes their folder.
+    /// Converts the font templates (Config\Fonts\*.font, in XML) and deletes their folder, unless a file failed to convert.
     /// </summary>
     public void ConvertFonts()
     {
@@ -23,13 +23,14 @@ public class TemplatesConverter
 
         var dir = PathsProvider.GetAbsoluteDir<Template<FontOptions>>();
         DirectoryHelper.CreateIfNotExists(dir);
-        RefactoredObjectConverter.ConvertAll<Old.ThemeFont>(path, ".font", oldFont =>
+        var allConverted = RefactoredObjectConverter.ConvertAll<Old.ThemeFont>(path, ".font", oldFont =>
         {
             var font = ConvertThemeFont(oldFont);
             new SaveLoadObjectProto().SaveObject(dir + @"\" + font.GetFileName(), font);
         }, false, new SaveLoadObjectXML());
 
-        DirectoryHelper.DeleteIfExists(path);
+        if (allConverted)
+            DirectoryHelper.DeleteIfExists(path);
     }
 
     public Template<FontOptions> ConvertThemeFont(Old.ThemeFont oldFont)

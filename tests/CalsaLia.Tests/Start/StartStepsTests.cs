@@ -62,6 +62,39 @@ namespace CalsaLia.Tests.Start
         }
 
         [Fact]
+        public void AnOldFileThatFailsToConvertIsKeptAndOneThatConvertsIsRemoved()
+        {
+            // a filter of version 2.0 that can't be read, its tree marker, and a player's colour marker, in the folders
+            // the converters name by Windows paths
+            var filters = Directory.CreateDirectory(Environment.CurrentDirectory + @"\Config\Filters\").FullName;
+            var markers = Directory.CreateDirectory(Environment.CurrentDirectory + @"\Config\Editor\FilterList").FullName;
+            var colorMarkers = Directory.CreateDirectory(Environment.CurrentDirectory + @"\ColorMarkers").FullName;
+            File.WriteAllText(Path.Combine(filters, "Broken.filter"), "not a filter");
+            File.WriteAllText(Path.Combine(markers, "Broken.f"), "");
+            var colorMarker = Path.Combine(colorMarkers, "Villain.cm");
+            new SaveLoadObjectXML().SaveObject(colorMarker, new ConvertFrom2_0Lib.Old.PlayerColorMarker
+            {
+                Player = new ConvertFrom2_0Lib.Old.PlayerNickname { Nickname = "Villain", Room = Rooms.PokerStars },
+                ColorMarker = new ConvertFrom2_0Lib.Old.ColorMarker { Id = Guid.NewGuid(), Color = "#FF029B02", Description = "Whale" }
+            });
+
+            try
+            {
+                new MainConverter().Convert();
+
+                Assert.True(File.Exists(Path.Combine(filters, "Broken.filter")));
+                Assert.True(File.Exists(Path.Combine(markers, "Broken.f")));
+                Assert.False(File.Exists(colorMarker));
+            }
+            finally
+            {
+                DirectoryHelper.DeleteIfExists(filters);
+                DirectoryHelper.DeleteIfExists(markers);
+                DirectoryHelper.DeleteIfExists(colorMarkers);
+            }
+        }
+
+        [Fact]
         public void AnUpdateStepRunsOnTheFirstStartOfItsVersionOnly()
         {
             var step = new CountingStep();

@@ -23,7 +23,7 @@ namespace ConvertFrom2_0Lib
 
 			var colorTemplates = LoadColorTemplates().ToList();
 
-			RefactoredObjectConverter.ConvertAll<Old.PopupProfile>(path, ".profile", oldProfile =>
+			var allConverted = RefactoredObjectConverter.ConvertAll<Old.PopupProfile>(path, ".profile", oldProfile =>
 			{
 				var profile = ConvertPopupProfile(oldProfile);
 
@@ -32,7 +32,8 @@ namespace ConvertFrom2_0Lib
 				new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<PopupProfile>() + @"\" + profile.GetFileName(), profile);
 			}, false, new SaveLoadObjectProto(Old.ProtobufOldModel.Model));
 
-			DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + @"\Config\Profiles");
+			if (allConverted)
+				DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + @"\Config\Profiles");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -42,7 +43,7 @@ namespace ConvertFrom2_0Lib
 
 			var colorTemplates = LoadColorTemplates().ToList();
 
-			RefactoredObjectConverter.ConvertAll<Old.HudProfile>(path,
+			var allConverted = RefactoredObjectConverter.ConvertAll<Old.HudProfile>(path,
 				".hprofile", oldProfile =>
 				{
 					var profile = ConvertHudProfile(oldProfile);
@@ -52,7 +53,8 @@ namespace ConvertFrom2_0Lib
 					new SaveLoadObjectProto().SaveObject(PathsProvider.GetAbsoluteDir<HudProfile>() + @"\" + profile.GetFileName(), profile);
 				}, false, new SaveLoadObjectProto(Old.ProtobufOldModel.Model));
 
-			DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + @"\Config\Hud\Profiles");
+			if (allConverted)
+				DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + @"\Config\Hud\Profiles");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,7 +40,7 @@ namespace ConvertFrom2_0Lib
 			if (Directory.Exists(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList"))
 				filterTreeMarkers = Directory.GetFiles(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList", "*.f", SearchOption.AllDirectories).ToList();
 
-			RefactoredObjectConverter.ConvertAll<ConvertFrom2_0Lib.Old.Filter>(Environment.CurrentDirectory + "\\Config\\Filters\\", ".filter", oldFilter =>
+			var allConverted = RefactoredObjectConverter.ConvertAll<ConvertFrom2_0Lib.Old.Filter>(Environment.CurrentDirectory + "\\Config\\Filters\\", ".filter", oldFilter =>
 			{
 				var filter = ConvertFilter(oldFilter);
 				string filterTreeMarker = filterTreeMarkers.FirstOrDefault(x => x.Contains(oldFilter.Name + ".f"));
@@ -63,7 +63,8 @@ namespace ConvertFrom2_0Lib
 				(new SaveLoadObjectProto()).SaveObject<Filter>(dir + "\\" + ZenreVex.Common.MultyEntityExtensions.GetFileName(filter, null), filter);
 			}, false, new Common.SaveLoadObjectProto(ConvertFrom2_0Lib.Old.ProtobufOldModel.Model));
 
-			DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList");
+			if (allConverted)
+				DirectoryHelper.DeleteIfExists(Environment.CurrentDirectory + "\\Config\\Editor\\FilterList");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
