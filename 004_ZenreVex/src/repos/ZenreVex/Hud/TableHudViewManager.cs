@@ -251,6 +251,8 @@ namespace ZenreVex.Hud
                     HudBaseController.WindowMoved -= OnTableWindowMoved;
                     HudBaseController.WindowClosed -= OnTableHudBaseClosed;
                 }
+
+                Workflow.Get<HudManager>()?.OnTableClosed(tableHwnd);
             }
         }
 
