@@ -2,6 +2,7 @@ using Common;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using ZenreVex.Common;
 using ZenreVex.Import;
 using ZenreVex.Model;
@@ -13,6 +14,25 @@ namespace ZenreVex.DataView
 		private NotesIconManualViewModel viewModel => (NotesIconManualViewModel) DataContext;
 
 		public const int MaxLastHandsCount = 30;
+
+		public NotesIconManualView()
+		{
+			InitializeComponent();
+			MouseLeftButtonUp += OnMouseLeftButtonUp;
+			MouseRightButtonUp += OnMouseRightButtonUp;
+		}
+
+		private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+		{
+			e.Handled = true;
+			CreateNoteHudWindow().Show();
+		}
+
+		private void OnMouseRightButtonUp(object sender, MouseButtonEventArgs e)
+		{
+			e.Handled = true;
+			CreateNoteColorMarkerHudWindow().Show();
+		}
 
 		private Window CreateNoteHudWindow()
 		{
@@ -70,6 +90,7 @@ namespace ZenreVex.DataView
 				.ToPinOnMoved()
 				.ToPinOnRightClick();
 
+			popupWnd.Closing += (a, b) => colorMarkerDialogViewModel.OnParentWindowClosing();
 			popupWnd.Closed += (a, b) => Workflow.Get<IUncheckedHandsService>().SetAllHandsChecked(viewModel.Player);
 			popupWnd.ToCloseAfterNote();
 

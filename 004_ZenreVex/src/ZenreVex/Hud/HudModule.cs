@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Common;
 
 using ZenreVex.Import;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
@@ -21,6 +25,23 @@ namespace ZenreVex.Hud
 			Workflow.RegisterInstance<HudManager>(new HudManager(instance)); //used in HudService.GetHudForTable
 			Workflow.RegisterInstance<RemoteTitleHelperPSOnce>(new RemoteTitleHelperPSOnce());
 			Workflow.RegisterInstance<IActionHitsStatRanges>(new ActionHitsRanges()); //used in ReplayerHudController: actions' stat ranges from the players' statistics
+			Workflow.RegisterInstance(CreateActionHelperIndicators()); //shown by ActionHelperIndicatorsView
+		}
+
+		/// <summary>
+		/// One indicator for each room whose dynamic HUD runs through side programs (named by their abbreviations).
+		/// </summary>
+		private static List<ActionHelperIndicatorViewModel> CreateActionHelperIndicators()
+		{
+			return Enum.GetValues(typeof(Rooms)).Cast<Rooms>().Distinct()
+				.Where(room => room.IntegratedSideSoftwares().Count > 0)
+				.Select(room => new ActionHelperIndicatorViewModel
+				{
+					Room = room,
+					ProgramAbbreviation = string.Join("/", room.IntegratedSideSoftwares().Select(x => x.ToAbbr()).Distinct()),
+					ProgramName = string.Join(", ", room.IntegratedSideSoftwares())
+				})
+				.ToList();
 		}
 	}
 }

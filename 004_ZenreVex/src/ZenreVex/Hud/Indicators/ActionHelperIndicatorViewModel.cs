@@ -26,6 +26,16 @@ namespace ZenreVex.Hud
 
 		private object syncRoot = new object();
 
+		/// <summary>
+		/// Whether the program that sends the room's actions to the HUD (its action helper) is at work: active from
+		/// its first new hand, off when a hand of the room's hero is auto-imported that it never told of.
+		/// </summary>
+		public ActionHelperIndicatorViewModel()
+		{
+			Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandAutoImported);
+			Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Subscribe(OnDynamicMessagesSequenceProcessed);
+		}
+
 		public bool IsActive
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
