@@ -15,5 +15,12 @@ namespace ZenreVex.Database
 	    [ProtoMember(2)] public PlayersTournametnsFilter PlayersTournamentsFilter;
 	    [ProtoMember(3, IsRequired = true)] public bool IsExpanded;
 	    [ProtoMember(4)] public bool? IsCashSelected;
+
+		/// <summary>Nothing saved yet: the filters let every player through.</summary>
+		public ConfigPlayersList()
+		{
+			PlayersCashFilter = new PlayersCashFilter();
+			PlayersTournamentsFilter = new PlayersTournametnsFilter();
+		}
     }
 }

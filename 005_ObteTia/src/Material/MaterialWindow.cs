@@ -194,6 +194,11 @@ namespace ObteTia
 
         #region TEMPLATE INIT HANDLING
 
+        static MaterialWindow()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(MaterialWindow), new FrameworkPropertyMetadata(typeof(MaterialWindow)));
+        }
+
         protected override void OnInitialized(EventArgs e)
         {
             SourceInitialized += InitializeSource;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ClientServerCommon;
 using Common;
@@ -170,6 +171,38 @@ namespace CalsaLia.Tests.Import
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000040));
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000044));
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PartyPoker, 230000000043));
+        }
+
+        // The main window's manual import (ImportViewModel) of all the hands: its stop is offered while it runs.
+        [Fact]
+        public void AManualImportOfAllTheHandsCanBeStopped()
+        {
+            ConfigImport.I.LastMonthsToImport = 0;
+            var import = new ImportViewModel();
+            ImportViewModel._cancellationTokenSource = new CancellationTokenSource(); // as an import's start sets it
+            import.IsImporting = true;
+            try
+            {
+                Assert.True(import.StopCommand.CanExecute(null));
+            }
+            finally
+            {
+                ImportViewModel._cancellationTokenSource = null;
+            }
+        }
+
+        // The import profiles dialog (ImportProfilesDialogService) offers each game type every HUD and popup profile.
+        [Fact]
+        public void TheImportProfilesDialogOffersEveryProfile()
+        {
+            var gameTypes = new ConfigGameTypesViewModel(ConfigGameTypes.I, true, null);
+
+            Assert.NotEmpty(gameTypes.GameTypes.Items);
+            Assert.All(gameTypes.GameTypes.Items, x =>
+            {
+                Assert.Equal(Workflow.Get<Repository<HudProfile>>().ListObjects, x.AvailableHuds);
+                Assert.Equal(Workflow.Get<Repository<PopupProfile>>().ListObjects, x.AvailablePopups);
+            });
         }
 
         // A hand that cannot be read is skipped: the hands around it in the file are imported.

@@ -7,6 +7,11 @@ namespace ZenreVex.Database
 {
   public partial class PlayersListView : UserControl
   {
+    public PlayersListView()
+    {
+      InitializeComponent();
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void DataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {

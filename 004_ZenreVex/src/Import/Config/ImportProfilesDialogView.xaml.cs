@@ -4,5 +4,9 @@ namespace ZenreVex.Import
 {
     public partial class ImportProfilesDialogView : UserControl
     {
+        public ImportProfilesDialogView()
+        {
+            InitializeComponent();
+        }
     }
 }

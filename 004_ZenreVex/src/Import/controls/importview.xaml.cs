@@ -9,6 +9,11 @@ namespace ZenreVex.Import
 	/// </summary>
 	public partial class ImportView : UserControl
 	{
+		public ImportView()
+		{
+			InitializeComponent();
+		}
+
 		private void R_OnClick(object sender, RoutedEventArgs e)
 		{
 			ImportMenuItem.IsSubmenuOpen = !ImportMenuItem.IsSubmenuOpen;

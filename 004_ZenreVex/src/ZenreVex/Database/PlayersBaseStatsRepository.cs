@@ -63,6 +63,9 @@ namespace ZenreVex.Database
                 IsLoaded = true;
                 _loaded.Set();
             }
+
+            // the players list waits for them (PlayersListViewModel)
+            Workflow.EventAggregator.GetEvent<PlayerBaseStatsLoaded>().Publish(_players.Count);
         }
 
         public void WaitLoadingPlayers()

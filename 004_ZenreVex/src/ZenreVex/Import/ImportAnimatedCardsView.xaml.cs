@@ -16,6 +16,12 @@ namespace ZenreVex.Import
 	{
 		private readonly int animationLength = (int) TimeSpan.FromSeconds(1.0).TotalMilliseconds;
 
+		public ImportAnimatedCardsView()
+		{
+			InitializeComponent();
+			Loaded += OnViewLoaded;
+		}
+
 		#region init
 
 		private void OnViewLoaded(object sender, RoutedEventArgs e)

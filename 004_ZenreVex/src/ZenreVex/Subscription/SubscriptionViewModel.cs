@@ -28,6 +28,14 @@ namespace ZenreVex
 
 		private ICommand _purchaseCommand;
 
+		/// <summary>The licence panel of the main window: the subscription and the end of the trial that the server answered
+		/// at the start (LicenseProvider), the stakes they cover, and the purchase, extension and change of plan.</summary>
+		public SubscriptionViewModel(SubscriptionInfo info, DateTime trialEndsDate)
+		{
+			SetCommands();
+			UpdateFromSubscriptionInfo(info, trialEndsDate);
+		}
+
 		public int DaysSubscriptionLeft
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

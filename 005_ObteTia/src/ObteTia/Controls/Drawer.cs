@@ -8,7 +8,8 @@ namespace ObteTia.Controls
 {
     /// <summary>
     /// The navigation drawer of <see cref="MaterialWindow"/> (PART_NavigationDrawer): a panel that slides in from the
-    /// left edge when IsOpened is set and slides out when it is cleared.
+    /// left edge when IsOpened is set and slides out when it is cleared. Closed it is hidden, not collapsed, so that its
+    /// content is laid out and loaded while it is closed (the navigation menu hooks its window's keys when loaded).
     /// </summary>
     public class Drawer : ContentControl
     {
@@ -24,7 +25,7 @@ namespace ObteTia.Controls
         public Drawer()
         {
             RenderTransform = translate;
-            Visibility = Visibility.Collapsed;
+            Visibility = Visibility.Hidden;
         }
 
         public bool IsOpened
@@ -60,7 +61,7 @@ namespace ObteTia.Controls
             if (!open)
                 animation.Completed += (s, e) =>
                 {
-                    if (!IsOpened) Visibility = Visibility.Collapsed;
+                    if (!IsOpened) Visibility = Visibility.Hidden;
                 };
             translate.BeginAnimation(TranslateTransform.XProperty, animation);
         }

@@ -8,7 +8,7 @@ namespace ZenreVex.Database
         /// <summary>
         /// The choice of a database of the allowed types on the server: the initial database is chosen when the server
         /// has it, or offered as the new database's name when creating one is allowed; the server's databases are
-        /// read at once.
+        /// read each time the connection to it succeeds.
         /// </summary>
         public DatabaseDialogViewModel(ServerConnection initialServerConnection, string initialDatabase, DatabaseTypes allowedDatabaseTypes,
             bool allowCreateDatabase, bool isStartupDialog, IDatabaseFilter databaseFilter)
@@ -20,7 +20,7 @@ namespace ZenreVex.Database
             _isStartUpDialog = isStartupDialog;
             _databaseFilter = databaseFilter;
             _databases = new ObservableCollection<string>();
-            RefreshCommand();
+            _serverConnection.Connected += RefreshCommand;
         }
     }
 }

@@ -27,6 +27,7 @@ using ZenreVex.Common.SearchDialog;
 
 using Gurock.SmartInspect;
 using ZenreVex.DataModel;
+using ZenreVex.Import;
 
 namespace ZenreVex.Database
 {
@@ -38,6 +39,42 @@ namespace ZenreVex.Database
         private PlayerNotesProvider _notesProvider;
 
         public static int MaxPlayersToShow = 200;
+
+        /// <summary>
+        /// The players of the database with their winnings and base stats, in cash or tournaments mode, filtered by the
+        /// filters kept in ConfigPlayersList and searched by nickname. The list is filled once the players and their base
+        /// stats are loaded (at once when they already are), again as hands are auto imported and after a manual import,
+        /// and emptied when the statistics are cleared.
+        /// </summary>
+        public PlayersListViewModel()
+        {
+            _playersRepository = Workflow.Get<PlayersRepository>();
+            _baseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            _notesProvider = Workflow.Get<PlayerNotesProvider>();
+            _isExpanded = ConfigPlayersList.I.IsExpanded;
+
+            SearchBox = new SearchBoxViewModel(this);
+            CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter);
+            CashFilter.FilterChanged += OnCashFilterChanged;
+            TournamentsFiter = new PlayersTournamentsFilterViewModel(ConfigPlayersList.I.PlayersTournamentsFilter);
+            TournamentsFiter.FilterChanged += OnTournamentsFilterChanged;
+
+            RefreshCommand = new RelayCommand(RefreshExecute);
+            OpenPlayersPopupCommand = new RelayCommand<PlayerInListViewModel>(OpenMainPopupCommandHandler);
+
+            var events = Workflow.EventAggregator;
+            events.GetEvent<PlayersrRepositoryReloaded>().Subscribe(OnHandInfoLoaded);
+            events.GetEvent<PlayerBaseStatsLoaded>().Subscribe(OnHandInfoProcessed);
+            events.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsCleared);
+            // the auto import publishes these on its own thread
+            events.GetEvent<InitialAutoImportIterationCompleted>().Subscribe(count => DispatcherHelper.Invoke(() => OnNewHandsSaved(count)));
+            events.GetEvent<HandAutoImported>().Subscribe(hand => DispatcherHelper.Invoke(() => OnTourneyHandsProcessed(hand)));
+            events.GetEvent<TournamentSummaryAutoImported>().Subscribe(summary => DispatcherHelper.Invoke(() => OnNewTourney(summary)));
+            _playersRepository.PlayerUpdated += OnTourneyHandsProcessed;
+
+            if (_playersRepository.IsLoaded)
+                OnHandInfoLoaded(null);
+        }
 
         #region Service
 

@@ -17,6 +17,19 @@ namespace ZenreVex.Database
 	    [ProtoMember(7)] public Range EvWinRateRange;
 	    [ProtoMember(8)] public Range WonFromHeroRange;
 
+		/// <summary>The filter that lets every player through (IsDefault): any hands, vpip and pfr, winnings and win rates.</summary>
+		public PlayersCashFilter()
+		{
+			HandsRange = Range.ZeroToInf;
+			VpipRange = Range.ZeroTo100;
+			PfrRange = Range.ZeroTo100;
+			WonRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WonEvRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WinRateRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			EvWinRateRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+			WonFromHeroRange = new Range(double.NegativeInfinity, double.PositiveInfinity);
+		}
+
 		public bool IsDefault()
         {
 			if (HandsRange.IsZeroToInf && 

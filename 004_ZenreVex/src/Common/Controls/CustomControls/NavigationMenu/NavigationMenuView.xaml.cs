@@ -10,6 +10,12 @@ namespace ZenreVex.Common
     /// </summary>
     public partial class NavigationMenuView : UserControl
     {
+        public NavigationMenuView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+        }
+
         private NavigationMenuViewModel ViewModel => (NavigationMenuViewModel)DataContext;
 
         private void OnLoaded(object sender, RoutedEventArgs e)

@@ -147,6 +147,21 @@ namespace ZenreVex.Common
             return !importStateProvider.IsManualImportRunning;
         }
 
+        private void OpenFiltersEditorExecute()
+        {
+            Workflow.Get<IMultiEntityEditorService<Filter>>().ShowEditor(null);
+        }
+
+        private void OpenBadgesEditorExecute()
+        {
+            Workflow.Get<IMultiEntityEditorService<Badge>>().ShowEditor(null);
+        }
+
+        private void OpenExpressionStatsEditorExecute()
+        {
+            Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().ShowEditor(null);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async void OpenConfigurationEditorExecute()
         {

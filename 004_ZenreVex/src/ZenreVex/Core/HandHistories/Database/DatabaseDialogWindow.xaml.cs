@@ -7,5 +7,9 @@ namespace ZenreVex.Database
     /// </summary>
     public partial class DatabaseDialogWindow : MaterialWindow
     {
+        public DatabaseDialogWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -24,6 +24,17 @@ namespace ZenreVex.Database
         [ProtoMember(6)]
         public ZenreVex.Common.Range WonRange;
 
+        /// <summary>The filter that lets every player through (IsDefault): any hands, vpip and pfr, tournaments, roi and winnings.</summary>
+        public PlayersTournametnsFilter()
+        {
+            HandsRange = ZenreVex.Common.Range.ZeroToInf;
+            VpipRange = ZenreVex.Common.Range.ZeroTo100;
+            PfrRange = ZenreVex.Common.Range.ZeroTo100;
+            TournamentsCountRange = ZenreVex.Common.Range.ZeroToInf;
+            RoiRange = new ZenreVex.Common.Range(double.NegativeInfinity, double.PositiveInfinity);
+            WonRange = new ZenreVex.Common.Range(double.NegativeInfinity, double.PositiveInfinity);
+        }
+
 
 		public bool IsDefault()
 		{

@@ -4,5 +4,9 @@ namespace ZenreVex.Common
 {
 	public partial class CriticalErrorDialogWindow : MaterialWindow
 	{
+		public CriticalErrorDialogWindow()
+		{
+			InitializeComponent();
+		}
 	}
 }
