@@ -267,6 +267,19 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(Check(FlopCheckCall().Pot(10, 20).Compile(), hand));
         }
 
+        // A hand strength card (the filter editor's hand strength tab): Hero's flop check call counts when Hero made top
+        // pair on the turn (Ah Kd on 2c 7s 9h Kc), not when it asks for a flush.
+        [Fact]
+        public void HandStrengthCardIsCheckedOnThePlayersMadeHand()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            Dictionary<string, HitCaseOpp> CheckCallWith(HandValues turnHand) =>
+                Check(Filter.Create("Flop check call").Flop.PlayerChecks.VillainBets.PlayerCalls.TurnHand(turnHand).Compile(), hand);
+
+            Assert.True(CheckCallWith(HandValues.TopPair)["Hero"].Case);
+            Assert.False(CheckCallWith(HandValues.Flush)?["Hero"].Case ?? false);
+        }
+
         private class FoundHands : IFilterCheckObserver
         {
             public readonly System.Collections.Concurrent.ConcurrentBag<string> Found = new System.Collections.Concurrent.ConcurrentBag<string>();

@@ -33,8 +33,8 @@ namespace CalsaLia.Tests.Stats
             typeof(FilterCheckProxyConverter).GetMethod("GetStreetActionProxy", BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>
-        /// The check proxy of an actions-only filter, as FilterCheckProxyConverter.Convert makes it (its streets through
-        /// the converter's own GetStreetActionProxy). Convert itself cannot run under Mono: it reads ConfigPostflopDiagram,
+        /// The check proxy of a filter, as FilterCheckProxyConverter.Convert makes it (its streets through the
+        /// converter's own GetStreetActionProxy, its hand strength card through HandStrengthCard.GetHandStrengthProxy). Convert itself cannot run under Mono: it reads ConfigPostflopDiagram,
         /// whose static Brush field needs WPF.
         /// </summary>
         public static FilterCheckProxy Proxy(Filter filter)
@@ -60,15 +60,21 @@ namespace CalsaLia.Tests.Stats
                 PlayersPosition = (Positions)Enum.GetValues(typeof(Positions)).Cast<int>().Aggregate(0, (a, b) => a | b),
             };
             var handStrength = filter.HandStregth;
-            if (!handStrength.IsFullPreflopRange)
+            if (!handStrength.IsFullPreflopRange || !handStrength.Card.IsEmpty)
             {
-                // the converter's hand strength part, for a filter of a preflop range and no hand strength card
+                // the converter's hand strength part: a preflop range, a hand strength card
+                proxy.LastHandSrengthStreet = handStrength.Card.LastStreet();
+                proxy.LastStreet = StreetsHelper.MaxStreet(proxy.LastActionStreet, proxy.LastHandSrengthStreet);
                 proxy.IsEmptyPreflopRange = !handStrength.PreflopRange.Contains(true);
-                proxy.IsFullPreflopRange = proxy.IsJustFullPreflopRange = false;
-                proxy.PreflopRangeMask = handStrength.PreflopRange.ToBitArray();
                 proxy.HandStrengthProxy = handStrength.Card.GetHandStrengthProxy();
-                proxy.RequireKnownHand = !proxy.IsEmptyPreflopRange;
-                proxy.HasHandStrengthConditions = !proxy.IsEmptyPreflopRange;
+                proxy.IsJustFullPreflopRange = handStrength.IsFullPreflopRange && string.IsNullOrEmpty(proxy.HandStrengthProxy?.Exression);
+                proxy.IsFullPreflopRange = handStrength.IsFullPreflopRange;
+                proxy.PreflopRangeMask = handStrength.PreflopRange.ToBitArray();
+                proxy.RequireKnownHand = !handStrength.IsFullPreflopRange && !proxy.IsEmptyPreflopRange ||
+                                         !string.IsNullOrEmpty(proxy.HandStrengthProxy?.Exression) && proxy.HandStrengthProxy.RequiresKnowCards;
+                proxy.HasHandStrengthConditions = !proxy.IsEmptyPreflopRange && !proxy.IsFullPreflopRange ||
+                                                  proxy.HandStrengthProxy != null && !handStrength.Card.IsEmpty &&
+                                                  (!string.IsNullOrEmpty(proxy.HandStrengthProxy.Exression) || !proxy.IsEmptyPreflopRange);
             }
             if (!filter.HasMultiplePreflopActionRows())
                 foreach (var action in filter.GetAllActions().Where(x => x.IsPlayersAction))

@@ -8,7 +8,7 @@ namespace ZenreVex
   {
     public string Exression;
     public bool IsSingleCellExpression;
-    public Dictionary<string,HandStrengthCardCell> Cells;
+    public Dictionary<string,HandStrengthCardCell> Cells = new Dictionary<string, HandStrengthCardCell>();
     bool? requiresKnowCards;
 
     // Properties
