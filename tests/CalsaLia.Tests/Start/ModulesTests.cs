@@ -32,6 +32,25 @@ namespace CalsaLia.Tests.Start
             Assert.Empty(syncManager.Trees);
         }
 
+        // a click on an entity of an editor's tree (RootFolder.OnSelectionInitiated) makes it the tree's SelectedEntity,
+        // which the editor opens (MultiEntityEditorViewModel, RangeResearchWindowViewModel)
+        [Fact]
+        public void TheEntityClickedInATreeIsItsSelectedEntity()
+        {
+            var tree = new MultiEntityRootFolder<ExpressionStat>(PathsProvider.GetRelativeDir<ExpressionStat>(), new ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager(),
+                new TreeItemObserverProxy());
+            var stat = new ExpressionStat { Id = 3, Name = "3bet minus 4bet" };
+            var item = new MultiEntityTreeItem<ExpressionStat>(stat, tree, tree.UndoRedoManager);
+            tree.AddItem(item, false);
+            ExpressionStat opened = null;
+            tree.SelectedEntityChanged += x => opened = x;
+
+            tree.OnSelectionInitiated(new SelectionInitiatedArgs(item));
+
+            Assert.Same(stat, tree.SelectedEntity);
+            Assert.Same(stat, opened);
+        }
+
         // the services that the modules' users take from Workflow.Get (DatabaseModule, HudModule and the WPF ones aside)
         [Fact]
         public void TheModulesRegisterTheServicesTheirUsersGet()

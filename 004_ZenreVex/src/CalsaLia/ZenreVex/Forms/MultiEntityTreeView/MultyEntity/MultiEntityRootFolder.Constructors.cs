@@ -4,12 +4,14 @@ namespace ZenreVex.Common
 {
     public partial class MultiEntityRootFolder<T>
     {
-        /// <summary>The tree of the entities of type T saved under the relative folder given.</summary>
+        /// <summary>The tree of the entities of type T saved under the relative folder given; the entity of the item
+        /// selected in it is its SelectedEntity.</summary>
         public MultiEntityRootFolder(string relativeDir, UndoRedoManager undoRedoManager, ITreeObserver observer)
             : base(relativeDir, undoRedoManager, observer)
         {
             Observer = observer;
             InitializeCommands();
+            SelectedItemChanged += OnSelectionChangedExecute;
         }
     }
 }
