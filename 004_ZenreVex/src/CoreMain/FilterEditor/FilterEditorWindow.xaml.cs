@@ -11,6 +11,12 @@ namespace ZenreVex.FilterEditor
     {
         private const double _minWidth = 325;
 
+        public FilterEditorWindow()
+        {
+            InitializeComponent();
+            FiltersTreeView.MaxWidth = Math.Max(_minWidth, ConfigFilterEditorWindow.I.FiltersTreeWidth);
+        }
+
         [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "UnusedMember.Local")]
         private void FiltersTreeView_OnDragDelta(object sender, DragDeltaEventArgs e)
         {

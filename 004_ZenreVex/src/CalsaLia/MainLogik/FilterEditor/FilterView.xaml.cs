@@ -13,6 +13,12 @@ namespace ZenreVex.FilterEditor
 	{
 		public double SidePanelsDefaultWidth;
 
+		public FilterView()
+		{
+			InitializeComponent();
+			SidePanelsDefaultWidth = ActionDetailsView.MaxWidth;
+			ActionDetailsView.MaxWidth = Math.Max(SidePanelsDefaultWidth, ConfigFilterEditorWindow.I.ActionDetailsPanelWidth);
+		}
 
 		private void _thumb_DragDelta(object sender, DragDeltaEventArgs e)
 		{

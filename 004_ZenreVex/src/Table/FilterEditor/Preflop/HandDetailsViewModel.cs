@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Common;
 using ZenreVex.Model;
@@ -12,29 +13,36 @@ namespace ZenreVex.FilterEditor
     /// </summary>
     public class HandDetailsViewModel : ViewModelBase<Dictionary<HandOptionParameters, double>>
     {
-        private readonly Dictionary<HandOptionParameters, double> options = new Dictionary<HandOptionParameters, double>();
+        /// <summary>The options as the view edits them, a row each (a new row adds an option).</summary>
+        public ObservableCollection<HandDetailsOption> Options { get; } = new ObservableCollection<HandDetailsOption>();
 
         public event Action IsDefaultChanged;
 
         public HandDetailsViewModel(Dictionary<HandOptionParameters, double> model, object parent = null)
             : base(model ?? new Dictionary<HandOptionParameters, double>(), true, parent)
         {
+            Options.CollectionChanged += (s, e) => UpdateIsDefault();
         }
 
         public override void SetModel(Dictionary<HandOptionParameters, double> model)
         {
-            options.Clear();
+            Options.Clear();
             foreach (var option in model)
-                options[option.Key] = option.Value;
-            IsDefault = options.Keys.All(x => x == HandOptionParameters.BBHiddenRight || x == HandOptionParameters.BuyInHiddenRight);
+                Options.Add(new HandDetailsOption { Parameter = option.Key, Value = option.Value });
+            UpdateIsDefault();
         }
 
         public override Dictionary<HandOptionParameters, double> GetModel(Dictionary<HandOptionParameters, double> model)
         {
             model.Clear();
-            foreach (var option in options)
-                model[option.Key] = option.Value;
+            foreach (var option in Options)
+                model[option.Parameter] = option.Value;
             return model;
+        }
+
+        private void UpdateIsDefault()
+        {
+            IsDefault = Options.All(x => x.Parameter == HandOptionParameters.BBHiddenRight || x.Parameter == HandOptionParameters.BuyInHiddenRight);
         }
 
         private bool isDefault;
@@ -50,5 +58,13 @@ namespace ZenreVex.FilterEditor
                 RaisePropertyChanged("IsDefault");
             }
         }
+    }
+
+    /// <summary>An option of a filter's hand details: a parameter of Filter.HandOptions and its value.</summary>
+    public class HandDetailsOption
+    {
+        public HandOptionParameters Parameter { get; set; }
+
+        public double Value { get; set; }
     }
 }

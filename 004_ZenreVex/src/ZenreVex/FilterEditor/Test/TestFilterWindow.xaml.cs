@@ -1,3 +1,4 @@
+using Common;
 using System.Windows;
 using System.Windows.Controls;
 using ZenreVex.Model;
@@ -7,5 +8,11 @@ namespace ZenreVex.FilterEditor
 {
 	public partial class TestFilterWindow : MaterialWindow
 	{
+		public TestFilterWindow()
+		{
+			InitializeComponent();
+			// the test stops searching and refreshing its progress with its window
+			Closing += (s, e) => (DataContext as IParentWindowClosingObserver)?.OnParentWindowClosing();
+		}
 	}
 }

@@ -10,6 +10,11 @@ namespace ZenreVex.RangeResearch;
 /// </summary>
 public partial class RangeResearchWindowDark : MaterialWindow
 {
+    public RangeResearchWindowDark()
+    {
+        InitializeComponent();
+    }
+
     private void OnSplitterDragged(object sender, DragDeltaEventArgs e)
     {
     }

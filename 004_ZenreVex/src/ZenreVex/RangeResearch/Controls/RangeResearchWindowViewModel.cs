@@ -10,6 +10,18 @@ public class RangeResearchWindowViewModel : ObservableObject
     private NavigationMenuViewModel _navigationMenu;
     private ViewModelsPool<RangeReport, RangeReportViewModel> _entitiesPool;
 
+    /// <summary>Range research: a tree of its own over the range reports, the view models of the reports opened from it
+    /// (a report created or cloned in the tree opens with its name to edit), and the navigation menu.</summary>
+    public RangeResearchWindowViewModel()
+    {
+        ReportsTree = TreeHelper.CloneMultiEntityTree<RangeReport>();
+        EntitiesPool = new ViewModelsPool<RangeReport, RangeReportViewModel>(x => new RangeReportViewModel(x));
+        NavigationMenu = new NavigationMenuViewModel(ZenreVex.Properties.RangeResearch.RangeResearchName);
+        ReportsTree.SelectedEntityChanged += OnSelectedTreeElementChanging;
+        ReportsTree.EntityCreated += OnRequestRename;
+        ReportsTree.EntityCloned += OnRequestDuplicate;
+    }
+
     public MultiEntityRootFolder<RangeReport> ReportsTree
     {
         get => _reportsTree;

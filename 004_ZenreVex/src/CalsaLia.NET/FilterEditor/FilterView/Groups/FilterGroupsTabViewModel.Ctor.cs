@@ -5,11 +5,13 @@ namespace ZenreVex.FilterEditor
 {
     public partial class FilterGroupsTabViewModel
     {
-        /// <summary>The groups tab of the filter editor (postflop and board groups); its edits are undone through the manager.</summary>
+        /// <summary>The groups tab of the filter editor (the groups there are; the filter's postflop and board groups); its
+        /// edits are undone through the manager.</summary>
         public FilterGroupsTabViewModel(Filter model, UndoRedoManager undoRedoManager, object parent = null)
             : base(model, false, parent)
         {
             UndoRedoManager = undoRedoManager;
+            AvailableGroups = new AvailableFilterGroupsViewModel(undoRedoManager);
             if (model != null)
                 SetModel(model);
         }

@@ -47,6 +47,11 @@ namespace ZenreVex.FilterEditor
             set { SetValue(ItemsToAddProperty, value); }
         }
 
+        public SelectedFilterGroupsView()
+        {
+            InitializeComponent();
+        }
+
         static SelectedFilterGroupsView()
         {
             TitleProperty = DependencyProperty.Register("Title", typeof(string), typeof(SelectedFilterGroupsView),
