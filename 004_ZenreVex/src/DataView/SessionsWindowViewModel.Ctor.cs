@@ -1,3 +1,4 @@
+using System;
 using Common;
 using ZenreVex.Common;
 
@@ -12,7 +13,7 @@ namespace ZenreVex.DataView
         /// </summary>
         public SessionsWindowViewModel()
         {
-            var dateRange = ConfigSessions.I.DateRange ?? new ReportDateRange { AllTime = true };
+            var dateRange = ConfigSessions.I.DateRange ?? new ReportDateRange { AllTime = true, DateEnds = DateTime.Now };
             DateRange = new ReportDateRangeViewModel { LastAppliedDateRange = dateRange };
             DateRange.SetModel(dateRange);
             DateRange.DateRangeChanged += LoadSessions;

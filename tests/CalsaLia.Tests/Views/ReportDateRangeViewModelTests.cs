@@ -1,5 +1,7 @@
 using System;
+using ZenreVex.Config;
 using ZenreVex.DataView;
+using ZenreVex.DataView.Reports;
 using Xunit;
 
 namespace CalsaLia.Tests.Views
@@ -36,6 +38,20 @@ namespace CalsaLia.Tests.Views
             Assert.Null(vm["DateStarts"]);
             vm.DateStarts = "2026-03-01";
             Assert.Equal("Incorrect format", vm["DateStarts"]);
+        }
+
+        // A fresh install: a report never given a range takes all time, and its box shows today's date as the end and
+        // the month before as the start (it threw on a range whose end was no date).
+        [Fact]
+        public void ARangeNeverAppliedShowsTheMonthToToday()
+        {
+            var range = new ConfigReports().GetDateRange(ReportTypes.Results, false);
+            var vm = new ReportDateRangeViewModel();
+            vm.SetModel(range);
+
+            Assert.True(vm.AllTime);
+            Assert.Equal(DateTime.Today.ToString(ReportDateRangeViewModel.DateFormat), vm.DateEnds);
+            Assert.Equal(DateTime.Today.AddMonths(-1).ToString(ReportDateRangeViewModel.DateFormat), vm.DateStarts);
         }
     }
 }
