@@ -44,6 +44,10 @@ namespace ZenreVex.Replayer
 
 		protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
 		{
+			// the table's proportions are known once the window has loaded (its first sizing comes before)
+			if (!IsLoaded)
+				return;
+
 			if (sizeInfo.WidthChanged)
 				Width = (sizeInfo.NewSize.Height - _deltaHeight) * _aspectRatio + 2 * _deltaWidth + HandList.ActualWidth;
 			else

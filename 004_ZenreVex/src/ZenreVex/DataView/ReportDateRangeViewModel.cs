@@ -15,6 +15,12 @@ namespace ZenreVex.DataView
         bool _isClosingDialog;
         public event Action<ReportDateRange> DateRangeChanged;
 
+        /// <summary>A range chosen in the box selects its choice (a count or a date typed in) and shows its dates.</summary>
+        public ReportDateRangeViewModel()
+        {
+            PropertyChanged += ReportDateRangeViewModel_PropertyChanged;
+        }
+
         public void SetModel(ReportDateRange model)
         {
             _isConstructing = true;
@@ -293,10 +299,7 @@ namespace ZenreVex.DataView
         /// <summary>
         /// Applies the selected date range and closes the dropdown
         /// </summary>
-        public ICommand ApplyRangeCommand
-        {
-            get { return new RelayCommand(ApplyDateRange, CanApplyDateRange); }
-        }
+        public ICommand ApplyRangeCommand => new RelayCommand(ApplyDateRange, CanApplyDateRange);
 
         bool CanApplyDateRange()
         {

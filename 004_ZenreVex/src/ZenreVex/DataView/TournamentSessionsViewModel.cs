@@ -97,6 +97,14 @@ namespace ZenreVex.DataView
             LogSessions.AutoImport.LeaveMethod("TournamentSessionsViewModel.HandAutoImportedGlobalHandler");
         }
 
+        // The selected session's graph is loaded as it is shown, as the cash sessions load theirs.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override async void SelectedSessionChangedHandler(TournamentSessionViewModel selectedSession)
+        {
+            if (selectedSession?.Graph != null)
+                await selectedSession.Graph.LoadAsync();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void Update()
         {

@@ -2,5 +2,9 @@ namespace ZenreVex.MarkedHands
 {
     public partial class MarkedHandsWindow
     {
+        public MarkedHandsWindow()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -7,9 +7,11 @@ namespace ZenreVex.DataView
 
     public class ConfigHandPlotViewModel : ConfigViewModelBase<ConfigHandPlot>
     {
+        /// <summary>The hand plot's options: each change is saved and told (Changed).</summary>
         public ConfigHandPlotViewModel(ConfigHandPlot model, bool setModel = true, object parent = null)
             : base(model, setModel, parent)
         {
+            PropertyChanged += OnPropertyChanged;
         }
 
         private bool _showStats;

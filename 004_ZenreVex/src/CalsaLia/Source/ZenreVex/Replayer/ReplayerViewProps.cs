@@ -5,7 +5,7 @@ using ZenreVex.DataView;
 
 namespace ZenreVex.Replayer
 {
-    public class ReplayerViewProps
+    public partial class ReplayerViewProps
     {
         public HandViewProps CurrentHand;
         public ReplayerViewOptions Options;

@@ -8,9 +8,12 @@ namespace ZenreVex.Replayer
     {
         ReplayerViewProps _props = new ReplayerViewProps();
 
+        /// <summary>The hand replayed, with the hands of the list it comes from (its context's), shown beside it.</summary>
         public ReplayerViewPropsBuilder Hand(HandViewProps hand)
         {
             Change(x => x.CurrentHand = hand);
+            Change(x => x.Context = new ReplayerViewContext(hand?.Context?.ReplayerHandListProvider, hand));
+            Change(x => x.Options.ShowHandList = x.Context.Hands?.Count > 0);
             return this;
         }
 

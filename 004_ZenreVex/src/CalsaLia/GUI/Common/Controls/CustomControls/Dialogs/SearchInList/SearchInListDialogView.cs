@@ -1,13 +1,21 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using Common;
 using ZenreVex.PopupHudEditor;
 
 namespace ZenreVex.Common
 {
-    public class SearchInListDialogView : Control
+    public partial class SearchInListDialogView : Control
     {
+        /// <summary>The search box and the items that hit it; the item selected in the dialog's view model is the one taken.</summary>
+        public SearchInListDialogView()
+        {
+            InitializeComponent();
+            SetBinding(SelectedEntityProperty, new Binding("SelectedItem"));
+        }
+
         public static readonly DependencyProperty SelectedEntityProperty =
             DependencyProperty.Register("SelectedEntity", typeof(object), typeof(SearchInListDialogView), new PropertyMetadata(null));
 

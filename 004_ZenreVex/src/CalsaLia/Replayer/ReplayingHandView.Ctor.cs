@@ -1,0 +1,10 @@
+namespace ZenreVex.Replayer
+{
+    public partial class ReplayingHandView
+    {
+        public ReplayingHandView()
+        {
+            InitializeComponent();
+        }
+    }
+}

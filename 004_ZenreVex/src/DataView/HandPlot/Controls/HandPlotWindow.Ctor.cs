@@ -1,0 +1,10 @@
+namespace ZenreVex.DataView
+{
+    public partial class HandPlotWindow
+    {
+        public HandPlotWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
