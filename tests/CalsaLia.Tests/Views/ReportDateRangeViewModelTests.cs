@@ -53,5 +53,20 @@ namespace CalsaLia.Tests.Views
             Assert.Equal(DateTime.Today.ToString(ReportDateRangeViewModel.DateFormat), vm.DateEnds);
             Assert.Equal(DateTime.Today.AddMonths(-1).ToString(ReportDateRangeViewModel.DateFormat), vm.DateStarts);
         }
+
+        // The box follows what is chosen in it: a date typed in selects the specific dates, whose range it shows.
+        [Fact]
+        public void ADateTypedInSelectsTheSpecificDates()
+        {
+            var vm = new ReportDateRangeViewModel();
+            vm.SetModel(new ConfigReports().GetDateRange(ReportTypes.Results, false));
+
+            vm.DateStarts = "01.03.2026";
+            vm.DateEnds = "05.03.2026";
+
+            Assert.True(vm.IsSpecificDatesSelected);
+            Assert.Equal(new DateTime(2026, 3, 1), vm.SelectedDateStart);
+            Assert.Equal(new DateTime(2026, 3, 6), vm.SelectedDateEnd);
+        }
     }
 }
