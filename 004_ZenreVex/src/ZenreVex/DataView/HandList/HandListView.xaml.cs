@@ -9,11 +9,6 @@ namespace ZenreVex.DataView.HandList
     {
         public const int ResctrictedHeightValue = 350;
 
-        public HandListView()
-        {
-            InitializeComponent();
-        }
-
         public static HandListView Create(List<HandIdViewProps> hands)
         {
             var result = new HandListView
