@@ -13,6 +13,13 @@ namespace ZenreVex.Common
 
         public bool IsAliasesColectionChanged = false;
 
+        /// <summary>The aliases saved, each through its view model; adding or removing one marks the collection changed.</summary>
+        public ConfigPlayerAliasesViewModel()
+        {
+            Aliases = new ObservableCollection<PlayerAliasViewModel>(repository.ListObjects.Select(x => new PlayerAliasViewModel(x)));
+            Aliases.CollectionChanged += OnAliasesCollectionChanged;
+        }
+
         private ObservableCollection<PlayerAliasViewModel> aliases;
 
         public ObservableCollection<PlayerAliasViewModel> Aliases

@@ -11,7 +11,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     public class PlayerAlias : MultiEntity, IPlayersProvider, IEquatable<PlayerAlias>
     {
-        [ProtoMember(1)] public List<NicknameRoom> Players;
+        [ProtoMember(1)] public List<NicknameRoom> Players = new List<NicknameRoom>();
 
         public bool Equals(PlayerAlias other)
         {

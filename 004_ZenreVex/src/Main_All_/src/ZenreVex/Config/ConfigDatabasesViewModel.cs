@@ -5,6 +5,7 @@ using ZenreVex.Properties;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -29,6 +30,24 @@ namespace ZenreVex.Config
         public string DatabaseClusterPath { get => databaseClusterPath; set { databaseClusterPath = value; RaisePropertyChanged(nameof(DatabaseClusterPath)); } }
 
         public ObservableCollection<DatabaseViewModel> Databases { get => databases; set { databases = value; RaisePropertyChanged(nameof(Databases)); } }
+
+        /// <summary>The databases tab over the server settings saved: the bundled server's databases are listed when the tab is selected (Load).</summary>
+        public ConfigDatabasesViewModel()
+        {
+            IsCustomPgServer = ConfigDbServer.I.IsUsingCustomServer;
+            CustomServerDatabaseName = ConfigDbServer.I.CustomServerDatabaseName;
+            DatabaseClusterPath = ConfigDbServer.I.DataDirectory;
+
+            RemoveDatabaseCommand = new RelayCommand<DatabaseViewModel>(RemoveDatabaseExecute);
+            ActivateDatabaseCommand = new RelayCommand<DatabaseViewModel>(ActivateDatabaseExecute);
+            CreateDatabaseCommand = new RelayCommand(CreateDatabaseExecute, CanCreateDatabaseExecute);
+            ConnectToCustomServerCommand = new RelayCommand(ConnectToCustomServerExecute);
+            OpenPgAdminCommand = new RelayCommand(OpenPgAdminExecute);
+            ChangeDatabaseClusterCommand = new RelayCommand(ChangeDatabaseClusterExecute);
+            OpenDatabaseClusterFolderCommand = new RelayCommand(OpenDatabaseClusterFolderExecute);
+
+            isInitializing = false;
+        }
 
         public RelayCommand<DatabaseViewModel> RemoveDatabaseCommand { get; set; }
         public RelayCommand<DatabaseViewModel> ActivateDatabaseCommand { get; set; }
@@ -92,6 +111,7 @@ namespace ZenreVex.Config
             if (Databases == null) return;
 
             var dbModel = new DatabaseViewModel("new database") { IsInEditMode = true };
+            dbModel.PropertyChanged += OnNewDatabaseNamed;
             SelectedDatabase = dbModel;
             Databases.Add(dbModel);
         }
@@ -153,6 +173,30 @@ namespace ZenreVex.Config
                 if (!await PgBundledServerHelper.IsServerActiveAsync(ConfigDbServer.I.DataDirectory, LogSessions.Database))
                     await PgBundledServerHelper.StartServerAsync(ConfigDbServer.I.DataDirectory, ConfigDbServer.I.BundledServerConnection.Port, DatabaseLogFilesHelper.GetLogFileName());
                 await Load();
+            }
+        }
+
+        /// <summary>The new row's name is given (its edit mode ends): the database is created on the bundled server, as the database dialog creates one;
+        /// the row goes when it can't be.</summary>
+        private async void OnNewDatabaseNamed(object sender, PropertyChangedEventArgs e)
+        {
+            var database = (DatabaseViewModel)sender;
+            if (e.PropertyName != nameof(DatabaseViewModel.IsInEditMode) || database.IsInEditMode) return;
+            database.PropertyChanged -= OnNewDatabaseNamed;
+
+            try
+            {
+                var serverConnection = ConfigDbServer.I.BundledServerConnection;
+                if (await Task.Factory.StartNew(() => PgDatabaseHelper.DatabaseExists(database.Name, serverConnection)))
+                    throw new InvalidOperationException($"{Properties.Common.Database} \"{database.Name}\" {Properties.Common.AlreadyExists}");
+
+                await Task.Factory.StartNew(() => DatabaseService.CreateDatabase(serverConnection, database.Name));
+            }
+            catch (Exception ex)
+            {
+                LogSessions.Database.LogException($"in ConfigDatabasesViewModel while creating database {database.Name}", ex);
+                Databases?.Remove(database);
+                Workflow.Get<IMessageDialogService>().ShowOkDialog(ex.Message);
             }
         }
 

@@ -20,7 +20,7 @@ namespace ZenreVex.Config
         public static ConfigAutoImport I => sI ?? (sI = new ConfigAutoImport().Load());
 
         [ProtoMember(1)]
-        public List<string> AutoImportFolders;
+        public List<string> AutoImportFolders = new List<string>();
         [ProtoMember(2)]
         public string ArchiveDirectory;
         [ProtoMember(3, IsRequired = true)]

@@ -177,6 +177,10 @@ namespace ZenreVex.FilterEditor
             : base(null)
         { }
 
+        public BetSizingOptionViewModel(BetSizingOption model, bool setModel = true, object parent = null)
+            : base(model, setModel, parent)
+        { }
+
         public override void SetModel(BetSizingOption model)
         {
             skipPropagation = true;
