@@ -17,6 +17,7 @@ namespace ZenreVex.Config
         public ConfigPostflopDiagramViewModel(ConfigPostflopDiagram model, bool setModel = true, object parent = null)
             : base(model, setModel, parent)
         {
+            AvailableGroups = new AvailableFilterGroupsViewModel(new UndoRedoManager());
         }
 
         private bool m_IsVertical;
@@ -366,17 +367,9 @@ namespace ZenreVex.Config
             }
         }
         //===========================================================
-        public ICommand ResetToDefaultGeneralOptionsCommand
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return new RelayCommand(ResetToDefaultGeneralOptions); }
-        }
+        public ICommand ResetToDefaultGeneralOptionsCommand => new RelayCommand(ResetToDefaultGeneralOptions);
         //===========================================================
-        public ICommand ResetToDefaultGroupsCommand
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return new RelayCommand(ResetToDefaultGroups); }
-        }
+        public ICommand ResetToDefaultGroupsCommand => new RelayCommand(ResetToDefaultGroups);
 
         //===========================================================
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,6 +40,9 @@ namespace ZenreVex.Poker
         public static bool operator ==(NicknameRoom a, NicknameRoom b) => a.Equals(b);
 
         public static bool operator !=(NicknameRoom a, NicknameRoom b) => !a.Equals(b);
+
+        /// <summary>The player as the lists show him: nickname and room.</summary>
+        public override string ToString() => $"{Nickname} ({Room})";
     }
 
     public static class NicknameRoomExtensions

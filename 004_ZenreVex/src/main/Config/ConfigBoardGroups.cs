@@ -18,6 +18,7 @@ namespace ZenreVex.Config
         public ConfigBoardGroupsViewModel(ConfigBoardGroups model, bool setModel = true, object parent = null)
             : base(model, setModel, parent)
         {
+            AvailableGroups = new AvailableFilterGroupsViewModel(new Common.UndoRedo.Zenmenia.UndoRedoManager());
         }
 
         private AvailableFilterGroupsViewModel availableGroups;

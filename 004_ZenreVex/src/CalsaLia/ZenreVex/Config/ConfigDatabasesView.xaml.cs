@@ -5,5 +5,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigDatabasesView : System.Windows.Controls.UserControl
     {
+        public ConfigDatabasesView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -86,14 +86,7 @@ namespace ZenreVex.Config
 			}
 		}
 
-		public ICommand EditRangeCommand
-		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			get
-			{
-				return new RelayCommand(EditRange);
-			}
-		}
+		public ICommand EditRangeCommand => new RelayCommand(EditRange);
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EditRange()

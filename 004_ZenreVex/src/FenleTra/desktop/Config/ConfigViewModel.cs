@@ -215,16 +215,8 @@ namespace ZenreVex.Config
             get { return saveCommand; }
             set { saveCommand = value; }
         }
-        public ICommand ResetToDefaultDataViewGeneralCommand
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return new RelayCommand(OnResetToDefaultDataViewGeneralCommand); }
-        }
-        public ICommand ResetToDefaultHudGeneralCommand
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return new RelayCommand(OnResetToDefaultHudGeneralCommand); }
-        }
+        public ICommand ResetToDefaultDataViewGeneralCommand => new RelayCommand(OnResetToDefaultDataViewGeneralCommand);
+        public ICommand ResetToDefaultHudGeneralCommand => new RelayCommand(OnResetToDefaultHudGeneralCommand);
 
         #endregion
 

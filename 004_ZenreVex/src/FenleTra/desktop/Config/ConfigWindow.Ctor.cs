@@ -4,13 +4,13 @@ namespace ZenreVex.Config
 {
     public partial class ConfigWindow
     {
-        /// <summary>The settings window: its content is the settings view over the given view model (a new one when none is given),
-        /// the view that PlayerDialogViewModel finds in it to select a tab.</summary>
+        /// <summary>The settings window over the given view model (a new one when none is given): its menu in the drawer, and
+        /// the settings view in its content, where PlayerDialogViewModel finds it to select a tab.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ConfigWindow(ConfigViewModel viewModel)
         {
             InitializeComponent();
-            Content = new ConfigView { DataContext = viewModel ?? new ConfigViewModel() };
+            DataContext = viewModel ?? new ConfigViewModel();
         }
     }
 }

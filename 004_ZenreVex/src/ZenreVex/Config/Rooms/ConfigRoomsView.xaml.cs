@@ -8,5 +8,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigRoomsView : UserControl
     {
+        public ConfigRoomsView()
+        {
+            InitializeComponent();
+        }
     }
 }

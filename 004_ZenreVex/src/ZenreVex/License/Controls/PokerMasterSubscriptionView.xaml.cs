@@ -7,5 +7,9 @@ namespace ZenreVex.License.Controls
     /// </summary>
     public partial class PokerMasterSubscriptionView : UserControl
     {
+        public PokerMasterSubscriptionView()
+        {
+            InitializeComponent();
+        }
     }
 }

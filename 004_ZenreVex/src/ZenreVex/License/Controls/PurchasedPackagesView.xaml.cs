@@ -8,5 +8,9 @@ namespace ZenreVex.License.Controls
     /// </summary>
     public partial class PurchasedPackagesView : UserControl
     {
+        public PurchasedPackagesView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -2,6 +2,7 @@ using System.Windows.Input;
 using ZenreVex.PokerMaster;
 using Common;
 using Common.Helpers;
+using Common.CompositeEvents;
 
 namespace ZenreVex.License
 {
@@ -14,6 +15,22 @@ namespace ZenreVex.License
 
         private ICommand extendCommand;
         private ICommand purchaseCommand;
+
+        /// <summary>The PokerMaster subscription as the server's answer gives it (a trial, or the subscription and its days left),
+        /// shown while PokerMaster is of use to the user (ConfigPokerMaster, followed as it is saved).</summary>
+        public PokerMasterSubscriptionViewModel()
+        {
+            var answer = PokerMasterLicenseProvider.PokerMasterLicenseAnswer;
+            var trial = answer?.TrialInfo(LicenseProvider.Decryptor);
+            var subscription = answer?.PokerMasterSubscriptionInfo(LicenseProvider.Decryptor);
+            IsTrial = trial?.IsActive == true;
+            DaysLeft = (int)(IsTrial ? trial.DaysLeft : subscription?.DaysLeft ?? 0);
+            IsRelevantToUser = ConfigPokerMaster.I.IsRelevantToUser;
+
+            ExtendCommand = new RelayCommand(ExtendExecute, ExtendCanExecute);
+            PurchaseCommand = new RelayCommand(PurchaseExecute, PurchaseCanExecute);
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigPokerMaster>>().Subscribe(OnDataModified);
+        }
 
         public bool IsRelevantToUser
         {

@@ -11,6 +11,16 @@ namespace ZenreVex.Common
         private ColorPickerViewModel _colorPicker;
         private string _color;
 
+        /// <summary>A colour range of the preflop diagram's settings: its range and the colour picked for it.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ColorRangeViewModel(ColorRange model, bool setModel = true, object parent = null)
+            : base(model, false, parent)
+        {
+            ColorPicker = new ColorPickerViewModel();
+            if (setModel && model != null)
+                SetModel(model);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(ColorRange model)
         {

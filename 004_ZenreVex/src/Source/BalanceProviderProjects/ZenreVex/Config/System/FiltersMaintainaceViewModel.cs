@@ -23,6 +23,12 @@ namespace ZenreVex.Config
 		private bool isBusy;
 		private ICommand deleteUnusedFilters;
 
+		/// <summary>The filters' counts (taken when the view is loaded, OnLoaded) and the removal of the unused filters, while there are some.</summary>
+		public FiltersMaintainaceViewModel()
+		{
+			this.DeleteUnusedFilters = new RelayCommand(this.DeleteUnusedFiltersExecute, this.DeleteUnusedFiltersCanExecute);
+		}
+
 		public int TotalFilters
 		{
 			get

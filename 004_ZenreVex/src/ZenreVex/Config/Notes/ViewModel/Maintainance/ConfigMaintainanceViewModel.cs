@@ -7,6 +7,12 @@ namespace ZenreVex.Config
     {
         private FiltersMaintainaceViewModel _FiltersMaintainance;
 
+        /// <summary>The maintenance tab: the filters' counts and the removal of the unused ones.</summary>
+        public ConfigMaintainanceViewModel()
+        {
+            FiltersMaintainance = new FiltersMaintainaceViewModel();
+        }
+
         public FiltersMaintainaceViewModel FiltersMaintainance
         {
             get

@@ -5,5 +5,9 @@ namespace ZenreVex.Common.Controls.CustomControls.PlayerAliases
     /// </summary>
     public partial class ConfigAliasesView
     {
+        public ConfigAliasesView()
+        {
+            InitializeComponent();
+        }
     }
 }
