@@ -36,7 +36,7 @@ namespace ZenreVex.Model
         }
 
         [ProtoMember(1)]
-        public List<GameTypeOption> GameTypes;
+        public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
 
         // If value is true - we should ask player which prfiles should be used when he plays new game type
         [ProtoMember(2)]

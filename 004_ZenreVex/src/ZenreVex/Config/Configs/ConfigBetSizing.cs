@@ -17,7 +17,7 @@ namespace ZenreVex.Config
 	public class ConfigBetSizing : SingleFileObject<ConfigBetSizing>, IEquatable<ConfigBetSizing>, IHasDefault<ConfigBetSizing>
 	{
 		[ProtoMember(1)]
-		public List<BetSizingOption> BetSizingOptions;
+		public List<BetSizingOption> BetSizingOptions = new List<BetSizingOption>();
 		
 		[ProtoMember(2)]
 		public bool DoNotCalculateBetSizingStats;

@@ -46,10 +46,10 @@ namespace ZenreVex.Config
 
 		#region Second Diagram
 			[ProtoMember(6)]
-			public List<ColorRange> RaiseColorRanges;
+			public List<ColorRange> RaiseColorRanges = new List<ColorRange>();
 
 			[ProtoMember(7)]
-			public List<ColorRange> CallColorRanges;
+			public List<ColorRange> CallColorRanges = new List<ColorRange>();
 
 			[ProtoMember(8)]
 			public bool DoNotDisplaySecondDiagramAtAll;
@@ -67,7 +67,7 @@ namespace ZenreVex.Config
 		#region Alternative Range
 
 			[ProtoMember(12)]
-			public List<PreflopRangeGroup> ActionProfitRanges;
+			public List<PreflopRangeGroup> ActionProfitRanges = new List<PreflopRangeGroup>();
 
 			[ProtoMember(13, IsRequired = true)]
 			public bool DisplayAlternativeRangeInHUD;

@@ -42,7 +42,7 @@ namespace ZenreVex.Config
         #region Public
 
         [ProtoMember(1)]
-        public List<RoomOptions> RoomsOptions;
+        public List<RoomOptions> RoomsOptions = new List<RoomOptions>();
 
         #endregion Public
 

@@ -16,7 +16,7 @@ namespace ZenreVex.Config
         public static ConfigColorMarkers I => sI ?? (sI = new ConfigColorMarkers().Load());
 
         [ProtoMember(1)]
-        public List<ColorMarker> ColorMarkers;
+        public List<ColorMarker> ColorMarkers = new List<ColorMarker>();
         public static ColorMarker EmptyColorMarker = new ColorMarker {Color = "#353535"};
 
         public ConfigColorMarkers Default()
