@@ -30,5 +30,45 @@ namespace CalsaLia.Tests.Stats
                     }
                 }
         }
+
+        /// <summary>
+        /// The contract type with the contract types it derives from (a MultiEntity's ProtoObject and MultiEntity), each
+        /// by its own members and joined by the ProtoInclude that names the type below it: their other sub-types
+        /// (TextCellContent's HorizontalAlignment...) hold WPF types. Given only by its own members, a type leaves its
+        /// bases' members out, and an entity reads back with id 0 and no name.
+        /// </summary>
+        public static void AddWithBaseTypes(Type type)
+        {
+            lock (Sync)
+            {
+                var chain = new System.Collections.Generic.List<Type>();
+                for (var t = type; t != null && t.GetCustomAttribute<ProtoContractAttribute>(false) != null; t = t.BaseType)
+                    chain.Add(t);
+
+                foreach (var t in chain.Where(t => !RuntimeTypeModel.Default.GetTypes().Cast<MetaType>().Any(m => m.Type == t)))
+                {
+                    var meta = RuntimeTypeModel.Default.Add(t, false);
+                    foreach (var member in t.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                                 .Where(m => m is FieldInfo || m is PropertyInfo))
+                    {
+                        var attr = member.GetCustomAttribute<ProtoMemberAttribute>();
+                        if (attr != null)
+                        {
+                            meta.Add(attr.Tag, member.Name);
+                            meta[attr.Tag].IsRequired = attr.IsRequired;
+                        }
+                    }
+                }
+
+                for (var i = 1; i < chain.Count; i++)
+                {
+                    var meta = RuntimeTypeModel.Default[chain[i]];
+                    if (meta.GetSubtypes().Any(s => s.DerivedType.Type == chain[i - 1]))
+                        continue;
+                    var include = chain[i].GetCustomAttributes<ProtoIncludeAttribute>(false).Single(x => x.KnownType == chain[i - 1]);
+                    meta.AddSubType(include.Tag, chain[i - 1]);
+                }
+            }
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace ZenreVex.Common
     /// <summary>
     /// Синхронизирует элементы отображенияMultiEntityTreeItem  с файлами на диске
     /// </summary>
-    public class TreesFilesSyncManager<T> : ITreeObserver where T : MultiEntity
+    public partial class TreesFilesSyncManager<T> : ITreeObserver where T : MultiEntity
     {
         public string RootDirectory;
 

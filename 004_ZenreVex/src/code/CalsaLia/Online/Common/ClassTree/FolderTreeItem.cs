@@ -87,7 +87,8 @@ namespace ZenreVex.Common
             set
             {
                 if (FolderExists(value)) return;
-                if (!DirectoryHelper.VerifyFolderName(value)) return;
+                // a root keeps the relative folder it is given (\Config\ExpressionStats); a folder's own name is checked
+                if (ParentFolder != null && !DirectoryHelper.VerifyFolderName(value)) return;
 
                 var oldValue = _folderName;
                 var isNeedToPushUndo = _folderName != null && value != null && value != _folderName;
