@@ -11,7 +11,7 @@ namespace ZenreVex.PopupHudEditor
         /// <summary>
         /// The popup/HUD editor: the panels as the user left them, the add-table dialog, the buttons that add items
         /// (each adds to the selected stat page, undoably), the font, background and border dialogs starting from what
-        /// was last applied, and the editor's commands.
+        /// was last applied, the filters' tree to drag filters from, and the editor's commands.
         /// </summary>
         public EditorViewModel()
         {
@@ -35,6 +35,8 @@ namespace ZenreVex.PopupHudEditor
                 x => new CellBackgroundViewModel(x), ConfigEditorBackgroundDialog.I.LastAppliedCustomBackground ?? CellBackground.Default);
             EditorBorderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this,
                 x => new BorderOptionsViewModel(x), ConfigEditorBorderDialog.I.LastAppliedCustomBorder ?? new BorderOptions());
+
+            FiltersTree = TreeHelper.CloneMultiEntityTree<Filter>();
 
             InitializeCommands();
         }

@@ -1,3 +1,4 @@
+using ZenreVex.Common;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -8,6 +9,7 @@ namespace ZenreVex.PopupHudEditor
     public HudEditorViewModel(HudProfile hudProfile) : base(hudProfile)
     {
       IsHud = true;
+      NavigationMenu = new NavigationMenuViewModel(Properties.PopupHudEditor.HudEditor);
     }
   }
 }

@@ -20,6 +20,7 @@ namespace ZenreVex.PopupHudEditor
     [MethodImpl(MethodImplOptions.NoInlining)]
     public PopupEditorViewModel(PopupProfile popupProfile) : base(popupProfile)
     {
+      NavigationMenu = new NavigationMenuViewModel(Properties.PopupHudEditor.PopupEditor);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

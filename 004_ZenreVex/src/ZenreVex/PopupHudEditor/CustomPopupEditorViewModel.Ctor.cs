@@ -10,6 +10,7 @@ namespace ZenreVex.PopupHudEditor
         {
             RootPopup = new PopupViewModel(popup, this) { IsRootPopup = true };
             OkCommand = new RelayCommand(ExecuteOkCommand);
+            NavigationMenu = new NavigationMenuViewModel(Properties.PopupHudEditor.PopupEditor);
         }
     }
 

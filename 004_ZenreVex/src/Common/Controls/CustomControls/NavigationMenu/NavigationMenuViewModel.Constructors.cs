@@ -15,6 +15,8 @@ namespace ZenreVex.Common
             OpenReportsCommand = new RelayCommand(OpenReportsExecute, CanOpenReportsExecute);
             OpenSessionsCommand = new RelayCommand(OpenSessionsExecute, CanOpenSessionsExecute);
             OpenConfigurationEditorCommand = new RelayCommand(OpenConfigurationEditorExecute);
+            OpenHudEditorCommand = new RelayCommand(OpenHudEditorExecute);
+            OpenPopupEditorCommand = new RelayCommand(OpenPopupEditorExecute);
         }
     }
 }

@@ -7,7 +7,7 @@ using Common;
 
 namespace ZenreVex.PopupHudEditor
 {
-    public class MultiEntitySelectionDialogViewModel<T> : ObservableObject
+    public partial class MultiEntitySelectionDialogViewModel<T> : ObservableObject
         where T : MultiEntity, new()
     {
         #region Members
