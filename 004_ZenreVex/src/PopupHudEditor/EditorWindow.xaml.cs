@@ -16,6 +16,9 @@ namespace ZenreVex.PopupHudEditor
 		public EditorWindow()
 		{
 			InitializeComponent();
+			FiltersTreeView.MaxWidth = Math.Max(MIN_PANEL_WIDTH, ConfigPopupHudEditor.I.FiltersTreeWidth);
+			PropertiesView.MaxWidth = Math.Max(MIN_PANEL_WIDTH, ConfigPopupHudEditor.I.PropertiesPanelWidth);
+			Closing += (s, args) => (DataContext as IParentWindowClosingObserver)?.OnParentWindowClosing();
 			Closed += (s, args) => GCHelper.CollectAndLog();
 		}
 

@@ -15,6 +15,11 @@ namespace ZenreVex.PopupHudEditor
     /// </summary>
     public partial class StatPageItemView : UserControl
     {
+        public StatPageItemView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>Регистрация свойства зависимости IsMouseOverThumb.</summary>
         public static readonly DependencyProperty IsMouseOverThumbProperty =
             DependencyProperty.Register(nameof(IsMouseOverThumb), typeof(bool), typeof(StatPageItemView), new PropertyMetadata(false));

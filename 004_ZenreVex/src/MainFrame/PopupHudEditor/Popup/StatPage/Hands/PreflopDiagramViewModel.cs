@@ -22,6 +22,8 @@ namespace ZenreVex.PopupHudEditor
         public PreflopDiagramViewModel(PreflopDiagramOptions model, UndoRedoManager undoRedoManager, object parent = null) :
             base(model, undoRedoManager, parent)
         {
+            IncrementSizeCommand = new RelayCommand(IncrementSizeExecute);
+            DecrementSizeCommand = new RelayCommand(DecrementSizeExecute);
         }
 
         #endregion
