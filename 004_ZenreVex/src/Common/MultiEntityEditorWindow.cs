@@ -23,6 +23,7 @@ namespace ZenreVex.Common
 
         public MultiEntityEditorWindow()
         {
+            Loaded += Window_Loaded;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
