@@ -78,11 +78,7 @@ namespace ZenreVex.Common
 			}
 		}
 
-		public ICommand VerifyCommand
-		{
-			get
-			{
-				return new RelayCommand(() =>
+		public ICommand VerifyCommand => new RelayCommand(() =>
 				{
 					StatisticalExpression model;
 					
@@ -122,8 +118,6 @@ namespace ZenreVex.Common
 						IsVerified = false;
 					}
 				});
-			}
-		}
 
 		public ICommand OpenHelpCommand
 		{

@@ -328,11 +328,7 @@ namespace ZenreVex.Database
 
         #region Cash&Trny Filter
 
-        public ICommand SwitchToCashModeCommand
-        {
-            get
-            {
-                return new RelayCommand(() =>
+        public ICommand SwitchToCashModeCommand => new RelayCommand(() =>
                     {
                         IsInCashMode = true;
 
@@ -345,8 +341,6 @@ namespace ZenreVex.Database
                         }
                     }, 
                     () => !IsInCashMode);
-            }
-        }
 
         private void OnTournamentsFilterChanged(PlayersTournametnsFilter filter)
         {
@@ -401,11 +395,7 @@ namespace ZenreVex.Database
         }
 
         private SemaphoreSlim _updatePlaySemaphore = new SemaphoreSlim(1, 1);
-        public ICommand SwitchToTrnyModeCommand
-        {
-            get
-            {
-                return new RelayCommand(() =>
+        public ICommand SwitchToTrnyModeCommand => new RelayCommand(() =>
                     {
                         IsInCashMode = false;
 
@@ -418,8 +408,6 @@ namespace ZenreVex.Database
                         }
                     }, 
                     () => IsInCashMode);
-            }
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Func<PlayerInListViewModel, bool> GetFilterFunc()

@@ -297,11 +297,7 @@ namespace ZenreVex.Import
         public ICommand ImportFromDirectoryCommand { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
         public ICommand ImportFromFilesCommand { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
       
-        public ICommand ImportFromSideDatabaseCommand
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return new RelayCommand(ImportFromSideDatabaseExecute, CanImportFromSideDatabaseExecute); }
-        }
+        public ICommand ImportFromSideDatabaseCommand => new RelayCommand(ImportFromSideDatabaseExecute, CanImportFromSideDatabaseExecute);
         public ICommand BuildStatsCommand { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
         public ICommand ClearStatsCommand { [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
         public ICommand StopCommand{ [MethodImpl(MethodImplOptions.NoInlining)]get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
