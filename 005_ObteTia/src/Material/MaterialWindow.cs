@@ -217,6 +217,8 @@ namespace ObteTia
 
             nvgDrawer = (Drawer)GetTemplateChild("PART_NavigationDrawer");
             nvgToggleButton = (ToggleButton)GetTemplateChild("PART_NavigationToggleButton");
+            if (nvgDrawer != null)
+                nvgDrawer.OutsideMouseDown += NavigationDrawer_OutsideMouseDown;
 
             HwndSource source = HwndSource.FromHwnd(new WindowInteropHelper(this).Handle);
 
@@ -245,6 +247,8 @@ namespace ObteTia
             #region RESIZE LINE HANDLING
 
             if (PART_ResizeGrid != null && CanResize)
+            {
+                PreviewMouseMove += OnPreviewMouseMove;
                 foreach (var child in PART_ResizeGrid.Children)
                 {
                     if (child is Rectangle resizeRectangle)
@@ -253,6 +257,7 @@ namespace ObteTia
                         resizeRectangle.MouseMove += ResizeRectangle_MouseMove;
                     }
                 }
+            }
 
             #endregion
         }

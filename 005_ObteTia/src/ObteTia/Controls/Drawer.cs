@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
@@ -10,6 +11,7 @@ namespace ObteTia.Controls
     /// The navigation drawer of <see cref="MaterialWindow"/> (PART_NavigationDrawer): a panel that slides in from the
     /// left edge when IsOpened is set and slides out when it is cleared. Closed it is hidden, not collapsed, so that its
     /// content is laid out and loaded while it is closed (the navigation menu hooks its window's keys when loaded).
+    /// OutsideMouseDown tells of a mouse press in its window outside it while it is opened.
     /// </summary>
     public class Drawer : ContentControl
     {
@@ -21,12 +23,17 @@ namespace ObteTia.Controls
             "AnimationDurationMs", typeof(int), typeof(Drawer), new PropertyMetadata(250));
 
         private readonly TranslateTransform translate = new TranslateTransform();
+        private Window window;
 
         public Drawer()
         {
             RenderTransform = translate;
             Visibility = Visibility.Hidden;
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
         }
+
+        public event MouseButtonEventHandler OutsideMouseDown;
 
         public bool IsOpened
         {
@@ -38,6 +45,27 @@ namespace ObteTia.Controls
         {
             get { return (int)GetValue(AnimationDurationMsProperty); }
             set { SetValue(AnimationDurationMsProperty, value); }
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            OnUnloaded(sender, e);
+            window = Window.GetWindow(this);
+            if (window != null)
+                window.PreviewMouseDown += Window_PreviewMouseDown;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (window != null)
+                window.PreviewMouseDown -= Window_PreviewMouseDown;
+            window = null;
+        }
+
+        private void Window_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (IsOpened && !IsMouseOver)
+                OutsideMouseDown?.Invoke(this, e);
         }
 
         private static void OnIsOpenedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
