@@ -64,7 +64,7 @@ namespace ZenreVex
 				var msgDialog = new MessageBoxDialogService();
 				msgDialog.ShowOkDialog($"{Properties.MainWindow.CantConnectToBundledPostgres} {Properties.MainWindow.AlsoDeleteFolderMayHelp} {ConfigDbServer.I.DataDirectory}");
 
-				DatabaseDialogResult res = new DatabaseDialogServiceService().ShowDialog(ConfigDbServer.I.CustomServerConnection, DatabaseTypes.TELVAREL3, ConfigDbServer.I.CustomServerDatabaseName ?? "CalsaLia3");
+				DatabaseDialogResult res = new DatabaseDialogServiceService().ShowDialog(ConfigDbServer.I.CustomServerConnection, DatabaseTypes.TELVAREL3, ConfigDbServer.I.CustomServerDatabaseName ?? "CalsaLia3", true, true);
 
 				if (res == null)
 				{
