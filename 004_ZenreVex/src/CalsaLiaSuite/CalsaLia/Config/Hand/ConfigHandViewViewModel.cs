@@ -16,6 +16,8 @@ namespace ZenreVex.Config
         public ConfigHandViewViewModel(ConfigHandView model, bool setModel = true, object parent = null)
             : base(model, setModel, parent)
         {
+            PropertyChanged += ViewModel_PropertyChanged;
+            FillHandViewWith();
         }
 
         private List<double> availableFontSizes;
