@@ -9,7 +9,7 @@ namespace ZenreVex.Common
 {
     public class ConfigPlayerAliasesViewModel : ObservableObject
     {
-        private readonly Repository<PlayerAlias> repository = new Repository<PlayerAlias>();
+        private readonly Repository<PlayerAlias> repository = Get<Repository<PlayerAlias>>();
 
         public bool IsAliasesColectionChanged = false;
 
