@@ -51,10 +51,10 @@ namespace ZenreVex.DataView
 		{
 			if (
 				(PreflopActionFacing.Count > 0 && !PreflopActionFacing.Any(x => x == data.PreflopActionFacing))
-				|| (PreflopActionRows.Count > 0 && (IsLastPlayersActionOnStreetPreflop ? PreflopActionRows.Any(x => x == data.PreflopActionRow) : PreflopActionRows.Any(x => x.StartsWith(data.PreflopActionRow))))
-				|| (FlopActionRows.Count > 0 && (IsLastPlayersActionOnStreetFlop ? FlopActionRows.Any(x => x == data.FlopActionRow) : FlopActionRows.Any(x => x.StartsWith(data.FlopActionRow))))
-				|| (TurnActionRows.Count > 0 &&  (IsLastPlayersActionOnStreetTurn ? TurnActionRows.Any(x => x == data.TurnActionRow) : TurnActionRows.Any(x => x.StartsWith(data.TurnActionRow))))
-				|| (RiverActionRows.Count > 0 && (IsLastPlayersActionOnStreetRiver ? RiverActionRows.Any(x => x == data.RiverActionRow) : RiverActionRows.Any(x => x.StartsWith(data.RiverActionRow))))
+				|| (PreflopActionRows.Count > 0 && !(IsLastPlayersActionOnStreetPreflop ? PreflopActionRows.Any(x => x == data.PreflopActionRow) : PreflopActionRows.Any(x => data.PreflopActionRow.StartsWith(x))))
+				|| (FlopActionRows.Count > 0 && !(IsLastPlayersActionOnStreetFlop ? FlopActionRows.Any(x => x == data.FlopActionRow) : FlopActionRows.Any(x => data.FlopActionRow.StartsWith(x))))
+				|| (TurnActionRows.Count > 0 &&  !(IsLastPlayersActionOnStreetTurn ? TurnActionRows.Any(x => x == data.TurnActionRow) : TurnActionRows.Any(x => data.TurnActionRow.StartsWith(x))))
+				|| (RiverActionRows.Count > 0 && !(IsLastPlayersActionOnStreetRiver ? RiverActionRows.Any(x => x == data.RiverActionRow) : RiverActionRows.Any(x => data.RiverActionRow.StartsWith(x))))
 				|| (AllInStreet != null && AllInStreet != data.AllInStreet)
 				|| (LastStreet != null && data.LastStreet != LastStreet))
 				return false;
