@@ -1,3 +1,4 @@
+using System.Linq;
 using Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
@@ -24,11 +25,17 @@ namespace ZenreVex.Replayer
 
 			HandList = new ReplayerHandListViewModel(Workflow.Get<IMarkedHandsProvider>(), SetCurrentHand);
 			if (ShowHandList && Hands != null)
-				HandList.Hands = new ReplayerHandsCollection(Hands);
+				HandList.Hands = new ReplayerHandsCollection(Hands,
+					props.Context.LoadedHands?.ToList(x => ReplayerHandListItemViewModel.FromHand(x.Hand, x.PlayerInFocus)));
 			Navigation = ShowHandList ? new ReplayerNavigationViewModel(HandList, HandList) : new ReplayerNavigationViewModel(null, null);
 
 			CurrentReplayerProfile = ConfigReplayer.I.GetReplayerProfile(props.CurrentHand.Hand.Room);
 			CurrentHand = GetHandViewModel(props.CurrentHand.Hand, props.CurrentHand.PlayerInFocus);
+
+			// the hand replayed is the one selected in the list, the next and previous hands are counted from it
+			var current = HandList.Hands.FirstOrDefault(x => x.Model.Hand == props.CurrentHand.Hand);
+			if (current != null)
+				HandList.OnSelectedHandChanged(current);
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace ZenreVex.DataView
 				Winnings(ReportTypes.StackSizes, new StackSizesReportPolicy(StackSizesReportPolicy.TourneysReportStacksizes),
 					new StacksizeReportRowTitleConverter(), true, new StacksizeReportSorter(), Properties.Poker.Stacksize),
 				new TournamentsGraphReportViewModel(),
-				new LastTournamentsReportViewModel { Type = ReportTypes.LastTournaments, IsTourney = true }
+				new LastTournamentsReportViewModel()
 			};
 			foreach (var report in CashAndTournamentReports())
 				report.FilterState = new ReportFilterStateViewModel(report, ConfigReports.I.GetLastFiltersInfo(report.Type, report.IsTourney));

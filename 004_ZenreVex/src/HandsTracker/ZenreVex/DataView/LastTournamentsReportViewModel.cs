@@ -27,6 +27,11 @@ namespace ZenreVex.DataView
 
         public LastTournamentsReportViewModel()
         {
+            Type = ReportTypes.LastTournaments;
+            IsTourney = true;
+            var dateRange = ConfigReports.I.GetDateRange(Type, true);
+            DateRangeDialog.LastAppliedDateRange = dateRange;
+            DateRangeDialog.SetModel(dateRange);
             exportHandsFromRowCommand = new RelayCommand<LastTournamentsReportRow>(ExportHandsFromRow);
         }
 
