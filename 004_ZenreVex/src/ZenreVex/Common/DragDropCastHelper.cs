@@ -5,7 +5,8 @@ namespace ZenreVex.Common
 {
     /// <summary>
     /// Joins drag sources and drop targets by type: a source (IDragSource, IMultipleDragSource) gives the data
-    /// dragged, a target takes the data of type T through its IDropReceiver&lt;T&gt;.
+    /// dragged, a target takes the data of type T through its IDropReceiver&lt;T&gt;; a target that reads the drag
+    /// whole (IDropReceiver&lt;DragInfo&gt;: a stat page, which takes the item dragged where it is dropped) takes the DragInfo.
     /// </summary>
     public static class DragDropCastHelper
     {
@@ -66,7 +67,7 @@ namespace ZenreVex.Common
                 .Where(x => x.IsGenericType && x.GetGenericTypeDefinition() == typeof(IDropReceiver<>))
                 .ToList();
 
-            foreach (object candidate in dragInfo.Datas.Values)
+            foreach (object candidate in dragInfo.Datas.Values.Concat(new object[] { dragInfo }))
             {
                 if (candidate == null)
                     continue;

@@ -16,6 +16,11 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 	/// </summary>
 	public partial class AddItemButtonView : UserControl
 	{
+		public AddItemButtonView()
+		{
+			InitializeComponent();
+		}
+
 		public static readonly DependencyProperty IconPathProperty = DependencyProperty.Register("IconPath", typeof(string), typeof(AddItemButtonView), new PropertyMetadata(null));
 		public string IconPath
 		{
