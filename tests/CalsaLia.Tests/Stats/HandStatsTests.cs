@@ -241,6 +241,32 @@ namespace CalsaLia.Tests.Stats
             Assert.True(bbRaises["Hero"].Opp);
         }
 
+        // A popup's content that asks for the blinds vs steal stats of a fold, as BlindsVsStealCellContent does (its base,
+        // StatCellContent, holds a WPF alignment, which Mono cannot load).
+        private class FoldToStealContent : ZenreVex.Common.ProtoObject, ZenreVex.Model.Interfaces.IHasRequiredStatsToImport
+        {
+            public IEnumerable<RequiredStats> GetRequiredStatsToImport() => RequiredStatsHelper.GetBlindsVsStealStats(ActionTypes.Fold);
+        }
+
+        // A blinds vs steal cell in a profile's popup asks for its stats (RequiredStats): the import builds their filters
+        // with the profile's (PreparedFiltersRepository's graph; its check proxies are made here as StatsTestData does), and
+        // the players' stats give them back by the stat.
+        [Fact]
+        public void BlindsVsStealStatsOfAProfilesCellAreBuiltByTheImport()
+        {
+            var popup = new Popup(new[] { new StatPage { StatPageItems = { new StatPageItem(new FoldToStealContent()) } } });
+            var requiredStatsFilters = (IEnumerable<Filter>)typeof(PreparedFiltersRepository)
+                .GetMethod("GetRequiredStatsFilters", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new[] { popup, new Popup() } });
+            var table = TableStats(requiredStatsFilters, out var gameTypeId, RaiseHand);
+
+            (int, int) Stat(string nickname, RequiredStats stat) =>
+                table.FindData(nickname).GetGameTypeDataFull(gameTypeId).GetRequiredStatData(stat) is StatData s ? (s.Cases, s.Opportunities) : (-1, -1);
+            Assert.Equal((1, 1), Stat("PlayerB", RequiredStats.FoldToStealSBvsBTN));
+            Assert.Equal((0, 1), Stat("Hero", RequiredStats.FoldToStealBBvsBTN));
+            Assert.Equal((-1, -1), Stat("Hero", RequiredStats.CallToStealBBvsBTN)); // not asked for
+        }
+
         // A flop filter finds the player who did its actions, gives the chance to those who could have, and does not
         // match a hand that ended before the flop.
         [Fact]

@@ -68,8 +68,9 @@ namespace ZenreVex.Import
 				{
 					LogSessions.Import.LogMessage("Building filters graph...");
 					Stopwatch stopwatch = Stopwatch.StartNew();
-					var source = GetFiltersToImport(gameType, out HudProfile _, out PopupProfile _).Distinct().Select((int x) => x.GetFilter()).NotNull();
+					var source = GetFiltersToImport(gameType, out HudProfile hudProfile, out PopupProfile popupProfile).Distinct().Select((int x) => x.GetFilter()).NotNull();
 					List<Filter> filters = source.ToList();
+					filters.AddRange(GetRequiredStatsFilters(hudProfile.Popup, popupProfile.Popup));
 					List<FiltersGraphForGameType> filtersGraphForGameTypeCache = _filtersGraphForGameTypeCache;
 					FiltersGraphForGameType filtersGraphForGameType2 = new FiltersGraphForGameType
 					{
@@ -83,6 +84,13 @@ namespace ZenreVex.Import
 				}
 				return cacheRec.FiltersGraph;
 			}
+		}
+
+		/// <summary>The filters of the stats that the popups' cells read by RequiredStats (GameTypeStatData.GetRequiredStatData), each under its stat's id.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static IEnumerable<Filter> GetRequiredStatsFilters(params Popup[] popups)
+		{
+			return popups.SelectMany(x => x.GetRequiredStatsToImport()).Distinct().Select(x => RequiredStatsBuilder.Build(x).Compile().Do(f => f.Id = (int)x));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
