@@ -1,4 +1,5 @@
 using Common;
+using Microsoft.Practices.Prism.Events;
 using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Import;
@@ -12,16 +13,28 @@ namespace CalsaLia.Tests.Import
         [Fact]
         public void ReportsAndSessionsWaitForTheManualImport()
         {
-            Workflow.RegisterInstance(new ImportStateProvider()); // as ImportModule does
-            var menu = new NavigationMenuViewModel("Reports");
+            // an event aggregator of its own (CommonModule's way of setting it registers WPF dialogs, which Mono lacks),
+            // away from the subscribers that earlier tests left (the players' repository of a database dropped since)
+            var aggregator = typeof(Workflow).GetProperty(nameof(Workflow.EventAggregator));
+            var previous = Workflow.EventAggregator;
+            aggregator.SetValue(null, new EventAggregator());
+            try
+            {
+                Workflow.RegisterInstance(new ImportStateProvider()); // as ImportModule does
+                var menu = new NavigationMenuViewModel("Reports");
 
-            Workflow.EventAggregator.GetEvent<ManualImportStarted>().Publish(null);
-            Assert.False(menu.OpenReportsCommand.CanExecute(null));
-            Assert.False(menu.OpenSessionsCommand.CanExecute(null));
+                Workflow.EventAggregator.GetEvent<ManualImportStarted>().Publish(null);
+                Assert.False(menu.OpenReportsCommand.CanExecute(null));
+                Assert.False(menu.OpenSessionsCommand.CanExecute(null));
 
-            Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
-            Assert.True(menu.OpenReportsCommand.CanExecute(null));
-            Assert.True(menu.OpenSessionsCommand.CanExecute(null));
+                Workflow.EventAggregator.GetEvent<ManualImportStopped>().Publish(null);
+                Assert.True(menu.OpenReportsCommand.CanExecute(null));
+                Assert.True(menu.OpenSessionsCommand.CanExecute(null));
+            }
+            finally
+            {
+                aggregator.SetValue(null, previous);
+            }
         }
     }
 }
