@@ -5,6 +5,7 @@ using Common;
 using Xunit;
 using ZenreVex.Config;
 using ZenreVex.Hud;
+using ZenreVex.Import;
 using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Hud
@@ -29,6 +30,20 @@ namespace CalsaLia.Tests.Hud
             newHand.Publish(new DynamicHandData(230114511743, Rooms.PokerStars, new IntPtr(0x2A0F14), SideSoftware.StarsHelper));
             Assert.True(indicator.IsActive);
             Assert.Contains(230114511743L, indicator.ReceivedGameNumbers);
+        }
+
+        // a caption's game numbers are not the hand histories': its room's indicator keeps the tables it told of
+        [Fact]
+        public void TheIndicatorOfARoomMatchedByTablesIsActiveOnceItsCaptionSendsANewHand()
+        {
+            SingleFileObject.Directory = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", "Config");
+            new ConfigAutoImport { AutoImportFolders = new List<string>() }.Save();
+            var indicator = new ActionHelperIndicatorByTableHwnd(new FindTableDynamic()) { Room = Rooms.Pacific };
+
+            Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>()
+                .Publish(new DynamicHandData(5120447, Rooms.Pacific, new IntPtr(0x4C0A36), SideSoftware.PacificCaption));
+
+            Assert.True(indicator.IsActive);
         }
     }
 }

@@ -16,6 +16,17 @@ namespace ZenreVex.Hud
         private HashSet<IntPtr> _tablesWithImportedHands;
         private object _tablesLock;
 
+        /// <summary>
+        /// The indicator of a room whose action helper's game numbers are not those of the room's hand histories (a
+        /// caption's): a hand auto-imported is matched to the helper's hands by its table, found through findTable.
+        /// </summary>
+        public ActionHelperIndicatorByTableHwnd(IFindTable findTable)
+        {
+            _findTable = findTable;
+            _tablesWithImportedHands = new HashSet<IntPtr>();
+            _tablesLock = new object();
+        }
+
         public override void OnHandAutoImported(Hand hand)
         {
             lock (_tablesLock)
