@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
@@ -31,7 +32,7 @@ namespace ZenreVex.DataView
 
 			if (!filter.IsPreflopFilter())
 			{
-				return new PopupWithDescriptionWindow(new PostflopStatPopupView(statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter.GetDescriptionView())
+				return new PopupWithDescriptionWindow(WithStatNotes(new PostflopStatPopupView(statCellContent.EntityId, data, context), statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter.GetDescriptionView())
 					.ReduceHeightToFitWorkingArea()
 					.ToMoveWindowByLeftMouse()
 					.ToPinOnMoved()
@@ -40,13 +41,26 @@ namespace ZenreVex.DataView
 					.ToCloseOnLeftClick();
 			}
 
-			return new PopupWithDescriptionWindow(new PreflopStatPopupView(statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter?.GetDescriptionView())
+			return new PopupWithDescriptionWindow(WithStatNotes(new PreflopStatPopupView(statCellContent.EntityId, data, context), statCellContent.EntityId, data, context).WithMargin(8, 8, 8, 8).PackedIntoDarkScrollViewer().WithMargin(-8, -8, -8, -8), filter?.GetDescriptionView())
 				.ReduceHeightToFitWorkingArea()
 				.ToMoveWindowByLeftMouse()
 				.ToPinOnMoved()
 				.ToPinOnRightClick()
 				.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
 				.ToCloseOnLeftClick();
+		}
+
+		/// <summary>
+		/// The stat's details with the player's notes on the stat under them (StatNotesDialogView: a new note, the
+		/// player's last hands to put into a note, the notes, saved when the window closes).
+		/// </summary>
+		private static StackPanel WithStatNotes(StatPopupView statPopupView, int filterId, StatisticsViewData data, StatisticsViewContext context)
+		{
+			return new StackPanel().WithChildren(statPopupView, new StatNotesDialogView(data, context)
+			{
+				FilterId = filterId,
+				StatNotesList = new StatNotesListView(data, context, filterId, PlayerNotesView.MinContainerWidth, double.PositiveInfinity)
+			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,7 +40,9 @@ namespace ZenreVex.DataView
 
         public void Save()
         {
-            Workflow.Get<QuickNotesRepository>().Save(GetModel());
+            var groupQuickNotes = GetModel();
+            Workflow.Get<QuickNotesRepository>().Save(groupQuickNotes);
+            Workflow.EventAggregator.GetEvent<QuickNotesChanged>().Publish(groupQuickNotes);
         }
     }
 }

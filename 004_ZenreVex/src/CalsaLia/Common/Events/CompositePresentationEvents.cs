@@ -12,6 +12,9 @@ namespace ZenreVex.DataView
 
     public class QuickNoteAdded : CompositePresentationEvent<QuickNoteAddedEventArgs> { }
 
+    /// <summary>Published with a note group's quick notes once they are saved (QuickNotesSettingsViewModel.Save).</summary>
+    public class QuickNotesChanged : CompositePresentationEvent<Model.NoteGroupQuickNotes> { }
+
     public class PlayerNotesSaved : CompositePresentationEvent<PlayerNotes> { }
 
     public class UncheckedHandsCountChanged : CompositePresentationEvent<UncheckedHandsCountChangedEventArgs> { }

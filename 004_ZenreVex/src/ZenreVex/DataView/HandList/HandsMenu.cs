@@ -18,6 +18,12 @@ namespace ZenreVex.DataView.HandList
         private HandListViewManual _handList;
         private Func<IEnumerable<Hand>> _getSourceHands;
 
+        /// <summary>A button that opens the hands GetSourceHands gives, each added once; a hand clicked is told of through HandViewAdded's view.</summary>
+        public HandsMenu()
+        {
+            _addedHandsToPopup = new List<long>();
+        }
+
         public Func<IEnumerable<Hand>> GetSourceHands
         {
             get { return _getSourceHands; }

@@ -21,6 +21,11 @@ namespace ZenreVex.DataView.HandList
         public List<int> ShownHandsIds;
         public const int OpacityAnimationDurationMs = 150;
 
+        /// <summary>An empty list, as a template makes it; hands come through AddHand.</summary>
+        public HandListViewManual() : this(Enumerable.Empty<HandViewProps>())
+        {
+        }
+
         public HandListViewManual(IEnumerable<HandViewProps> handViewDatas)
         {
             ShownHandsIds = new List<int>();

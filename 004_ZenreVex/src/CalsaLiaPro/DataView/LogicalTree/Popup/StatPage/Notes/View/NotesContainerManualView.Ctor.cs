@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Common;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
@@ -10,7 +11,7 @@ namespace ZenreVex.DataView
     {
         /// <summary>
         /// The player's notes of a note group under its title: the notes given are put in once it is loaded, with an
-        /// empty note on top to write in; quick notes added to the group for the player come in too.
+        /// empty note on top to write in; quick notes added to the group for the player (its quick notes menu) come in too.
         /// </summary>
         public NotesContainerManualView(string noteGroupTitle, Guid noteGroupId, List<Note> notes, NicknameRoom player, double minWidth, double maxWidth)
         {
@@ -22,6 +23,12 @@ namespace ZenreVex.DataView
             this.minWidth = minWidth;
             this.maxWidth = maxWidth;
             tbNoteGroup.Text = noteGroupTitle;
+            QuickNotesContentControl.Content = new QuickNoteMenu
+            {
+                RootHeader = "Quick notes",
+                Player = player,
+                NoteGroup = new NoteGroup { Title = noteGroupTitle, Id = noteGroupId }
+            };
             Loaded += OnLoaded;
             Workflow.EventAggregator.GetEvent<QuickNoteAdded>().Subscribe(OnQuickNoteAdded);
         }
