@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Common;
 using Xunit;
 using ZenreVex.Config;
@@ -91,6 +92,22 @@ namespace CalsaLia.Tests.Notes
 
             Assert.False(new PlayerNotesProvider().HasNotes(player));
             Assert.Equal(12, new PlayerNotesProvider().GetNotes(player).Notes[0].FilterId);
+        }
+
+        // Each note made has an Id of its own, kept through a restart: the notes window puts the player's notes back
+        // by their Ids (SaveNotesInWindowHelper), so that a note saved again replaces itself and no other.
+        [Fact]
+        public void EachNoteMadeKeepsAnIdOfItsOwn()
+        {
+            var provider = new PlayerNotesProvider();
+            var notes = provider.GetNotes(player);
+            notes.Notes.Add(new Note { NoteGroupName = "Preflop notes", NoteBoxData = new NoteBoxData { DocumentsXaml = "opens wide", NotedHands = new List<NotedHand>() } });
+            notes.Notes.Add(new Note { FilterId = 12, NoteBoxData = new NoteBoxData { DocumentsXaml = "folds to 3-bets", NotedHands = new List<NotedHand>() } });
+            provider.SaveNotes(notes);
+
+            var read = new PlayerNotesProvider().GetNotes(player).Notes;
+            Assert.Equal(notes.Notes.Select(x => x.Id), read.Select(x => x.Id));
+            Assert.NotEqual(read[0].Id, read[1].Id);
         }
     }
 }

@@ -7,6 +7,12 @@ namespace ZenreVex.DataModel
     [ProtoContract]
     public class Note
     {
+        /// <summary>A new note, with an Id of its own (the notes window puts a player's notes back by their Ids).</summary>
+        public Note()
+        {
+            Id = Guid.NewGuid();
+        }
+
         [ProtoMember(1)]
         public Guid Id;
         [ProtoMember(2)]
