@@ -66,5 +66,35 @@ namespace CalsaLia.Tests.Stats
             Assert.Equal((1, 4), (stat.Cases, stat.Opportunities));
             Assert.Equal(4, data.HandsCount);
         }
+
+        // A range report built earlier and opened again (the range research window makes its view model from the
+        // tree): it has its result, Rebuild rather than Build, and the result's data loads back from the database.
+        [Fact]
+        public async System.Threading.Tasks.Task AReportBuiltEarlierOpensWithItsResult()
+        {
+            // the header holds the report, whose custom filter and popup protobuf-net reads by their members only under Mono
+            foreach (var type in new[] { typeof(RangeReport), typeof(Filter), typeof(Popup) })
+                ProtoUnderMono.AddWithBaseTypes(type);
+            ProtoUnderMono.AddByMembers(typeof(HandStrengthFilter));
+            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CalsaLia.Tests", Guid.NewGuid().ToString("N"));
+            Workflow.RegisterInstance(new ZenreVex.Common.Repository<PopupProfile>(new SaveLoadObjectProto(), folder, ".pp", folder));
+            Workflow.RegisterInstance(new ZenreVex.Common.Repository<PlayerAlias>(new SaveLoadObjectProto(), folder, ".pa", folder));
+            var dbService = new RangeResearchDbServiceOnlyPlayers();
+            Workflow.RegisterInstance<IRangeResearchDbService>(dbService);
+            var report = new RangeReport { Id = 4242, Name = "Fish who limp", GameTypeOptionId = ConfigGameTypes.I.GameTypes.First().Id };
+            dbService.SaveReport(new RangeReportResult
+            {
+                Header = new RangeReportResultHeader(report, 2, 3, 2, 40, DateTime.Now),
+                Data = new RangeReportResultData { FoundPlayers = new List<NicknameRoom>(), Data = new GameTypeStatData { HandsCount = 40 } }
+            });
+
+            var opened = new RangeReportViewModel(report);
+
+            Assert.True(opened.HasReportResult);
+            Assert.True(opened.RebuildReportCommand.CanExecute(null));
+            Assert.False(opened.BuildReportCommand.CanExecute(null));
+            await opened.Result.LoadAsync();
+            Assert.Equal(40, opened.Result.StatisticsViewData.GameTypeStatData.HandsCount);
+        }
     }
 }

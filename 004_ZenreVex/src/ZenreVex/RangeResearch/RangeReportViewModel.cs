@@ -69,6 +69,10 @@ namespace ZenreVex.RangeResearch
                 {
                     BuildProgressResult += string.Format("\n{0} {1}", Properties.RangeResearch.Built, header.DateBuilt);
                 }
+
+                // the report built earlier: its result, whose data loads when shown (RangeReportResultViewModel.LoadAsync)
+                HasReportResult = true;
+                Result = new RangeReportResultViewModel(new RangeReportResult { Header = header });
             }
 
             if (model.AliasId != 0)
