@@ -20,7 +20,7 @@ namespace CalsaLia.Tests.Model
         [Fact]
         public void AnExpressionStatSavedThroughItsTreeLandsInItsFolderAndLoadsBack()
         {
-            Stats.ProtoUnderMono.AddWithBaseTypes(typeof(ExpressionStat));
+            Stats.ProtoUnderMono.AddSavedEntities();
             var programRoot = Directories.Root;
             Directories.Root = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", Guid.NewGuid().ToString("N"));
             try

@@ -32,6 +32,21 @@ namespace CalsaLia.Tests.Stats
         }
 
         /// <summary>
+        /// The entities the tests save (an expression stat; a range report, whose saved header holds its custom filter and
+        /// popup), each with its bases, all at once: protobuf-net makes a base's serializer with its sub-types' at the
+        /// first save, and takes no new sub-type after it.
+        /// </summary>
+        public static void AddSavedEntities()
+        {
+            lock (Sync)
+            {
+                AddByMembers(typeof(ZenreVex.Model.ActionInFilter), typeof(ZenreVex.Model.HandStrengthFilter));
+                foreach (var type in new[] { typeof(ZenreVex.Model.ExpressionStat), typeof(ZenreVex.RangeResearch.RangeReport), typeof(ZenreVex.Model.Filter), typeof(ZenreVex.Model.Popup) })
+                    AddWithBaseTypes(type);
+            }
+        }
+
+        /// <summary>
         /// The contract type with the contract types it derives from (a MultiEntity's ProtoObject and MultiEntity), each
         /// by its own members and joined by the ProtoInclude that names the type below it: their other sub-types
         /// (TextCellContent's HorizontalAlignment...) hold WPF types. Given only by its own members, a type leaves its

@@ -72,10 +72,7 @@ namespace CalsaLia.Tests.Stats
         [Fact]
         public async System.Threading.Tasks.Task AReportBuiltEarlierOpensWithItsResult()
         {
-            // the header holds the report, whose custom filter and popup protobuf-net reads by their members only under Mono
-            foreach (var type in new[] { typeof(RangeReport), typeof(Filter), typeof(Popup) })
-                ProtoUnderMono.AddWithBaseTypes(type);
-            ProtoUnderMono.AddByMembers(typeof(HandStrengthFilter));
+            ProtoUnderMono.AddSavedEntities();
             var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CalsaLia.Tests", Guid.NewGuid().ToString("N"));
             Workflow.RegisterInstance(new ZenreVex.Common.Repository<PopupProfile>(new SaveLoadObjectProto(), folder, ".pp", folder));
             Workflow.RegisterInstance(new ZenreVex.Common.Repository<PlayerAlias>(new SaveLoadObjectProto(), folder, ".pa", folder));
