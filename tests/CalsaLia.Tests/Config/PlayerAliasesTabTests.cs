@@ -24,7 +24,7 @@ namespace CalsaLia.Tests.Config
         [Fact]
         public void AnAliasSavedOnTheAliasesTabIsFoundWhereTheOthersLook()
         {
-            Stats.ProtoUnderMono.AddWithBaseTypes(typeof(PlayerAlias));
+            Stats.ProtoUnderMono.AddSavedEntities();
             Workflow.RegisterInstance(new Repository<PlayerAlias>(new SaveLoadObjectProto(), Path.Combine(directory, "Aliases"), ".alias", Path.Combine(directory, "Bin")));
             var tab = new ConfigPlayerAliasesViewModel();
             var alias = new PlayerAlias { Name = "Regs", Id = IdHelper.GenerateUniqueId() };

@@ -33,7 +33,7 @@ namespace CalsaLia.Tests.Stats
 
         /// <summary>
         /// The entities the tests save (an expression stat; a range report, whose saved header holds its custom filter and
-        /// popup), each with its bases, all at once: protobuf-net makes a base's serializer with its sub-types' at the
+        /// popup; a player alias), each with its bases, all at once: protobuf-net makes a base's serializer with its sub-types' at the
         /// first save, and takes no new sub-type after it.
         /// </summary>
         public static void AddSavedEntities()
@@ -41,7 +41,7 @@ namespace CalsaLia.Tests.Stats
             lock (Sync)
             {
                 AddByMembers(typeof(ZenreVex.Model.ActionInFilter), typeof(ZenreVex.Model.HandStrengthFilter));
-                foreach (var type in new[] { typeof(ZenreVex.Model.ExpressionStat), typeof(ZenreVex.RangeResearch.RangeReport), typeof(ZenreVex.Model.Filter), typeof(ZenreVex.Model.Popup) })
+                foreach (var type in new[] { typeof(ZenreVex.Model.ExpressionStat), typeof(ZenreVex.RangeResearch.RangeReport), typeof(ZenreVex.Model.Filter), typeof(ZenreVex.Model.Popup), typeof(ZenreVex.Model.PlayerAlias) })
                     AddWithBaseTypes(type);
             }
         }
