@@ -9,5 +9,9 @@ namespace ZenreVex.Database
     /// </summary>
     public partial class ExportProgressWindow : Window
     {
+        public ExportProgressWindow()
+        {
+            InitializeComponent();
+        }
     }
 }
