@@ -20,6 +20,13 @@ namespace ZenreVex.PopupHudEditor
 
         private Repository<Filter> filterRep;
 
+        /// <summary>One mass clone: each filter met is cloned once (the clones kept by the original's id), into the filters' repository.</summary>
+        public MassCloneHelper()
+        {
+            clonedFiltersByIds = new List<Tuple<int, int>>();
+            filterRep = Workflow.Get<Repository<Filter>>();
+        }
+
         public void CloneSelectedCellsInserted(StatsTableViewModel vm, MassCloneDialogResult dialogResult)
         {
             var clonedTable = CloneCells(

@@ -138,7 +138,7 @@ namespace ZenreVex.PopupHudEditor.AddItemsToolbar
 	{
 		public override object GetDragData()
 		{
-			var dragInfo = new ConfigPopupHudEditor().LastPostflopDiagramInfo;
+			var dragInfo = ConfigPopupHudEditor.I.LastPostflopDiagramInfo;
 
 			var cloneDragInfo = dragInfo.CloneByProto();
 

@@ -27,6 +27,17 @@ namespace ZenreVex.PopupHudEditor
 		public string ReplaceStringValue;
 		public bool OverwriteExistingFiltersWithSameName;
 
+		/// <summary>
+		/// What the mass clone dialog first offers: a clone by parameters that limits nothing yet (any positions, any
+		/// effective stack, any number of players), which the dialog then narrows.
+		/// </summary>
+		public MassCloneDialogResult()
+		{
+			CloneByParameters = true;
+			EffStackOnFirstActionRange = Range.ZeroToInf;
+			PlayersCount = new Range(2, 10);
+		}
+
 		public bool AddPrefix => !string.IsNullOrWhiteSpace(Prefix);
 		public bool AddSuffix => !string.IsNullOrWhiteSpace(Suffix);
 		public bool ReplaceString => !string.IsNullOrWhiteSpace(SubstringToReplace) && !string.IsNullOrWhiteSpace(ReplaceStringValue);
