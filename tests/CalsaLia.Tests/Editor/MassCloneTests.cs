@@ -18,6 +18,7 @@ namespace CalsaLia.Tests.Editor
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", Guid.NewGuid().ToString("N"));
         private readonly Repository<Filter> filters;
+        private readonly Lazy<Repository<Filter>> earlierFilters = MultyEntityExtensions.FiltersRep;
         private readonly Filter pfr;
 
         public MassCloneTests()
@@ -25,6 +26,7 @@ namespace CalsaLia.Tests.Editor
             Stats.ProtoUnderMono.AddSavedEntities();
             Directory.CreateDirectory(folder);
             filters = Workflow.RegisterInstance(new Repository<Filter>(new SaveLoadObjectProto(), folder, ".flt", folder));
+            MultyEntityExtensions.FiltersRep = new Lazy<Repository<Filter>>(() => filters); // the program's one repository, kept at its first use
             Workflow.RegisterInstance(new Factory<Filter>(new ObjectCopierProto(), false));
             pfr = Filter.Create("PFR").PlayerRaises.Compile();
             pfr.Id = 7001;
@@ -33,6 +35,7 @@ namespace CalsaLia.Tests.Editor
 
         public void Dispose()
         {
+            MultyEntityExtensions.FiltersRep = earlierFilters;
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         }
