@@ -357,7 +357,10 @@ namespace ZenreVex.PopupHudEditor
 
         private void UnselectStatPage(StatPageViewModel statPage)
         {
-            SelectedStatPage = null;
+            // a tab clicked is selected before the one it replaces is unselected: only the selected page's unselection
+            // leaves the popup without one
+            if (SelectedStatPage == statPage)
+                SelectedStatPage = null;
         }
 
         private void SetSelectedStatPage(StatPageViewModel statPage)
