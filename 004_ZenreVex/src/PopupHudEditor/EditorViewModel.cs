@@ -39,7 +39,7 @@ namespace ZenreVex.PopupHudEditor
                 {
                     IsHiddenInEditor = profile.IsHiddenInEditor;
                     if (profile.Popup.StatPages.Count == 0)
-                        profile.Popup.StatPages.Add(new StatPage {Name = "New tab"});
+                        profile.Popup.StatPages.Add(new StatPage {Title = "New tab"});
                     RootPopup = new PopupViewModel(profile.Popup, this)
                     {
                         IsRootPopup = true

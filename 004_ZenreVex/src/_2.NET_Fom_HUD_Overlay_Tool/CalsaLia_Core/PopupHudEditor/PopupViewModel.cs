@@ -260,7 +260,7 @@ namespace ZenreVex.PopupHudEditor
         {
             using (new UndoTransaction(TabsUndoRedoManager, "AddNewTab"))
             {
-                StatPageViewModel newStatPage = new StatPageViewModel(new StatPage() { Name = "New tab" }, 
+                StatPageViewModel newStatPage = new StatPageViewModel(new StatPage() { Title = "New tab" }, 
                     new UndoRedoManager(), this);
                 AddStatPage(newStatPage);
                 newStatPage.IsSelected = true;
