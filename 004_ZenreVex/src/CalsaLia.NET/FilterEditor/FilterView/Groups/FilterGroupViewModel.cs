@@ -121,6 +121,8 @@ namespace ZenreVex.FilterEditor
             Filter = new SelectableMultiEntityViewModel<Filter>(model.FilterId.GetEntity<Filter>(), true);
             ColorPicker = new ColorPickerViewModel(model.Color);
             IsWeak = model.IsWeak;
+            Filter.PropertyChanged += PlayerOnPropertyChanged;
+            ColorPicker.SelectedColorChanged += model_CollectionChanged;
 
             _forDeletion = false;
         }
