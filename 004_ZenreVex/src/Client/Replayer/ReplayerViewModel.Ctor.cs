@@ -23,7 +23,7 @@ namespace ZenreVex.Replayer
 			_showOpponentsCards = ConfigReplayer.I.ShowOpponentsCards;
 			SwitchProfileCommand = new RelayCommand<ReplayerProfile>(SwitchProfile, CanSwitchProfile);
 
-			HandList = new ReplayerHandListViewModel(Workflow.Get<IMarkedHandsProvider>(), SetCurrentHand);
+			HandList = new ReplayerHandListViewModel(Workflow.Get<IMarkedHandsProvider>(), SetCurrentHand, ShowHandList ? Hands : null);
 			if (ShowHandList && Hands != null)
 				HandList.Hands = new ReplayerHandsCollection(Hands,
 					props.Context.LoadedHands?.ToList(x => ReplayerHandListItemViewModel.FromHand(x.Hand, x.PlayerInFocus)));

@@ -128,11 +128,12 @@ namespace ZenreVex.Replayer
 		/// </summary>
 		/// <param name="markedHandsProvider">Hand marks provider</param>
 		/// <param name="selectedHandChanged">Hand change handler</param>
-		public ReplayerHandListViewModel(IMarkedHandsProvider markedHandsProvider, Action<ReplayerHandListItem> selectedHandChanged)
+		/// <param name="fullHandList">All hands of the list it came from (exported and browsed in the hand details), loaded or not</param>
+		public ReplayerHandListViewModel(IMarkedHandsProvider markedHandsProvider, Action<ReplayerHandListItem> selectedHandChanged, List<HandIdViewProps> fullHandList = null)
 		{
 			this.markedHandsProvider = markedHandsProvider;
 			SelectedHandChanged += selectedHandChanged;
-			fullHandList = new List<HandIdViewProps>();
+			this.fullHandList = fullHandList ?? new List<HandIdViewProps>();
 			Hands = new ReplayerHandsCollection(new List<HandIdViewProps>());
 			RemoveSelectedHandCommand = new RelayCommand(RemoveSelectedHandExecute, CanSelectedHandNavigationNext);
 			MarkSelectedHandCommand = new RelayCommand(MarkSelectedHandExecute, CanSelectedHandBeMarked);
