@@ -103,7 +103,7 @@ namespace ZenreVex.DataView
 
         private void OnQuickNoteAdded(QuickNoteAddedEventArgs args)
         {
-            if (NoteGroupId != args.NoteGroupId)
+            if (NoteGroupId != args.NoteGroupId || Player != args.Player)
                 return;
             AppendNote(args.Note);
         }
