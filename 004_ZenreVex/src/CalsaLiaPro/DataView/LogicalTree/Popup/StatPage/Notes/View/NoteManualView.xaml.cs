@@ -24,6 +24,8 @@ namespace ZenreVex.DataView
         public Note GetNote()
         {
             Note.NoteBoxData = new NoteDocumentConverter(Player.Nickname).Convert(NoteBox.Document);
+            if (Note.DateWritten == default)
+                Note.DateWritten = DateTime.Now;
             return Note;
         }     
     }
