@@ -59,7 +59,7 @@ namespace ZenreVex.DataView
                         .Union(context.HudProfile?.Popup.GetAllNotesContainers() ?? new List<NotesContainer>()).ToList();
                 }
 
-                if (containers.All(x => x.Id != note.Id))
+                if (containers.All(x => x.Id != note.NoteGroupId))
                 {
                     yield return note;
                 }
