@@ -204,26 +204,26 @@ namespace ZenreVex.DataView
 			if (filter.PreflopActionRows.Count != 0)
 			{
 				yield return new ReportFilterCellViewModel(
-					$"{Properties.Poker.Preflop}: {filter.PreflopActionRows.AggregateToStr(x => x.ToString(), ",")}{(IsLastPlayersActionOnStreetPreflop ? null : "+")}",
+					$"{Properties.Poker.Preflop}: {filter.PreflopActionRows.AggregateToStr(x => x.ToString(), ",")}{(filter.IsLastPlayersActionOnStreetPreflop ? null : "+")}",
 					x => { x.ReportHandDataFilter.ActionFilter.PreflopActionRows = new List<PreflopActionRows>(); });
 			}
 
 			if (filter.FlopActionRows.Count != 0)
 			{
 				yield return new ReportFilterCellViewModel(
-					$"{Properties.Poker.Flop}: {filter.FlopActionRows.AggregateToStr(x => x.ToString(), ",")}{(IsLastPlayersActionOnStreetFlop ? null : "+")}",
+					$"{Properties.Poker.Flop}: {filter.FlopActionRows.AggregateToStr(x => x.ToString(), ",")}{(filter.IsLastPlayersActionOnStreetFlop ? null : "+")}",
 					x => { x.ReportHandDataFilter.ActionFilter.FlopActionRows = new List<PostflopActionRows>(); });
 			}
 			if (filter.TurnActionRows.Count != 0)
 			{
 				yield return new ReportFilterCellViewModel(
-					$"{Properties.Poker.Turn}: {filter.TurnActionRows.AggregateToStr(x => x.ToString(), ",")}{(IsLastPlayersActionOnStreetTurn ? null : "+")}",
+					$"{Properties.Poker.Turn}: {filter.TurnActionRows.AggregateToStr(x => x.ToString(), ",")}{(filter.IsLastPlayersActionOnStreetTurn ? null : "+")}",
 					x => { x.ReportHandDataFilter.ActionFilter.TurnActionRows = new List<PostflopActionRows>(); });
 			}
 			if (filter.RiverActionRows.Count != 0)
 			{
 				yield return new ReportFilterCellViewModel(
-					$"{Properties.Poker.River}: {filter.RiverActionRows.AggregateToStr(x => x.ToString(), ",")}{(IsLastPlayersActionOnStreetRiver ? null : "+")}",
+					$"{Properties.Poker.River}: {filter.RiverActionRows.AggregateToStr(x => x.ToString(), ",")}{(filter.IsLastPlayersActionOnStreetRiver ? null : "+")}",
 					x => { x.ReportHandDataFilter.ActionFilter.RiverActionRows = new List<PostflopActionRows>(); });
 			}
 

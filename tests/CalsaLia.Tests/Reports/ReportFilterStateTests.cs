@@ -83,5 +83,20 @@ namespace CalsaLia.Tests.Reports
             Assert.Equal(state.ActiveFilter, report.States.Last().CustomFilter);
             Assert.Null(report.States.Last().ActiveFilterFile);
         }
+
+        // A filter's preflop actions are shown as the filter has them: "Preflop: R" for the player's last action, as
+        // the report is opened with it; the "+" was read from the filter dialog, still empty when the cells were made.
+        [Fact]
+        public void AnActionRowsCellShowsThePlusOfTheFilterShown()
+        {
+            var raisedOnly = new ReportFilter();
+            raisedOnly.ReportHandDataFilter.ActionFilter.PreflopActionRows = new List<ZenreVex.Poker.PreflopActionRows> { ZenreVex.Poker.PreflopActionRows.R };
+            raisedOnly.ReportHandDataFilter.ActionFilter.IsLastPlayersActionOnStreetPreflop = true;
+
+            var state = new ReportFilterStateViewModel(new Report(),
+                new ReportFiltersStateInfo { CustomFilter = raisedOnly, LastFiltersFiles = new List<string>() });
+
+            Assert.Equal($"{ZenreVex.Properties.Poker.Preflop}: R", state.FilterCells.Single().Title);
+        }
     }
 }
