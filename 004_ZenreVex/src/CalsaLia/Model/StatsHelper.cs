@@ -14,11 +14,14 @@ namespace ZenreVex.Model
         RequiredStats.FoldToStealSBvsBTN,
       });
 
+    // the call odds are counted with the small blind's fold (BlindsToStealBbSbViewLogical), so the folds are asked for too
     public static readonly ReadOnlyCollection<RequiredStats> CallToStealStats = new ReadOnlyCollection<RequiredStats>(
       new[]
       {
         RequiredStats.CallToStealBBvsBTN,
         RequiredStats.CallToStealSBvsBTN,
+        RequiredStats.FoldToStealBBvsBTN,
+        RequiredStats.FoldToStealSBvsBTN,
       });
 
     public static readonly ReadOnlyCollection<RequiredStats> RaiseToStealStats = new ReadOnlyCollection<RequiredStats>(
