@@ -41,8 +41,8 @@ namespace ZenreVex.Poker
 
         public static bool operator !=(NicknameRoom a, NicknameRoom b) => !a.Equals(b);
 
-        /// <summary>The player as the lists show him: nickname and room.</summary>
-        public override string ToString() => $"{Nickname} ({Room})";
+        /// <summary>The player as the lists show him: nickname and room's abbreviation.</summary>
+        public override string ToString() => $"{Nickname} ({Room.ToAbbreviation()})";
     }
 
     public static class NicknameRoomExtensions
