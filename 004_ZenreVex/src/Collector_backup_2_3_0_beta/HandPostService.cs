@@ -16,7 +16,7 @@ namespace ZenreVex.DataView
                 {"PostHandSource", "1" },
             });
 
-            var response = await httpClient.PostAsync("http://calsalia.example/Hands/PostHand", content);
+            var response = await httpClient.PostAsync(ServersProvider.HandSite + "/Hands/PostHand", content);
             var postUrl = response.RequestMessage.RequestUri.AbsoluteUri;
 
             return postUrl;

@@ -24,5 +24,10 @@ namespace ZenreVex
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _serverInfo = value;
         }
+
+        /// <summary>The product's hand-sharing site, as the first line of handsite.txt gives it ("http://host:port"); without one, the product's own.</summary>
+        public static string HandSite =>
+            (File.Exists("handsite.txt") ? File.ReadAllLines("handsite.txt").FirstOrDefault(x => !String.IsNullOrWhiteSpace(x))?.Trim() : null)
+            ?? "http://calsalia.example";
     }
 }
