@@ -5,5 +5,9 @@ namespace ZenreVex.DataView.Graphs.Controls.WinGraphOptions
 {
     public partial class TournamentWinGraphOptionsMenu : UserControl
     {
+        public TournamentWinGraphOptionsMenu()
+        {
+            InitializeComponent();
+        }
     }
 }
