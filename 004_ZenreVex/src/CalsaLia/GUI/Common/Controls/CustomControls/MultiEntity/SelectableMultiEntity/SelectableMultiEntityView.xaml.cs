@@ -4,5 +4,9 @@ namespace ZenreVex.Common
 {
     public partial class SelectableMultiEntityView : UserControl
     {
+        public SelectableMultiEntityView()
+        {
+            InitializeComponent();
+        }
     }
 }
