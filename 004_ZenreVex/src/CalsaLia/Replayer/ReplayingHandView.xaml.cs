@@ -24,6 +24,8 @@ namespace ZenreVex.Replayer
             {
                 ViewModel.StreetCardsAnimated += OnStreetCardsAnimated;
                 ViewModel.StreetCardsBackAnimated += OnStreetCardsBackAnimated;
+                // a hand given to a view already sized takes its size now (no size change follows): its seats are placed
+                ViewModel.ReplayerSize = new Size(ActualWidth, ActualHeight);
             }
         }
 

@@ -36,7 +36,7 @@ namespace ZenreVex.Replayer
             {
                 UnsubscribeFromViewModel(ViewModel);
             }
-            ViewModel = (ReplayerSeatViewModel) e.NewValue;
+            ViewModel = e.NewValue as ReplayerSeatViewModel;
             if (ViewModel != null)
             {
                 SubscribeToViewModel(ViewModel);
