@@ -130,25 +130,19 @@ namespace ZenreVex.FilterEditor
 				
 				CasesCount++;
 
-				if (CasesCount % HandsCountChunk == 0)
-				{
-					CancellationTokenSource.Cancel();
-					return;
-				}
-
 				DispatcherHelper.Invoke(() =>
 				{
-					if (CancellationTokenSource == null || CancellationTokenSource.IsCancellationRequested)
-					{
-						return;
-					}
-					
 					Cases.Add(new HandHitedTest
 					{
 						Hand = hand,
 						HitedPlayer = hitedPlayer
 					});
 				}, DispatcherPriority.Normal);
+
+				if (CasesCount % HandsCountChunk == 0)
+				{
+					CancellationTokenSource.Cancel();
+				}
 			}
 		}
 
