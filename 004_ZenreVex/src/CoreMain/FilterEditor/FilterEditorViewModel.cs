@@ -30,7 +30,7 @@ namespace ZenreVex.FilterEditor
         {
             return IsInDialogMode
                 && !(EntitiesPool.SelectedItem.ActionTab.IsDefault && EntitiesPool.SelectedItem.HandStrengthTab.ExpressionPanelPanel.IsDefault
-                    && EntitiesPool.SelectedItem.PreflopTab.HandDetails.IsDefault);
+                    && EntitiesPool.SelectedItem.PreflopTab.IsDefault);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
