@@ -36,9 +36,9 @@ namespace ZenreVex.FilterEditor
         {
             base.OnKeyDown(e);
             if (e.Key == Key.Y && Keyboard.Modifiers == ModifierKeys.Control)
-                (this.DataContext.Cast<FilterEditorViewModel>()).EntitiesPool.SelectedItem.RedoExecute();
+                (this.DataContext.Cast<FilterEditorViewModel>()).EntitiesPool.SelectedItem?.RedoExecute();
             else if (e.Key == Key.Z && Keyboard.Modifiers == ModifierKeys.Control)
-                (this.DataContext.Cast<FilterEditorViewModel>()).EntitiesPool.SelectedItem.UndoExecute();
+                (this.DataContext.Cast<FilterEditorViewModel>()).EntitiesPool.SelectedItem?.UndoExecute();
         }
     }
 }
