@@ -43,4 +43,33 @@ namespace CalsaLia.Tests.Editor
             Assert.False(tab.IsDefault);
         }
     }
+
+    /// <summary>The main window's licence panel over the licence the server answered.</summary>
+    public class LicencePanelTests
+    {
+        // the product server's stand-in answers an empty licence (its end now): no subscription, not an expired one, so
+        // it can be purchased and, the trial over, the free stakes are shown
+        [Fact]
+        public void AnEmptyLicenceIsNeitherActiveNorExpired()
+        {
+            var panel = new SubscriptionViewModel(new SubscriptionInfo { IsEmpty = true, DateEnds = DateTime.Now }, DateTime.Now.AddDays(-1));
+
+            Assert.True(panel.IsSubscriptionEmpty);
+            Assert.False(panel.IsSubscriptionActive);
+            Assert.False(panel.IsSubscriptionExpired);
+            Assert.True(panel.PurchaseCommand.CanExecute(null));
+            Assert.Equal("NL25", panel.NLMaxLimitString);
+        }
+
+        // a licence that ended is still shown expired, with the stakes it covered
+        [Fact]
+        public void ALicenceThatEndedIsExpired()
+        {
+            var panel = new SubscriptionViewModel(new SubscriptionInfo { DateEnds = DateTime.Now.AddDays(-1), NlCashMaxBb = 100 }, DateTime.Now.AddDays(-1));
+
+            Assert.True(panel.IsSubscriptionExpired);
+            Assert.False(panel.PurchaseCommand.CanExecute(null));
+            Assert.Equal("NL100", panel.NLMaxLimitString);
+        }
+    }
 }

@@ -175,7 +175,7 @@ namespace ZenreVex
 		{
 			IsSubscriptionEmpty = !(info is null) && info.IsEmpty;
 			IsSubscriptionActive = !(info is null) && info.DateEnds >= DateTime.Now;
-			IsSubscriptionExpired = !IsSubscriptionActive && !(info is null) && info.DateEnds < DateTime.Now;
+			IsSubscriptionExpired = !IsSubscriptionActive && !IsSubscriptionEmpty && !(info is null) && info.DateEnds < DateTime.Now;
 			IsSubscriptionPurchasedOnce = IsSubscriptionActive || IsSubscriptionExpired;
 			DaysSubscriptionLeft = IsSubscriptionActive ? (int)(info.DateEnds - DateTime.Now).TotalDays + 1 : 0;
 			IsTrialActive = trialEndsDate >= DateTime.Now;
