@@ -12,8 +12,8 @@ using ZenreVex.Model;
 namespace CalsaLia.Tests.Editor
 {
     /// <summary>What the filter editor opened as a dialog rests on: the preflop tab's word on whether the filter narrows
-    /// anything (its OK reads it). The editor's view models themselves hold WPF types (the hand strength tab's cells),
-    /// which Mono can't load.</summary>
+    /// anything (its OK reads it), and the repository that a new filter made there is saved to. The editor's view models
+    /// themselves hold WPF types (the hand strength tab's cells), which Mono can't load.</summary>
     public class FilterEditorSlipsTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "CalsaLia.Tests", Guid.NewGuid().ToString("N"));
@@ -41,6 +41,23 @@ namespace CalsaLia.Tests.Editor
 
             Assert.True(tab.HandDetails.IsDefault);
             Assert.False(tab.IsDefault);
+        }
+
+        // two new filters (id 0, as the editor opened on a new filter saves them) get an id each: two files, both load back
+        [Fact]
+        public void NewFiltersSavedGetAnIdEachAndLoadBackBoth()
+        {
+            var filters = new Repository<Filter>(new SaveLoadObjectProto(), folder, PathsProvider.GetExtension<Filter>(), folder);
+            var first = new Filter { Name = "Custom" };
+            var second = new Filter { Name = "Custom" };
+
+            filters.SaveObject(first);
+            filters.SaveObject(second);
+
+            Assert.DoesNotContain(0, new[] { first.Id, second.Id });
+            Assert.NotEqual(first.Id, second.Id);
+            var loaded = new Repository<Filter>(new SaveLoadObjectProto(), folder, PathsProvider.GetExtension<Filter>(), folder).Load().ListObjects;
+            Assert.Equal(new[] { first.Id, second.Id }.OrderBy(x => x), loaded.Select(x => x.Id).OrderBy(x => x));
         }
     }
 

@@ -140,6 +140,8 @@ namespace ZenreVex.Common
         /// </summary>
         public void SaveObject(T obj)
         {
+            if (obj.Id == 0)
+                obj.Id = IdHelper.GenerateUniqueId();
             AddObjectIfNotExists(obj);
             var directory = obj.PathDirectory ?? _directory;
             DirectoryHelper.CreateIfNotExists(directory);
