@@ -30,6 +30,9 @@ namespace ZenreVex.DataView
 				this.FindParentWindow().Close();
 			};
 
+			// the colour marker chosen in the head is kept for the player when the popup closes
+			this.FindParentWindow().Closing += (a, b) => DataContext.Cast<MainPopupViewModel>()?.ColorMarkerDialog.OnParentWindowClosing();
+
 			if (DataContext.Cast<MainPopupViewModel>()?.Context.IsRangeResearchReport == true)
 			{
 				PinableWindowHelper.SetIsPinned(this.FindParentWindow(), true);
