@@ -200,21 +200,9 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
-        public ICommand TabsUndoCommand
-        {
-            get
-            {
-                return new RelayCommand(TabsUndoRedoManager.Undo, ()=>TabsUndoRedoManager.HasUndoOperations);
-            }
-        }
+        public ICommand TabsUndoCommand => new RelayCommand(TabsUndoRedoManager.Undo, ()=>TabsUndoRedoManager.HasUndoOperations);
 
-        public ICommand TabsRedoCommand
-        {
-            get
-            {
-                return new RelayCommand(TabsUndoRedoManager.Redo, () => TabsUndoRedoManager.HasRedoOperations);
-            }
-        }
+        public ICommand TabsRedoCommand => new RelayCommand(TabsUndoRedoManager.Redo, () => TabsUndoRedoManager.HasRedoOperations);
         public RelayCommand<PopupTabsPlacement> SwitchTabsPlacementCommand
         {
             get
