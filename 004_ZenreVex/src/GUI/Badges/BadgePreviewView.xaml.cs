@@ -8,6 +8,12 @@ namespace ZenreVex.Common
 	{
 		private Config.BadgeViewModel ViewModel => this.DataContext.Cast<Config.BadgeViewModel>();
 
+		public BadgePreviewView()
+		{
+			InitializeComponent();
+			DataContextChanged += MainUC_OnLoaded;
+		}
+
 		private void MainUC_OnLoaded(object sender, DependencyPropertyChangedEventArgs e)
 		{
 			this.ViewModel.PropertyChanged += this.OnPropertyChanged;
