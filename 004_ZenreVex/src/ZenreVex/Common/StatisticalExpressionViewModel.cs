@@ -119,13 +119,7 @@ namespace ZenreVex.Common
 					}
 				});
 
-		public ICommand OpenHelpCommand
-		{
-			get
-			{
-				return new RelayCommand(OpenHelpExecute);
-			}
-		}
+		public ICommand OpenHelpCommand => new RelayCommand(OpenHelpExecute);
 
 		public void OpenHelpExecute()
 		{
