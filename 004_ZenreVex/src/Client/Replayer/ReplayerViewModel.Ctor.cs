@@ -10,7 +10,7 @@ namespace ZenreVex.Replayer
 	{
 		/// <summary>
 		/// The replayer of the hand given: its navigation (with the hand list's when the options show it), the cards
-		/// shown as last set, the room's table profile, and the hands of the list it came from.
+		/// shown as last set, the room's table profile (among the profiles to switch to), and the hands of the list it came from.
 		/// </summary>
 		public ReplayerViewModel(ReplayerViewProps props)
 		{
@@ -29,6 +29,7 @@ namespace ZenreVex.Replayer
 					props.Context.LoadedHands?.ToList(x => ReplayerHandListItemViewModel.FromHand(x.Hand, x.PlayerInFocus)));
 			Navigation = ShowHandList ? new ReplayerNavigationViewModel(HandList, HandList) : new ReplayerNavigationViewModel(null, null);
 
+			AvailableProfiles = ReplayerProfileRepository.GetReplayerProfiles();
 			CurrentReplayerProfile = ConfigReplayer.I.GetReplayerProfile(props.CurrentHand.Hand.Room);
 			CurrentHand = GetHandViewModel(props.CurrentHand.Hand, props.CurrentHand.PlayerInFocus);
 

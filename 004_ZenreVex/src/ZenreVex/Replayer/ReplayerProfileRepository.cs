@@ -1,5 +1,7 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Common;
 using Newtonsoft.Json;
 using ZenreVex.Common;
@@ -43,6 +45,17 @@ namespace ZenreVex.Replayer
             if (profile != null)
                 Profiles[rootDir] = profile;
             return profile;
+        }
+
+        /// <summary>The profiles to choose from (the replayer's profile switch): the built-in default's, then each theme's
+        /// folder that holds one.</summary>
+        public static List<ReplayerProfile> GetReplayerProfiles()
+        {
+            var rootDirs = Directory.Exists(ReplayerPathProvider.ThemesDir)
+                ? Directory.GetDirectories(ReplayerPathProvider.ThemesDir).Select(x => @"\" + Path.GetFileName(x))
+                : Enumerable.Empty<string>();
+            return new[] { ReplayerProfile.Default.RootDir }.Concat(rootDirs).Distinct()
+                .Select(GetReplayerProfile).Where(x => x != null).ToList();
         }
     }
 }
