@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Media;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
@@ -9,7 +10,8 @@ namespace ZenreVex.Config
 {
     public partial class ConfigViewModel
     {
-        /// <summary>The settings window's pages, each over its saved settings; SaveCommand saves the pages whose settings changed.</summary>
+        /// <summary>The settings window's pages, each over its saved settings, and the theme's colours to switch to;
+        /// SaveCommand saves the pages whose settings changed.</summary>
         public ConfigViewModel()
         {
             ConfigHandView = new ConfigHandViewViewModel(Config.ConfigHandView.I);
@@ -39,6 +41,8 @@ namespace ZenreVex.Config
             Databases = new ConfigDatabasesViewModel();
             Languages = new ConfigLanguagesViewModel(ConfigLanguage.I);
             PurchasedPackages = new PurchasedPackagesViewModel(LicenseProvider.GetPurchasedPacksInfo().ToList());
+            var namedColors = typeof(Colors).GetProperties().Select(p => p.Name).ToList(); // as the colour picker dialog offers them
+            ThemeSwitcher = new ThemeSwitcherViewModel { AvailablePrimaryColors = namedColors, AvailableAccentColors = namedColors };
             SaveCommand = new RelayCommand(Save);
         }
     }

@@ -187,6 +187,7 @@ namespace ZenreVex.Config
             get { return purchasedPackages; }
             set { purchasedPackages = value; RaisePropertyChanged("PurchasedPackages"); }
         }
+        public ThemeSwitcherViewModel ThemeSwitcher { get; set; }
         public bool IsDatabasesTabSeleceted
         {
             get { return isDatabasesTabSeleceted; }
