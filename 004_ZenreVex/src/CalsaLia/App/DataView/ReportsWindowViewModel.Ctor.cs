@@ -12,11 +12,12 @@ namespace ZenreVex.DataView
 	{
 		/// <summary>
 		/// The reports window: the player dialog (whose player or alias chosen the reports are built on, the last one
-		/// chosen at the start), the cash reports of winnings by game, position, room, stack size, fish count and big
-		/// blind, the tournament reports of winnings by tournament type, buy-in, room and stack size, the tournaments' graph
-		/// and the last tournaments, each report with the filters last kept for it; the tab last chosen; a hand
-		/// auto-imported for the player asks for a refresh. The grouping of each report is its policy's, its first
-		/// column's header and order its sorter's (the policies, converters and sorters the reports' files hold).
+		/// chosen at the start), the cash reports of winnings by game, position, tables played at once, room, stack size,
+		/// fish count and big blind and the cash hands' graph, the tournament reports of winnings by tournament type,
+		/// buy-in, room and stack size, the tournaments' graph and the last tournaments, each report with the filters last
+		/// kept for it; the tab last chosen; a hand auto-imported for the player asks for a refresh. The grouping of each
+		/// report is its policy's, its first column's header and order its sorter's (the policies, converters and sorters
+		/// the reports' files hold).
 		/// </summary>
 		public ReportsWindowViewModel()
 		{
@@ -33,11 +34,13 @@ namespace ZenreVex.DataView
 				Winnings(ReportTypes.Results, new ResultsReportPolicy(), null, false, new ResultsReportSorter(), Properties.Poker.GameType),
 				Winnings(ReportTypes.Positions, new PositionsReportPolicy(), null, false, new PositionsReportSorter(), Properties.Poker.Position),
 				Winnings(ReportTypes.PositionsFullRing, new PositionsFullRingReportPolicy(), null, false, new PositionsReportSorter(), Properties.Poker.Position),
+				new MultiTableReportViewModel(false, PlayerDialog) { FirstColumnHeader = Properties.Poker.NumberOfTables },
 				Winnings(ReportTypes.Rooms, new RoomsReportPolicy(), null, false, null, Properties.Poker.Room),
 				Winnings(ReportTypes.StackSizes, new StackSizesReportPolicy(StackSizesReportPolicy.CashReportStacksizes),
 					new StacksizeReportRowTitleConverter(), false, new StacksizeReportSorter(), Properties.Poker.Stacksize),
 				Winnings(ReportTypes.FishCount, new FishCountReportPolicy(), null, false, new FishCountReportSorter(), Properties.Poker.FishCount),
-				Winnings(ReportTypes.BbAmount, new BbAmountReportPolicy(), null, false, null, Properties.Poker.BigBlindSize)
+				Winnings(ReportTypes.BbAmount, new BbAmountReportPolicy(), null, false, null, Properties.Poker.BigBlindSize),
+				new GraphReportViewModel()
 			};
 			ReportViewModel TournamentWinnings(ReportTypes type, ITournamentSummaryGroupPolicy policy, IReportRowTitleConverter converter,
 				ICustomSorter sorter, string header) =>

@@ -2,12 +2,25 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 
 namespace ZenreVex.DataView
 {
 	public class GraphReportViewModel : ReportViewModel
 	{
+		/// <summary>
+		/// The graph of the player's cash hands within the date range last applied to the cash graphs (its filters are
+		/// kept under its type, Graphs).
+		/// </summary>
+		public GraphReportViewModel()
+		{
+			Type = ReportTypes.Graphs;
+			var dateRange = ConfigReports.I.GetDateRange(Type, false);
+			DateRangeDialog.LastAppliedDateRange = dateRange;
+			DateRangeDialog.SetModel(dateRange);
+		}
+
 		public WinGraphReportViewModel WinGraph
 		{
 			get => _winGraph;
