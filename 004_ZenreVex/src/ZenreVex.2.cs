@@ -16,6 +16,7 @@ namespace ZenreVex.Model
     [ProtoContract]
     [ProtoInclude(100, typeof(StatCellContent<Filter>))]
     [ProtoInclude(101, typeof(StatCellContent<ExpressionStat>))]
+    [ProtoInclude(102, typeof(BlindsVsStealCellContent))]
     public partial class StatCellContent : ProtoObject, IHasFontOptions, IPopupAssignable, IHasFiltersToImport, IHasTemplatableFontOptions, IAlignable, IHasIsDefault
     {
         [ProtoMember(1)]

@@ -294,6 +294,16 @@ namespace ZenreVex.DataView
                             Margin = GetPadding(cell)
                         }
                         .SetColumnRow(cell.Column, cell.Row, cell.ColumnSpan, cell.RowSpan);
+                case BlindsVsStealCellContent blindsVsStealCell:
+                    // the odds of the blinds of the hand at the table
+                    if (data.CurrentHand != null)
+                    {
+                        return new BlindsToStealBbSbViewLogical(blindsVsStealCell, data, context) {
+                                Margin = GetPadding(cell)
+                            }
+                            .SetColumnRow(cell.Column, cell.Row, cell.ColumnSpan, cell.RowSpan);
+                    }
+                    break;
                 case BadgeCellContent badgeContent:
                     return new BadgeCellContentViewLogical(badgeContent, data.Player, data.GameTypeOption, context, data).SetColumnRow(cell.Column, cell.Row, cell.ColumnSpan, cell.RowSpan);
                 case PostflopDiagramCellContent postflopDigramContent:

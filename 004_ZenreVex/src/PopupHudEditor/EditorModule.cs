@@ -36,6 +36,7 @@ namespace ZenreVex.PopupHudEditor
             EditorFactory.RegisterViewModel<EffStacksizeCellContent>((x, undo, parent) => new EffStacksizeCellContentViewModel(x, undo, parent));
             EditorFactory.RegisterViewModel<EffStacksizeVsHeroCellContent>((x, undo, parent) => new EffStacksizeVsHeroCellContentViewModel(x, undo, parent));
             EditorFactory.RegisterViewModel<NotesIconCellContent>((x, undo, parent) => new NotesIconCellContentViewModel(x, true, parent));
+            EditorFactory.RegisterViewModel<BlindsVsStealCellContent>((x, undo, parent) => new BlindsVsStealCellContentViewModel(x, true, parent));
             EditorFactory.RegisterViewModel<PostflopDiagramCellContent>((x, undo, parent) => new PostflopDiagramCellContentViewModel(x, parent as StatsTableCellViewModel, undo));
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using ZenreVex.Database;
@@ -8,6 +9,7 @@ using PokerStatisticsData = ZenreVex.DataModel.PlayerStatisticsData;
 using StatData = ZenreVex.DataModel.StatData;
 using GameTypeStatData = ZenreVex.DataModel.GameTypeStatData;
 using ZenreVex.Common;
+using ZenreVex.Config;
 
 namespace ZenreVex.DataView
 {
@@ -52,8 +54,8 @@ namespace ZenreVex.DataView
             var sbData = object.Equals(sb.Value, _viewData.Player) ? _viewData.Psd : _psdCache.GetPsd(sb.Value);
             var bbData = object.Equals(bb.Value, _viewData.Player) ? _viewData.Psd : _psdCache.GetPsd(bb.Value);
 
-            var statSb = sbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealSbStat(cellContent.ActionType));
-            var statBb = bbData.GetGameTypeData(_viewData.GameTypeOption.Id).GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealBbStat(cellContent.ActionType));
+            var statSb = sbData.GetGameTypeData(_viewData.GameTypeOption.Id)?.GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealSbStat(cellContent.ActionType));
+            var statBb = bbData.GetGameTypeData(_viewData.GameTypeOption.Id)?.GetRequiredStatData(RequiredStatsHelper.GetBlindsVsStealBbStat(cellContent.ActionType));
             var sbGtData = sbData.GetGameTypeData(_viewData.GameTypeOption.Id);
             var bbGtData = bbData.GetGameTypeData(_viewData.GameTypeOption.Id);
 
@@ -81,6 +83,9 @@ namespace ZenreVex.DataView
                 return;
 
             Opportunities = Math.Min(statSb.Opportunities, statBb.Opportunities);
+            var value = currentValue.Value <= ConfigDataViewGeneral.I.MaxValueToDisplayOneDecimal ? Math.Round(currentValue.Value, 1) : Math.Round(currentValue.Value);
+            StatValueString = StatValueHelper.AddPrecedingZeroIfNeeded(value.ToString(CultureInfo.InvariantCulture), context);
+            ShowOpportunities = Opportunities <= ConfigDataViewGeneral.I.MaxOppsToShowOpps && (!context.IsHud || ConfigHudDataView.I.ShowOpportunities);
         }
     }
 }

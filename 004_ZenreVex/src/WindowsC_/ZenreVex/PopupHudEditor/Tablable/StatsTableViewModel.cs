@@ -30,6 +30,7 @@ namespace ZenreVex.PopupHudEditor
         public RelayCommand<StatsTableCellViewModel> AddEffStacksizeCommand { get; set; }
         public RelayCommand<StatsTableCellViewModel> AddEffStacksizeVsHeroCommand { get; set; }
         public RelayCommand<StatsTableCellViewModel> AddHandsCounterCommand { get; set; }
+        public RelayCommand<Poker.ActionTypes> AddBlindsVsStealCommand { get; set; }
 
         public ICommand MassCloneCommand
         {
@@ -71,6 +72,7 @@ namespace ZenreVex.PopupHudEditor
             AddEffStacksizeCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksize);
             AddEffStacksizeVsHeroCommand = new RelayCommand<StatsTableCellViewModel>(AddEffStacksizeVsHero);
             AddHandsCounterCommand = new RelayCommand<StatsTableCellViewModel>(AddHandsCounterExecute, x => false);
+            AddBlindsVsStealCommand = new RelayCommand<Poker.ActionTypes>(AddBlindsVsStealExecute, x => CanAddCellBehavior());
         }
 
         public void PasteExecute()
@@ -145,6 +147,12 @@ namespace ZenreVex.PopupHudEditor
                 return;
 
             cell.SetContent(new HandsCounterCellContentViewModel(new HandsCounterCellContent() {FilterId = filter.Id }, UndoRedoManager, cell));
+        }
+
+        /// <summary>Puts a blinds vs steal cell of the action given in the focused cell (undoable).</summary>
+        public void AddBlindsVsStealExecute(Poker.ActionTypes actionType)
+        {
+            FocusedCell.SetContent(EditorFactory.GetViewModel(new BlindsVsStealCellContent { ActionType = actionType }, UndoRedoManager, FocusedCell));
         }
 
         public void CreateFilterExecute(StatsTableCellViewModel cell)
