@@ -89,7 +89,7 @@ namespace CalsaLia.Tests.Services
             Assert.Equal(default(Point), loaded.GetDelta(onSeat));
         }
 
-        private const string CashHand =
+        internal const string CashHand =
             "PokerStars Hand #230000000001:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:15:30 CET [2021/11/20 10:15:30 ET]\n" +
             "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
             "Seat 1: PlayerA ($2.00 in chips)\n" +

@@ -41,30 +41,7 @@ namespace CalsaLia.Tests.Views
             if (Directory.Exists(directory)) Directory.Delete(directory, true);
         }
 
-        private const string PastedHand =
-            "PokerStars Hand #230000000002:  Hold'em No Limit ($0.01/$0.02 USD) - 2021/11/20 16:20:30 CET [2021/11/20 10:20:30 ET]\n" +
-            "Table 'Aalbert II' 6-max Seat #1 is the button\n" +
-            "Seat 1: PlayerA ($2.00 in chips)\n" +
-            "Seat 2: PlayerB ($2.10 in chips)\n" +
-            "Seat 3: Hero ($1.95 in chips)\n" +
-            "PlayerB: posts small blind $0.01\n" +
-            "Hero: posts big blind $0.02\n" +
-            "*** HOLE CARDS ***\n" +
-            "Dealt to Hero [Ah Kd]\n" +
-            "PlayerA: raises $0.04 to $0.06\n" +
-            "PlayerB: folds\n" +
-            "Hero: calls $0.04\n" +
-            "*** FLOP *** [2c 7s 9h]\n" +
-            "Hero: bets $0.20\n" +
-            "PlayerA: folds\n" +
-            "Uncalled bet ($0.20) returned to Hero\n" +
-            "Hero collected $0.13 from pot\n" +
-            "*** SUMMARY ***\n" +
-            "Total pot $0.13 | Rake $0\n" +
-            "Board [2c 7s 9h]\n" +
-            "Seat 1: PlayerA (button) folded on the Flop\n" +
-            "Seat 2: PlayerB (small blind) folded before Flop\n" +
-            "Seat 3: Hero (big blind) collected ($0.13)\n";
+        private const string PastedHand = Services.ServicesTests.CashHand;
 
         // The dialog's OK gives the hand pasted, which the replayer replays from its first step to its last street,
         // the hero's cards shown as the replayer's toggle says. (The replayer then keeps it as the editor's preview hand,
