@@ -446,6 +446,7 @@ namespace ConvertFrom2_0Lib
 					result |= hv;
 				else if (x == ConvertFrom2_0Lib.Old.HandValues.TwoPairOrTrips)
 				{
+					result |= HandValues.TwoPairs;
 					result |= HandValues.Trips;
 					result |= HandValues.Set;
 				}
