@@ -112,8 +112,8 @@ namespace ZenreVex.ParseAndProcess
 	        {
 		        if (ConfigCustomOptions.I.IPokerAmountWonExcludesReturnedBetStartDate is DateTime start)
 		        {
-			        Result.PotWonIncludesReturnedBet = start <= Result.DatePlayed.Value
-			                                           && Result.DatePlayed.Value <= ConfigCustomOptions.I.IPokerAmountWonExcludesReturnedBetEndDate.GetValueOrDefault(DateTime.MaxValue);
+			        Result.PotWonIncludesReturnedBet = !(start <= Result.DatePlayed.Value
+			                                           && Result.DatePlayed.Value <= ConfigCustomOptions.I.IPokerAmountWonExcludesReturnedBetEndDate.GetValueOrDefault(DateTime.MaxValue));
 		        }
 		        else
 		        {
