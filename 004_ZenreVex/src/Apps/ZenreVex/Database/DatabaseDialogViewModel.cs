@@ -235,17 +235,26 @@ namespace ZenreVex.Database
         private async void MethodOkCommand()
         {
             var serverConnection = ServerConnection.GetModel();
-            var existsDb = string.IsNullOrWhiteSpace(DatabaseName) || await Task.Factory.StartNew(() =>
+            bool existsDb;
+            try
             {
-                if (PgDatabaseHelper.DatabaseExists(DatabaseName, serverConnection))
+                existsDb = string.IsNullOrWhiteSpace(DatabaseName) || await Task.Factory.StartNew(() =>
                 {
-                    if (!AllowCreateDatabase || _databaseTypes != DatabaseTypes.TELVAREL3)
-                        return false;
-                    return !DatabaseService.IsCalsaLia3Database(serverConnection, DatabaseName);
-                }
+                    if (PgDatabaseHelper.DatabaseExists(DatabaseName, serverConnection))
+                    {
+                        if (!AllowCreateDatabase || _databaseTypes != DatabaseTypes.TELVAREL3)
+                            return false;
+                        return !DatabaseService.IsCalsaLia3Database(serverConnection, DatabaseName);
+                    }
 
-                return false;
-            });
+                    return false;
+                });
+            }
+            catch (Exception e)
+            {
+                ErrorMessage = e.Message;
+                return;
+            }
             if (existsDb)
             {
                 ErrorMessage = $"Database \"{DatabaseName}\" {ZenreVex.Properties.Common.AlreadyExists}";
@@ -329,25 +338,35 @@ namespace ZenreVex.Database
         private async void RefreshCommand()
         {
             IsLoadingDatabases = true;
-            var serverConnection = ServerConnection.GetModel();
-            var allDatabases = await Task.Factory
-                .StartNew(() => PgDatabaseHelper.GetAllDatabases(serverConnection).ToList());
+            try
+            {
+                var serverConnection = ServerConnection.GetModel();
+                var allDatabases = await Task.Factory
+                    .StartNew(() => PgDatabaseHelper.GetAllDatabases(serverConnection).ToList());
 
-            Databases = (await Task.Factory.StartNew(() =>
-                allDatabases.Where(x =>
-                        DatabaseTypesHelper.VerifyAnyOfType(serverConnection, x, _databaseTypes) &&
-                        (_databaseFilter == null || _databaseFilter.HitsFilter(serverConnection, x)))
-                    .ToList())).ToObservableCollection();
-            if (allDatabases.Contains(_newDatabaseName) && !Databases.Contains(_newDatabaseName))
-                _newDatabaseName += Math.Abs(IdHelper.GenerateUniqueId());
-            if (_allowCreateDatabase && _newDatabaseName != null && !Databases.Contains(_newDatabaseName))
-                Databases.Insert(0, _newDatabaseName);
-            if (_newDatabaseName != null && Databases.Contains(_newDatabaseName))
-                DatabaseName = _newDatabaseName;
-            else
-                DatabaseName = Databases.FirstOrDefault();
-            IsLoadingDatabases = false;
-            CommandManager.InvalidateRequerySuggested();
+                Databases = (await Task.Factory.StartNew(() =>
+                    allDatabases.Where(x =>
+                            DatabaseTypesHelper.VerifyAnyOfType(serverConnection, x, _databaseTypes) &&
+                            (_databaseFilter == null || _databaseFilter.HitsFilter(serverConnection, x)))
+                        .ToList())).ToObservableCollection();
+                if (allDatabases.Contains(_newDatabaseName) && !Databases.Contains(_newDatabaseName))
+                    _newDatabaseName += Math.Abs(IdHelper.GenerateUniqueId());
+                if (_allowCreateDatabase && _newDatabaseName != null && !Databases.Contains(_newDatabaseName))
+                    Databases.Insert(0, _newDatabaseName);
+                if (_newDatabaseName != null && Databases.Contains(_newDatabaseName))
+                    DatabaseName = _newDatabaseName;
+                else
+                    DatabaseName = Databases.FirstOrDefault();
+            }
+            catch (Exception e)
+            {
+                ErrorMessage = e.Message;
+            }
+            finally
+            {
+                IsLoadingDatabases = false;
+                CommandManager.InvalidateRequerySuggested();
+            }
         }
 
         #endregion
