@@ -49,6 +49,7 @@ namespace ZenreVex.PopupHudEditor
                 model.DisplayOptions = null;
             }
             model.Border = Border.GetModel();
+            model.IsDisplayOptionsHidden = IsDisplayOptionsHidden;
             return model;
         }
 
@@ -253,6 +254,7 @@ namespace ZenreVex.PopupHudEditor
             DragObserver = new StatPageItemDragObserver(this);
             DragObserver.OnDragStarted();
             PreviewDragBounds = Bounds.GetModel();
+            IsBoundsNan = false;
             if (double.IsNaN(Bounds.Width) || double.IsNaN(Bounds.Height))
             {
                 IsBoundsNan = true;
@@ -527,7 +529,7 @@ namespace ZenreVex.PopupHudEditor
             }
             else
             {
-                content = EditorFactory.GetViewModel<object>(Content.GetModelBase().CloneByProto<object>(), null, UndoRedoManager);
+                content = EditorFactory.GetViewModel<object>(Content.GetModelBase().CloneByProto<object>(), UndoRedoManager, null);
             }
             var pageItem = GetModelTemplate(new StatPageItem()).CloneByProto();
             if (dialogResult.ApplyDisplayConditions && dialogResult.CloneByParameters)
