@@ -148,9 +148,10 @@ namespace ZenreVex.Common
             var originParentFullPath = folder.ParentFolder.GetFullPath();
             foreach (var tree in Trees.NotEqual(rootFolder))
             {
-                tree.FindFolder(originParentFullPath).GetChildFolders()
-                    .First(x => string.Equals(x.FolderName, previousFolderName, StringComparison.OrdinalIgnoreCase))
-                    .FolderName = folder.FolderName;
+                var renamedFolder = tree.FindFolder(originParentFullPath)?.GetChildFolders()
+                    .FirstOrDefault(x => string.Equals(x.FolderName, previousFolderName, StringComparison.OrdinalIgnoreCase));
+                if (renamedFolder != null)
+                    renamedFolder.FolderName = folder.FolderName;
             }
         }
     }
