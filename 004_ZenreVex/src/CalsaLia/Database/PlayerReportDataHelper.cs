@@ -14,7 +14,7 @@ namespace ZenreVex.Database
             foreach (NicknameRoom p in players)
             {
                 PlayerStatisticsData psd = dbc.GetPsd(p);
-                if (psd.ReportData != null)
+                if (psd != null && psd.ReportData != null)
                 {
                     prd.Add(psd.ReportData);
                 }
