@@ -31,7 +31,7 @@ namespace ZenreVex.FilterEditor
 
 		private void _thumb_DragCompleted(object sender, DragCompletedEventArgs e)
 		{
-			ConfigFilterEditorWindow.I.ActionDetailsPanelWidth = ActionDetailsView.Width;
+			ConfigFilterEditorWindow.I.ActionDetailsPanelWidth = ActionDetailsView.MaxWidth;
 			ConfigFilterEditorWindow.I.Save();
 		}
 	}
