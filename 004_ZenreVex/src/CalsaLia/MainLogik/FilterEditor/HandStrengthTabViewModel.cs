@@ -57,7 +57,8 @@ namespace ZenreVex.FilterEditor
 			set
 			{
 				_handStrengthCardWithAHigherCardViewModel = value;
-				RaisePropertyChanged("ExpressionPanel");
+				RaisePropertyChanged("ExpressionPanelPanel");
+				RaisePropertyChanged("IsDefault");
 			}
 		}
 	}
