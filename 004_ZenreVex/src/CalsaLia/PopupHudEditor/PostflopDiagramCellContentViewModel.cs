@@ -108,7 +108,7 @@ namespace ZenreVex.PopupHudEditor
             set 
             { 
                 this._showPercents = value;
-                if (!value)
+                if (value)
                     ShowHandsCount = false;
                 RaisePropertyChanged("ShowPercents");
             }
