@@ -105,7 +105,8 @@ namespace ZenreVex.Database.Providers
                 LogSessions.Database.EnterMethod("TournamentSummaryRepository.Load");
                 _loadedResetEvent.Reset();
                 IsLoading = true;
-
+                try
+                {
                 var iStart = 0;
                 var timer = Stopwatch.StartNew();
                 foreach (var data in "select data from tournament_summaries".ExecuteQuery(dr => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])dr[0])))
@@ -117,9 +118,13 @@ namespace ZenreVex.Database.Providers
 
                 LogSessions.Database.LogMessage($"Loaded {iStart} summaries for {timer.Elapsed}.");
 
-                IsLoading = false;
                 IsLoaded = true;
+                }
+                finally
+                {
+                IsLoading = false;
                 _loadedResetEvent.Set();
+                }
                 LogSessions.Database.LeaveMethod("TournamentSummaryRepository.Load");
             }
         }
