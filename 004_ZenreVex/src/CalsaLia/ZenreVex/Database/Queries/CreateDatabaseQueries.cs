@@ -163,7 +163,7 @@ namespace ZenreVex.Database.Queries
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UpdateDatabase()
         {
-            global::Common.PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "text");
+            global::Common.PgDatabaseHelper.AddColumnIfNotExists("player_pdi", "winnings_summary", "bytea");
         } 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
