@@ -122,7 +122,7 @@ namespace ZenreVex.Common
             foreach (var folder in this.GetAllChildren().OfType<FolderTreeItem>())
                 Directory.CreateDirectory(TreeHelper.GetAbsolutePath(folder));
 
-            foreach (var item in this.GetAllChildren().OfType<MultiEntityTreeItem<Filter>>())
+            foreach (var item in this.GetAllChildren().OfType<MultiEntityTreeItem<T>>())
             {
                 item.Entity.PathDirectory = TreeHelper.GetAbsolutePath(item.ParentFolder);
                 item.Entity.SaveEntity();
@@ -150,7 +150,7 @@ namespace ZenreVex.Common
             if (item != null && !(item is MultiEntityTreeItem<T>))
                 return;
 
-            this.SelectedEntity = item.Cast<MultiEntityTreeItem<T>>().Entity;
+            this.SelectedEntity = (item as MultiEntityTreeItem<T>)?.Entity;
         }
 
         #endregion
