@@ -335,7 +335,7 @@ public partial class Hand
                                                                                    && currentActionsDatas.Any(x => x.Key == HeroPlayerByConfig.Nickname);
 
                     action.IsRegVsFishAction = !action.IsFish && !(activePlayers.Count > 0
-                                                                       ? activePlayers.Any(x => action.Nickname != x)
+                                                                       ? activePlayers.Any(x => action.Nickname != x && DicNickname_IsReg[x])
                                                                        : action.IsFishOrAtLeast2RegsLeft);
                     action.PlayersLeftInHand = (byte)currentActionsDatas.Keys.Count;
                     action.VillainsLeftInHand = currentActionsDatas.Where(x => x.Key != action.Nickname).Select(x => x.Key).ToList();
@@ -548,8 +548,9 @@ public partial class Hand
                         playerData.EffStacksizeInBBDynamic =
                             (Math.Min(currentActionsDatas[playerData.Nickname].InitialStacksizeOnStreet,
                                 currentActionsDatas.Values
-                                    .Where(x => x.Player.IsSittingOut == false && x.Player.Position != Positions.Straddle)
-                                    .Max(x => x.InitialStacksizeOnStreet)) /
+                                    .Where(x => x.Player.Nickname != playerData.Nickname && x.Player.IsSittingOut == false && x.Player.Position != Positions.Straddle)
+                                    .Select(x => x.InitialStacksizeOnStreet)
+                                    .DefaultIfEmpty(currentActionsDatas[playerData.Nickname].InitialStacksizeOnStreet).Max()) /
                              BBAmount).RoundDeviation();
                         currentActionsDatas.Remove(playerData.Nickname);
                         if (activePlayers.Contains(action.Nickname))
@@ -723,7 +724,7 @@ public partial class Hand
                 playerData.Player.StacksizeInBBDynamic = (playerData.Player.StacksizeDynamic / BBAmount).RoundDeviation();
                 playerData.Player.EffStacksizeInBBDynamic = currentActionsDatas.Values.Count > 1
                     ? (Math.Min(playerData.InitialStacksizeOnStreet,
-                    currentActionsDatas.Values.Where(x => x.Player.IsSittingOut == false && x.Player.Position != Positions.Straddle).Max(x => x.InitialStacksizeOnStreet)) / BBAmount).RoundDeviation()
+                    currentActionsDatas.Values.Where(x => x.Player.Nickname != playerData.Player.Nickname && x.Player.IsSittingOut == false && x.Player.Position != Positions.Straddle).Select(x => x.InitialStacksizeOnStreet).DefaultIfEmpty(playerData.InitialStacksizeOnStreet).Max()) / BBAmount).RoundDeviation()
                     : (playerData.InitialStacksizeOnStreet / BBAmount).RoundDeviation();
                 if (HasHero == false)
                     continue;
