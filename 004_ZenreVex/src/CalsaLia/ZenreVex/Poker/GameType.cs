@@ -55,7 +55,8 @@ namespace ZenreVex.Poker {
                    this.IsHoldem == other.IsHoldem         && this.IsOmaha == other.IsOmaha && 
                    this.IsCap == other.IsCap               && this.IsCash == other.IsCash && 
                    this.IsTourney == other.IsTourney       && PlayersInHandRange.Equals(other.PlayersInHandRange) &&
-                   this.HasStraddlePoster == other.HasStraddlePoster;
+                   this.HasStraddlePoster == other.HasStraddlePoster &&
+                   this.IsNoLimitOrPotLimit == other.IsNoLimitOrPotLimit;
         }
 
         public bool IsSubtypeOf(GameType other)
@@ -129,7 +130,7 @@ namespace ZenreVex.Poker {
             if (hand.IsLimit)
                 return false;
 
-            return !hand.IsCap;
+            return IsCap || !hand.IsCap;
         }
     }
 }
