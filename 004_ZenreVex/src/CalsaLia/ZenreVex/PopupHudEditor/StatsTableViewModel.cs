@@ -89,8 +89,8 @@ namespace ZenreVex.PopupHudEditor
                 var cellsRows = cells.Max(x => x.Row);
                 int toInsertColumn = FocusedCell.Column;
                 int toInsertRow = FocusedCell.Row;
-                int lastColumn = toInsertColumn + cellsColumns - 1;
-                int lastRow = toInsertRow + cellsRows - 1;
+                int lastColumn = toInsertColumn + cellsColumns;
+                int lastRow = toInsertRow + cellsRows;
                 for (int i = toInsertRow; i <= lastRow; i++)
                     if (!IsCellsDefault(toInsertColumn, i, lastColumn, i) && i <= RowsCount)
                         AddRow(i);
