@@ -138,7 +138,7 @@ namespace ZenreVex.Replayer
                     ReplayerHandState sdHandState = new ReplayerHandState()
                     {
                         BoardCards = hand.GetCardsOnBoard(streetData.Street),
-                        InitialPot = hand.FinalPotSizeInBB / hand.BBAmount,
+                        InitialPot = hand.FinalPotSizeInBB * hand.BBAmount,
                         InitialPotInBB = hand.FinalPotSizeInBB,
                         IsFinalState = true,
                         Street = prevState.Street,
