@@ -104,8 +104,8 @@ namespace CalsaLia.Tests.Start
             Assert.Equal(1, step.Runs);
 
             // the next start reads what was saved
-            Assert.False(new ConfigUpdates().Load().IsRunned(step.Version));
-            Assert.True(new ConfigUpdates().Load().IsRunned("9.9.9"));
+            Assert.True(new ConfigUpdates().Load().IsRunned(step.Version));
+            Assert.False(new ConfigUpdates().Load().IsRunned("9.9.9"));
         }
 
         [Fact]

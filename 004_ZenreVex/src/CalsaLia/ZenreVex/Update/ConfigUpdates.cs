@@ -20,8 +20,8 @@ namespace ZenreVex
         [ProtoMember(1)]
         public List<string> RunnedVersions = new List<string>();
 
-        /// <summary>Whether the version's first start is yet to be run: true until <see cref="OnRunned"/> records it.</summary>
-        public bool IsRunned(string version) => !(RunnedVersions?.Contains(version) ?? false);
+        /// <summary>Whether the version's first start has been run: false until <see cref="OnRunned"/> records it.</summary>
+        public bool IsRunned(string version) => RunnedVersions?.Contains(version) ?? false;
 
         /// <summary>Records that the version's first start has been run, and saves it.</summary>
         public void OnRunned(string version)

@@ -11,7 +11,7 @@ namespace ZenreVex
     {
         public static void Run(IUpdateStartupHandler updateStartupHandler)
         {
-            if (ConfigUpdates.I.IsRunned(updateStartupHandler.Version))
+            if (!ConfigUpdates.I.IsRunned(updateStartupHandler.Version))
             {
                 LogSessions.Main.EnterMethod($"On {updateStartupHandler.Version} first startup");
                 updateStartupHandler.OnUpdatedFirstRun();
