@@ -407,9 +407,9 @@ namespace ZenreVex.PopupHudEditor
                 return true;
             }
 
-            if (e.Key == Key.Delete && RootPopup?.SelectedStatPage != null)
+            if (e.Key == Key.Delete && SelectedPopup?.SelectedStatPage != null)
             {
-                RootPopup.SelectedStatPage.DeleleSelectedItemsCommand.Execute(null);
+                SelectedPopup.SelectedStatPage.DeleleSelectedItemsCommand.Execute(null);
                 return true;
             }
 
