@@ -58,7 +58,7 @@ namespace ZenreVex.Model
             if (innerPageName == null)
                 return GetStatPage(pageName);
 
-            var popup = GetStatPage(pageName).GetChildPopups().SingleOrDefault();
+            var popup = GetStatPage(pageName)?.GetChildPopups().SingleOrDefault();
             return popup?.StatPages.FirstOrDefault(x => x.Title == innerPageName);
         }
 
