@@ -107,7 +107,7 @@ namespace ZenreVex.Hud
                 if (action.Amount / x.BBAmount > raisePotAmount)
                     return true;
 
-                if (action.Type == Poker.ActionTypes.Undefined)
+                if (action.Type != Poker.ActionTypes.Raise)
                     continue;
 
                 if (isRaise)
