@@ -48,7 +48,7 @@ namespace ZenreVex.Replayer
 			if (!IsLoaded)
 				return;
 
-			if (sizeInfo.WidthChanged)
+			if (sizeInfo.HeightChanged)
 				Width = (sizeInfo.NewSize.Height - _deltaHeight) * _aspectRatio + 2 * _deltaWidth + HandList.ActualWidth;
 			else
 				Height = _deltaHeight + (sizeInfo.NewSize.Width - 2 * _deltaWidth - HandList.ActualWidth) / _aspectRatio;
