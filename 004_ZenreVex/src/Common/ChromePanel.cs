@@ -144,8 +144,9 @@ namespace ZenreVex.Common
 				double currentRight = bounds.TopRight.X;
 				double currentLeft = bounds.X;
 
-				foreach (ChromeSlot otherSlot in this.slots
-					.Where(x => !x.IsDragInitiatorSlot).ToList())
+				foreach (ChromeSlot otherSlot in (newMarginLeft > 0
+					? this.slots.Where(x => !x.IsDragInitiatorSlot)
+					: this.slots.Where(x => !x.IsDragInitiatorSlot).Reverse()).ToList())
 				{
 					if (newMarginLeft > 0)
 					{
@@ -181,8 +182,9 @@ namespace ZenreVex.Common
 				var currentTop = bounds.Y;
 				var currentBottom = bounds.BottomRight.Y;
 
-				foreach (ChromeSlot slot in
-					this.slots.Where(x => !x.IsDragInitiatorSlot).ToList())
+				foreach (ChromeSlot slot in (newMarginTop > 0
+					? this.slots.Where(x => !x.IsDragInitiatorSlot)
+					: this.slots.Where(x => !x.IsDragInitiatorSlot).Reverse()).ToList())
 				{
 					if (newMarginTop > 0)
 					{
