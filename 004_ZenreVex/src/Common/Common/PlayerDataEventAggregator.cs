@@ -49,19 +49,22 @@ namespace ZenreVex.DataView
       {
         DataKey key = new DataKey() { Player = player, Dataid = dataId, GameType = dataGameType };
         List<SubjectAction> list;
-        if (this.Subscribers.TryGetValue(key, out list))
+        lock (this.syncObject)
         {
-          foreach (SubjectAction listenerItem in list.ToList())
+          if (this.Subscribers.TryGetValue(key, out list))
           {
-            var subject = listenerItem.SubjectWeakReference.Target;
+            foreach (SubjectAction listenerItem in list.ToList())
+            {
+              var subject = listenerItem.SubjectWeakReference.Target;
 
-            if (subject != null)
-            {
-              listenerItem.Action.Invoke(subject);
-            }
-            else
-            {
-              list.Remove(listenerItem);
+              if (subject != null)
+              {
+                listenerItem.Action.Invoke(subject);
+              }
+              else
+              {
+                list.Remove(listenerItem);
+              }
             }
           }
         }
