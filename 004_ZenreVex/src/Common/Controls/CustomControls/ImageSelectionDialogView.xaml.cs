@@ -8,7 +8,7 @@ namespace ZenreVex.Common
 	public partial class ImageSelectionDialogView
 	{
 		public static readonly DependencyProperty ImagePathProperty =
-				DependencyProperty.Register ("ImageFileName", typeof (string),
+				DependencyProperty.Register ("ImagePath", typeof (string),
 						typeof (ImageSelectionDialogView), new PropertyMetadata ((PropertyChangedCallback)null));
 
 		public string ImagePath
