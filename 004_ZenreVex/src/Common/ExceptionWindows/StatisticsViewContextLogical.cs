@@ -199,6 +199,11 @@ namespace ZenreVex.DataView
 				IsLive = IsLive,
 				IsAssignedPopup = IsAssignedPopup,
 				IsPreflopChartsRestricted = IsPreflopChartsRestricted,
+				IsDynamicHudEnabled = IsDynamicHudEnabled,
+				IsPositionalHudEnabled = IsPositionalHudEnabled,
+				TablePsd = TablePsd,
+				IsOpenedFromPlayersList = IsOpenedFromPlayersList,
+				IsAttachedRangeReseachReport = IsAttachedRangeReseachReport,
 				PlayerStacksizeDataChangedEventAggregator = this.PlayerStacksizeDataChangedEventAggregator
 			};
 		}
