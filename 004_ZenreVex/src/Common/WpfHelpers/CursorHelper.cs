@@ -16,7 +16,7 @@ namespace ZenreVex.Common
             get
             {
                 if (handCursor == null)
-                    handCursor = new Cursor(Environment.CurrentDirectory + "\\Cursor1.cur");
+                    handCursor = new Cursor(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cursor1.cur"));
                 return handCursor;
             }
         }
