@@ -26,6 +26,8 @@ namespace ZenreVex.Common
                                 foundChild = (T)child;
                                 break;
                            }
+                           foundChild = FindChild<T>(child, childName);
+                           if (foundChild != null) break;
                     }            
               } else {
 
