@@ -25,6 +25,15 @@ namespace ZenreVex.Common.Infrastructure
                 for (var i = 0; i < args.OldItems.Count; i++)
                     RemoveAt(args.OldStartingIndex);
             }
+            else if (args.Action == NotifyCollectionChangedAction.Replace)
+            {
+                for (var i = 0; i < args.NewItems.Count; i++)
+                    this[args.NewStartingIndex + i] = Converter.Convert((TIn)args.NewItems[i]);
+            }
+            else if (args.Action == NotifyCollectionChangedAction.Move)
+            {
+                Move(args.OldStartingIndex, args.NewStartingIndex);
+            }
             else if (args.Action == NotifyCollectionChangedAction.Reset)
             {
                 Clear();
