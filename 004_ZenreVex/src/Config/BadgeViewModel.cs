@@ -189,7 +189,8 @@ namespace ZenreVex.Config
 
                     try
                     {
-                        File.Copy(filename, path, true);
+                        if(!string.Equals(Path.GetFullPath(filename), Path.GetFullPath(path), StringComparison.OrdinalIgnoreCase))
+                            File.Copy(filename, path, true);
                     }
                     catch(Exception exception)
                     {
