@@ -218,11 +218,11 @@ namespace ZenreVex.DataModel {
 		public bool HasStraddle {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
-				return BitHelper.GetBoolFromBits(BitData, 38);
+				return BitHelper.GetBoolFromBits(BitData, 44);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
-				BitData = BitHelper.SetBool(BitData, 38, value);
+				BitData = BitHelper.SetBool(BitData, 44, value);
 			}
 		}
 
