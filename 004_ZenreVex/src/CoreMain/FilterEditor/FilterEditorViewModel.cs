@@ -29,6 +29,7 @@ namespace ZenreVex.FilterEditor
         public override bool OnOkCanExecute()
         {
             return IsInDialogMode
+                && EntitiesPool.SelectedItem != null
                 && !(EntitiesPool.SelectedItem.ActionTab.IsDefault && EntitiesPool.SelectedItem.HandStrengthTab.ExpressionPanelPanel.IsDefault
                     && EntitiesPool.SelectedItem.PreflopTab.IsDefault);
         }
