@@ -28,7 +28,7 @@ namespace ZenreVex.FilterEditor
         [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "UnusedMember.Local")]
         private void FiltersTreeView_OnDragCompleted(object sender, DragCompletedEventArgs e)
         {
-            ConfigFilterEditorWindow.I.FiltersTreeWidth = FiltersTreeView.Width;
+            ConfigFilterEditorWindow.I.FiltersTreeWidth = double.IsNaN(FiltersTreeView.Width) ? FiltersTreeView.MaxWidth : FiltersTreeView.Width;
             ConfigFilterEditorWindow.I.Save();
         }
 
