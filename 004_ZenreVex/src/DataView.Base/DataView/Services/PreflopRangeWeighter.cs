@@ -35,12 +35,14 @@ namespace ZenreVex.DataView.Services
             if (range.IsEmpty)
                 yield break;
 
+            var groups = this.allGroups.Select(x => new PreflopRangeWeightGroup(x.ToAvgRatioRange)).ToList();
+
             //assign each cell to group with required percents(min more, less higher)
             foreach (var cell in range.Cells.NotNull())
             {
                 var hitGroup =
                     (
-                        from grp in this.allGroups
+                        from grp in groups
                         where grp.Hits(cell, range.AverageWeightedCellCount)
                         select grp
                     )
@@ -49,13 +51,12 @@ namespace ZenreVex.DataView.Services
                 if (hitGroup != null)
                     hitGroup.Add(cell);
                 else
-                    this
-                        .allGroups
-                        .WithMinValue(x => x.ToAvgRatioRange.AbsDistanceTo(cell.WeightedHandsCount))
+                    groups
+                        .WithMinValue(x => x.ToAvgRatioRange.AbsDistanceTo(cell.WeightedHandsCount / range.AverageWeightedCellCount))
                         .Add(cell);
             }
 
-            var topGroup = this.allGroups.FirstOrDefault(x => x.AverageHandsCount > 0);
+            var topGroup = groups.FirstOrDefault(x => x.AverageHandsCount > 0);
             if (topGroup == null)
                 throw new InvalidOperationException("Top Group can't be null");
 
@@ -64,7 +65,7 @@ namespace ZenreVex.DataView.Services
                 yield return new WeightedPreflopCell { Cell = cell.Cell, Weight = 1 };
 
             //all other groups has other weights
-            foreach (var group in this.allGroups.NotEqual(topGroup))
+            foreach (var group in groups.NotEqual(topGroup))
             foreach (var cell in group.Cells.NotNull())
                 yield return new WeightedPreflopCell { Cell = cell.Cell, Weight = group.AverageHandsCount / topGroup.AverageHandsCount };
         }
