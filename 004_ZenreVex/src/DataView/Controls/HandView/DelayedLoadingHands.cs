@@ -78,6 +78,7 @@ namespace ZenreVex.DataView
                 catch (Exception er)
                 {
                     LogSessions.Main.LogExceptionUnique("in DelayedLoadingHandsViewModel.GetNextHand", er);
+                    LastLoadedHandIndex++;
                     return null;
                 }
             }
