@@ -12,7 +12,7 @@ namespace ZenreVex.DataView
                                         new PropertyMetadata(null, OnDataChanged));
         public static readonly DependencyProperty ContextProperty =
             DependencyProperty.Register("Context", typeof(StatisticsViewContext), typeof(StatisticsViewDataContainer),
-                                        new PropertyMetadata(null));
+                                        new PropertyMetadata(null, OnDataChanged));
 
         public StatisticsViewData Data
         {
@@ -78,8 +78,8 @@ namespace ZenreVex.DataView
         public object Convert(object[] values, Type targetType, object parameter,
                               System.Globalization.CultureInfo culture)
         {
-            var data = (StatisticsViewData)values[0];
-            var context = (StatisticsViewContext)values[1];
+            var data = values[0] as StatisticsViewData;
+            var context = values[1] as StatisticsViewContext;
 
 
             if (data == null)
