@@ -120,6 +120,7 @@ namespace ZenreVex.Database
         public void ClearCache()
         {
             cash.Clear();
+            AddRooms();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
