@@ -31,8 +31,9 @@ namespace ZenreVex
 			{
 				bool value;
 
-				if (ShortCache.TryGetValue(expression, out value))
-					return value;
+				lock (ShortCache)
+					if (ShortCache.TryGetValue(expression, out value))
+						return value;
 
 				lock (ShortCache)
 				{
@@ -49,8 +50,9 @@ namespace ZenreVex
 			}
 
 			bool longValue;
-			if (LongCache.TryGetValue(expression, out longValue))
-				return longValue;
+			lock (LongCache)
+				if (LongCache.TryGetValue(expression, out longValue))
+					return longValue;
 
 			lock (LongCache)
 			{
