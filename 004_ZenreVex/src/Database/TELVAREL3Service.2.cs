@@ -6,7 +6,7 @@ namespace ZenreVex.Database
     // The piece of TELVAREL3Service (a database of this program, imported as a side tracker) that makes it and reads its new hands.
     public partial class TELVAREL3Service
     {
-        private int lastImportedHandId;
+        private int lastImportedHandId = -1;
 
         public TELVAREL3Service(string databaseName, ServerConnection serverConnection)
         {
@@ -18,7 +18,7 @@ namespace ZenreVex.Database
         public IEnumerable<string> GetNewHands()
         {
             int lastHandId = "select coalesce(max(hh_id), 0) from handhistory".ExecuteInt(ServerConnection.Open(DatabaseName));
-            if (lastImportedHandId > 0)
+            if (lastImportedHandId >= 0)
             {
                 foreach (string hand in $"select hh from handhistory where hh_id > {lastImportedHandId} and hh_id <= {lastHandId} order by hh_id"
                              .ExecuteQuery(dr => dr[0].ToString(), ServerConnection.Open(DatabaseName)))

@@ -14,7 +14,7 @@ namespace ZenreVex.Database
 
         public ServerConnection ServerConnection { get; set; }
         
-        public int LastImportedHandId = 0;
+        public int LastImportedHandId = -1;
         public abstract string UniqueTable { get; }
 
         public abstract int GetLastHandIdInDatabase();
@@ -26,7 +26,7 @@ namespace ZenreVex.Database
             {
                 LogSessions.AutoImport.LogErrorUnqiue("Trying to autoimport from side tracker it is importing hands", "aisidetracker", Level.Warning);
             }
-            else if (LastImportedHandId > 0)
+            else if (LastImportedHandId >= 0)
             {
                 foreach (string hand in GetNewHandsQuery(LastImportedHandId, lastHandsBetweenGames).ExecuteQuery((dr) =>
                 {
