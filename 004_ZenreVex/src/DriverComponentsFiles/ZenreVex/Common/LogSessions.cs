@@ -89,6 +89,8 @@ namespace ZenreVex.Common
         }
         public static SessionAdvanced GetSession(NicknameRoom player, string tableName)
         {
+            lock (_lock)
+            {
             SessionAdvanced s;
             NicknameRoomTableName x = new NicknameRoomTableName() { _player = player, _tableName = tableName };
             if (_nicknameRoom_tableName_session.TryGetValue(x, out s))
@@ -96,6 +98,7 @@ namespace ZenreVex.Common
             s = new SessionAdvanced(Si, player.Nickname + "," + tableName) { Active = ConfigLogging.I.EnableHudLogging };
             _nicknameRoom_tableName_session.Add(x, s);
             return s;
+            }
         }
         public static SessionAdvanced GetPokerMasterSession(PacketReceivedEventArgs e)
         {
