@@ -69,7 +69,7 @@ namespace ZenreVex.ParseAndProcess
         {
             var boardCards = new List<Card>();
             for (var i = (int)Streets.Flop; i <= (int)street; i++)
-                boardCards.AddRange(GetCardsOnStreet((Streets)i));
+                boardCards.AddRange(GetCardsOnStreet((Streets)i) ?? new List<Card>());
 
             return boardCards;
         }
