@@ -66,7 +66,7 @@ namespace ZenreVex.Common
 		public static System.Collections.Generic.IEnumerable<Filter> GetFilters
 			(this System.Collections.Generic.IEnumerable<int> en)
 		{
-			return en.Select(x => x.GetFilter());
+			return en.Select(x => x.GetFilter()).NotNull();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
