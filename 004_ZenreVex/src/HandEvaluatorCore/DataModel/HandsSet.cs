@@ -42,7 +42,7 @@ namespace ZenreVex.DataModel
             {
                 query.Append(HandsIds[i] + (i == HandsIds.Count - 1 ? "" : ","));
             }
-            query.Append(")");
+            query.Append(HandsIds.Count == 0 ? "NULL)" : ")");
             return query.ToString();
         }
     }
