@@ -59,11 +59,14 @@ namespace ZenreVex.DataModel
 
             AmountWon += statData.AmountWon;
 
-            var oldProfitAverage = ActionProfitAverage;
-            var newProfitAverage = (statData.ActionProfitAverage * statData.Cases + oldProfitAverage * Cases) / (statData.Cases + Cases);
-            ActionProfitDispersion = CountNewDispersion(ActionProfitDispersion, ActionProfitAverage, Cases,
-                statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, newProfitAverage);
-            ActionProfitAverage = (float) newProfitAverage;
+            if (statData.Cases + Cases > 0)
+            {
+                var oldProfitAverage = ActionProfitAverage;
+                var newProfitAverage = (statData.ActionProfitAverage * statData.Cases + oldProfitAverage * Cases) / (statData.Cases + Cases);
+                ActionProfitDispersion = CountNewDispersion(ActionProfitDispersion, ActionProfitAverage, Cases,
+                    statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, newProfitAverage);
+                ActionProfitAverage = (float) newProfitAverage;
+            }
 
             Cases += statData.Cases; Opportunities += statData.Opportunities; VsHeroCases += statData.VsHeroCases; VsHeroOpps += statData.VsHeroOpps;
 
