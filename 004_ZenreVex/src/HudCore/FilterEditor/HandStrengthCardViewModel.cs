@@ -228,7 +228,7 @@ namespace ZenreVex.FilterEditor
                     }
 
                     ClearAllItems();
-                    Items.Add(newCard);
+                    AddItem(newCard);
                 }
 
                 InsertItem(0, new HandStrengthCardOperatorViewModel(new HandStrengthCardOperator() { Operator = HandStrengthOperators.Not }, undoRedo, this));
