@@ -146,6 +146,8 @@ namespace ZenreVex.DataView
 
             IsLoaded = false;
             var summary = default(TSummary);
+            try
+            {
             var tmpSessions = await Task.Factory.StartNew(() =>
             {
                 if (Psd == null) return null;
@@ -161,7 +163,9 @@ namespace ZenreVex.DataView
                 SelectedSession = Sessions.FirstOrDefault();
                 Summary = summary;
             }
-
+            }
+            finally
+            {
             lock (locker)
             {
                 if (!disposed)
@@ -169,6 +173,7 @@ namespace ZenreVex.DataView
             }
 
             IsLoading = false;
+            }
             IsLoaded = true;
             LogSessions.Main.LeaveMethod("LoadSessions");
         }
