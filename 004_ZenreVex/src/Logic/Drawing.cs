@@ -234,7 +234,7 @@ namespace ZenreVex
                     return 2;
                 }
 
-                gutShoutOut = max == 14 ? 14 : 1;
+                gutShoutOut = max == 14 ? min - 1 : max + 1;
 
                 return 1;
             }
