@@ -50,6 +50,7 @@ namespace ZenreVex.PopupHudEditor
         protected override void OnInitialized(System.EventArgs e)
         {
             base.OnInitialized(e);
+            Loaded += (s, args) => ReloadData();
             DragDropController.SetIsDropTarget(this, true);
         }
     }
