@@ -20,7 +20,7 @@ namespace ZenreVex.PokerMaster {
 					checkedProviders.Add(provider);
 				}
 
-			foreach (var provider in _providers.Where(x => !checkedProviders.Contains(x))) {
+			foreach (var provider in _defaultProviders.Where(x => !checkedProviders.Contains(x))) {
 				var res = provider.GetTableHwnd(processId);
 				if (res != IntPtr.Zero)
 					return res;
