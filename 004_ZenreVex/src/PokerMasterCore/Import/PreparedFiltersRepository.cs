@@ -96,7 +96,7 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IEnumerable<FilterCheckProxy> GetFiltersToImport(GameType gameType)
 		{
-			lock (_lokObject)
+			lock (_filterCrossForGameTypeCache)
 			{
 				var crosses = _filterCrossForGameTypeCache.Where((FilterCrossesForGameType x) => x.GameType.Equals(gameType)).Select((FilterCrossesForGameType x) => x.Crosses).FirstOrDefault();
 				if (crosses != null)
