@@ -13,11 +13,11 @@ namespace ZenreVex.Common
 
         protected override Size MeasureOverride(Size constraint)
         {
-            unk = new List<UIElement>[RowDefinitions.Count][];
+            unk = new List<UIElement>[Math.Max(1, RowDefinitions.Count)][];
 
-            for (var row = 0; row < RowDefinitions.Count; row++)
+            for (var row = 0; row < unk.Length; row++)
             {
-                unk[row] = new List<UIElement>[ColumnDefinitions.Count];
+                unk[row] = new List<UIElement>[Math.Max(1, ColumnDefinitions.Count)];
             }
 
             var availableSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
@@ -30,14 +30,14 @@ namespace ZenreVex.Common
 
                 var column = GetColumn(child);
 
-                if (row >= RowDefinitions.Count)
+                if (row >= unk.Length)
                 {
-                    row = RowDefinitions.Count - 1;
+                    row = unk.Length - 1;
                 }
 
-                if (column >= ColumnDefinitions.Count)
+                if (column >= unk[row].Length)
                 {
-                    column = ColumnDefinitions.Count - 1;
+                    column = unk[row].Length - 1;
                 }
 
                 var cell = unk[row][column];
@@ -54,11 +54,11 @@ namespace ZenreVex.Common
 
             var size = new Size();
 
-            for (var row = 0; row < RowDefinitions.Count; row++)
+            for (var row = 0; row < unk.Length; row++)
             {
                 var rowSize = new Size();
 
-                for (var column = 0; column < ColumnDefinitions.Count; column++)
+                for (var column = 0; column < unk[row].Length; column++)
                 {
                     var cell = unk[row][column];
 
@@ -84,7 +84,7 @@ namespace ZenreVex.Common
         {
             double height = 0, width = 0;
 
-            for (var row = 0; row < RowDefinitions.Count; row++)
+            for (var row = 0; row < unk.Length; row++)
             {
                 var cells = unk[row].NotNull().SelectMany(t => t).NotNull();
 
