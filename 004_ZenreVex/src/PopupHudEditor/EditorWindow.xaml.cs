@@ -96,13 +96,13 @@ namespace ZenreVex.PopupHudEditor
 
 		private void OnPropertiesViewHorizontalSplitterDragCompleted(object sender, DragCompletedEventArgs e)
 		{
-			ConfigPopupHudEditor.I.PropertiesPanelWidth = PropertiesView.Width;
+			ConfigPopupHudEditor.I.PropertiesPanelWidth = double.IsNaN(PropertiesView.Width) ? PropertiesView.MaxWidth : PropertiesView.Width;
 			ConfigPopupHudEditor.I.Save();
 		}
 
 		private void OnFiltersTreeViewHorizontalSplitterDragCompleted(object sender, DragCompletedEventArgs e)
 		{
-			ConfigPopupHudEditor.I.FiltersTreeWidth = FiltersTreeView.Width;
+			ConfigPopupHudEditor.I.FiltersTreeWidth = double.IsNaN(FiltersTreeView.Width) ? FiltersTreeView.MaxWidth : FiltersTreeView.Width;
 			ConfigPopupHudEditor.I.Save();
 		}
 	}
