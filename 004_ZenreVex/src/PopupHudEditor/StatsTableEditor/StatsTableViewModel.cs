@@ -62,7 +62,7 @@ namespace ZenreVex.PopupHudEditor
 			//if any spans takes > 1 column - ignored
 			//might be incorrect
 
-			int minColspanFoundIndex = int.MinValue;
+			int minColspanFoundIndex = int.MaxValue;
 			double minColspanFoundWidth = 0;
 
 			foreach (var c in Cells.Where(c => c.Column <= column && c.Column + c.ColumnSpan - 1 >= column))
@@ -95,7 +95,7 @@ namespace ZenreVex.PopupHudEditor
 			//if any spans takes > 1 row - ignored
 			//might be incorrect
 
-			int minRowSpanFoundIndex = int.MinValue;
+			int minRowSpanFoundIndex = int.MaxValue;
 			double minRowSpanFoundWidth = 0;
 
 			foreach (var c in Cells.Where(c => c.Row <= row && c.Row + c.RowSpan - 1 >= row))
