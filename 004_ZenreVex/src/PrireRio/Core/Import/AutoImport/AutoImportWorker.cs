@@ -357,7 +357,7 @@ namespace ZenreVex.Import
                     Restart();
             }
 
-            if (ConfigAutoImport.I.EnableImportFromSideTracker && ConfigAutoImport.I.SideTrackerService.Value != null)
+            if (ConfigAutoImport.I.EnableImportFromSideTracker && ConfigAutoImport.I.SideTrackerService?.Value != null)
                 Telemetric.SetContextProperty(TeleProperties.SideTrackerDatabase, SideTrackersHelper.GetSideTracker(ConfigAutoImport.I.SideTrackerService.Value));
 
             LogSessions.AutoImport.LeaveMethod("AutoImportHelper.OnConfigAutoImportChanged");
