@@ -44,7 +44,7 @@ namespace ZenreVex
                         count = await stream.ReadAsync(buffer, 0, Math.Min(length - bytesReceived, buffer.Length));
 
                         if (count <= 0)
-                            break;
+                            throw new IOException("Connection closed before the update was fully received.");
 
                         fileStream.Write(buffer, 0, count);
                         bytesReceived += count;
