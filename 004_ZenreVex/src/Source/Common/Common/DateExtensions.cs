@@ -9,10 +9,10 @@ namespace ZenreVex.Common
         public static DateTime ToDate(this string dateStr)
         {
             DateTime date;
-            if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", null,
+            if (!DateTime.TryParseExact(dateStr, "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture,
                 System.Globalization.DateTimeStyles.None, out date))
             {
-                DateTime.TryParseExact(dateStr, "dd/MM/yyyy", null,
+                DateTime.TryParseExact(dateStr, "dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture,
                     System.Globalization.DateTimeStyles.None, out date);
             }
 
@@ -37,8 +37,8 @@ namespace ZenreVex.Common
         public static ushort IncrementDays(this ushort date, ushort daysToincrement)
         {
             int days, year;
-            days = BitHelper.GetBits(date, 3, 0);
-            year = date >> 3;
+            days = date % 1000;
+            year = date / 1000;
 
             days += daysToincrement;
 
@@ -48,13 +48,13 @@ namespace ZenreVex.Common
                 year++;
             }
 
-            return (ushort)BitHelper.PushBits(year, days, 3);
+            return (ushort)(year * 1000 + days);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static DateTime ToDateTime(this ushort date)
         {
-            return new DateTime((date >> 3) + 2010) + new TimeSpan(BitHelper.GetBits(date, 3, 0), 0, 0, 0);
+            return new DateTime(date / 1000 + 2010, 1, 1) + new TimeSpan(date % 1000 - 1, 0, 0, 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
