@@ -18,6 +18,7 @@ namespace ZenreVex.DataView.HandList
     public class HandListViewManual : VirtualizingStackPanel, IReplayerHandListProvider
     {
         private readonly IEnumerable<HandViewProps> _initialHands;
+        private readonly List<HandViewProps> _shownHands = new List<HandViewProps>();
         public List<int> ShownHandsIds;
         public const int OpacityAnimationDurationMs = 150;
 
@@ -78,6 +79,7 @@ namespace ZenreVex.DataView.HandList
             handView.Loaded += (s, e) => handView.AnimateOpacity(1, OpacityAnimationDurationMs);
 
             ShownHandsIds.Insert(index, hand.Hand.IdInDatabase);
+            _shownHands.Insert(index, hand);
 
             return handView;
         }
@@ -89,7 +91,7 @@ namespace ZenreVex.DataView.HandList
 
         public List<HandViewProps> GetReplayerInitialHands(Hand hand)
         {
-            var initialHands = _initialHands?.ToList() ?? new List<HandViewProps>();
+            var initialHands = _shownHands.ToList();
             return initialHands;
         }
     }
