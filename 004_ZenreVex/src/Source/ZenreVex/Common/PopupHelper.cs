@@ -188,7 +188,7 @@ namespace ZenreVex.Common
 				(obj, args) =>
 				{
 					obj.Cast<UIElement>().MouseLeftButtonDown += OnSelectClick;
-					obj.Cast<UIElement>().MouseLeftButtonDown += OnRightSelectClick;
+					obj.Cast<UIElement>().MouseRightButtonDown += OnRightSelectClick;
 				}));
 
 		public static bool GetEnableByBubble(DependencyObject obj)
