@@ -52,7 +52,7 @@ namespace ZenreVex.Model
         /// </summary>
         public void ReplaceFilter(int filterId, int filterIdToReplace)
         {
-            Value = Value.Replace(filterIdToReplace.ToString(),filterId.ToString());
+            Value = Value.Replace("(" + filterIdToReplace + ")", "(" + filterId + ")");
             FiltersIds.Replace(x => x == filterIdToReplace, filterId);
         }
     }
