@@ -57,6 +57,7 @@ namespace ZenreVex.DataView
                     size2.Height + 5));
             }
 
+            if (HorizontalLines == null) return;
             foreach (var graphGridLineData in HorizontalLines)
             {
                 var pen = graphGridLineData.IsHighlightedAxe ? Pen2 :
