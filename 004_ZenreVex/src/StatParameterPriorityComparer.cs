@@ -31,12 +31,12 @@ namespace ZenreVex.Packages
 				return 0;
 
 			if (PackageNameHelper.IsPositionParameter(x))
-				return 1;
+				return PackageNameHelper.IsPositionParameter(y) ? string.CompareOrdinal(x, y) : 1;
 			if (PackageNameHelper.IsPositionParameter(y))
 				return -1;
 
 			if (PackageNameHelper.IsBetSizingParameter(x))
-				return 1;
+				return PackageNameHelper.IsBetSizingParameter(y) ? string.CompareOrdinal(x, y) : 1;
 			if (PackageNameHelper.IsBetSizingParameter(y))
 				return -1;
 
