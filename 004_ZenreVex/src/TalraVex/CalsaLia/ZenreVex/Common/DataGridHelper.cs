@@ -206,10 +206,36 @@ namespace ZenreVex.Common
 			{
 				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.AddValueChanged(dataGrid, OnItemsSourceChanged);
 				SetSubscribedOnItemsChanged(dataGrid, true);
+				dataGrid.Unloaded -= OnDataGridUnloaded;
+				dataGrid.Unloaded += OnDataGridUnloaded;
+				dataGrid.Loaded -= OnDataGridLoaded;
+				dataGrid.Loaded += OnDataGridLoaded;
 			}
 			if (ee.OldValue != ee.NewValue)
 			{
 				SortByColumn(dataGrid, (string)ee.NewValue);
+			}
+		}
+
+		private static void OnDataGridUnloaded(object sender, RoutedEventArgs e)
+		{
+			DataGrid dataGrid = (DataGrid)sender;
+			if (GetSubscribedOnItemsChanged(dataGrid))
+			{
+				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.RemoveValueChanged(dataGrid, OnItemsSourceChanged);
+				SetSubscribedOnItemsChanged(dataGrid, false);
+			}
+		}
+
+		private static void OnDataGridLoaded(object sender, RoutedEventArgs e)
+		{
+			DataGrid dataGrid = (DataGrid)sender;
+			if (!GetSubscribedOnItemsChanged(dataGrid))
+			{
+				DependencyPropertyDescriptor.FromProperty(ItemsControl.ItemsSourceProperty, typeof(DataGrid))?.AddValueChanged(dataGrid, OnItemsSourceChanged);
+				SetSubscribedOnItemsChanged(dataGrid, true);
+				if (dataGrid.Items.SortDescriptions.Count == 0)
+					OnItemsSourceChanged(dataGrid, EventArgs.Empty);
 			}
 		}
 
