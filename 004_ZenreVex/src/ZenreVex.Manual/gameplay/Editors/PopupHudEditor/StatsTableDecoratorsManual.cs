@@ -51,6 +51,7 @@ namespace ZenreVex.PopupHudEditor
 
             textCellContentViewModel.PropertyChanged += textCellContentViewModel_PropertyChanged;
             this.Unloaded += TextCellContentViewManual_Unloaded;
+            this.Loaded += TextCellContentViewManual_Loaded;
             Background = Brushes.Transparent;
         }
 
@@ -74,6 +75,11 @@ namespace ZenreVex.PopupHudEditor
             )
             {
                 (e.OldValue as TextCellContentViewModel).PropertyChanged -= textCellContentViewModel_PropertyChanged;
+                if (this.Child is TextBox)
+                {
+                    (e.OldValue as TextCellContentViewModel).Text = (this.Child as TextBox).Text;
+                    this.Child = null;
+                }
                 this._textCellContentViewModel = e.NewValue as TextCellContentViewModel;
                 if (textCellContentViewModel.IsInEditMode)
                     BuildSimpleTextBox();
@@ -81,6 +87,12 @@ namespace ZenreVex.PopupHudEditor
                     BuildTextBlockAndSetBindings();
                 textCellContentViewModel.PropertyChanged += textCellContentViewModel_PropertyChanged;
             }
+        }
+
+        void TextCellContentViewManual_Loaded(object sender, RoutedEventArgs e)
+        {
+            textCellContentViewModel.PropertyChanged -= textCellContentViewModel_PropertyChanged;
+            textCellContentViewModel.PropertyChanged += textCellContentViewModel_PropertyChanged;
         }
 
         void TextCellContentViewManual_Unloaded(object sender, RoutedEventArgs e)
