@@ -84,7 +84,7 @@ namespace ZenreVex.ParseAndProcess
 
 				mightBeTrigger = true;
 
-				CheckLength(currentIndex);
+				Check(c, currentIndex);
 
 				return;
 			}
