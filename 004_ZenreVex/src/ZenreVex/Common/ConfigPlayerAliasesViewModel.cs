@@ -85,7 +85,7 @@ namespace ZenreVex.Common
                     repository.SaveObject(aliasVm.GetModel());
                 }
 
-                repository.ListObjects.Where(x => !this.Aliases.Any(y => y.Model.Id == x.Id && y.Players.Count > 0))
+                repository.ListObjects.Where(x => !this.Aliases.Any(y => y.Model.Id == x.Id))
                     .ToList().ForEach(i => this.repository.RemoveAndDeleteObject(i));
             }
             else
