@@ -32,6 +32,10 @@ namespace ZenreVex.Common
             if (column.CanUserSort)
             {
                 column.SortDirection = this.SortDirection;
+                if (this.SortDirection.HasValue)
+                {
+                    sortDescriptions.Add(new SortDescription(column.SortMemberPath, this.SortDirection.Value));
+                }
             }
 
             if (column.CanUserReorder && column.DisplayIndex != DisplayIndex)
