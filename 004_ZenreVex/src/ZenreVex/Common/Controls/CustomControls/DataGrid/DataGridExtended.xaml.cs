@@ -14,6 +14,11 @@ namespace ZenreVex.Common
             set => SetValue(SelectedItemsListProperty, value);
         }
 
+        public DataGridExtended()
+        {
+            SelectionChanged += Selecteditems_Changed;
+        }
+
         private void Selecteditems_Changed(object sender, SelectionChangedEventArgs e)
         {
             SelectedItemsList = SelectedItems;
