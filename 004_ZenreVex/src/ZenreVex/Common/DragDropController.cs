@@ -142,6 +142,9 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void FrameworkElement_DragOver(object sender, DragEventArgs e)
         {
+            if (_source == null)
+                return;
+
             UpdateDraggedAdorner(e.GetPosition(_window));
             var el = sender as FrameworkElement;
 
