@@ -250,7 +250,7 @@ namespace ZenreVex.Common
             IsPerformingProgresslessOperation = IWorkerProgressProvider.PerformingProgresslessOperation;
             ProgressDetails = IWorkerProgressProvider.ProgressDetails;
             var elapsedTime = IWorkerProgressProvider.ElapsedTime;
-            ElapsedTimeString = string.Format("{0}:{1}:{2}", elapsedTime.TotalHours.Rounded(0),
+            ElapsedTimeString = string.Format("{0}:{1}:{2}", (int)elapsedTime.TotalHours,
                 elapsedTime.Minutes, elapsedTime.Seconds);
         }
 
