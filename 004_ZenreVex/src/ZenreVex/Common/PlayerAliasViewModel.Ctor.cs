@@ -10,7 +10,6 @@ namespace ZenreVex.Common
         {
             Title = ToString();
             PropertyChanged += OnModelPropertyChanged;
-            Players.CollectionChanged += OnPlayersCollectionChanged;
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace ZenreVex.Common
             PlayersCount = Players.Count;
 
             Players.CollectionChanged += OnPlayersCollectionChanged_;
+            Players.CollectionChanged += OnPlayersCollectionChanged;
             IsSettingModel = false;
         }
 
