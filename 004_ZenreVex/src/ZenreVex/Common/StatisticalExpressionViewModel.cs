@@ -28,7 +28,7 @@ namespace ZenreVex.Common
 		{
 			Value = model.Value;
 			foreach (var item in model.FiltersIds)
-				Value = Value.Replace(item.ToString(), item.GetFilter()?.Name ?? item.ToString());
+				Value = Value.Replace("(" + item + ")", "(" + (item.GetFilter()?.Name ?? item.ToString()) + ")");
 		}
 
 		public override StatisticalExpression GetModel(StatisticalExpression model)
