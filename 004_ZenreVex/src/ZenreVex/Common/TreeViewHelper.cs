@@ -92,12 +92,17 @@ namespace ZenreVex.Common
                 TreeViewItem tvItem;
                 _prevItem = item;
 
-                tvItem = (TreeViewItem)_view.ItemContainerGenerator.ContainerFromItem(item);
+                tvItem = FindContainer(_view, item);
                 if (tvItem != null)
                 {
                     tvItem.IsSelected = true;
                     if (TreeViewHelper.GetIsBroughtIntoViewWhenSelected(tvItem))
                         tvItem.BringIntoView();
+                }
+                else
+                {
+                    _view.LayoutUpdated -= OnLayoutUpdated;
+                    _view.LayoutUpdated += OnLayoutUpdated;
                 }
             }
 
@@ -108,12 +113,27 @@ namespace ZenreVex.Common
                 _view.LayoutUpdated -= OnLayoutUpdated;
                 if (_prevItem != null)
                 {
-                    item = (TreeViewItem)_view.ItemContainerGenerator.ContainerFromItem(_prevItem);
+                    item = FindContainer(_view, _prevItem);
+                    if (item == null)
+                        return;
                     item.IsSelected = true;
 
                     if (TreeViewHelper.GetIsBroughtIntoViewWhenSelected(item))
                         item.BringIntoView();
                 }
+            }
+
+            private static TreeViewItem FindContainer(ItemsControl parent, object item)
+            {
+                if (parent == null) return null;
+                var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+                if (container != null) return container;
+                foreach (var child in parent.Items)
+                {
+                    var found = FindContainer(parent.ItemContainerGenerator.ContainerFromItem(child) as ItemsControl, item);
+                    if (found != null) return found;
+                }
+                return null;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
