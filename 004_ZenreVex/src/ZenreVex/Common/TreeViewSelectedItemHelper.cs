@@ -52,9 +52,22 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SelectedItemChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var item = (TreeViewItem)((TreeView)d).ItemContainerGenerator.ContainerFromItem(GetSelectedItem(d));
+            var item = FindContainer((TreeView)d, GetSelectedItem(d));
             if (item == null) return;
             item.IsSelected = true;
+        }
+
+        private static TreeViewItem FindContainer(ItemsControl parent, object item)
+        {
+            if (parent == null) return null;
+            var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
+            if (container != null) return container;
+            foreach (var child in parent.Items)
+            {
+                var found = FindContainer(parent.ItemContainerGenerator.ContainerFromItem(child) as ItemsControl, item);
+                if (found != null) return found;
+            }
+            return null;
         }
     }
 }
