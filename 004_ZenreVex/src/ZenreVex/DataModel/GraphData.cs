@@ -109,7 +109,9 @@ namespace ZenreVex.DataModel
                 AmountWonAtSD = vector.AmountWonAtSD,
                 AmountWonAtSDInBB = vector.AmountWonAtSDInBB,
                 AmountWonWithoutSD = vector.AmountWonWithoutSD,
-                AmountWonWithoutSDInBB = vector.AmountWonWithoutSDInBB
+                AmountWonWithoutSDInBB = vector.AmountWonWithoutSDInBB,
+                Period = vector.Period,
+                TimePlayed = vector.TimePlayed
             };
 
             result.AllinEV = vector.AllinEV + currentAmount + data.AllInEvDiff.InMainCurrency(data.Currency);
