@@ -191,8 +191,12 @@ namespace ZenreVex.DataModel
 
             RebuysCount += summary.RebuysCount;
             DateEnd = DateTimeHelper.Max(DateEnd, summary.DateEnd);
-            DateStart = DateTimeHelper.Min(DateStart, summary.DateStart);
-            Place += summary.Place;
+            DateStart = summary.DateStart == default(DateTime)
+                ? DateStart
+                : DateStart == default(DateTime)
+                    ? summary.DateStart
+                    : DateTimeHelper.Min(DateStart, summary.DateStart);
+            Place = summary.Place != 0 ? summary.Place : Place;
             HandsCount += summary.HandsCount;
             Prize += summary.Prize;
             Bounties += summary.Bounties;
