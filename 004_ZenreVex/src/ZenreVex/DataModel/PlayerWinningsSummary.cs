@@ -102,7 +102,7 @@ namespace ZenreVex.DataModel
         {
             var summary = new PlayerWinningsSummary();
             summary.TournamentsWinData.OnFinishedTournament(
-                playerSummary.Prize,
+                playerSummary.Prize.ConvertCurrencies(tournamentSummary.Currency, summary.TournamentsWinData.Currency),
                 tournamentSummary.BuyInWithRake.ConvertCurrencies(tournamentSummary.Currency, summary.TournamentsWinData.Currency));
             return summary;
         }
