@@ -20,7 +20,7 @@ namespace ZenreVex.DataModel
         {
         }
 
-        public bool StoresRaiseCount => HandsCountMask >> 15 > 0;
+        public bool StoresRaiseCount => ((HandsCountMask >> 15) & 1) > 0;
         public int HandsCount => BitHelper.GetBits(HandsCountMask, 15, 0);
 
         public void IncrementHandsCount()
