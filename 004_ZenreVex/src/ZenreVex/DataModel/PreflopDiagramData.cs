@@ -27,7 +27,7 @@ namespace ZenreVex.DataModel
             PreflopDiagramCellData cell = ListCellData.SingleOrDefault(d => d.CellNmb == cellNmb);
             if (cell == null)
             {
-                cell = new PreflopDiagramCellData { CellNmb = cellNmb };
+                cell = new PreflopDiagramCellData { CellNmb = cellNmb, ListAvailableHandsId = new List<int>() };
                 ListCellData.Add(cell);
             }
 
