@@ -70,9 +70,13 @@ namespace ZenreVex.DataView
 			{
 				StatValueString		= "--";
 				Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+				ShowOpportunities = ShowVsHeroStatValue = SubstituteByVsHero = ShowVsHeroOpportunities = false;
+				Opportunities = OpportunitiesVsHero = 0;
+				StatValueStringVsHero = null;
 			}
 			else
 			{
+				Opacity = vsHeroOpacity = 1.0;
 				if (statData.Opportunities < ConfigDataViewGeneral.I.MaxOppsToEnableStatOpacity)
 					Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 
