@@ -108,7 +108,7 @@ namespace ZenreVex.DataView
         static GraphLine()
         {
             PointsProperty = DependencyProperty.Register("Points", typeof(List<Point>), typeof(GraphLine),
-                new PropertyMetadata(null));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
 
             ForegroundProperty = DependencyProperty.Register("Foreground", typeof(Brush), typeof(GraphLine),
                 new PropertyMetadata(null));
