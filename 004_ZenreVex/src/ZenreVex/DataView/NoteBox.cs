@@ -102,7 +102,12 @@ namespace ZenreVex.DataView
             else
             {
                 if (pointer.Parent is Inline)
-                    pointer.Paragraph.Inlines.InsertAfter(pointer.Parent as Inline, new InlineUIContainer(handView));
+                {
+                    var inline = (Inline)pointer.Parent;
+                    while (inline.Parent is Inline)
+                        inline = (Inline)inline.Parent;
+                    pointer.Paragraph.Inlines.InsertAfter(inline, new InlineUIContainer(handView));
+                }
                 else
                 {
                     pointer.Paragraph.Inlines.Add(paragraph);
@@ -132,7 +137,9 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => Focus(), DispatcherPriority.Input);
-            CaretPosition = Document.Blocks.FirstBlock.Cast<Paragraph>().Inlines.FirstInline.ContentEnd;
+            Paragraph firstPar = Document.Blocks.FirstBlock as Paragraph;
+            if (firstPar != null)
+                CaretPosition = firstPar.Inlines.FirstInline != null ? firstPar.Inlines.FirstInline.ContentEnd : firstPar.ContentEnd;
         }
 
         public void SetCaretBeforeFirstBlock()
