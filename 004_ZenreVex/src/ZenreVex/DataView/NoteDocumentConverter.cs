@@ -75,8 +75,13 @@ namespace ZenreVex.DataView
             else
             {
                 if (contentPointer.Parent is Inline)
-                    contentPointer.Paragraph.Inlines.InsertAfter(contentPointer.Parent as Inline,
+                {
+                    var inline = (Inline)contentPointer.Parent;
+                    while (inline.Parent is Inline)
+                        inline = (Inline)inline.Parent;
+                    contentPointer.Paragraph.Inlines.InsertAfter(inline,
                         new InlineUIContainer(new HandView(hand, heroName)));
+                }
                 else
                 {
                     contentPointer.Paragraph.Inlines.Add(new HandView(hand, heroName));
