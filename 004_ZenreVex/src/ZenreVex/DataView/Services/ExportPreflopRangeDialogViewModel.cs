@@ -34,6 +34,7 @@ namespace ZenreVex.DataView.Services
 
             WeightGroups = ConvertWgToVm(model.WeightGroups);
             CrevWeightGroups = ConvertWgToVm(model.CrevWeightGroups);
+            Format = model.Format;
             isInitializing = false;
         }
 
