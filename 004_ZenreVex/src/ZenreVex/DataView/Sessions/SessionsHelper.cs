@@ -92,7 +92,12 @@ namespace ZenreVex.DataView
 
 			var sessions = new List<TournamentSession>();
 			totalSummary = new TournamentSessionsSummary();
-			var firstPlayerTournamentSummary = datas.First(x => x.Item1 != null && x.Item2 != null);
+			var firstPlayerTournamentSummary = datas.FirstOrDefault(x => x.Item1 != null && x.Item2 != null);
+			if (firstPlayerTournamentSummary == null)
+			{
+				totalSummary = null;
+				return sessions;
+			}
 			var playerTournamentSummary = firstPlayerTournamentSummary.Item1;
 			var tournamentInfo = firstPlayerTournamentSummary.Item2;
 			var session = new TournamentSession(playerTournamentSummary, tournamentInfo, ConfigCurrencies.I.MainCurrency);
