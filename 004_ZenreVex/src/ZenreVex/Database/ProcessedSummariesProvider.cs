@@ -58,17 +58,23 @@ namespace ZenreVex.Database
 				var sw = Stopwatch.StartNew();
 				waitHandle.Reset();
 
-				loadedTournamentIds.UnionWith(
-					string.Format(
-						"select tournament_id from tournament_summaries where id <= {0} or last_import_nmb = {1}",
-						DatabaseService.GetValue(DatabaseService.MaxImportedSummaryIdKey),
-						DatabaseService.GetValue(DatabaseService.ImportNumberKey)
-					).ExecuteQuery(dr => (long)dr[0]).ToHashSet()
-				);
+				try
+				{
+					loadedTournamentIds.UnionWith(
+						string.Format(
+							"select tournament_id from tournament_summaries where id <= {0} or last_import_nmb = {1}",
+							DatabaseService.GetValue(DatabaseService.MaxImportedSummaryIdKey),
+							DatabaseService.GetValue(DatabaseService.ImportNumberKey)
+						).ExecuteQuery(dr => (long)dr[0]).ToHashSet()
+					);
 
-				IsLoaded = true;
-				IsLoading = false;
-				waitHandle.Set();
+					IsLoaded = true;
+				}
+				finally
+				{
+					IsLoading = false;
+					waitHandle.Set();
+				}
 				sw.Stop();
 				ZenreVex.Common.LogSessions.Import.LeaveMethod($"ProcessedSummariesProvider.Load: loaded {loadedTournamentIds.Count} summaries for {sw.Elapsed}");
 			}
