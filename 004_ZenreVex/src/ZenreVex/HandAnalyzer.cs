@@ -131,7 +131,7 @@ namespace ZenreVex
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Dictionary<string, HitCaseOpp> CheckFilter(FilterCheckProxy filter, IEnumerable<PlayerInHand> playersToCheck = null)
         {
-            var info = CheckFilterExtraData(filter, null);
+            var info = CheckFilterExtraData(filter, playersToCheck);
             if (info == null)
                 return null;
             
