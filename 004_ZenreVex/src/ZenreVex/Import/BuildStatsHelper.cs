@@ -86,6 +86,8 @@ namespace ZenreVex.Import
 									foreach (var nickname in hand.Players.Select(p => p.Nickname).NotEqual(hand.HeroPlayerByConfig.Nickname))
 									{
 										var villainPsd = PsdCache.GetItem(nickname.ToNicknameRoom(hand.Room));
+										lock (villainPsd)
+										{
 										foreach (var filterCheckData in playerData.FilterDatas.Where(i => i.Value.HitCaseOpp.Opp))
 										{
 											villainPsd.UpdateFilterStat(
@@ -100,6 +102,7 @@ namespace ZenreVex.Import
 										villainPsd.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id)
 											.IncrementHandsCount(1)
 											.IncrementAmountWon(playerData.AmountWon / hand.BBAmount);
+										}
 									}
 								}
 							}
