@@ -71,18 +71,26 @@ namespace ZenreVex.Import
                 else
                 {
                     memoryMonitor.Stop();
-                    buildStatsHelper.Values.ForEach(x => x.PsdCache.FlushAllItems());
+                    try
+                    {
+                        buildStatsHelper.Values.ForEach(x => x.PsdCache.FlushAllItems());
+                    }
+                    catch
+                    {
+                        memoryMonitor.Start();
+                        throw;
+                    }
                     Task.Delay(1500)
                         .ContinueWith(a => GCHelper.CollectAndLog())
                         .ContinueWith(a => memoryMonitor.Start())
                         .Wait();
                 }
                 sw.Stop();
-                IsSavingPlayers = false;
                 LogSessions.Import.LeaveMethod($"SavePlayersManager.SavePlayers, {sw.ElapsedMilliseconds}ms");
             }
             finally
             {
+                IsSavingPlayers = false;
                 if ( lockTaken )
                 {
                     Monitor.Exit(locker);
