@@ -5,7 +5,7 @@ namespace ZenreVex.Model
 {
     public class ActionInFilterBuilder
     {
-        private ActionInFilter _filter;
+        private ActionInFilter _filter = new ActionInFilter();
 
         public ActionInFilterBuilder Villain
         {
