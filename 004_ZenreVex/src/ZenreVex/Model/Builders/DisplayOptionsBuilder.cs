@@ -7,7 +7,7 @@ namespace ZenreVex.Model.Builders
 {
     public class DisplayOptionsBuilder
     {
-        public DisplayOptions _displayOptions = null;
+        public DisplayOptions _displayOptions = new DisplayOptions();
 
         public DisplayOptionsBuilder IsReg => Change(x => x.IsReg = true);
         public DisplayOptionsBuilder IsFish => Change(x => x.IsFish = true);
