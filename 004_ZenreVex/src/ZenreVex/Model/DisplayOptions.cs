@@ -347,18 +347,18 @@ namespace ZenreVex.Model
                 ExcludingRooms = options.ExcludingRooms.ToList();
 
             if (options.HandHasStraddle)
-                options.HandHasNotStraddle = false;
+                HandHasNotStraddle = false;
             if (options.PlayerPostedStraddle)
-                options.PlayerNotPostedStraddle = false;
+                PlayerNotPostedStraddle = false;
             if (options.HeroPostedStraddle)
-                options.HeroNotPostedStraddle = false;
+                HeroNotPostedStraddle = false;
 
             if (options.HandHasNotStraddle)
-                options.HandHasStraddle = false;
+                HandHasStraddle = false;
             if (options.PlayerNotPostedStraddle)
-                options.PlayerPostedStraddle = false;
+                PlayerPostedStraddle = false;
             if (options.HeroNotPostedStraddle)
-                options.HeroPostedStraddle = false;
+                HeroPostedStraddle = false;
 
             return this;
         }
