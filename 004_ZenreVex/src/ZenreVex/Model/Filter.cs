@@ -325,6 +325,8 @@ namespace ZenreVex.Model
       this.Description = filter.Description;
       this.Name = filter.Name;
       this.BetSizing = filter.BetSizing;
+      this.IsStreetsOR = filter.IsStreetsOR;
+      this.IsAutoDescriptionHidden = filter.IsAutoDescriptionHidden;
     }
 
     /// <summary>
@@ -845,10 +847,13 @@ namespace ZenreVex.Model
           continue;
         }
 
-        if (!otherFiltersStreetOption.Overlaps(streetFilterOption, out requiresHitCase))
+        bool streetRequiresHitCase;
+        if (!otherFiltersStreetOption.Overlaps(streetFilterOption, out streetRequiresHitCase))
         {
           return false;
         }
+
+        requiresHitCase |= streetRequiresHitCase;
       }
 
       foreach (var streetFilterOption in other.Streets.Where(x => IsDefaultFilterStreet(x)))
