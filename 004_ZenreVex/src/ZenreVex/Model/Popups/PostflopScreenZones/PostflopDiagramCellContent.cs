@@ -49,7 +49,7 @@ namespace ZenreVex.Model
         public bool IsOptionsPersonal()
         {
             return IsVertical || (ShowPercents || ShowHandsCount || 
-                      ShowWeakHandsPercent || IndicatorsHasEqualSizes || DivideValuesByWtsd);
+                      !ShowWeakHandsPercent || IndicatorsHasEqualSizes || DivideValuesByWtsd);
         }
 
         public IEnumerable<int> GetFiltersToImport(HashSet<int> importedItemdsIds)
