@@ -657,7 +657,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
             {
                 if (Card.TryParse('T', NextNext, out res))
                 {
-                    Index += 2;
+                    Index += 3;
                     return res;
                 }
 
