@@ -9,6 +9,9 @@ namespace ZenreVex.Poker
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Compare(Rooms x, Rooms y)
 		{
+			if(x == y){
+				return 0;
+			}
 			if(x == Rooms.Unrecognized){
 				return -1;
 			}else if(y == Rooms.Unrecognized){
