@@ -159,7 +159,7 @@ namespace ZenreVex.PopupHudEditor
             double offsetY = dragStartY / Settings.GetInstance<MiscSettings>().DesignerCellSize - minRow;
             foreach (var cell in vm.Cells)
             {
-                var offesetcell = new StatsTableCellViewModel(this, cell.Cell, UndoRedoManager);
+                var offesetcell = CreateCellViewModel(cell.Cell);
                 offesetcell.Position += new Vector(offsetX, offsetY);
                 AddCell(offesetcell);
             }
@@ -184,10 +184,9 @@ namespace ZenreVex.PopupHudEditor
         {
             base.UpdateFromModel();
 
-            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.Cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false))
+            foreach (StatsTableCellViewModel cell in cells.Where(_ => this.Model.Cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ToList())
             {
                 RemoveCell(cell);
-                break;
             }
 
             this.Model.Cells.Where(_ => cells.Any(_1 => _1.LinkGuid == _.LinkGuid) == false).ForEach(_ => AddCell(_));
@@ -211,14 +210,14 @@ namespace ZenreVex.PopupHudEditor
                 foreach (StatsTableCellViewModel currGridElt in rowGridElts)
                 {
                     if ((currGridElt != findCell) &&
-                        (currGridElt.Intersects(findCell.Column, findCell.Row, findCell.ColumnSpan, findCell.RowSpan) == false))
+                        (currGridElt.Intersects(findCell.Column, top, findCell.ColumnSpan, findCell.RowSpan) == true))
                     {
                         found = false;
                         break;
                     }
                 }
 
-                if (found == true)
+                if (found == true && top >= 0)
                 {
                     foundRow = top;
                     foundGridElt = findCell;
@@ -600,8 +599,8 @@ namespace ZenreVex.PopupHudEditor
 
             if (Math.Min(x, DragStart.X) >= 0 && Math.Min(y, DragStart.Y) >= 0)
             {
-                int roundedX = snapCoord(x);
-                int roundedY = snapCoord(y);
+                int roundedX = x;
+                int roundedY = y;
                 if (Math.Abs(DragStart.X - roundedX) != resizeColumns || Math.Abs(DragStart.Y - roundedY) != resizeRows)
                 {
                     double roundDragStartX = snapCoord(DragStart.X);
@@ -648,10 +647,17 @@ namespace ZenreVex.PopupHudEditor
                 var maxColumn = (int)(Selection.Location.X + Selection.Size.Width);
                 var maxRow = (int)(Selection.Location.Y + Selection.Size.Height);
 
+                if (CtrlPressed == false)
+                    UnselectAllCells();
+
                 for (int column = minColumn; column <= maxColumn; column++)
                 {
                     for (int row = minRow; row <= maxRow; row++)
-                        SelectCell(column, row);
+                    {
+                        var cell = cells.Find(_ => _.Column == column && _.Row == row);
+                        if (cell != null)
+                            cell.IsSelected = true;
+                    }
                 }
 
                 Selection = new System.Windows.Rect(new Point(), new System.Windows.Size());
