@@ -336,7 +336,7 @@ namespace ZenreVex.RangeResearch
             reportResult = new RangeReportResult
             {
                 Data = data,
-                Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding,
+                Header = new RangeReportResultHeader(report, data?.PlayersFound ?? 0, observer.PlayersProcessedWhileFinding,
                     observer.LoadedPlayers, observer.HandsProcessed, DateTime.Now)
             };
             observer.OnSavingStarted();
