@@ -53,7 +53,7 @@ namespace ZenreVex.DataModel
 				PostflopDiagramCellData data = ListPostflopDiagramCellData.SingleOrDefault(d => d.FilterGroupId == groupId);
 				if (data == null)
 				{
-					data = new PostflopDiagramCellData {FilterGroupId = groupId};
+					data = new PostflopDiagramCellData {FilterGroupId = groupId, ListAvailableHandsId = new List<int>()};
 					ListPostflopDiagramCellData.Add(data);
 				}
 
