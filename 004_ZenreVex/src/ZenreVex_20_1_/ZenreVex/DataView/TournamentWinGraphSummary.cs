@@ -49,6 +49,8 @@ namespace ZenreVex.DataView
         [PublicAPI]
         public Currencies Currency { get; set; }
 
+        private int _roiTournamentsCount;
+
         [PublicAPI]
         public void IncrementWinnings(double prize, double buyins)
         {
@@ -56,7 +58,8 @@ namespace ZenreVex.DataView
             BuyIns += buyins;
             if (buyins > 0)
             {
-                Roi = (Roi * TournamentsCount + (prize - buyins) / buyins) / (TournamentsCount + 1);
+                Roi = (Roi * _roiTournamentsCount + (prize - buyins) / buyins) / (_roiTournamentsCount + 1);
+                _roiTournamentsCount += 1;
             }
             TournamentsCount += 1;
         }
