@@ -189,6 +189,9 @@ namespace ZenreVex.Common
                     if (folder == null)
                         return false;
 
+                    if (folder.Contains(this))
+                        return true;
+
                     return GetChildFolders().Any(y =>
                         string.Equals(y.FolderName, folder.FolderName, StringComparison.OrdinalIgnoreCase));
                 })) return false;
@@ -408,7 +411,7 @@ namespace ZenreVex.Common
             var value = item as FolderTreeItem;
             if (value != null)
             {
-                if (value == this)
+                if (value == this || value.Contains(this))
                     return false;
 
                 if (Contains(item, false))
