@@ -287,7 +287,9 @@ namespace ZenreVex.ParseAndProcess
 					+ strokes.Current.SkipAfter(' ').SkipSpaces().ReadNext(4);
 				
 				if (DateTime.TryParseExact(date, DateFormat,
-					CultureInfo.InvariantCulture, DateTimeStyles.None, out dateParsed))
+					CultureInfo.InvariantCulture, DateTimeStyles.None, out dateParsed)
+					|| DateTime.TryParseExact(date, DateFormat1,
+						CultureInfo.InvariantCulture, DateTimeStyles.None, out dateParsed))
 				{
 					result.DatePlayed = dateParsed;
 				}
