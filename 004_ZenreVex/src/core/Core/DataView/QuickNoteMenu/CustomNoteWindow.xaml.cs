@@ -31,6 +31,8 @@ namespace ZenreVex.DataView
 			{
 				SaveNote();
 				Close();
+
+				_onSaved?.Invoke();
 			}
 		}
 
