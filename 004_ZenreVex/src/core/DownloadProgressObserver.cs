@@ -36,6 +36,11 @@ namespace ZenreVex
         public void OnBytesReceived(int bytesCount)
         {
             DownloadedBytes += bytesCount;
+
+            Action currentOperationChanged = m_CurrentOperationChanged;
+            if (currentOperationChanged != null) currentOperationChanged();
+            Action progressChanged = m_ProgressChangedEvent;
+            if (progressChanged != null) progressChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
