@@ -29,7 +29,7 @@ namespace ZenreVex.Model
             }
             else
             {
-                StatPage assignedPage = Workflow.Get<Repository<PopupProfile>>().ListObjects.SelectMany(x => x.Popup?.StatPages).FirstOrDefault(x => x.Id == assignedPopupId);
+                StatPage assignedPage = Workflow.Get<Repository<PopupProfile>>().ListObjects.Where(x => x.Popup?.StatPages != null).SelectMany(x => x.Popup.StatPages).FirstOrDefault(x => x.Id == assignedPopupId);
                 if (assignedPage != null && !importedFiltersIds.Contains(assignedPage.Id))
                 {
                     importedFiltersIds.Add(assignedPage.Id);
