@@ -107,7 +107,7 @@ namespace ZenreVex.Model
                 {
                     expressionResult.InsertAtEnd("(");
                     HandStrengthProxy hsp = item.Cast<HandStrengthCard>().GetHandStrengthProxy(getNextIdFunc);
-                    expressionResult.InsertAtEnd(hsp.Exression);
+                    expressionResult.InsertAtEnd(hsp.Exression ?? bool.TrueString);
                     hsp.Cells.ForEach(x => res.Cells.Add(x.Key, x.Value));
                     expressionResult.InsertAtEnd(")");
                 }
