@@ -283,6 +283,8 @@ namespace ZenreVex.FilterEditor
 
             SetRangeToModel(PlayersLeftInHand, ActionParameters.PlayersLeftInHandLeft, ActionParameters.PlayersLeftInHandRight);
 
+            SetRangeToModel(PotBeforeActionRange, ActionParameters.PotBeforeActionLeft, ActionParameters.PotBeforeActionRight);
+
             SetBoolToModel(OnlyAllin, ActionParameters.OnlyAllin);
             SetBoolToModel(ExcludeAllIn, ActionParameters.ExcludeAllin);
 
