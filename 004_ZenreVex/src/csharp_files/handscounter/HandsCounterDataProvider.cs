@@ -34,7 +34,7 @@ namespace ZenreVex.Import
         public IEnumerable<Hand> GetHands(int counterFilterId, NicknameRoom player)
         {
             lock (this._locker)
-                return _countersData.GetValue(new HandsCounterDataProvider.Key(counterFilterId, player))?.Hands ??
+                return _countersData.GetValue(new HandsCounterDataProvider.Key(counterFilterId, player))?.Hands.ToList() ??
                        new List<Hand>();
         }
 
@@ -103,7 +103,7 @@ namespace ZenreVex.Import
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private int UpdateProvider(int filterId, string nickname, Hand hand)
         {
-            lock (this._countersData)
+            lock (this._locker)
             {
                 HandsCounterDataProvider.Key key = new HandsCounterDataProvider.Key(filterId, nickname.ToNicknameRoom(hand.Room));
                 HandsCounterDataProvider.CounterData counterData;
