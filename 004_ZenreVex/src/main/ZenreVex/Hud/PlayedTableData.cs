@@ -11,7 +11,7 @@ namespace ZenreVex.Hud
 
         public bool WasOpened(DateTime dateTime)
         {
-            if (OpenedDate.AddMilliseconds(10.0) >= dateTime)
+            if (OpenedDate.AddMilliseconds(10.0) <= dateTime)
             {
                 return ClosedDate == default(DateTime) || dateTime < ClosedDate.AddMilliseconds(-10.0);
             }
