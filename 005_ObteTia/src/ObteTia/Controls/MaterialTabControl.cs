@@ -158,7 +158,12 @@ namespace ObteTia
                 return;
             }
             if (SelectedIndex == -1)
+            {
+                base.OnSelectionChanged(selectionArgs);
+                previousSelectedIndex = SelectedIndex;
+
                 return;
+            }
 
             var shiftX = (1 * (previousSelectedIndex - SelectedIndex)) < 0 ? 50 : -50;
 
@@ -290,7 +295,11 @@ namespace ObteTia
         private AnimationTimeline AnimateTabCreation(TabItem tabItem, Action onCompletedAction = null)
         {
             if (!EnableTabCreationAnimation)
+            {
+                if (onCompletedAction != null)
+                    onCompletedAction();
                 return null;
+            }
 
             tabItem.RenderTransform = new TranslateTransform();
 
