@@ -30,10 +30,13 @@ namespace CalsaLia.Tests.Config
             var alias = new PlayerAlias { Name = "Regs", Id = IdHelper.GenerateUniqueId() };
             tab.Aliases.Add(new PlayerAliasViewModel(alias) { IsDirty = true });
             tab.Aliases.Single().Players.Add("Hero".ToNicknameRoom(Rooms.PokerStars));
+            var empty = new PlayerAlias { Name = "No players yet", Id = IdHelper.GenerateUniqueId() };
+            tab.Aliases.Add(new PlayerAliasViewModel(empty) { IsDirty = true });
 
             tab.Save();
 
             Assert.Equal("Regs", alias.Id.GetEntity<PlayerAlias>()?.Name);
+            Assert.Equal("No players yet", empty.Id.GetEntity<PlayerAlias>()?.Name);
         }
     }
 }

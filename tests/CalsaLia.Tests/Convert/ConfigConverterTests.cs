@@ -78,5 +78,18 @@ namespace CalsaLia.Tests.Convert
                 if (File.Exists(oldFile)) File.Delete(oldFile);
             }
         }
+
+        // A hand strength cell of version 2.0 on "two pairs or trips" becomes two pairs, trips and sets.
+        [Fact]
+        public void TwoPairsOrTripsOfVersion2AreConvertedToTwoPairsTripsAndSets()
+        {
+            var cell = FilterConverter.ConvertHandStrengthCell(new ConvertFrom2_0Lib.Old.HandStrengthFilterCell
+            {
+                HandValueStreet = ZenreVex.Poker.Streets.Flop,
+                HandValueMask = ConvertFrom2_0Lib.Old.HandValues.TwoPairOrTrips
+            });
+
+            Assert.Equal(ZenreVex.Model.HandValues.TwoPairs | ZenreVex.Model.HandValues.Trips | ZenreVex.Model.HandValues.Set, cell.FlopHandValueMask);
+        }
     }
 }

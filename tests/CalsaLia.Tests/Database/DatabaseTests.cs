@@ -54,6 +54,10 @@ namespace CalsaLia.Tests.Database
             Assert.Equal("20160521", "select value from key_value where key = 'dbversion'".ExecuteString());
             Assert.Equal(0, "select value from key_value where key = 'built_hands_count'".ExecuteInt());
             Assert.Equal(1, "select count(*) from information_schema.columns where table_name = 'player_pdi' and column_name = 'winnings_summary'".ExecuteInt());
+            // a database of before the column gets it as the bytes that the players' summaries are saved and read as
+            "alter table player_pdi drop column winnings_summary".ExecuteNonQuery();
+            CreateDatabaseQueries.UpdateDatabase();
+            Assert.Equal("bytea", "select data_type from information_schema.columns where table_name = 'player_pdi' and column_name = 'winnings_summary'".ExecuteString());
 
             PgDatabaseHelper.DropDatabase(Server, databaseName);
             Assert.False(PgDatabaseHelper.DatabaseExists(databaseName, Server));

@@ -25,5 +25,14 @@ namespace CalsaLia.Tests.Editor
 
             Assert.True(tab.IsDefault);
         }
+
+        // An action's pot-before-action range, read by the editor, is written back when the filter is saved.
+        [Fact]
+        public void AnActionKeepsItsPotBeforeActionRange()
+        {
+            var action = new ActionInFilter(ActionTypes.Bet, true, new Dictionary<ActionParameters, double> { { ActionParameters.PotBeforeActionLeft, 5 } });
+            var model = new ActionInFilterViewModel(action, true, null).GetModel();
+            Assert.Equal(5, model.Pars[ActionParameters.PotBeforeActionLeft]);
+        }
     }
 }

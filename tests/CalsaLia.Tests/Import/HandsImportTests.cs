@@ -171,6 +171,10 @@ namespace CalsaLia.Tests.Import
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000040));
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000044));
             Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PartyPoker, 230000000043));
+
+            checkDuplicates.ClearCache(); // read again from the database
+            Assert.True(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000041));
+            Assert.False(checkDuplicates.DoesHandsExistsInDb(Rooms.PokerStars, 230000000045));
         }
 
         // The main window's manual import (ImportViewModel) of all the hands: its stop is offered while it runs.

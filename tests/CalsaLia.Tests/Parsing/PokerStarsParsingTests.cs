@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Xunit;
+using ZenreVex.Config;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
@@ -80,6 +81,48 @@ namespace CalsaLia.Tests.Parsing
             Assert.Equal(0.29, hero.PotWonAtSd, 6);
             Assert.Equal(0.2, hero.ReturnedBet, 6);
             Assert.Equal(0, hand.FindPlayer("PlayerA").PotWonAtSd);
+        }
+
+        // A capped hand falls in a cap game type of no limit or pot limit, not in the plain one; the two are not equal.
+        [Fact]
+        public void ACappedHandMatchesItsCapGameType()
+        {
+            var hand = Hand.FromHandHistoryUnprocessed(new StringBuilder(CashHand));
+            hand.IsCap = true;
+
+            Assert.True(new GameType { IsCap = true }.Hits(hand));
+            Assert.False(new GameType().Hits(hand));
+            Assert.False(new GameType().Equals(new GameType { IsNoLimitOrPotLimit = false }));
+        }
+
+        private const string IPokerHand =
+            "<root><session sessioncode=\"1\"><general><gametype>Holdem NL $0.02/$0.04</gametype><nickname>Hero</nickname>" +
+            "<tablename>Table 1</tablename><tablecurrency>USD</tablecurrency></general>" +
+            "<game gamecode=\"5000000001\"><general><startdate>2020-06-01 12:00:00</startdate><players>" +
+            "<player seat=\"1\" name=\"Hero\" chips=\"$4\" dealer=\"1\" win=\"$0.08\"/>" +
+            "<player seat=\"2\" name=\"Villain\" chips=\"$4\" dealer=\"0\" win=\"$0\"/></players></general>" +
+            "<round no=\"0\"><action no=\"1\" player=\"Hero\" type=\"1\" sum=\"$0.02\"/>" +
+            "<action no=\"2\" player=\"Villain\" type=\"2\" sum=\"$0.04\"/></round>" +
+            "<round no=\"1\"><cards type=\"Pocket\" player=\"Hero\">HA SK</cards>" +
+            "<action no=\"3\" player=\"Hero\" type=\"3\" sum=\"$0.02\"/><action no=\"4\" player=\"Villain\" type=\"4\" sum=\"$0\"/></round>" +
+            "</game></session></root>";
+
+        // iPoker's amount won leaves out the returned bet in the window of dates the settings give, and holds it elsewhere.
+        [Fact]
+        public void IPokerHandsInTheSettingsWindowWinWithoutTheReturnedBet()
+        {
+            var options = ConfigCustomOptions.I;
+            var start = options.IPokerAmountWonExcludesReturnedBetStartDate;
+            options.IPokerAmountWonExcludesReturnedBetStartDate = new System.DateTime(2020, 1, 1);
+            try
+            {
+                Assert.False(new IPokerParser().Parse(new StringBuilder(IPokerHand), null).PotWonIncludesReturnedBet);
+                Assert.True(new IPokerParser().Parse(new StringBuilder(IPokerHand.Replace("2020-06-01", "2019-06-01")), null).PotWonIncludesReturnedBet);
+            }
+            finally
+            {
+                options.IPokerAmountWonExcludesReturnedBetStartDate = start;
+            }
         }
     }
 }

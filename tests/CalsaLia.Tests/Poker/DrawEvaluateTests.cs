@@ -39,6 +39,10 @@ namespace CalsaLia.Tests.Poker
 
             var nothing = Draws("Kh2d", "8c5s3h");
             Assert.False(nothing.StraightDraw || nothing.Gutshot || nothing.FlushDraw);
+
+            var broadwayGutshot = Draws("KhQd", "AcJs9h"); // only a ten makes a straight, with the ace or with the nine
+            Assert.False(broadwayGutshot.StraightDraw);
+            Assert.True(broadwayGutshot.Gutshot);
         }
     }
 }

@@ -58,5 +58,21 @@ namespace CalsaLia.Tests.Services
             repository.Add(new TournamentSummaryParseData { TournamentId = 3100200301, Room = Rooms.PokerStars, TotalPlayers = 6 });
             Assert.Equal(6, repository.FindSummary(3100200301, Rooms.PokerStars).TotalPlayers);
         }
+
+        // A load that fails (here the summaries' table is away) leaves the repository to load again when next asked.
+        [Fact]
+        public void ALoadThatFailsIsTriedAgain()
+        {
+            using (var conn = Server.Open(databaseName))
+                "alter table tournament_summaries rename to tournament_summaries_away".ExecuteNonQuery(conn);
+            var repository = new TournamentSummaryRepository();
+            Assert.ThrowsAny<Exception>(() => repository.FindSummary(3100200300, Rooms.PokerStars));
+            Assert.False(repository.IsLoading);
+
+            using (var conn = Server.Open(databaseName))
+                "alter table tournament_summaries_away rename to tournament_summaries".ExecuteNonQuery(conn);
+            Assert.Null(repository.FindSummary(3100200300, Rooms.PokerStars));
+            Assert.True(repository.IsLoaded);
+        }
     }
 }

@@ -66,5 +66,21 @@ namespace CalsaLia.Tests.Stats
 
             Assert.EndsWith("\n    PFR", options.FiltersToHitDescription);
         }
+
+        // The editor's mass replace of display options (StatPageViewModel.MassReplaceDisplayOptionsExecute): a cell shown
+        // when the hand has no straddle, replaced by options asking for a straddle, asks for the straddle only; the
+        // options given are left as they were.
+        [Fact]
+        public void ReplacedStraddleOptionClearsItsOppositeOnTheCell()
+        {
+            var cell = new DisplayOptions { HandHasNotStraddle = true };
+            var replacement = new DisplayOptions { HandHasStraddle = true };
+
+            cell.ReplaceOptions(replacement);
+
+            Assert.True(cell.HandHasStraddle);
+            Assert.False(cell.HandHasNotStraddle);
+            Assert.True(replacement.HandHasStraddle);
+        }
     }
 }

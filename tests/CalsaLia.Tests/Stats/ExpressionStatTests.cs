@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
@@ -22,6 +23,32 @@ namespace CalsaLia.Tests.Stats
 
             Assert.Empty(stat.Expression.FiltersIds);
             Assert.Equal(30, System.Convert.ToDouble(ExpressionHelper.TryEvaluate(stat.Expression, new GameTypeStatData())));
+        }
+
+        // An expression over two filters, one id's digits inside the other's, opens in its editor with each filter's name
+        // in its place.
+        [Fact]
+        public void EachFilterOfAnExpressionIsNamedInItsPlace()
+        {
+            var filters = new Repository<Filter>();
+            var earlierFilters = MultyEntityExtensions.FiltersRep;
+            MultyEntityExtensions.FiltersRep = new Lazy<Repository<Filter>>(() => filters);
+            try
+            {
+                var vpip = Filter.Create("VPIP").PlayerRaises.Compile();
+                var pfr = Filter.Create("PFR").PlayerRaises.Compile();
+                vpip.Id = 1001;
+                pfr.Id = 10012;
+                filters.AddObject(vpip);
+                filters.AddObject(pfr);
+                var expression = new StatisticalExpression("value(10012) - value(1001)", 1001, 10012);
+
+                Assert.Equal("value(PFR) - value(VPIP)", new StatisticalExpressionViewModel(expression).Value);
+            }
+            finally
+            {
+                MultyEntityExtensions.FiltersRep = earlierFilters;
+            }
         }
     }
 }

@@ -176,6 +176,27 @@ namespace CalsaLia.Tests.Stats
             }
         }
 
+        // Stats with opportunities and no cases merge (StatData.AddData, as the game types' sums do) without a NaN average
+        // of the action's profit, which would stay in every later sum.
+        [Fact]
+        public void StatsWithoutCasesMergeWithoutLosingTheProfitAverage()
+        {
+            var merged = new StatData { Opportunities = 1 }.AddData(new StatData { Opportunities = 2 })
+                .AddData(new StatData { Cases = 1, Opportunities = 1, ActionProfitAverage = 2 });
+            Assert.Equal((1, 4), (merged.Cases, merged.Opportunities));
+            Assert.Equal(2f, merged.ActionProfitAverage);
+        }
+
+        // The periodical stats are dated by a day's hash (year and day of the year): it reads back as that day, and a
+        // period's end, some days later, as the day so many days later.
+        [Fact]
+        public void DateHashReadsBackAsItsDay()
+        {
+            var hash = ZenreVex.Common.DateExtensions.ToDateHash(new System.DateTime(2021, 11, 20, 16, 15, 30));
+            Assert.Equal(new System.DateTime(2021, 11, 20), ZenreVex.Common.DateExtensions.ToDateTime(hash));
+            Assert.Equal(new System.DateTime(2021, 11, 25), ZenreVex.Common.DateExtensions.ToDateTime(ZenreVex.Common.DateExtensions.IncrementDays(hash, 5)));
+        }
+
         // A villain's action may ask for the villain's stats in a range (the HUD checks it through ActionHitsRanges on
         // the players' statistics): Hero's call of PlayerA's raise counts when PlayerA's PFR is in the range only.
         [Fact]
@@ -293,6 +314,14 @@ namespace CalsaLia.Tests.Stats
             Assert.Null(Check(FlopCheckCall().Pot(10, 20).Compile(), hand));
         }
 
+        // A player's effective stack when he folds is against the largest of the others' stacks: PlayerB folds his 105 big
+        // blinds against PlayerA's 100.
+        [Fact]
+        public void AFoldersEffectiveStackIsAgainstTheLargestOfTheOthers()
+        {
+            Assert.Equal(100, StatsTestData.Parse(RaiseHand).FindPlayer("PlayerB").EffStacksizeInBBDynamic, 6);
+        }
+
         // A hand strength card (the filter editor's hand strength tab): Hero's flop check call counts when Hero made top
         // pair on the turn (Ah Kd on 2c 7s 9h Kc), not when it asks for a flush.
         [Fact]
@@ -304,6 +333,29 @@ namespace CalsaLia.Tests.Stats
 
             Assert.True(CheckCallWith(HandValues.TopPair)["Hero"].Case);
             Assert.False(CheckCallWith(HandValues.Flush)?["Hero"].Case ?? false);
+        }
+
+        // A group of the hand strength card left empty in the editor asks nothing: the card checks as its other condition.
+        [Fact]
+        public void AnEmptyGroupOfTheHandStrengthCardAsksNothing()
+        {
+            var hand = StatsTestData.Parse(RaiseHand);
+            var filter = Filter.Create("Flop check call").Flop.PlayerChecks.VillainBets.PlayerCalls
+                .HandStrength(hs => hs.TurnHand(HandValues.TopPair).And.Card(c => c)).Compile();
+
+            Assert.True(Check(filter, hand)["Hero"].Case);
+        }
+
+        // The filters' graph (SubfiltersCache): a flop bet after a 3-bet lies under the flop bet after a raise only
+        // for the latter's case (its preflop asks less), though their flops are alike.
+        [Fact]
+        public void ASubfilterNeedsTheCaseWhenAnEarlierStreetAsksMore()
+        {
+            var threeBetFlopBet = Filter.Create("3bet flop bet").PlayerRaises.VillainRaises.Flop.PlayerBets.Compile().PrepareToSubfilterChecking();
+            var flopBet = Filter.Create("Flop bet").PlayerRaises.Flop.PlayerBets.Compile().PrepareToSubfilterChecking();
+
+            Assert.True(threeBetFlopBet.IsSubfilter(flopBet, out var requiresHitCase));
+            Assert.True(requiresHitCase);
         }
 
         private class FoundHands : IFilterCheckObserver

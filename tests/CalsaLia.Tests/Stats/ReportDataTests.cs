@@ -51,6 +51,17 @@ namespace CalsaLia.Tests.Stats
             Assert.Equal(new object[] { Positions.BTN }, kept.Select(new PositionsReportPolicy().GetGroup).Distinct());
         }
 
+        // A hand's report data keeps its room apart from its straddle flag (ReportGameType names a game ", Straddle" by it).
+        [Fact]
+        public void ReportDataKeepsTheRoomApartFromTheStraddle()
+        {
+            var hand = PlayerAReportData().CashDatas.First();
+            Assert.Equal(Rooms.PokerStars, hand.Room);
+            Assert.False(hand.HasStraddle);
+            hand.HasStraddle = true;
+            Assert.Equal(Rooms.PokerStars, hand.Room);
+        }
+
         // The length of the current session (the settings' longest break in a session, half an hour): the first hand starts
         // a session, the next one a minute later is one minute in.
         [Fact]
@@ -97,6 +108,51 @@ namespace CalsaLia.Tests.Stats
             Assert.Equal(2, bb.Value.HandsCount);
             Assert.Equal(0.16, bb.Value.AmountWon, 6);
             Assert.Equal(400, bb.Value.WinRate, 6);
+        }
+
+        // A tournament's hands and its summary, kept apart in the players' stats and merged: the tournament starts with its
+        // first hand and has one place.
+        [Fact]
+        public void MergedTournamentSummaryKeepsTheStartOfItsHandsAndOnePlace()
+        {
+            var start = new System.DateTime(2020, 5, 1, 18, 0, 0);
+            var hands = new PlayerTournamentSummary { TournamentId = 77, HandsCount = 40, DateStart = start, DateEnd = start.AddHours(1), Place = 3 };
+
+            hands.Add(new PlayerTournamentSummary { TournamentId = 77, Place = 3, Prize = 50 });
+
+            Assert.Equal(start, hands.DateStart);
+            Assert.Equal(3, hands.Place);
+        }
+
+        // A tournament summary in euros counts in the main currency: its prize is converted as its buy-in is.
+        [Fact]
+        public void TournamentSummaryInAnotherCurrencyCountsItsPrizeAsItsBuyIn()
+        {
+            var winData = PlayerWinningsSummary.FromTournamentSummary(new ZenreVex.ParseAndProcess.Entities.PlayerTournamentSummaryParseData { Prize = 100 },
+                new ZenreVex.ParseAndProcess.Entities.TournamentSummaryParseData { Currency = Currencies.Euro, BuyIn = 9, Rake = 1 }).TournamentsWinData;
+
+            Assert.Equal(10, winData.ReturnedBuyinsCount, 6);
+        }
+
+        // The tournament sessions of summaries whose tournaments are unknown (no TournamentInfo): none, as for no summaries.
+        [Fact]
+        public void TournamentSummariesWithoutTheirTournamentMakeNoSession()
+        {
+            var datas = new System.Collections.Generic.List<System.Tuple<PlayerTournamentSummary, TournamentInfo>>
+                { System.Tuple.Create(new PlayerTournamentSummary(), (TournamentInfo)null) };
+            Assert.Empty(SessionsHelper.GetTournamentSessions(datas, out var summary));
+            Assert.Null(summary);
+        }
+
+        // The tournaments graph's ROI averages the paid tournaments only: a freeroll, then a 10 buy-in that paid 20, is 100%.
+        [Fact]
+        public void TournamentGraphRoiLeavesOutTheFreerolls()
+        {
+            var summary = new TournamentWinGraphSummary();
+            summary.IncrementWinnings(0, 0);
+            summary.IncrementWinnings(20, 10);
+            Assert.Equal(2, summary.TournamentsCount);
+            Assert.Equal(100, summary.RoiInPercents, 6);
         }
     }
 }

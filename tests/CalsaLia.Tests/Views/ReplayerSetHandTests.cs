@@ -65,6 +65,7 @@ namespace CalsaLia.Tests.Views
                 Assert.True(states.First().IsFirstState);
                 Assert.Equal(Streets.Flop, states.Last().Street);
                 Assert.True(states.Last(x => !x.IsFinalState).GetSeatState("Hero").IsCardsVisible);
+                Assert.Equal(0.13, states.Last().InitialPot, 6); // the final pot in chips
             }
             finally
             {

@@ -18,6 +18,10 @@ namespace CalsaLia.Tests.ZenreVexCommon
             source.RemoveAt(0);
             Assert.Equal(new[] { "#5", "#2" }, synced);
 
+            source[0] = 7;
+            source.Move(0, 1);
+            Assert.Equal(new[] { "#2", "#7" }, synced);
+
             source.Clear();
             Assert.Empty(synced);
         }
