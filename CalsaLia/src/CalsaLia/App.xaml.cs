@@ -91,7 +91,7 @@ namespace CalsaLia
             ApplicationHelper.IsUnhandledExceptionCatched = true;
             if (ApplicationHelper.IsShuttingDown)
             {
-                ((Gurock.SmartInspect.Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in a background thread", exception);
+                LogSessions.Main.LogException("Unhanlded exception while shutting down in a background thread", exception);
                 return;
             }
             LogSessions.Main.LogException("Unhandled exception in background thread", exception, Level.Fatal);
@@ -114,7 +114,7 @@ namespace CalsaLia
             ApplicationHelper.IsUnhandledExceptionCatched = true;
             if (ApplicationHelper.IsShuttingDown)
             {
-                ((Gurock.SmartInspect.Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in the main thread", exception);
+                LogSessions.Main.LogException("Unhanlded exception while shutting down in the main thread", exception);
                 e.Handled = true;
                 return;
             }

@@ -90,7 +90,7 @@ namespace ZenreVex
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return ((double)DownloadedBytes / (double)BytesToDownload) * 100;
+                return (DownloadedBytes / (double)BytesToDownload) * 100;
             }
         }
 

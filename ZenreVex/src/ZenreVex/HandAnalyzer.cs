@@ -763,11 +763,11 @@ namespace ZenreVex
                                             isMatch = false;
                                         break;
                                     case ActionParameters.PostedStraddle:
-                                        if (actionInHand.PostedStraddle == null || !(bool) actionInHand.PostedStraddle)
+                                        if (actionInHand.PostedStraddle == null || !actionInHand.PostedStraddle)
                                             isMatch = false;
                                         break;
                                     case ActionParameters.NotPostedStraddle:
-                                        if (actionInHand.PostedStraddle != null && (bool) actionInHand.PostedStraddle)
+                                        if (actionInHand.PostedStraddle != null && actionInHand.PostedStraddle)
                                             isMatch = false;
                                         break;
                                     case ActionParameters.IsLimp:

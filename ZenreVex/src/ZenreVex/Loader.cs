@@ -136,7 +136,7 @@ namespace ZenreVex
                 pokerMasterLicense.Log(LogSessions.PokerMaster, LicenseProvider.Decryptor);
                 Telemetric.SetContextProperty(TeleProperties.HasActivePokerMasterTrial, pokerMasterLicense.TrialInfo(LicenseProvider.Decryptor)?.IsActive);
                 PokerMasterTrialInfo pokerMasterTrial = pokerMasterLicense.TrialInfo(LicenseProvider.Decryptor);
-                bool? hasExpiredPokerMasterTrial = pokerMasterTrial == null ? (bool?)null : !pokerMasterTrial.IsActive;
+                bool? hasExpiredPokerMasterTrial = pokerMasterTrial == null ? null : !pokerMasterTrial.IsActive;
                 Telemetric.SetContextProperty(TeleProperties.HasExpiredPokerMasterTrial, hasExpiredPokerMasterTrial);
                 Telemetric.Main.TrackMetric(TeleMetrics.DaysPokerMasterTrialLeft, pokerMasterLicense.TrialInfo(LicenseProvider.Decryptor)?.DaysLeft ?? 0d);
 

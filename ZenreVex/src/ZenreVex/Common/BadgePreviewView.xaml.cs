@@ -24,7 +24,7 @@ namespace ZenreVex.Common
 
 		private void RebuildView()
 		{
-			this.RootBorder.Child = (UIElement)new DataView.BadgeViewLogical(this.ViewModel.GetModel(this.ViewModel.Model.CloneByProto<Model.Badge>())).GetRootView();
+			this.RootBorder.Child = new DataView.BadgeViewLogical(this.ViewModel.GetModel(this.ViewModel.Model.CloneByProto<Model.Badge>())).GetRootView();
 		}
 
 		private void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

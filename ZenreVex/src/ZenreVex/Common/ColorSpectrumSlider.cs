@@ -56,12 +56,12 @@ namespace ZenreVex.Common
             this.spectrum.EndPoint = new Point(0.5, 1.0);
             this.spectrum.ColorInterpolationMode = ColorInterpolationMode.SRgbLinearInterpolation;
             List<Color> colorsCollection = ColorHelper.GenerateHsvSpectrum();
-            double stopOffset = 1.0 / (double)colorsCollection.Count;
+            double stopOffset = 1.0 / colorsCollection.Count;
             int index;
             for (index = 0; index < colorsCollection.Count; ++index)
-                this.spectrum.GradientStops.Add(new GradientStop(colorsCollection[index], (double)index * stopOffset));
+                this.spectrum.GradientStops.Add(new GradientStop(colorsCollection[index], index * stopOffset));
             this.spectrum.GradientStops[index - 1].Offset = 1.0;
-            this.spectrumDisplay.Fill = (Brush)this.spectrum;
+            this.spectrumDisplay.Fill = spectrum;
         }
     }
 }

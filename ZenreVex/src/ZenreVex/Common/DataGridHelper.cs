@@ -29,7 +29,7 @@ namespace ZenreVex.Common
 			DataGridHelper.BindableColumnsProperty = DependencyProperty.RegisterAttached("BindableColumns", typeof(ObservableCollection<DataGridColumn>), typeof(DataGridHelper), new UIPropertyMetadata(new ObservableCollection<DataGridColumn>(), new PropertyChangedCallback(OnBindableColumnsChanged)));
 			DataGridHelper.CustomSorterProperty = DependencyProperty.RegisterAttached("CustomSorter", typeof(ICustomSorter), typeof(DataGridHelper));
 			DataGridHelper.AllowCustomSortProperty = DependencyProperty.RegisterAttached("AllowCustomSort", typeof(bool), typeof(DataGridHelper), new UIPropertyMetadata(false, new PropertyChangedCallback(OnAllowCustomSortChanged)));
-			DataGridHelper.ColumnIdProperty = DependencyProperty.RegisterAttached("ColumnId", typeof(string), typeof(DataGridHelper), new PropertyMetadata((PropertyChangedCallback)null));
+			DataGridHelper.ColumnIdProperty = DependencyProperty.RegisterAttached("ColumnId", typeof(string), typeof(DataGridHelper), new PropertyMetadata(null));
 			DataGridHelper.SortingColumnIdProperty = DependencyProperty.RegisterAttached("SortingColumnId", typeof(string), typeof(DataGridHelper), new FrameworkPropertyMetadata(null, new PropertyChangedCallback(OnSortingColumnIdChanged)));
 			DataGridHelper.SubscribedOnItemsChangedProperty = DependencyProperty.RegisterAttached("SubscribedOnItemsChanged", typeof(bool), typeof(DataGridHelper), new PropertyMetadata(false));
 			DataGridHelper.ToSortInUIThreadProperty = DependencyProperty.RegisterAttached("ToSortInUIThread", typeof(bool), typeof(DataGridHelper), new PropertyMetadata(true));

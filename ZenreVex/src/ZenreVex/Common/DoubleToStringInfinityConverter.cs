@@ -22,7 +22,7 @@ namespace ZenreVex.Common
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var d = TryParse(value as string);
-            return d.HasValue ? (object)d.Value : System.Windows.Data.Binding.DoNothing;
+            return d.HasValue ? d.Value : System.Windows.Data.Binding.DoNothing;
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace ZenreVex.Common
             double result;
             return double.TryParse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result)
                 ? result
-                : (double?)null;
+                : null;
         }
     }
 }

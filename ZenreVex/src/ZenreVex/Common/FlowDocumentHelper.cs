@@ -19,7 +19,7 @@ namespace ZenreVex.Common
 
 		static FlowDocumentHelper()
 		{
-			FlowDocumentHelper.ParagraphProperty = DependencyProperty.RegisterAttached("Paragraph", typeof(Paragraph), typeof(FlowDocumentHelper), new PropertyMetadata((object)null, new PropertyChangedCallback(OnParagraphChanged)));
+			FlowDocumentHelper.ParagraphProperty = DependencyProperty.RegisterAttached("Paragraph", typeof(Paragraph), typeof(FlowDocumentHelper), new PropertyMetadata(null, new PropertyChangedCallback(OnParagraphChanged)));
 		}
 
 		private static void OnParagraphChanged(DependencyObject obj, DependencyPropertyChangedEventArgs ee)

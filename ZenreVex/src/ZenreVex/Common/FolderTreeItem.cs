@@ -305,7 +305,7 @@ namespace ZenreVex.Common
                     yield return childTreeItem;
 
                     {
-                        var childFolder = childTreeItem as FolderTreeItem;
+                        var childFolder = childTreeItem;
                         if (childFolder == null)
                             continue;
 

@@ -9,7 +9,7 @@ namespace ZenreVex.Common
 	{
 		public static readonly DependencyProperty ImagePathProperty =
 				DependencyProperty.Register ("ImagePath", typeof (string),
-						typeof (ImageSelectionDialogView), new PropertyMetadata ((PropertyChangedCallback)null));
+						typeof (ImageSelectionDialogView), new PropertyMetadata (null));
 
 		public string ImagePath
 		{

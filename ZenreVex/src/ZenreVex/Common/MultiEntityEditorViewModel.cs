@@ -133,7 +133,7 @@ namespace ZenreVex.Common
 
         private void SaveFilter()
         {
-            MultyEntityExtensions.SaveEntity(((ViewModelBase<T>)EntitiesPool.SelectedItem).GetModel());
+            MultyEntityExtensions.SaveEntity(EntitiesPool.SelectedItem.GetModel());
         }
     }
 }

@@ -13,7 +13,7 @@ namespace ZenreVex.Common
             nameof(TreePanelWidth), typeof(double), typeof(MultiEntityEditorWindow<T>), new PropertyMetadata(EntitiesTreeDefaulWidth));
 
         public Thumb EntitiesTreeThumb => (Thumb)Content.Cast<FrameworkElement>().FindChild("PART_EntitiesTreeThumb");
-        public FrameworkElement EntitiesTree => (FrameworkElement)Content.Cast<FrameworkElement>().FindChild("PART_EntitiesTree");
+        public FrameworkElement EntitiesTree => Content.Cast<FrameworkElement>().FindChild("PART_EntitiesTree");
 
         public double TreePanelWidth
         {

@@ -169,7 +169,7 @@ namespace ZenreVex.Common
 
 		private void EditAliases()
 		{
-			((ContentControl)OpenWindowHelper.OpenWindowOrActivate<ConfigWindow>(() => WindowPositionHelper.SetOpenInCenterMouse(new ConfigWindow()))).Content.Cast<FrameworkElement>().FindChild<ConfigView>().AliasesTab.IsSelected = true;
+			OpenWindowHelper.OpenWindowOrActivate<ConfigWindow>(() => WindowPositionHelper.SetOpenInCenterMouse(new ConfigWindow())).Content.Cast<FrameworkElement>().FindChild<ConfigView>().AliasesTab.IsSelected = true;
 			IsOpened = false;
 		}
 

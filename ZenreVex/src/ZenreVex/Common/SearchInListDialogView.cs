@@ -28,7 +28,7 @@ namespace ZenreVex.Common
 
         public object SelectedEntity
         {
-            get { return (object)GetValue(SelectedEntityProperty); }
+            get { return GetValue(SelectedEntityProperty); }
             set { SetValue(SelectedEntityProperty, value); }
         }
 

@@ -52,7 +52,7 @@ namespace ZenreVex.Common
 
         public int GetId()
         {
-            var model = (T)GetModel();
+            var model = GetModel();
             if (model == null)
             {
                 return 0;

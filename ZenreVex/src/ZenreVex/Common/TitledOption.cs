@@ -14,7 +14,7 @@ namespace ZenreVex.Common
                                                                 new PropertyMetadata(double.MaxValue));
             TitleProperty = DependencyProperty.Register("Title", typeof(string),
                                                         typeof(TitledOption),
-                                                        new PropertyMetadata((PropertyChangedCallback)null));
+                                                        new PropertyMetadata(null));
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace ZenreVex.Common
 			var curFolder = item.ParentFolder;
 			if (curFolder != null)
 				while(curFolder.ParentFolder != null)
-					curFolder = curFolder.ParentFolder as FolderTreeItem;
+					curFolder = curFolder.ParentFolder;
 
 			//Do not return null as it leads to crashes and should not normally happen
 			if (curFolder == null) throw new InvalidOperationException();

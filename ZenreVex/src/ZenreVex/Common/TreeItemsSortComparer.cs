@@ -20,6 +20,6 @@ namespace ZenreVex.Common
 			return 1;
 		}
 
-		public int Compare(ITreeItem x, ITreeItem y) => Compare((object)x, (object)y);
+		public int Compare(ITreeItem x, ITreeItem y) => Compare(x, (object)y);
 	}
 }

@@ -8,7 +8,7 @@ namespace ZenreVex.Config
         // PUBLIC
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ConfigWindow() : this((ConfigViewModel)null)
+        public ConfigWindow() : this(null)
         {
         }
     }

@@ -23,19 +23,19 @@ namespace ZenreVex.Config
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(FishRegOption model)
         {
-            this.VpipRange = new RangeViewModel(model.VpipRange, (IRangeChangedObserver)null, (ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager)null)
+            this.VpipRange = new RangeViewModel(model.VpipRange, null, null)
             {
                 IsRightInfinityPossible = false
             };
-            this.PfrRange = new RangeViewModel(model.PfrRange, (IRangeChangedObserver)null, (ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager)null)
+            this.PfrRange = new RangeViewModel(model.PfrRange, null, null)
             {
                 IsRightInfinityPossible = false
             };
-            this.LimpRange = new RangeViewModel(model.LimpRange, (IRangeChangedObserver)null, (ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager)null)
+            this.LimpRange = new RangeViewModel(model.LimpRange, null, null)
             {
                 IsRightInfinityPossible = false
             };
-            this.VpipPfrDifference = new RangeViewModel(model.VpipPfrDifference, (IRangeChangedObserver)null, (ZenreVex.Common.UndoRedo.Zenmenia.UndoRedoManager)null)
+            this.VpipPfrDifference = new RangeViewModel(model.VpipPfrDifference, null, null)
             {
                 IsRightInfinityPossible = false
             };

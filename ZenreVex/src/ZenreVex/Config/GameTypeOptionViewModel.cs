@@ -20,7 +20,7 @@ namespace ZenreVex.Config
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(GameTypeOption model)
         {
-            this.GameType = new GameTypeViewModel(model.GameType, true, (object)null);
+            this.GameType = new GameTypeViewModel(model.GameType, true, null);
             this.Name = model.Name ?? "new game type";
             if (model.PopupProfile == null)
                 model.PopupProfileId = Workflow.Get<Repository<PopupProfile>>().ListObjects.FirstOrDefault<PopupProfile>()?.Id ?? 0;
@@ -28,7 +28,7 @@ namespace ZenreVex.Config
                 model.HudProfileId = Workflow.Get<Repository<HudProfile>>().ListObjects.FirstOrDefault<HudProfile>()?.Id ?? 0;
             this.PopupProfile = model.PopupProfile ?? Workflow.Get<Repository<PopupProfile>>().ListObjects.FirstOrDefault<PopupProfile>();
             this.HudProfile = model.HudProfile ?? Workflow.Get<Repository<HudProfile>>().ListObjects.FirstOrDefault<HudProfile>();
-            this.FishRegOption = new FishRegOptionViewModel(model.FishRegOption, true, (object)null);
+            this.FishRegOption = new FishRegOptionViewModel(model.FishRegOption, true, null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -44,7 +44,7 @@ namespace ZenreVex.Config
 
             model.SeatOptions = this.SeatOptions.Select(x => x.GetModel()).ToList();
 
-            model.CustomTimeZoneShiftHrs = (TimeZoneShiftHours == TimeShiftHelper.GetDefaultTimeShift(model.Room)) ? (int?)null : TimeZoneShiftHours;
+            model.CustomTimeZoneShiftHrs = (TimeZoneShiftHours == TimeShiftHelper.GetDefaultTimeShift(model.Room)) ? null : TimeZoneShiftHours;
 
             return model;
         }

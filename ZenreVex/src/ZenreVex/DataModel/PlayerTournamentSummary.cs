@@ -131,7 +131,7 @@ namespace ZenreVex.DataModel
             double buyInAndOrRebuys = Prize - info.BuyIn.Value;
             double allRebuys = RebuysCount;
             var rebuyAmount = info.RebuyAmount;
-            double? rebuysCost = rebuyAmount == null ? null : allRebuys * (double?)rebuyAmount;
+            double? rebuysCost = rebuyAmount == null ? null : allRebuys * rebuyAmount;
 
             double? invested = rebuysCost;
             if (invested == null)
@@ -160,10 +160,10 @@ namespace ZenreVex.DataModel
             if (!info.BuyIn.HasValue)
                 return null;
 
-            invested = info.BuyIn == null ? null : (double?) info.BuyIn;
+            invested = info.BuyIn == null ? null : info.BuyIn;
             double allRebuys = RebuysCount;
             var rebuyAmount = info.RebuyAmount;
-            double? rebuysCost = rebuyAmount == null ? null : allRebuys * (double?) rebuyAmount;
+            double? rebuysCost = rebuyAmount == null ? null : allRebuys * rebuyAmount;
 
             if (!invested.HasValue || !rebuysCost.HasValue)
                 return null;

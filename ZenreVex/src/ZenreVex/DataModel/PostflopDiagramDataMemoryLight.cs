@@ -82,7 +82,7 @@ namespace ZenreVex.DataModel
                 .Where(x => handFilter == null || handFilter(x))
                 .Where(x => !excludeIfFacedRaiseOrBet || !x.FacedRaiseOrBet);
             if (toSort)
-                selected = selected.ToList().SortBy(x => -(int)x.DatePlayed);
+                selected = selected.ToList().SortBy(x => -x.DatePlayed);
             var selectedCells = selected.ToList();
 
             foreach (var groupId in groupsIds)

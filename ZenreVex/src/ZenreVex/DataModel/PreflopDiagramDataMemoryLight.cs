@@ -120,14 +120,14 @@ namespace ZenreVex.DataModel
                     return PreflopCellDatas
                         .Where(x => x.StoresRaisedHand == raisedAction.Value)
                         .ToList()
-                        .SortBy(x => -(int)x.DatePlayed)
+                        .SortBy(x => -x.DatePlayed)
                         .Select(x => x.HandId)
                         .Distinct();
                 }
 
                 return PreflopCellDatas
                     .ToList()
-                    .SortBy(x => -(int)x.DatePlayed)
+                    .SortBy(x => -x.DatePlayed)
                     .Select(x => x.HandId)
                     .Distinct();
             }
@@ -160,7 +160,7 @@ namespace ZenreVex.DataModel
                         handDatas = handDatas.Distinct(cellHandEquality);
 
                     if (toSort)
-                        handDatas = handDatas.ToList().SortBy(x => -(int)x.DatePlayed);
+                        handDatas = handDatas.ToList().SortBy(x => -x.DatePlayed);
 
                     if (preflopRange == null)
                     {

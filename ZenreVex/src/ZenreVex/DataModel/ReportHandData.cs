@@ -297,7 +297,7 @@ namespace ZenreVex.DataModel {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				int cellNmb = (int) BitHelper.GetBits(FilterData, 16, 23);
-				return cellNmb == 255 ? null : (int?) cellNmb;
+				return cellNmb == 255 ? null : cellNmb;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {

@@ -65,7 +65,7 @@ namespace ZenreVex.DataModel
                 var newProfitAverage = (statData.ActionProfitAverage * statData.Cases + oldProfitAverage * Cases) / (statData.Cases + Cases);
                 ActionProfitDispersion = CountNewDispersion(ActionProfitDispersion, ActionProfitAverage, Cases,
                     statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, newProfitAverage);
-                ActionProfitAverage = (float) newProfitAverage;
+                ActionProfitAverage = newProfitAverage;
             }
 
             Cases += statData.Cases; Opportunities += statData.Opportunities; VsHeroCases += statData.VsHeroCases; VsHeroOpps += statData.VsHeroOpps;
@@ -443,7 +443,7 @@ namespace ZenreVex.DataModel
         public Double? StatValueDouble()
         {
             if (Opportunities > 0)
-                return ((Double)Cases / (Double)Opportunities) * 100;
+                return (Cases / (Double)Opportunities) * 100;
 
             return null;
         }

@@ -15,7 +15,7 @@ namespace ZenreVex.DataModel
 		{
 			if (place < 0)
 			{
-				throw new ArgumentException(string.Format("place can't be {0}", (object)place));
+				throw new ArgumentException(string.Format("place can't be {0}", place));
 			}
 			PlaceCounts[(place < 11) ? place : 11]++;
 			TotalPlaces++;
@@ -35,7 +35,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(1) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(1) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -48,7 +48,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(2) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(2) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -61,7 +61,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(3) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(3) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -74,7 +74,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(4) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(4) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -87,7 +87,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(5) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(5) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -100,7 +100,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(6) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(6) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -113,7 +113,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(7) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(7) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -126,7 +126,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(8) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(8) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -139,7 +139,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(9) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(9) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -152,7 +152,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(10) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(10) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}
@@ -165,7 +165,7 @@ namespace ZenreVex.DataModel
 			{
 				if (TotalPlaces != 0)
 				{
-					return ((double)GetPlaceCount(11) / (double)TotalPlaces * 100.0).Rounded(1);
+					return (GetPlaceCount(11) / (double)TotalPlaces * 100.0).Rounded(1);
 				}
 				return 0.0;
 			}

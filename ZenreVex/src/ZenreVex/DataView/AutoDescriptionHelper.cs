@@ -72,7 +72,7 @@ namespace ZenreVex.DataView {
 
         var otherParStr = leftArg ? parStr.RemoveLast(4) + "Right" : parStr.RemoveLast(5) + "Left";
         var secondPar = (T)Enum.Parse(typeof(T), otherParStr);
-        double? secondKeyValue = pars.ContainsKey(secondPar) ? (double?)pars[secondPar] : null;
+        double? secondKeyValue = pars.ContainsKey(secondPar) ? pars[secondPar] : null;
 
         var inBB = parStr.Contains("InBB");
         var inM = parStr.Contains("InM");

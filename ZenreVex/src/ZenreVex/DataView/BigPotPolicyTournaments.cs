@@ -22,8 +22,8 @@ namespace ZenreVex.DataView
                 return true;
             }
 
-            return (double) reportHandData.AmountWon/(double) reportHandData.InitialStackSize > 0.3 ||
-                   (double) reportHandData.AmountWon/(double) reportHandData.InitialStackSize < -0.3;
+            return reportHandData.AmountWon / (double) reportHandData.InitialStackSize > 0.3 ||
+                   reportHandData.AmountWon / (double) reportHandData.InitialStackSize < -0.3;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace ZenreVex.DataView
 			get
 			{
 				var dd = BuyIn + Rake;
-				return dd == null ? (double?)null : dd.Value.Rounded(2);
+				return dd == null ? null : dd.Value.Rounded(2);
 			}
 		}
 	}

@@ -269,8 +269,8 @@ namespace ZenreVex.DataView
         {
             return new BuyinRake()
             {
-                BuyIn = tournamentInfo.BuyIn.HasValue ? ((double)(tournamentInfo.BuyIn - tournamentInfo.Rake).Value).Rounded(2) : (double?)null,
-                Rake = tournamentInfo.BuyIn.HasValue ? Math.Round(tournamentInfo.Rake.Value, 2) : (double?)null,
+                BuyIn = tournamentInfo.BuyIn.HasValue ? ((double)(tournamentInfo.BuyIn - tournamentInfo.Rake).Value).Rounded(2) : null,
+                Rake = tournamentInfo.BuyIn.HasValue ? Math.Round(tournamentInfo.Rake.Value, 2) : null,
                 Currency = tournamentInfo.Currency
             };
         }

@@ -387,7 +387,7 @@ namespace ZenreVex.DataView
                                                                                                          .IsRangeResearchReport)
                                                                           .DetectPlayerIfHeHitedFilterOpps(viewContext.IsRangeResearchReport)
                                                                           .DetectedByFilterPlayerHitedAction(cellDrawnData.IsRaiseCell == null
-                                                                                                                 ? (ActionTypes?)null
+                                                                                                                 ? null
                                                                                                                  : cellDrawnData.IsRaiseCell.Value
                                                                                                                      ? ActionTypes.Raise
                                                                                                                      : ActionTypes.Call)

@@ -94,7 +94,7 @@ namespace ZenreVex.DataView
             }
         }
 
-        public ISessionsViewModel SelectedSessions => IsTourneysMode ? (ISessionsViewModel) TournamentSessions : CashSessions;
+        public ISessionsViewModel SelectedSessions => IsTourneysMode ? TournamentSessions : CashSessions;
 
         private async void SetPlayerInfo(IPlayersProvider playersProvider)
         {

@@ -58,7 +58,7 @@ namespace ZenreVex.DataView
             grid.AddChild(TitleTextBlock("Total"), 1, row).WithMargin(16, 0, 0, 0);
             grid.AddChild(new TextBlock().WithInlines(
                 new Run(" " + actionProfitPerGame.ToString(CultureInfo.InvariantCulture)).WithFontOptions(actionProfitPerGame >= 0 ? AmountWonPositiveFontOptions : AmountWonNegativeFontOptions),
-                new Run(string.Format(" (±{0})", Math.Round((double)Data.StatData.ActionProfitDispersion))).WithFontOptions(StatValueFontOptions)),
+                new Run(string.Format(" (±{0})", Math.Round(Data.StatData.ActionProfitDispersion))).WithFontOptions(StatValueFontOptions)),
                 2, row);
 
             if (!(weakActionProfitAvg.IsAlmostZero() && weakActionProfitDispersion.IsAlmostZero()))

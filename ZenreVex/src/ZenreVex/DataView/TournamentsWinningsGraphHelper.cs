@@ -80,7 +80,7 @@ namespace ZenreVex.DataView
             vRange.Left = ( ( int ) ( vRange.Left / step1 ) - 2 ) * step1;
             vRangeWidth = vRange.Width;
 
-            double scaleX = 1.0 / ( double ) summariesCount;
+            double scaleX = 1.0 / summariesCount;
             double scaleY = 1.0 / vRangeWidth;
 
             var prev = new Vector ();

@@ -104,7 +104,7 @@ namespace ZenreVex.DataView
                     ? ((handsCount == 1) ? 1 : 0)
                     : ((double) tableActivities.Values.Sum(x => x.ActiveTime.Ticks)/summary.TimePlayed.Ticks).Rounded(1);
 
-                summary.WinRateBb100 = Math.Round((double)sum.AmountWonInBB / handsCount * 100, 2);
+                summary.WinRateBb100 = Math.Round(sum.AmountWonInBB / handsCount * 100, 2);
 
                 if (!winGraphVectorSum.Equals(new WinGraphVector()))
                     winGraphVectorPoints.Add(winGraphVectorSum);

@@ -21,7 +21,7 @@ namespace ZenreVex.Database
       List<int> intList = new List<int>();
       if (data == null)
         return intList;
-      foreach (Badge badge in badgeRepository.ListObjects.Where<Badge>((Func<Badge, bool>) (x => x.StatisticalExpression?.Value != null)))
+      foreach (Badge badge in badgeRepository.ListObjects.Where<Badge>(x => x.StatisticalExpression?.Value != null))
       {
         try
         {

@@ -22,8 +22,8 @@ namespace ZenreVex.Database
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddRooms()
         {
-            var maxRoom = (int)EnumHelper.GetValues<Rooms>().Max(x => (int)x);
-            var minRoom = (int)EnumHelper.GetValues<Rooms>().Min(x => (int)x);
+            var maxRoom = EnumHelper.GetValues<Rooms>().Max(x => (int)x);
+            var minRoom = EnumHelper.GetValues<Rooms>().Min(x => (int)x);
             for (var i = minRoom; i < maxRoom + 1; i++)
             {
                 cash.Add((Rooms)i, new HashNumbers());

@@ -12,22 +12,22 @@ namespace ZenreVex.Database
     {
       DatabaseDialogViewModel dataContext = new DatabaseDialogViewModel(initialServerConnection, initialDatabase, allowedDatabaseTypes, allowCreateDatabse, isStartupDialog, iDatabaseFilter);
       DatabaseDialogWindow databaseDialogWindow = new DatabaseDialogWindow();
-      databaseDialogWindow.DataContext = (object) dataContext;
+      databaseDialogWindow.DataContext = dataContext;
       if (isStartupDialog)
-        ((Window) databaseDialogWindow).WindowStartupLocation = WindowStartupLocation.CenterScreen;
+        databaseDialogWindow.WindowStartupLocation = WindowStartupLocation.CenterScreen;
       else
         WindowPositionHelper.SetToOpenNearMouseToFitMonitor((Window) databaseDialogWindow, 0.0, 0.0);
       dataContext.DialogSuccess += () =>
       {
         DialogService.SetDialogResult(databaseDialogWindow, new bool?(true));
-        ((Window) databaseDialogWindow).Close();
+        databaseDialogWindow.Close();
       };
       dataContext.DialogCanceled += () =>
       {
         DialogService.SetDialogResult(databaseDialogWindow, new bool?(false));
-        ((Window) databaseDialogWindow).Close();
+        databaseDialogWindow.Close();
       };
-      ((Window) databaseDialogWindow).ShowDialog();
+      databaseDialogWindow.ShowDialog();
       bool? dialogResult = DialogService.GetDialogResult(databaseDialogWindow);
       if (!dialogResult.HasValue || !dialogResult.Value)
         return null;

@@ -34,7 +34,7 @@ namespace ZenreVex.Database
                 try
                 {
                     string query = "select hh_id, room_id,hh from handhistory WHERE hh_id = " + handId;
-                    m_current = query.ExecuteQuery(dr => Hand.FromDatabaseHh(((object)dr[0]).ToInt(), (Poker.Rooms)((object)dr[1]).ToInt(), dr[2].ToString())).FirstOrDefault();
+                    m_current = query.ExecuteQuery(dr => Hand.FromDatabaseHh(dr[0].ToInt(), (Poker.Rooms)dr[1].ToInt(), dr[2].ToString())).FirstOrDefault();
                     flag = true;
                 }
                 catch (Exception ex)

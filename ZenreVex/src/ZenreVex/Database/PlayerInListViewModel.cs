@@ -108,7 +108,7 @@ namespace ZenreVex.Database
     {
       if (filter == null)
         return true;
-      if (!filter.HandsRange.Contains((double) (this.HandsData.WinningsSummary?.CashWinData.HandsCount ?? 0), 0.0) || !filter.VpipRange.Contains(this.BaseStats?.Vpip ?? 0.0, 0.0) || !filter.PfrRange.Contains(this.BaseStats?.Pfr ?? 0.0, 0.0))
+      if (!filter.HandsRange.Contains(this.HandsData.WinningsSummary?.CashWinData.HandsCount ?? 0, 0.0) || !filter.VpipRange.Contains(this.BaseStats?.Vpip ?? 0.0, 0.0) || !filter.PfrRange.Contains(this.BaseStats?.Pfr ?? 0.0, 0.0))
         return false;
       if (!filter.WonRange.Contains(this.HandsData.WinningsSummary?.CashWinData.NetWon ?? 0.0, 0.0))
         return false;
@@ -124,13 +124,13 @@ namespace ZenreVex.Database
     {
       if (filter == null)
         return true;
-      if (!filter.HandsRange.Contains((double) (this.HandsData.WinningsSummary?.TournamentsWinData.HandsCount ?? 0), 0.0) || !filter.VpipRange.Contains(this.BaseStats?.Vpip ?? 0.0, 0.0) || !filter.PfrRange.Contains(this.BaseStats?.Pfr ?? 0.0, 0.0))
+      if (!filter.HandsRange.Contains(this.HandsData.WinningsSummary?.TournamentsWinData.HandsCount ?? 0, 0.0) || !filter.VpipRange.Contains(this.BaseStats?.Vpip ?? 0.0, 0.0) || !filter.PfrRange.Contains(this.BaseStats?.Pfr ?? 0.0, 0.0))
         return false;
       if (!filter.WonRange.Contains(this.HandsData.WinningsSummary?.TournamentsWinData.NetWon ?? 0.0, 0.0))
         return false;
       if (!filter.RoiRange.Contains(this.HandsData.WinningsSummary?.TournamentsWinData.Roi ?? 0.0, 0.0))
         return false;
-      return filter.TournamentsCountRange.Contains((double) (this.HandsData.WinningsSummary?.TournamentsWinData.CompletedTournamentsCount ?? 0), 0.0);
+      return filter.TournamentsCountRange.Contains(this.HandsData.WinningsSummary?.TournamentsWinData.CompletedTournamentsCount ?? 0, 0.0);
     }
   }
 }

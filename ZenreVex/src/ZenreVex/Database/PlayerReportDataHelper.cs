@@ -9,7 +9,7 @@ namespace ZenreVex.Database
     {
         public static PlayerReportData LoadReportHandData(List<NicknameRoom> players)
         {
-            PsdCache dbc = Workflow.Get<PsdCache>() as PsdCache;
+            PsdCache dbc = Workflow.Get<PsdCache>();
             PlayerReportData prd = new PlayerReportData();
             foreach (NicknameRoom p in players)
             {

@@ -350,7 +350,7 @@ namespace ZenreVex.Database
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnTournamentsFilterChangedInternal(PlayersTournametnsFilter filter)
         {
-            ((Session) LogSessions.Main).EnterMethod("PlayerListViewModel.OnTournamentsFilterChanged");
+            LogSessions.Main.EnterMethod("PlayerListViewModel.OnTournamentsFilterChanged");
 
             ConfigPlayersList.I.PlayersTournamentsFilter = filter;
             ConfigPlayersList.I.Save();
@@ -360,7 +360,7 @@ namespace ZenreVex.Database
                 FilterPlayers(filter.IsDefault() ? null : (x => x.HitsFilter(filter)));
             }
 
-            ((Session) LogSessions.Main).LeaveMethod("PlayerListViewModel.OnTournamentsFilterChanged");
+            LogSessions.Main.LeaveMethod("PlayerListViewModel.OnTournamentsFilterChanged");
         }
 
         private void OnCashFilterChanged(PlayersCashFilter filter)
@@ -371,7 +371,7 @@ namespace ZenreVex.Database
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnCashFilterChangedInternal(PlayersCashFilter filter)
         {
-            ((Session)LogSessions.Main).EnterMethod("PlayerListViewModel.OnCashFilterChanged");
+            LogSessions.Main.EnterMethod("PlayerListViewModel.OnCashFilterChanged");
 
             ConfigPlayersList.I.PlayersCashFilter = filter;
             ConfigPlayersList.I.Save();
@@ -381,7 +381,7 @@ namespace ZenreVex.Database
                 FilterPlayers(filter.IsDefault() ? null : (x => x.HitsFilter(filter)));
             }
 
-            ((Session)LogSessions.Main).LeaveMethod("PlayerListViewModel.OnCashFilterChanged");
+            LogSessions.Main.LeaveMethod("PlayerListViewModel.OnCashFilterChanged");
         }
 
         #endregion Cash&Trny Filter
@@ -414,16 +414,16 @@ namespace ZenreVex.Database
         {
             if (IsInCashMode)
             {
-                return !ConfigPlayersList.I.PlayersCashFilter.IsDefault() ? x => x.HitsFilter(ConfigPlayersList.I.PlayersCashFilter) : (Func<PlayerInListViewModel, bool>) null;
+                return !ConfigPlayersList.I.PlayersCashFilter.IsDefault() ? x => x.HitsFilter(ConfigPlayersList.I.PlayersCashFilter) : null;
             }
-            return !ConfigPlayersList.I.PlayersTournamentsFilter.IsDefault() ? x => x.HitsFilter(ConfigPlayersList.I.PlayersTournamentsFilter) : (Func<PlayerInListViewModel, bool>) null;
+            return !ConfigPlayersList.I.PlayersTournamentsFilter.IsDefault() ? x => x.HitsFilter(ConfigPlayersList.I.PlayersTournamentsFilter) : null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void FilterPlayers(Func<PlayerInListViewModel, bool> filterFunc, bool toSort = false)
         {
-            ((Session)LogSessions.Main).EnterMethod("PlayerListViewModel.UpdateAllPlayers");
-            ((Session)LogSessions.Main).LogStackTrace("StackTrace", new StackTrace());
+            LogSessions.Main.EnterMethod("PlayerListViewModel.UpdateAllPlayers");
+            LogSessions.Main.LogStackTrace("StackTrace", new StackTrace());
 
             if (!_isProcessingStatiscsCleared)
             {
@@ -476,12 +476,12 @@ namespace ZenreVex.Database
 
                         if (_playersRepository.GetPlayersCount() > 0)
                         {
-                            ((Session)LogSessions.Main).LogMessage("Setting FilteredPlayersView. Count = " + FilteredPlayers.Count);
+                            LogSessions.Main.LogMessage("Setting FilteredPlayersView. Count = " + FilteredPlayers.Count);
                             FilteredPlayersView = new ListCollectionView(FilteredPlayers);
                         }
                         else
                         {
-                            ((Session)LogSessions.Main).LogMessage("Setting FilteredPlayerView. Count = 0, because _playersRepository.GetPlayersCount() == 0 and FilteredPlayers.Count = " + FilteredPlayers.Count);
+                            LogSessions.Main.LogMessage("Setting FilteredPlayerView. Count = 0, because _playersRepository.GetPlayersCount() == 0 and FilteredPlayers.Count = " + FilteredPlayers.Count);
                             FilteredPlayersView = new ListCollectionView(new List<PlayerInListViewModel>());
                         }
 
@@ -499,7 +499,7 @@ namespace ZenreVex.Database
                 _updatePlaySemaphore.Release();
             }
 
-            ((Session)LogSessions.Main).LeaveMethod("PlayerListViewModel.UpdateAllPlayers");
+            LogSessions.Main.LeaveMethod("PlayerListViewModel.UpdateAllPlayers");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -576,7 +576,7 @@ namespace ZenreVex.Database
         [MethodImpl(MethodImplOptions.NoInlining)]
         private async void OpenMainPopupCommandHandler(PlayerInListViewModel player)
         {
-            ((Session) LogSessions.UserActions).LogMessage("User opens main popup from players' list \"{0}\", {1}", player.Nickname, player.Room);
+            LogSessions.UserActions.LogMessage("User opens main popup from players' list \"{0}\", {1}", player.Nickname, player.Room);
 
             var playerStatisticsData = await Task.Factory.StartNew(() => Workflow.Get<PsdCache>().GetPsd(player.Nickname.ToNicknameRoom(player.Room)));
             if (playerStatisticsData == null)

@@ -306,7 +306,7 @@ namespace ZenreVex.Database
 
 		private void OnStatisticsCleared()
 		{
-			((Session) LogSessions.Main).EnterMethod("PlayersRepository.OnStatisticsCleared");
+			LogSessions.Main.EnterMethod("PlayersRepository.OnStatisticsCleared");
 			lock (_lockObject)
 			{
 				_playerHandsDataDict.Clear();
@@ -314,7 +314,7 @@ namespace ZenreVex.Database
 				Players?.Clear();
 				_playersDataInSummaryByTournament.Clear();
 			}
-			((Session) LogSessions.Main).LeaveMethod("PlayersRepository.OnStatisticsCleared");
+			LogSessions.Main.LeaveMethod("PlayersRepository.OnStatisticsCleared");
 		}
 
 		private void OnStatisticsCleared(object obj)

@@ -98,7 +98,7 @@ namespace ZenreVex.Hud
                             }
                         }
 
-                        processedHands.RemoveAll(kv => (IntPtr)kv.Value.TableHwnd == hand.TableHwnd);
+                        processedHands.RemoveAll(kv => kv.Value.TableHwnd == hand.TableHwnd);
                         processedHands.AddIfNotExists(hand.GameNumber, hand);
                         gameNumberLastPlayedStreet.AddIfNotExists(hand.GameNumber, Streets.Preflop);
 

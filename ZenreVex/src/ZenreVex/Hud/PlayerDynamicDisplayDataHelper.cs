@@ -35,7 +35,7 @@ namespace ZenreVex.Hud
 			else
 			{
 				nullable = player.EffStackOnFirstAction;
-				num = (double?)(nullable.Value / hand.BBAmount).RoundDeviation();
+				num = (nullable.Value / hand.BBAmount).RoundDeviation();
 			}
 			playerDynamicDisplayData.EffStackOnFirstActionInBB = num;
 			nullable = player.EffStackOnFirstAction;
@@ -49,7 +49,7 @@ namespace ZenreVex.Hud
 			else
 			{
 				nullable = player.EffStackOnFirstAction;
-				num2 = (double?)(nullable.Value / hand.M).RoundDeviation();
+				num2 = (nullable.Value / hand.M).RoundDeviation();
 			}
 			playerDynamicDisplayData2.EffStackOnFirstActionInM = num2;
 			nullable = player.EffStackAmongVpipedOnFirstAction;
@@ -63,7 +63,7 @@ namespace ZenreVex.Hud
 			else
 			{
 				nullable = player.EffStackAmongVpipedOnFirstAction;
-				num3 = (double?)(nullable.Value / hand.BBAmount).RoundDeviation();
+				num3 = (nullable.Value / hand.BBAmount).RoundDeviation();
 			}
 			playerDynamicDisplayData3.EffStackOnFirstActionAmongVpipedInBB = num3;
 			nullable = player.EffStackAmongVpipedOnFirstAction;
@@ -77,7 +77,7 @@ namespace ZenreVex.Hud
 			else
 			{
 				nullable = player.EffStackAmongVpipedOnFirstAction;
-				num4 = (double?)(nullable.Value / hand.M).RoundDeviation();
+				num4 = (nullable.Value / hand.M).RoundDeviation();
 			}
 			playerDynamicDisplayData4.EffStackOnFirstActionAmongVpipedInM = num4;
 			data.PlayersLeftCount = hand.PlayersLeftCount;

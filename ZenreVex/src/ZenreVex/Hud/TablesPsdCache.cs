@@ -93,7 +93,7 @@ namespace ZenreVex.Hud
 				List<string> list = TableDatas?.GetValue(hWnd)?.Datas.Keys.Where((string x) => !playersAtTheTable.Contains(x)).ToList();
 				list?.ForEach(delegate(string absentPlayer)
 				{
-					if (!absentPlayers.Contains((AbsentPlayer x) => (IntPtr)x.TableHwnd == hWnd && x.Nickname == absentPlayer))
+					if (!absentPlayers.Contains((AbsentPlayer x) => x.TableHwnd == hWnd && x.Nickname == absentPlayer))
 					{
 						absentPlayers.Add(new AbsentPlayer
 						{
@@ -103,7 +103,7 @@ namespace ZenreVex.Hud
 						});
 					}
 				});
-				absentPlayers.RemoveAll((AbsentPlayer x) => (IntPtr)x.TableHwnd == hWnd && playersAtTheTable.Contains(x.Nickname));
+				absentPlayers.RemoveAll((AbsentPlayer x) => x.TableHwnd == hWnd && playersAtTheTable.Contains(x.Nickname));
 				List<AbsentPlayer> list2 = new List<AbsentPlayer>();
 				foreach (AbsentPlayer entry in absentPlayers)
 				{

@@ -47,7 +47,7 @@ namespace ZenreVex.Import
                     .GetValue(new HandsCounterDataProvider.Key(counterFilterId, player));
 
                 return counterData?
-                           .Hands.Select(x => (int) x.IdInDatabase).ToList()
+                           .Hands.Select(x => x.IdInDatabase).ToList()
                        ?? new List<int>();
             }
         }

@@ -11,7 +11,7 @@ namespace ZenreVex.Import
 	public class UnbuiltTournamentSummariesProvider
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public void MarkMaxSummaryIdBuilt(int summaryId) => DatabaseService.SetValue(DatabaseService.MaxImportedSummaryIdKey, (object) summaryId);
+		public void MarkMaxSummaryIdBuilt(int summaryId) => DatabaseService.SetValue(DatabaseService.MaxImportedSummaryIdKey, summaryId);
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void MarkSummaryBuilt(long tournamentId, Rooms room) => string.Format("update tournament_summaries set last_import_nmb = {0} where room_id = {1} and tournament_id={2}", DatabaseService.GetIntValue(DatabaseService.ImportNumberKey), (short)room, tournamentId).ExecuteNonQuery();

@@ -51,7 +51,7 @@ namespace ZenreVex.Model {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 PositionsDeprecated = Positions.None;
-                PositionsUpdated = value == (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB) ? (Positions?)null : value;
+                PositionsUpdated = value == (Positions.Straddle | Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1 | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB) ? null : value;
             }
         }
 

@@ -43,8 +43,8 @@ namespace ZenreVex.Model
                 if (this.Proxies.TryGetValue(entityId, out objectReference))
                     return objectReference;
                 T entity = entityId.GetEntity<T>();
-                if ((object) entity == null)
-                    return (ObjectReference<TProxy>) null;
+                if (entity == null)
+                    return null;
                 objectReference = new ObjectReference<TProxy>(this.Converter.Convert(entity));
                 this.Proxies.Add(entityId, objectReference);
                 return objectReference;

@@ -734,7 +734,7 @@ public partial class Hand
                         ? (Math.Min(playerData.InitialStacksizeOnStreet,
                               currentActionsDatas[HeroPlayer.Nickname].InitialStacksizeOnStreet) / BBAmount)
                         .RoundDeviation()
-                        : (double?)null;
+                        : null;
             }
 
             PlayersLeftCount = currentActionsDatas.Count;

@@ -82,7 +82,7 @@ namespace ZenreVex.ParseAndProcess
 					Rake = buyIn.ReadDouble("+"),
 					Currency = buyIn.Substring(0, 1).ReadCurrency(),
 					IsDoubleOrNothing = (Result.TableName.Contains("Double Or Nothing") || Result.TableName.Contains("Double Up")),
-					SpeedType = (Result.TableName.Contains("Turbo") ? TournamentSpeedTypes.Turbo : (TournamentSpeedTypes?)null)
+					SpeedType = (Result.TableName.Contains("Turbo") ? TournamentSpeedTypes.Turbo : null)
 				};
 			}
 

@@ -33,7 +33,7 @@ namespace ZenreVex.ParseAndProcess {
                             break;
                         case ActionTypes.Check:
                             if (result.ContainsKey(action.Nickname)) continue;
-                            bool lastAction = (object)action == (object)actions.Last();
+                            bool lastAction = action == actions.Last();
                             result.Add(action.Nickname, new PlayerLightParseData {Nickname = action.Nickname, HadVpipOpp = true, DidVpip = !lastAction, DidLimp = !lastAction, HadLimpOpp = !lastAction});
                             break;
                     }

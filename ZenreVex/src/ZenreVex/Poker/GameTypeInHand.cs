@@ -57,7 +57,7 @@ namespace ZenreVex.Poker
 				IsHoldem = !hand.IsOmaha,
 				IsNoLimit = !hand.IsPotLimit && !hand.IsLimit,
 				PlayersInHand = hand.ActivePlayersCount,
-				Straddle = hand.HasStraddle ? hand.Straddle : (double?) null,
+				Straddle = hand.HasStraddle ? hand.Straddle : null,
 			};
 
 			return info;

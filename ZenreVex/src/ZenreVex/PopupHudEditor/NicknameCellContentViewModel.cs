@@ -19,7 +19,7 @@ namespace ZenreVex.PopupHudEditor
         {
             base.GetModel(model);
 
-            ((NicknameCellContent) model).MaxLength = MaxLength == 0 ? (int?) null : MaxLength;
+            ((NicknameCellContent) model).MaxLength = MaxLength == 0 ? null : MaxLength;
 
             return model;
         }

@@ -176,11 +176,11 @@ namespace ZenreVex.PopupHudEditor
                     int newLeft = cell.belongsToCell.GetLeftCell().Column + cell.belongsToCell.GetLeftCell().ColumnSpan;
                     int newRight = cell.belongsToCell.GetRightCell().Column;
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineLeftStyleProperty,
-                                            newLeft > 0 && newLeft != prevLeft ? (int?)cell.belongsToCell.OutlineLeftStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineLeftStyleProperty,
+                                            newLeft > 0 && newLeft != prevLeft ? cell.belongsToCell.OutlineLeftStyle : null);
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineRightStyleProperty,
-                                            newLeft <= ColumnsCount && newRight != prevRight ? (int?)cell.belongsToCell.OutlineRightStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineRightStyleProperty,
+                                            newLeft <= ColumnsCount && newRight != prevRight ? cell.belongsToCell.OutlineRightStyle : null);
                 });
 
                 ShiftCells(input.index + 1, 0, -1, 0);
@@ -224,11 +224,11 @@ namespace ZenreVex.PopupHudEditor
                     int newLeft = cell.belongsToCell.GetLeftCell().Column + cell.belongsToCell.GetLeftCell().ColumnSpan;
                     int newRight = cell.belongsToCell.GetRightCell().Column;
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineLeftStyleProperty,
-                                           newLeft > 0 && newLeft != prevLeft ? (int?)cell.belongsToCell.OutlineLeftStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineLeftStyleProperty,
+                                           newLeft > 0 && newLeft != prevLeft ? cell.belongsToCell.OutlineLeftStyle : null);
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineRightStyleProperty,
-                                              newLeft <= ColumnsCount && newRight != prevRight ? (int?)cell.belongsToCell.OutlineRightStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineRightStyleProperty,
+                                              newLeft <= ColumnsCount && newRight != prevRight ? cell.belongsToCell.OutlineRightStyle : null);
                 });
 
                 //2
@@ -309,11 +309,11 @@ namespace ZenreVex.PopupHudEditor
                     int newUp = cell.belongsToCell.GetUpCell().Row + cell.belongsToCell.GetUpCell().RowSpan;
                     int newDown = cell.belongsToCell.GetDownCell().Row;
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineTopStyleProperty,
-                                            newUp > 0 && newUp != prevUp ? (int?)cell.belongsToCell.OutlineTopStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineTopStyleProperty,
+                                            newUp > 0 && newUp != prevUp ? cell.belongsToCell.OutlineTopStyle : null);
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineBottomStyleProperty,
-                                            newUp <= RowsCount && newDown != prevDown ? (int?)cell.belongsToCell.OutlineBottomStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineBottomStyleProperty,
+                                            newUp <= RowsCount && newDown != prevDown ? cell.belongsToCell.OutlineBottomStyle : null);
                 });
 
                 //1
@@ -357,11 +357,11 @@ namespace ZenreVex.PopupHudEditor
                     int newUp = cell.belongsToCell.GetUpCell().Row + cell.belongsToCell.GetUpCell().RowSpan;
                     int newDown = cell.belongsToCell.GetDownCell().Row;
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineTopStyleProperty,
-                        newUp > 0 && newUp != prevUp ? (int?)cell.belongsToCell.OutlineTopStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineTopStyleProperty,
+                        newUp > 0 && newUp != prevUp ? cell.belongsToCell.OutlineTopStyle : null);
 
-                    cell.belongsToCell.AddStyleConstraint((int?)StatsTableCell.OutlineBottomStyleProperty,
-                        newUp <= RowsCount && newDown != prevDown ? (int?)cell.belongsToCell.OutlineBottomStyle : null);
+                    cell.belongsToCell.AddStyleConstraint(StatsTableCell.OutlineBottomStyleProperty,
+                        newUp <= RowsCount && newDown != prevDown ? cell.belongsToCell.OutlineBottomStyle : null);
                 });
 
                 //2

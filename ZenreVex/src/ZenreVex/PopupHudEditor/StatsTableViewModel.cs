@@ -455,7 +455,7 @@ namespace ZenreVex.PopupHudEditor
         public ViewModelBase Clone()
         {
             var obj = new StatsTableViewModel(new StatsTable(), UndoRedoManager, Parent);
-            obj.CopyFrom(this as StatsTableViewModel);
+            obj.CopyFrom(this);
             return obj;
         }
         #endregion //Clone

@@ -101,7 +101,7 @@ namespace ZenreVex.RangeResearch
             model.IsReg = IsReg;
             model.IsFish = IsFish;
             model.GameTypeOptionId = GameType.Id;
-            model.Room = Room != default(Rooms) ? Room : (Rooms?)null;
+            model.Room = Room != default(Rooms) ? Room : null;
             model.PopupProfileId = PopupProfile?.Id ?? 0;
             model.AliasId = SelectedAlias?.Id ?? 0;
             model.CustomFilter = CustomFilterDialog.Entity;

@@ -166,7 +166,7 @@ namespace ZenreVex.DataView.Reports
 			if (current != null)
 				current.IsSelected = true;
 
-			selectedIndex = current == null ? (int?) null : LastFilters.IndexOf(current);
+			selectedIndex = current == null ? null : LastFilters.IndexOf(current);
 		}
 		
 		private ReportFilterFileInfoViewModel getMatchingFilterFileInfoViewModel(ReportFilterFileInfo filter)

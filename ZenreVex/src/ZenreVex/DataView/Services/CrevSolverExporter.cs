@@ -36,7 +36,7 @@ namespace ZenreVex.DataView.Services
 						//[30]76s, 87s, 98s, AKo, AQo, KQo[/30]
 						"[{0}]{1}[/{2}]",
 						pair.Key,
-						pair.Value.AggregateToStr(x => ((IEnumerable<string>)x.Cell.PossibleHands).AggregateToStr(", "), ", "),
+						pair.Value.AggregateToStr(x => x.Cell.PossibleHands.AggregateToStr(", "), ", "),
 						pair.Key
 					)
 				);

@@ -38,7 +38,7 @@ namespace ZenreVex.DataView.Services
                 colorRanges.SortBy(x => -x.Right);
             }
 
-            ISolverExporter exporter = format == ExportPreflopRangeFormats.CardrunnersEV ? new CrevSolverExporter() : (ISolverExporter)new StandartSolverExporter();
+            ISolverExporter exporter = format == ExportPreflopRangeFormats.CardrunnersEV ? new CrevSolverExporter() : new StandartSolverExporter();
             return
                 ExportOneColorOneWeight(
                     new PreflopRangeHandsCountInfo(cells.Select(x => new PreflopCellHandsCountInfo(x.BaseFilterHandsCount, x.CellNmb)).Where(x => x.HasHands).ToList()),
@@ -47,7 +47,7 @@ namespace ZenreVex.DataView.Services
 
         public static StringBuilder ExportOneCellOneWeight(List<PreflopDiagramCellRenderData> cells, ExportPreflopRangeFormats format)
         {
-            ISolverExporter exporter = format == ExportPreflopRangeFormats.CardrunnersEV ? new CrevSolverExporter() : (ISolverExporter)new StandartSolverExporter();
+            ISolverExporter exporter = format == ExportPreflopRangeFormats.CardrunnersEV ? new CrevSolverExporter() : new StandartSolverExporter();
             return
                 ExportOneColorOneWeight(
                     new PreflopRangeHandsCountInfo(cells.Where(x => x.BaseFilterHandsCount > 0).Select(x => new PreflopCellHandsCountInfo(x.BaseFilterHandsCount, x.CellNmb)).ToList()), 

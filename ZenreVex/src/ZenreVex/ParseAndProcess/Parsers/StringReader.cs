@@ -294,7 +294,7 @@ namespace ZenreVex.ParseAndProcess.Parsers
         {
             long? res = ReadLongFromCurrent(skipZeros);
 
-            return res == null ? (int?)null : (int)res.Value;
+            return res == null ? null : (int)res.Value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -38,7 +38,7 @@ namespace ZenreVex.DataView.Reports.Policies
 		
 		public object GetGroup(ReportHandData reportHandData)
 		{
-			return StacksizeRanges.FirstOrDefault(x => x.Contains((double)reportHandData.InitialStackSize / (double)reportHandData.BBAmount));
+			return StacksizeRanges.FirstOrDefault(x => x.Contains(reportHandData.InitialStackSize / (double)reportHandData.BBAmount));
 		}
 	}
 }
