@@ -36,11 +36,8 @@ namespace ZenreVex
         public void OnBytesReceived(int bytesCount)
         {
             DownloadedBytes += bytesCount;
-
-            Action currentOperationChanged = m_CurrentOperationChanged;
-            if (currentOperationChanged != null) currentOperationChanged();
-            Action progressChanged = m_ProgressChangedEvent;
-            if (progressChanged != null) progressChanged();
+            m_CurrentOperationChanged?.Invoke();
+            m_ProgressChangedEvent?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

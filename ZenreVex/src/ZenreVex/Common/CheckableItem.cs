@@ -27,11 +27,7 @@ namespace ZenreVex.Common
                 if (_isChecked != value)
                 {
                     _isChecked = value;
-
-                    var handler = _isCheckedChanged;
-
-                    if (handler != null)
-                        handler(this);
+                    _isCheckedChanged?.Invoke(this);
                 }
             }
         }

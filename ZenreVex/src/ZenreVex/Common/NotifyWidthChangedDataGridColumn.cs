@@ -13,9 +13,7 @@ namespace ZenreVex.Common
             base.OnPropertyChanged(e);
             if (e.Property == ActualWidthProperty)
             {
-                var handler = ActualWidthChanged;
-                if (handler != null)
-                    handler();
+                ActualWidthChanged?.Invoke();
             }
         }
     }

@@ -150,11 +150,7 @@ namespace ZenreVex.DataView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RaiseReportFilterChanged()
         {
-            Action<ReportFilter> handler = this.ReportFilterChanged;
-            if (handler != null)
-            {
-                handler(base.GetModel());
-            }
+            this.ReportFilterChanged?.Invoke(base.GetModel());
         }
     }
 }

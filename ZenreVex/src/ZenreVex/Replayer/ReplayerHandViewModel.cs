@@ -325,11 +325,7 @@ namespace ZenreVex.Replayer
                         // DEAL STREET CARDS
                         //---------------------------------------------------------
                         //---------------------------------------------------------
-                        var streetCardsAnimatedFunc = this.StreetCardsAnimated;
-                        if (streetCardsAnimatedFunc != null)
-                        {
-                            streetCardsAnimatedFunc(newHandState.Street);
-                        }
+                        this.StreetCardsAnimated?.Invoke(newHandState.Street);
                     }
                 }
 
@@ -366,11 +362,7 @@ namespace ZenreVex.Replayer
                         //---------------------------------------------------------
                         this.BoardCards = prevHandState.BoardCards.ToList(); // BoardCards are already visible. Animation must be suspended by BoardCards_IsVisibleChanged
 
-                        var streetCardsBackAnimatedFunc = this.StreetCardsBackAnimated;
-                        if (streetCardsBackAnimatedFunc != null)
-                        {
-                            streetCardsBackAnimatedFunc(prevHandState.Street);
-                        }
+                        this.StreetCardsBackAnimated?.Invoke(prevHandState.Street);
                     }
                 }
             }
