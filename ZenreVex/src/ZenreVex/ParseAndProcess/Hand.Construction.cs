@@ -10,49 +10,49 @@ namespace ZenreVex.ParseAndProcess
 {
     public partial class Hand
     {
-        private List<PlayerInHand> irw;
-        private double irx;
-        private List<StreetData> iry;
-        private IntPtr irz;
-        private string isa;
-        private int isb;
-        private string isc;
-        private bool isd;
-        private bool ise;
-        private bool isf;
-        private int isg;
-        private bool ish;
-        private PlayerInHand isi;
-        private PlayerInHand isj;
-        private bool isk;
-        private bool isl;
-        private PlayerInHand ism;
-        private int isn;
-        private PlayerInHand iso;
-        private SideSoftware isp;
-        private PlayerInHand isq;
-        private bool isr;
-        private double iss;
-        private bool ist;
-        private HandTournamentInfo isu;
-        private int? isv;
-        private Positions? isw;
-        private DynamicMessagesSequence isx;
-        private bool isy;
-        private bool isz;
-        private HhConverters? ita;
-        private Rooms itb;
-        private bool itc;
+        private List<PlayerInHand> _players;
+        private double _sbAmount;
+        private List<StreetData> _streetDatas;
+        private IntPtr _tableHwnd;
+        private string _tableName;
+        private int _tableSize;
+        private string _tableTitle;
+        private bool _somebodyDidVip;
+        private bool _isInInitialState;
+        private bool _isStartupDynamicHand;
+        private int _estimatedPlayersCountInNextHand;
+        private bool _somebodyPostedBbOutOfQueue;
+        private PlayerInHand _playerOnBB;
+        private PlayerInHand _playerOnStraddle;
+        private bool _isFishOnBb;
+        private bool _isFishOnSb;
+        private PlayerInHand _heroPlayerByConfig;
+        private int _playersLeftCount;
+        private PlayerInHand _heroPlayerSitOuted;
+        private SideSoftware _sideSoftware;
+        private PlayerInHand _firstPlayerToAct;
+        private bool _hasAllinComparison;
+        private double _rake;
+        private bool _containsRunItTwice;
+        private HandTournamentInfo _tournamentInfo;
+        private int? _tableNumber;
+        private Positions? _positionOfFirstRaiser;
+        private DynamicMessagesSequence _dynamicMessage;
+        private bool _isProcessed;
+        private bool _isAnonimousTable;
+        private HhConverters? _converter;
+        private Rooms _hhFormatRoom;
+        private bool _isAutoAllinAfterBlinds;
 
         /// <summary>
         /// The parser selector the hands are parsed by (hMain).
         /// </summary>
-        private static ParseHelper itd => hMain;
+        private static ParseHelper HandParser => hMain;
 
         /// <summary>
         /// The reg helper a hand is processed with when none is given (_helper).
         /// </summary>
-        private static IRegHelper ite => _helper;
+        private static IRegHelper DefaultRegHelper => _helper;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Hand()

@@ -50,21 +50,21 @@ namespace ZenreVex.ParseAndProcess
         public static Hand FromHandHistoryOrThrow(string hh, IList<string> strokes = null, 
             IRegHelper iRegHelper = null, Rooms? room = null, bool isDynamic = false)
         {  
-            var parseResult = itd.Parse(hh, strokes, room);
-            return new Hand(parseResult, isDynamic).Process(iRegHelper ?? ite);
+            var parseResult = HandParser.Parse(hh, strokes, room);
+            return new Hand(parseResult, isDynamic).Process(iRegHelper ?? DefaultRegHelper);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static Hand FromHandHistoryOrThrow(StringBuilder hh, IList<string> strokes = null, IRegHelper iRegHelper = null, Rooms? room = null, bool isDynamic = false)
         {
-            var parseResult = itd.Parse(hh, strokes, room);
-            return new Hand(parseResult, isDynamic).Process(iRegHelper ?? ite);
+            var parseResult = HandParser.Parse(hh, strokes, room);
+            return new Hand(parseResult, isDynamic).Process(iRegHelper ?? DefaultRegHelper);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public static Hand FromHandHistoryUnprocessed(StringBuilder hh, IList<string> strokes = null, bool isPartial = false, Rooms? room = null)
         {
-            var parseResult = itd.Parse(hh, strokes ?? hh.GetStrokes(), room);
+            var parseResult = HandParser.Parse(hh, strokes ?? hh.GetStrokes(), room);
             return new Hand(parseResult, isDynamic: false, isPartial: isPartial);
         }
 
@@ -73,8 +73,8 @@ namespace ZenreVex.ParseAndProcess
         {
             try
             {
-                var parseResult = itd.Parse(hh, strokes, room);
-                return new Hand(parseResult, isDynamic, isPartial).Process(iRegHelper ?? ite);
+                var parseResult = HandParser.Parse(hh, strokes, room);
+                return new Hand(parseResult, isDynamic, isPartial).Process(iRegHelper ?? DefaultRegHelper);
             }
             catch (HandProcessingException)
             {
@@ -93,8 +93,8 @@ namespace ZenreVex.ParseAndProcess
             try
             {
                 // ReSharper disable once UseObjectOrCollectionInitializer
-                return new Hand(itd.Parse(new StringBuilder(hh.RemoveBOM()), hhStrokes ?? hh.RemoveBOM().GetStrokes(), room), false)
-                       {IdInDatabase = handDatabaseId}.Process(iRegHelper ?? ite);
+                return new Hand(HandParser.Parse(new StringBuilder(hh.RemoveBOM()), hhStrokes ?? hh.RemoveBOM().GetStrokes(), room), false)
+                       {IdInDatabase = handDatabaseId}.Process(iRegHelper ?? DefaultRegHelper);
             }
             catch (HandProcessingException)
             {

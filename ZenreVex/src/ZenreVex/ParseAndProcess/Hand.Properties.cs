@@ -16,216 +16,216 @@ namespace ZenreVex.ParseAndProcess
         [Converter(typeof (ListLogConverter))]
         public List<PlayerInHand> Players {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return irw; }
+            get { return _players; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { irw = value; }
+            set { _players = value; }
         }
 
         [Initial]
         public double SBAmount {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return irx; }
+            get { return _sbAmount; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { irx = value; }
+            set { _sbAmount = value; }
         }
 
         [LogIgnore]
         public List<StreetData> StreetDatas {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return iry; }
+            get { return _streetDatas; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { iry = value; }
+            set { _streetDatas = value; }
         }
 
         [Initial]
         public IntPtr TableHwnd {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return irz; }
+            get { return _tableHwnd; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { irz = value; }
+            set { _tableHwnd = value; }
         }
 
         [Initial]
         public string TableName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isa; }
+            get { return _tableName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isa = value; }
+            set { _tableName = value; }
         }
 
         [Initial]
         public int TableSize {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isb; }
+            get { return _tableSize; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isb = value; }
+            set { _tableSize = value; }
         }
 
         [Initial]
         public string TableTitle {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isc; }
+            get { return _tableTitle; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isc = value; }
+            set { _tableTitle = value; }
         }
 
         [Dynamic]
         public bool SomebodyDidVip {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isd; }
+            get { return _somebodyDidVip; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isd = value; }
+            set { _somebodyDidVip = value; }
         }
 
         [Dynamic]
         public bool IsInInitialState {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ise; }
+            get { return _isInInitialState; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ise = value; }
+            set { _isInInitialState = value; }
         }
 
         public bool IsStartupDynamicHand {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isf; }
+            get { return _isStartupDynamicHand; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isf = value; }
+            set { _isStartupDynamicHand = value; }
         }
 
         [Final]
         public int EstimatedPlayersCountInNextHand {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isg; }
+            get { return _estimatedPlayersCountInNextHand; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isg = value; }
+            set { _estimatedPlayersCountInNextHand = value; }
         }
 
         [Initial]
         public bool SomebodyPostedBbOutOfQueue {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ish; }
+            get { return _somebodyPostedBbOutOfQueue; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ish = value; }
+            set { _somebodyPostedBbOutOfQueue = value; }
         }
 
         [Initial]
         public PlayerInHand PlayerOnBB {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isi; }
+            get { return _playerOnBB; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isi = value; }
+            set { _playerOnBB = value; }
         }
 
         [Initial]
         public PlayerInHand PlayerOnStraddle {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isj; }
+            get { return _playerOnStraddle; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isj = value; }
+            set { _playerOnStraddle = value; }
         }
 
         [Initial]
         public bool IsFishOnBb {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isk; }
+            get { return _isFishOnBb; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isk = value; }
+            set { _isFishOnBb = value; }
         }
 
         [Initial]
         public bool IsFishOnSb {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isl; }
+            get { return _isFishOnSb; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isl = value; }
+            set { _isFishOnSb = value; }
         }
 
         [Initial]
         public PlayerInHand HeroPlayerByConfig  {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ism; }
+            get { return _heroPlayerByConfig; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ism = value; }
+            set { _heroPlayerByConfig = value; }
         }
 
         [Dynamic]
         public int PlayersLeftCount {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isn; }
+            get { return _playersLeftCount; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isn = value; }
+            set { _playersLeftCount = value; }
         }
 
         [Initial]
         public PlayerInHand HeroPlayerSitOuted {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return iso; }
+            get { return _heroPlayerSitOuted; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { iso = value; }
+            set { _heroPlayerSitOuted = value; }
         }
 
         [Initial]
         public SideSoftware SideSoftware {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isp; }
+            get { return _sideSoftware; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isp = value; }
+            set { _sideSoftware = value; }
         }
 
         [Initial]
         public PlayerInHand FirstPlayerToAct {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isq; }
+            get { return _firstPlayerToAct; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isq = value; }
+            set { _firstPlayerToAct = value; }
         }
 
         [Final]
         public bool HasAllinComparison {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isr; }
+            get { return _hasAllinComparison; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isr = value; }
+            set { _hasAllinComparison = value; }
         }
 
         [Final]
         public double Rake {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return iss; }
+            get { return _rake; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { iss = value; }
+            set { _rake = value; }
         }
 
         [Final]
         public bool ContainsRunItTwice {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ist; }
+            get { return _containsRunItTwice; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ist = value; }
+            set { _containsRunItTwice = value; }
         }
 
         [Final]
         public HandTournamentInfo TournamentInfo {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isu; }
+            get { return _tournamentInfo; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isu = value; }
+            set { _tournamentInfo = value; }
         }
 
         [Initial]
         public int? TableNumber {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isv; }
+            get { return _tableNumber; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isv = value; }
+            set { _tableNumber = value; }
         }
 
         [Dynamic]
         public Positions? PositionOfFirstRaiser {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isw; }
+            get { return _positionOfFirstRaiser; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isw = value; }
+            set { _positionOfFirstRaiser = value; }
         }
 
         public bool IsSpinNGo {
@@ -235,47 +235,47 @@ namespace ZenreVex.ParseAndProcess
 
         public DynamicMessagesSequence DynamicMessage {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isx; }
+            get { return _dynamicMessage; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isx = value; }
+            set { _dynamicMessage = value; }
         }
 
         public bool IsProcessed {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isy; }
+            get { return _isProcessed; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isy = value; }
+            set { _isProcessed = value; }
         }
 
         [Initial]
         public bool IsAnonimousTable {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return isz; }
+            get { return _isAnonimousTable; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { isz = value; }
+            set { _isAnonimousTable = value; }
         }
 
         [Initial]
         public HhConverters? Converter {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return ita; }
+            get { return _converter; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { ita = value; }
+            set { _converter = value; }
         }
 
         [Initial]
         public Rooms HhFormatRoom {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return itb; }
+            get { return _hhFormatRoom; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { itb = value; }
+            set { _hhFormatRoom = value; }
         }
 
         public bool IsAutoAllinAfterBlinds {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return itc; }
+            get { return _isAutoAllinAfterBlinds; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { itc = value; }
+            set { _isAutoAllinAfterBlinds = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
