@@ -97,7 +97,7 @@ namespace ZenreVex.PopupHudEditor
             cell.IsHighLightedChanged -= HighlightCell;
 
             HighlightedCells.RemoveIfExists(cell);
-            gxw.RemoveIfExists(cell);
+            m_cellsUnderDropZone.RemoveIfExists(cell);
 
             UndoRedoManager.Push(new UndoRedoOperation<StatsTableViewModel>(viewModel => viewModel.InsertCell(index, cell)), this);
 

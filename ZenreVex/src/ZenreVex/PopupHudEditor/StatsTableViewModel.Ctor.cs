@@ -8,10 +8,10 @@ namespace ZenreVex.PopupHudEditor
     public partial class StatsTableViewModel
     {
         /// <summary>The cells under the postflop diagram being dragged over the table (highlighted as its drop zone).</summary>
-        private List<StatsTableCellViewModel> gxw = new List<StatsTableCellViewModel>();
+        private List<StatsTableCellViewModel> m_cellsUnderDropZone = new List<StatsTableCellViewModel>();
 
         /// <summary>Set while the alignment dialog's change is being given to the selected cells.</summary>
-        private bool gxx;
+        private bool m_isApplyingAlignment;
 
         /// <summary>A stats table in the editor: its cells (each with its view model), rows, columns and commands.</summary>
         public StatsTableViewModel(StatsTable model, UndoRedoManager undoRedoManager, object parent = null)

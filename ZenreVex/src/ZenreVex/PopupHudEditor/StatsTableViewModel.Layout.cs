@@ -351,8 +351,8 @@ namespace ZenreVex.PopupHudEditor
 			markCellsArea = GetCellsToInsertPostlopDiagram(dragInfo);
 			var cellsToHighlight = GetCells(markCellsArea).ToList();
 			cellsToHighlight.ForEach(c => c.IsUnderDropZone = true);
-			gxw.Where(cell => !cellsToHighlight.Contains(cell)).ForEach(c => c.IsUnderDropZone = false);
-			gxw = cellsToHighlight;
+			m_cellsUnderDropZone.Where(cell => !cellsToHighlight.Contains(cell)).ForEach(c => c.IsUnderDropZone = false);
+			m_cellsUnderDropZone = cellsToHighlight;
 			return true;
 		}
 
@@ -373,7 +373,7 @@ namespace ZenreVex.PopupHudEditor
 				diagramCell.SetContent(new PostflopDiagramCellContentViewModel(
 					dragInfo.Diagram, diagramCell, UndoRedoManager, true
 				));
-				gxw.ForEach(c => c.IsUnderDropZone = false);
+				m_cellsUnderDropZone.ForEach(c => c.IsUnderDropZone = false);
 				diagramCell.SetAlignment(HorizontalAlignment.Stretch, VerticalAlignment.Stretch);
 				diagramCell.SetPadding(new Thickness(0.0D));
 			}

@@ -324,8 +324,8 @@ namespace ZenreVex.PopupHudEditor
         private void OnAlignmentChanged(AlignmentDialogViewModel sender, AlignmentDialogChangedEventArgs args)
         {
 
-            if (gxx) return;
-            gxx = true;
+            if (m_isApplyingAlignment) return;
+            m_isApplyingAlignment = true;
 
             using (var transaction = new UndoTransaction(UndoRedoManager, "Set alignment"))
             {
@@ -341,7 +341,7 @@ namespace ZenreVex.PopupHudEditor
                 });
             }
 
-            gxx = false;
+            m_isApplyingAlignment = false;
         }
     }
 }
