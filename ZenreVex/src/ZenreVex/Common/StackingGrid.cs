@@ -9,15 +9,15 @@ namespace ZenreVex.Common
 {
     public class StackingGrid : Grid
     {
-        private List<UIElement>[][] unk;
+        private List<UIElement>[][] childrenByCell;
 
         protected override Size MeasureOverride(Size constraint)
         {
-            unk = new List<UIElement>[Math.Max(1, RowDefinitions.Count)][];
+            childrenByCell = new List<UIElement>[Math.Max(1, RowDefinitions.Count)][];
 
-            for (var row = 0; row < unk.Length; row++)
+            for (var row = 0; row < childrenByCell.Length; row++)
             {
-                unk[row] = new List<UIElement>[Math.Max(1, ColumnDefinitions.Count)];
+                childrenByCell[row] = new List<UIElement>[Math.Max(1, ColumnDefinitions.Count)];
             }
 
             var availableSize = new Size(double.PositiveInfinity, double.PositiveInfinity);
@@ -30,17 +30,17 @@ namespace ZenreVex.Common
 
                 var column = GetColumn(child);
 
-                if (row >= unk.Length)
+                if (row >= childrenByCell.Length)
                 {
-                    row = unk.Length - 1;
+                    row = childrenByCell.Length - 1;
                 }
 
-                if (column >= unk[row].Length)
+                if (column >= childrenByCell[row].Length)
                 {
-                    column = unk[row].Length - 1;
+                    column = childrenByCell[row].Length - 1;
                 }
 
-                var cell = unk[row][column];
+                var cell = childrenByCell[row][column];
 
                 if (cell != null)
                 {
@@ -49,18 +49,18 @@ namespace ZenreVex.Common
                     continue;
                 }
 
-                unk[row][column] = new List<UIElement>() { child };
+                childrenByCell[row][column] = new List<UIElement>() { child };
             }
 
             var size = new Size();
 
-            for (var row = 0; row < unk.Length; row++)
+            for (var row = 0; row < childrenByCell.Length; row++)
             {
                 var rowSize = new Size();
 
-                for (var column = 0; column < unk[row].Length; column++)
+                for (var column = 0; column < childrenByCell[row].Length; column++)
                 {
-                    var cell = unk[row][column];
+                    var cell = childrenByCell[row][column];
 
                     if (cell == null)
                     {
@@ -84,9 +84,9 @@ namespace ZenreVex.Common
         {
             double height = 0, width = 0;
 
-            for (var row = 0; row < unk.Length; row++)
+            for (var row = 0; row < childrenByCell.Length; row++)
             {
-                var cells = unk[row].NotNull().SelectMany(t => t).NotNull();
+                var cells = childrenByCell[row].NotNull().SelectMany(t => t).NotNull();
 
                 var rowSize = new Size(0, cells.MaxOrDefault(t => t.DesiredSize.Height));
 

@@ -123,9 +123,9 @@ namespace ZenreVex.Database
 			Dictionary<ushort, StatData> filters = new Dictionary<ushort, StatData>();
 			foreach (ushort filterShortId in filtersShortIds.Distinct())
             {
-				StatData bfo = ReadFilter(filterShortId, stream, sectionBeginPos, recordCount);
-                if (bfo != null)
-					filters.Add(filterShortId, bfo);
+				StatData filter = ReadFilter(filterShortId, stream, sectionBeginPos, recordCount);
+                if (filter != null)
+					filters.Add(filterShortId, filter);
             }
 			return filters;
         }

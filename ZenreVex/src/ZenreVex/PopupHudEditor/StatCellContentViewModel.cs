@@ -274,14 +274,14 @@ namespace ZenreVex.PopupHudEditor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object CloneAndReplaceExecute()
         {
-            var newPrimatriix = new MultiEntityCellContentHelper<T>().CloneExecute(this.EntityId);
-            if (newPrimatriix != null)
+            var newEntity = new MultiEntityCellContentHelper<T>().CloneExecute(this.EntityId);
+            if (newEntity != null)
             {
-                this.EntityId = newPrimatriix.Id;
-                this.Name = newPrimatriix.Name;
+                this.EntityId = newEntity.Id;
+                this.Name = newEntity.Name;
             }
 
-            return newPrimatriix;
+            return newEntity;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
