@@ -164,9 +164,9 @@ namespace CalsaLia
 						try
 						{
 							Marshal.Copy(data.lpData, _readBuffer, 0, data.cbData);
-							var tome = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+							var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-							OnMsgReceived(tome, SideSoftware.IPokerTools);
+							OnMsgReceived(message, SideSoftware.IPokerTools);
 
 							handled = true;
 						}

@@ -96,8 +96,8 @@ namespace ZenreVex.DataView {
       bool inM = propertyName.Contains("InM");
       bool inBb = propertyName.Contains("InBB") || propertyName.Contains("InBb");
       bool isMbb = inM || inBb;
-      var eqa = (string)resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue(null, null);
-      return range.GetDescription(eqa, 2) + (isMbb ? (inBb ? " bb" : " M") : null);
+      var rangeName = (string)resourcedDic.GetProperty(propertyName.Remove("Range").Remove("InBB").Remove("InBb").Remove("InM")).GetValue(null, null);
+      return range.GetDescription(rangeName, 2) + (isMbb ? (inBb ? " bb" : " M") : null);
     }
   }
 }

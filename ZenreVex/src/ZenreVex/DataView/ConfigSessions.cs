@@ -10,7 +10,7 @@ namespace ZenreVex.DataView
 	public class ConfigSessions
 		: SingleFileObject<ConfigSessions>
 	{
-		private static ConfigSessions yep;
+		private static ConfigSessions _instance;
 
 		[ProtoMember(1)]
 		public double LeftPanelWidth;
@@ -25,7 +25,7 @@ namespace ZenreVex.DataView
 
 		public static ConfigSessions I
 		{
-			get { return yep ?? (yep = new ConfigSessions().Load()); }
+			get { return _instance ?? (_instance = new ConfigSessions().Load()); }
 		}
 	}
 }

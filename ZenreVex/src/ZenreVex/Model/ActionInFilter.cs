@@ -55,7 +55,7 @@ namespace ZenreVex.Model {
             }
         }
 
-        private ActionParametersHelper lok;
+        private ActionParametersHelper _overlapHelper;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ActionInFilter(ActionTypes type, bool isPlayersAction, Dictionary<ActionParameters, double> pars = null) {
@@ -167,9 +167,9 @@ namespace ZenreVex.Model {
 
         public ActionParametersHelper OverlapHelper {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return lok; }
+            get { return _overlapHelper; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            private set { lok = value; }
+            private set { _overlapHelper = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -425,23 +425,23 @@ namespace ZenreVex.PopupHudEditor
 
       private void InitializeCommands()
       {
-         AddTabsCommand = new RelayCommand<Point>(hk => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
+         AddTabsCommand = new RelayCommand<Point>(point => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
          {
-            Bounds = new Rect(hk.X, hk.Y, 800d, 600d)
+            Bounds = new Rect(point.X, point.Y, 800d, 600d)
          }, CreateTabs(), UndoRedoManager, this)).IsSelected = true);
          AddTabsInCenterCommand = new RelayCommand(() => AddTabsCommand.Execute(VisibleAreaCenter.Shift(-400d, -300d)));
-         AddNotesContainerCommands = new RelayCommand<Point>(hk => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
+         AddNotesContainerCommands = new RelayCommand<Point>(point => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
          {
-            Bounds = new Rect(hk.X, hk.Y, 400d, 300d)
+            Bounds = new Rect(point.X, point.Y, 400d, 300d)
          }, new NotesContainerViewModel(new NotesContainer(), null), UndoRedoManager, this)).IsSelected = true);
          AddNotesContainerInCenterCommand = new RelayCommand(() => AddNotesContainerCommands.Execute(VisibleAreaCenter.Shift(-200d, -150d)));
-         CreateTableCommand = new RelayCommand<CreateTableCommandParameter>(hk => UnselectAllAndAddItem(new StatsTablePageItemViewModel(new StatPageItem { Bounds = new Rect(hk.Point.X, hk.Point.Y, double.NaN, double.NaN) }, new StatsTableViewModel(new StatsTable(hk.TableSize.Columns, hk.TableSize.Rows), UndoRedoManager), UndoRedoManager, this)).IsSelected = true);
+         CreateTableCommand = new RelayCommand<CreateTableCommandParameter>(parameter => UnselectAllAndAddItem(new StatsTablePageItemViewModel(new StatPageItem { Bounds = new Rect(parameter.Point.X, parameter.Point.Y, double.NaN, double.NaN) }, new StatsTableViewModel(new StatsTable(parameter.TableSize.Columns, parameter.TableSize.Rows), UndoRedoManager), UndoRedoManager, this)).IsSelected = true);
          CreateTableInCenterCommand = new RelayCommand<CreateTableCommandParameter>(CreateTableInCenterExecute);
-         AddPreflopDiagramCommand = new RelayCommand<Point>(hk => UnselectAllAndAddItem(
+         AddPreflopDiagramCommand = new RelayCommand<Point>(point => UnselectAllAndAddItem(
             new PreflopDiagramPageItemViewModel(
                new StatPageItem
                {
-                  Bounds = new Rect(hk.X, hk.Y, double.NaN, double.NaN),
+                  Bounds = new Rect(point.X, point.Y, double.NaN, double.NaN),
                },
                new PreflopDiagramViewModel(
                   new PreflopDiagramOptions
@@ -456,9 +456,9 @@ namespace ZenreVex.PopupHudEditor
             VisibleAreaCenter.Shift(
                -PreflopDiagramAllowedSizes.GetPreflopDiagramSize(ConfigPreflopDiagram.I.LastCreatedDiagramSizeId).Edge / 2,
                -PreflopDiagramAllowedSizes.GetPreflopDiagramSize(ConfigPreflopDiagram.I.LastCreatedDiagramSizeId).Edge / 2)));
-         AddHandsContainerCommand = new RelayCommand<Point>(hk => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
+         AddHandsContainerCommand = new RelayCommand<Point>(point => UnselectAllAndAddItem(new StatPageItemViewModel(new StatPageItem
          {
-            Bounds = new Rect(hk.X, hk.Y, 600d, 600d)
+            Bounds = new Rect(point.X, point.Y, 600d, 600d)
          }, new HandsContainerViewModel(new HandsContainer(), UndoRedoManager), UndoRedoManager, this)).IsSelected = true);
          AddHandsContainerInCenterCommand = new RelayCommand(() => AddHandsContainerCommand.Execute(VisibleAreaCenter.Shift(-300d, -300d)));
          DeleteItemCommand = new RelayCommand<StatPageItemViewModel>(RemoveItem, (item) => item != null && StatPageItems.Count(x => x.IsSelected) <= 1);
@@ -467,7 +467,7 @@ namespace ZenreVex.PopupHudEditor
          MassApplyDisplayOptionsCommand = new RelayCommand(() => MassApplyDisplayOptionsExecute(), HasMultipleSelection);
          MassReplaceDisplayOptionsCommand = new RelayCommand(() => MassReplaceDisplayOptionsExecute(), HasMultipleSelection);
          CopyPageCommand = new RelayCommand(() => Buffer.SetData(this));
-         PasteCommand = new RelayCommand<Point>((hk) => PasteExecute(hk), (hk) => Buffer.HasData<List<StatPageItemViewModel>>());
+         PasteCommand = new RelayCommand<Point>((point) => PasteExecute(point), (point) => Buffer.HasData<List<StatPageItemViewModel>>());
       }
 
       private void DeleteSelectedItemsExecute()
