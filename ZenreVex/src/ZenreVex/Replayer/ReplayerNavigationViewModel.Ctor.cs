@@ -19,8 +19,8 @@ namespace ZenreVex.Replayer
             NextActionCommand = new RelayCommand(next, nextCan);
             PreviousActionCommand = new RelayCommand(previous, previousCan);
             PlayCommand = new RelayCommand(OnPlay, playCan);
-            StopCommand = new RelayCommand(OnStop, resetCan);
-            ResetCommand = new RelayCommand(reset, stopCan);
+            StopCommand = new RelayCommand(OnStop, stopCan);
+            ResetCommand = new RelayCommand(reset, resetCan);
             SwitchStreetCommand = new RelayCommand<Streets>(switchStreet, switchStreetCan);
             SkipToEndCommand = new RelayCommand(skipToEnd, skipToEndCan);
             NextHandCommand = new RelayCommand(nextHand, () => ShowHandListNavigation && nextHandCan());

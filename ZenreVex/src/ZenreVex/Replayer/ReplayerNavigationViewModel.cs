@@ -188,12 +188,12 @@ namespace ZenreVex.Replayer
             observer.OnReset();
         }
 
-        private bool stopCan()
+        private bool resetCan()
         {
             return !IsPlaying && stateProvider.IsPreviousActionAvailable;
         }
 
-        private bool resetCan()
+        private bool stopCan()
         {
             return IsPlaying;
         }
