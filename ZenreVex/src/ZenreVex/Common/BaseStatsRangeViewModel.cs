@@ -3,7 +3,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using System.Threading;
 using Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.RangeResearch;
@@ -140,48 +139,13 @@ namespace ZenreVex.Common
         private RangeViewModel hands;
 
         #endregion
-        private Action<BaseStatsRangeViewModel> changed;
 
-        public event Action<BaseStatsRangeViewModel> Changed
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            add
-            {
-                Action<BaseStatsRangeViewModel> action2;
-                Action<BaseStatsRangeViewModel> action = this.changed;
-                do
-                {
-                    action2 = action;
-                    Action<BaseStatsRangeViewModel> value2 =
-                        (Action<BaseStatsRangeViewModel>) Delegate.Combine(action2, value);
-                    action = Interlocked.CompareExchange<Action<BaseStatsRangeViewModel>>(
-                        ref this.changed,
-                        value2,
-                        action2);
-                } while (action != action2);
-            }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            remove
-            {
-                Action<BaseStatsRangeViewModel> action2;
-                Action<BaseStatsRangeViewModel> action = this.changed;
-                do
-                {
-                    action2 = action;
-                    Action<BaseStatsRangeViewModel> value2 =
-                        (Action<BaseStatsRangeViewModel>) Delegate.Remove(action2, value);
-                    action = Interlocked.CompareExchange<Action<BaseStatsRangeViewModel>>(
-                        ref this.changed,
-                        value2,
-                        action2);
-                } while (action != action2);
-            }
-        }
+        public event Action<BaseStatsRangeViewModel> Changed;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnInnerModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            changed?.Invoke(this);
+            Changed?.Invoke(this);
         }
     }
 }

@@ -7,28 +7,7 @@ namespace ZenreVex.Common
 {
 	public class FontDialogViewModel : ViewModelBase<FontOptions>, IHaveChangedNotification<FontOptions>
 	{
-		private Action<FontOptions> _changed;
-
-		public event Action<FontOptions> Changed {
-			add {
-				var oldValue = this._changed;
-				Action<FontOptions> comparand;
-				do {
-					comparand = oldValue;
-					var newValue = (Action<FontOptions>)Delegate.Combine(comparand, value);
-					oldValue = System.Threading.Interlocked.CompareExchange(ref _changed, newValue, comparand);
-				} while(oldValue != comparand);
-			}
-			remove {
-				var oldValue = this._changed;
-				Action<FontOptions> comparand;
-				do {
-					comparand = oldValue;
-					var newValue = (Action<FontOptions>)Delegate.Remove(comparand, value);
-					oldValue = System.Threading.Interlocked.CompareExchange(ref _changed, newValue, comparand);
-				} while(oldValue != comparand);
-			}
-		}
+		public event Action<FontOptions> Changed;
 
 		public override void SetModel(FontOptions model)
 		{
@@ -51,11 +30,11 @@ namespace ZenreVex.Common
 		}
 
 		private void OnOptionsChanged(object sender, PropertyChangedEventArgs e) {
-			_changed(GetModel());
+			Changed(GetModel());
 		}
 
 		private void OnFontChanges(string name) {
-			_changed(GetModel());
+			Changed(GetModel());
 		}
 
 		

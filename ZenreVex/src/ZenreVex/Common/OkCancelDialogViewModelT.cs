@@ -10,8 +10,6 @@ namespace ZenreVex.Common
 
 		private ViewModelBase<T> _contentViewModel;
 
-		private Action _dialogSuccess;
-		private Action _dialogCanceled;
 		private T _dialogResult;
 
 		public ViewModelBase<T> ContentViewModel {
@@ -41,46 +39,12 @@ namespace ZenreVex.Common
 		private void OkClicked()
 		{
 			DialogResult = ContentViewModel.GetModel();
-			_dialogSuccess?.Invoke();
+			DialogSuccess?.Invoke();
 		}
 
-		public event Action DialogSuccess {
-			add {
-				Action oldValue = this._dialogSuccess;
-				Action newValue;
-				do {
-					oldValue = this._dialogSuccess;
-					newValue = (Action)Delegate.Combine(oldValue, value);
-				} while(System.Threading.Interlocked.CompareExchange(ref _dialogSuccess, newValue, oldValue) != oldValue);
-			}
-			remove {
-				Action oldValue = this._dialogSuccess;
-				Action newValue;
-				do {
-					oldValue = this._dialogSuccess;
-					newValue = (Action)Delegate.Remove(oldValue, value);
-				} while(System.Threading.Interlocked.CompareExchange(ref _dialogSuccess, newValue, oldValue) != oldValue);
-			}
-		}
+		public event Action DialogSuccess;
 
-		public event Action DialogCanceled {
-			add {
-				Action oldValue = this._dialogCanceled;
-				Action newValue;
-				do {
-					oldValue = this._dialogCanceled;
-					newValue = (Action)Delegate.Combine(oldValue, value);
-				} while(System.Threading.Interlocked.CompareExchange(ref _dialogCanceled, newValue, oldValue) != oldValue);
-			}
-			remove {
-				Action oldValue = this._dialogCanceled;
-				Action newValue;
-				do {
-					oldValue = this._dialogCanceled;
-					newValue = (Action)Delegate.Remove(oldValue, value);
-				} while(System.Threading.Interlocked.CompareExchange(ref _dialogCanceled, newValue, oldValue) != oldValue);
-			}
-		}
+		public event Action DialogCanceled;
 
 		public T DialogResult {
 			get {
@@ -93,7 +57,7 @@ namespace ZenreVex.Common
 
 		private void CancelClicked()
 		{
-			_dialogCanceled?.Invoke();
+			DialogCanceled?.Invoke();
 		}
 	}
 }

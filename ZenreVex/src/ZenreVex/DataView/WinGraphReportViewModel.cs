@@ -18,8 +18,6 @@ namespace ZenreVex.DataView
         private readonly List<ReportHandData> _graphPointDatas;
         private readonly bool _isTourneysGraph;
 
-        private Action _reloadRequested;
-
         private object _summaryDetails;
         private bool _isLoading = true;
         private bool _isSummaryVisible = true;
@@ -27,35 +25,7 @@ namespace ZenreVex.DataView
         private WinGraphOptionsViewModel _winGraphOptions;
         private WinGraphViewModel _graph;
 
-        public event Action ReloadRequested
-        {
-            add
-            {
-                while (true)
-                {
-                    var dlgt2 = _reloadRequested;
-                    var dlgt3 = (Action)System.Delegate.Combine(dlgt2, value);
-                    var dlgt1 = System.Threading.Interlocked.CompareExchange(ref _reloadRequested, dlgt3, dlgt2);
-                    if (dlgt1 == dlgt2)
-                    {
-                        break;
-                    }
-                }
-            }
-            remove
-            {
-                while (true)
-                {
-                    var dlgt2 = _reloadRequested;
-                    var dlgt3 = (Action)System.Delegate.Remove(dlgt2, value);
-                    var dlgt1 = System.Threading.Interlocked.CompareExchange(ref _reloadRequested, dlgt3, dlgt2);
-                    if (dlgt1 == dlgt2)
-                    {
-                        break;
-                    }
-                }
-            }
-        }
+        public event Action ReloadRequested;
 
         public WinGraphReportViewModel(List<ReportHandData> graphPointDatas, bool isTourneysGraph)
         {
@@ -123,9 +93,9 @@ namespace ZenreVex.DataView
 
             ConfigWinGraphOptions.I.SetOptions(options, _isTourneysGraph).Save();
 
-            if (_reloadRequested != null)
+            if (ReloadRequested != null)
             {
-                _reloadRequested.Invoke();
+                ReloadRequested.Invoke();
                 return;
             }
 

@@ -8,13 +8,11 @@ namespace ZenreVex.PopupHudEditor
     public partial class CustomPopupEditorViewModel : EditorViewModel, global::Common.IDialogViewModel<Model.Popup>
     {
         ICommand miOkCommand;
-        Action miDialogSuccess;
-        Action miDialogCanceled;
         Model.Popup miDialogResult;
         void ExecuteOkCommand()
         {
             DialogResult = RootPopup.GetModel();
-            miDialogSuccess?.Invoke();
+            DialogSuccess?.Invoke();
         }
 
         public override bool PreviewCanExecute()
@@ -37,65 +35,9 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
-        public event Action DialogSuccess
-        {
-            add
-            {
-                Action lvDialogHandler;
-                Action lvComparant;
+        public event Action DialogSuccess;
 
-                do
-                {
-                    lvDialogHandler = miDialogSuccess;
-                    lvComparant = lvDialogHandler;
-                    Action lvDialog = (Action)System.Delegate.Combine(lvComparant, value);
-                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogSuccess, lvDialog, lvComparant);
-                } while (lvDialogHandler != lvComparant);
-            }
-            remove
-            {
-                Action lvDialogHandler;
-                Action lvComparant;
-
-                do
-                {
-                    lvDialogHandler = miDialogSuccess;
-                    lvComparant = lvDialogHandler;
-                    Action lvDialog = (Action)Delegate.Remove(lvComparant, value);
-                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogSuccess, lvDialog, lvComparant);
-                } while (lvDialogHandler != lvComparant);
-            }
-        }
-
-        public event Action DialogCanceled
-        {
-            add
-            {
-                Action lvDialogHandler;
-                Action lvComparant;
-
-                do
-                {
-                    lvDialogHandler = miDialogCanceled;
-                    lvComparant = lvDialogHandler;
-                    Action lvDialog = (Action)Delegate.Combine(lvComparant, value);
-                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogCanceled, lvDialog, lvComparant);
-                } while (lvDialogHandler != lvComparant);
-            }
-            remove
-            {
-                Action lvDialogHandler;
-                Action lvComparant;
-
-                do
-                {
-                    lvDialogHandler = miDialogCanceled;
-                    lvComparant = lvDialogHandler;
-                    Action lvDialog = (Action)Delegate.Remove(lvComparant, value);
-                    lvDialogHandler = System.Threading.Interlocked.CompareExchange(ref miDialogCanceled, lvDialog, lvComparant);
-                } while (lvDialogHandler != lvComparant);
-            }
-        }
+        public event Action DialogCanceled;
 
         public Model.Popup DialogResult
         {

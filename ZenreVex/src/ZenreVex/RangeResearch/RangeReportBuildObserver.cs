@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Threading;
 using Common;
 using ZenreVex.Common;
 
@@ -82,117 +81,13 @@ namespace ZenreVex.RangeResearch
             private set { performingProgresslessOperation = value; }
         }
 
-        public event Action CurrentOperationChanged
-        {
-            add
-            {
-                Action handler;
-                Action newHandler;
+        public event Action CurrentOperationChanged;
 
-                do
-                {
-                    handler = currentOperationChanged;
-                    newHandler = handler + value;
-                }
-                while (Interlocked.CompareExchange(ref currentOperationChanged, newHandler, handler) != handler);
-            }
-            remove
-            {
-                Action handler;
-                Action newHandler;
+        public event Action Started;
 
-                do
-                {
-                    handler = currentOperationChanged;
-                    newHandler = handler - value;
-                }
-                while (Interlocked.CompareExchange(ref currentOperationChanged, newHandler, handler) != handler);
-            }
-        }
+        public event Action Completed;
 
-        public event Action Started
-        {
-            add
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = started;
-                    newHandler = handler + value;
-                }
-                while (Interlocked.CompareExchange(ref started, newHandler, handler) != handler);
-            }
-            remove
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = started;
-                    newHandler = handler - value;
-                }
-                while (Interlocked.CompareExchange(ref started, newHandler, handler) != handler);
-            }
-        }
-
-        public event Action Completed
-        {
-            add
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = completed;
-                    newHandler = handler + value;
-                }
-                while (Interlocked.CompareExchange(ref completed, newHandler, handler) != handler);
-            }
-            remove
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = completed;
-                    newHandler = handler - value;
-                }
-                while (Interlocked.CompareExchange(ref completed, newHandler, handler) != handler);
-            }
-        }
-
-        public event Action Changed
-        {
-            add
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = changed;
-                    newHandler = handler + value;
-                }
-                while (Interlocked.CompareExchange(ref changed, newHandler, handler) != handler);
-            }
-            remove
-            {
-                Action handler;
-                Action newHandler;
-
-                do
-                {
-                    handler = changed;
-                    newHandler = handler - value;
-                }
-                while (Interlocked.CompareExchange(ref changed, newHandler, handler) != handler);
-            }
-        }
+        public event Action Changed;
 
        
         public int HandsToProcess { get; set; }
@@ -218,9 +113,9 @@ namespace ZenreVex.RangeResearch
    
             CurrentOperationDescription = Properties.RangeResearch.FindingPlayers;
 
-            currentOperationChanged?.Invoke();
+            CurrentOperationChanged?.Invoke();
 
-            started?.Invoke();
+            Started?.Invoke();
         }
 
         public void OnFindingPlayerProcessed()
@@ -262,14 +157,14 @@ namespace ZenreVex.RangeResearch
 
             CurrentOperationDescription = Properties.RangeResearch.CalculatingStatistics;
 
-            currentOperationChanged?.Invoke();
+            CurrentOperationChanged?.Invoke();
         }
 
         public void OnLoadingDataStarted()
         {
             IsLoadingData = true;
             CurrentOperationDescription = Properties.RangeResearch.BuildingData;
-            currentOperationChanged?.Invoke();
+            CurrentOperationChanged?.Invoke();
         }
 
         public int StatCases;
@@ -303,25 +198,17 @@ namespace ZenreVex.RangeResearch
 
             CurrentOperationDescription = Properties.RangeResearch.SavingResults;
 
-            currentOperationChanged?.Invoke();
+            CurrentOperationChanged?.Invoke();
         }
 
         public void OnSavingCompleted()
         {
             IsSaving = false;
 
-            completed?.Invoke();
+            Completed?.Invoke();
 
             elapsedTime.Stop();
         }
-
-        private Action currentOperationChanged;
-
-        private Action started;
-
-        private Action completed;
-
-        private Action changed;
 
         private Stopwatch elapsedTime;
     }

@@ -11,61 +11,15 @@ namespace ZenreVex.Replayer
 	{
 		#region Private members
 
-		private Action DialogSuccessAction;
-		private Action DialogCancelAction;
 		private string handHistory;
 
 		#endregion
 
 		#region Public members
 
-		public event Action DialogSuccess
-		{
-			add
-			{
-				var handler = DialogSuccessAction;
-				Action newHandler;
-				do
-				{
-					newHandler = (Action)Delegate.Combine(handler, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref DialogSuccessAction, newHandler, handler);
-				} while (handler != newHandler);
-			}
-			remove
-			{
-				var handler = DialogSuccessAction;
-				Action newHandler;
-				do
-				{
-					newHandler = (Action)Delegate.Remove(handler, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref DialogSuccessAction, newHandler, handler);
-				} while (handler != newHandler);
-			}
-		}
+		public event Action DialogSuccess;
 
-		public event Action DialogCanceled
-		{
-			add
-			{
-				var handler = DialogCancelAction;
-				Action newHandler;
-				do
-				{
-					newHandler = (Action)Delegate.Combine(handler, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref DialogCancelAction, newHandler, handler);
-				} while (handler != newHandler);
-			}
-			remove
-			{
-				var handler = DialogCancelAction;
-				Action newHandler;
-				do
-				{
-					newHandler = (Action)Delegate.Remove(handler, value);
-					handler = System.Threading.Interlocked.CompareExchange(ref DialogCancelAction, newHandler, handler);
-				} while (handler != newHandler);
-			}
-		}
+		public event Action DialogCanceled;
 
 		public string DialogResult { get; set; }
 
@@ -118,7 +72,7 @@ namespace ZenreVex.Replayer
 			if (string.IsNullOrWhiteSpace(HandHistory))
 			{
 				DialogResult = null;
-				DialogSuccessAction();
+				DialogSuccess();
 			}
 			else
 			{
@@ -138,14 +92,14 @@ namespace ZenreVex.Replayer
 				if (hand != null)
 				{
 					DialogResult = HandHistory;
-					DialogSuccessAction();
+					DialogSuccess();
 				}
 			}
 		}
 
 		private void CancelAction()
 		{
-			DialogCancelAction();
+			DialogCanceled();
 		}
 
 		#endregion
