@@ -91,13 +91,13 @@ namespace ZenreVex.Common
         {
             lock (_lock)
             {
-            SessionAdvanced s;
-            NicknameRoomTableName x = new NicknameRoomTableName() { _player = player, _tableName = tableName };
-            if (_nicknameRoom_tableName_session.TryGetValue(x, out s))
+                SessionAdvanced s;
+                NicknameRoomTableName x = new NicknameRoomTableName() { _player = player, _tableName = tableName };
+                if (_nicknameRoom_tableName_session.TryGetValue(x, out s))
+                    return s;
+                s = new SessionAdvanced(Si, player.Nickname + "," + tableName) { Active = ConfigLogging.I.EnableHudLogging };
+                _nicknameRoom_tableName_session.Add(x, s);
                 return s;
-            s = new SessionAdvanced(Si, player.Nickname + "," + tableName) { Active = ConfigLogging.I.EnableHudLogging };
-            _nicknameRoom_tableName_session.Add(x, s);
-            return s;
             }
         }
         public static SessionAdvanced GetPokerMasterSession(PacketReceivedEventArgs e)

@@ -148,31 +148,31 @@ namespace ZenreVex.DataView
             var summary = default(TSummary);
             try
             {
-            var tmpSessions = await Task.Factory.StartNew(() =>
-            {
-                if (Psd == null) return null;
-                return GetSessions(Psd, out summary).ToObservableCollection();
-            });
+                var tmpSessions = await Task.Factory.StartNew(() =>
+                {
+                    if (Psd == null) return null;
+                    return GetSessions(Psd, out summary).ToObservableCollection();
+                });
 
-            if (tmpSessions != null)
-            {
-                if (tmpSessions.Count == 0)
-                    IsEmpty = true;
-                Sessions = tmpSessions;
-                SessionsView = new ListCollectionView(Sessions);
-                SelectedSession = Sessions.FirstOrDefault();
-                Summary = summary;
-            }
+                if (tmpSessions != null)
+                {
+                    if (tmpSessions.Count == 0)
+                        IsEmpty = true;
+                    Sessions = tmpSessions;
+                    SessionsView = new ListCollectionView(Sessions);
+                    SelectedSession = Sessions.FirstOrDefault();
+                    Summary = summary;
+                }
             }
             finally
             {
-            lock (locker)
-            {
-                if (!disposed)
-                    Loaded?.Set();
-            }
+                lock (locker)
+                {
+                    if (!disposed)
+                        Loaded?.Set();
+                }
 
-            IsLoading = false;
+                IsLoading = false;
             }
             IsLoaded = true;
             LogSessions.Main.LeaveMethod("LoadSessions");

@@ -88,20 +88,20 @@ namespace ZenreVex.Import
 										var villainPsd = PsdCache.GetItem(nickname.ToNicknameRoom(hand.Room));
 										lock (villainPsd)
 										{
-										foreach (var filterCheckData in playerData.FilterDatas.Where(i => i.Value.HitCaseOpp.Opp))
-										{
-											villainPsd.UpdateFilterStat(
-												villainPsd.GetHerosFilterStatDataOrCreate(filterCheckData.Key, hand.GameTypeOption.Id),
-												filterCheckData.Value.Do(x => x.IsVsHero = x.HitedAction != null && (x.HitedAction.PreviousNonFoldAction?.Nickname == nickname
-					                                                                                                     || x.HitedAction.VillainsLeftInHand.Contains(nickname))),
-												false);
-											if (updateCachedDatas)
-												villainPsd.UpdateCachedHerosFilterStatData(filterCheckData.Key, hand.GameTypeOption.Id, filterCheckData.Value);
-										}
+											foreach (var filterCheckData in playerData.FilterDatas.Where(i => i.Value.HitCaseOpp.Opp))
+											{
+												villainPsd.UpdateFilterStat(
+													villainPsd.GetHerosFilterStatDataOrCreate(filterCheckData.Key, hand.GameTypeOption.Id),
+													filterCheckData.Value.Do(x => x.IsVsHero = x.HitedAction != null && (x.HitedAction.PreviousNonFoldAction?.Nickname == nickname
+						                                                                                                     || x.HitedAction.VillainsLeftInHand.Contains(nickname))),
+													false);
+												if (updateCachedDatas)
+													villainPsd.UpdateCachedHerosFilterStatData(filterCheckData.Key, hand.GameTypeOption.Id, filterCheckData.Value);
+											}
 
-										villainPsd.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id)
-											.IncrementHandsCount(1)
-											.IncrementAmountWon(playerData.AmountWon / hand.BBAmount);
+											villainPsd.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id)
+												.IncrementHandsCount(1)
+												.IncrementAmountWon(playerData.AmountWon / hand.BBAmount);
 										}
 									}
 								}

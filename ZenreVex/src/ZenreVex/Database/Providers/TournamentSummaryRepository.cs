@@ -107,23 +107,23 @@ namespace ZenreVex.Database.Providers
                 IsLoading = true;
                 try
                 {
-                var iStart = 0;
-                var timer = Stopwatch.StartNew();
-                foreach (var data in "select data from tournament_summaries".ExecuteQuery(dr => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])dr[0])))
-                {
-                    _cache.AddIfNotExists(new CacheKey(data), data);
-                    iStart++;
-                }
-                timer.Stop();
+                    var iStart = 0;
+                    var timer = Stopwatch.StartNew();
+                    foreach (var data in "select data from tournament_summaries".ExecuteQuery(dr => ProtoHelper.Deserialize<TournamentSummaryParseData>((byte[])dr[0])))
+                    {
+                        _cache.AddIfNotExists(new CacheKey(data), data);
+                        iStart++;
+                    }
+                    timer.Stop();
 
-                LogSessions.Database.LogMessage($"Loaded {iStart} summaries for {timer.Elapsed}.");
+                    LogSessions.Database.LogMessage($"Loaded {iStart} summaries for {timer.Elapsed}.");
 
-                IsLoaded = true;
+                    IsLoaded = true;
                 }
                 finally
                 {
-                IsLoading = false;
-                _loadedResetEvent.Set();
+                    IsLoading = false;
+                    _loadedResetEvent.Set();
                 }
                 LogSessions.Database.LeaveMethod("TournamentSummaryRepository.Load");
             }
