@@ -65,7 +65,7 @@ namespace ZenreVex.DataView
 			selectedTournamentReport = TournamentReports[0];
 			isCashReportsSelected = ConfigReports.I.IsCashReportsSelected;
 			selectedReport = isCashReportsSelected ? selectedCashReport : selectedTournamentReport;
-			RefreshCommand = new RelayCommand<object>(RefreshButton_Click, _ => ObserverIsSelectedPlayers());
+			RefreshCommand = new RelayCommand<object>(RefreshButton_Click, _ => CanRefresh());
 			Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandAdded);
 			Refresh();
 		}

@@ -398,7 +398,7 @@ namespace ZenreVex.DataView
 			DispatcherHelper.InvokeIfNotSTA(Refresh, DispatcherPriority.Normal);
 		}
 
-		private bool ObserverIsSelectedPlayers()
+		private bool CanRefresh()
 		{
 			return IsRefreshRequired;
 		}

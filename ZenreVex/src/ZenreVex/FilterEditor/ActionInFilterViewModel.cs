@@ -37,11 +37,11 @@ namespace ZenreVex.FilterEditor
         private RangeViewModel stacksizeRange;
         private RangeViewModel stacksizeToInitialPotRange;
 
-        private bool isAmongVpipedInBB;
-        private bool isAmongVpipedInM;
+        private bool isEffStacksizeInBB;
+        private bool isEffStacksizeInM;
         private RangeViewModel effStacksizeRange;
-        private bool isInitialEffStacksizeInBB;
-        private bool isInitialEffStacksizeInM;
+        private bool isEffStacksizeAmongVpipedInBB;
+        private bool isEffStacksizeAmongVpipedInM;
         private RangeViewModel effStacksizeAmonthVpipedRange;
         private RangeViewModel effStacksizeToPotRange;
         private RangeViewModel effStacksizeToPrevVillActionRange;
@@ -508,10 +508,10 @@ namespace ZenreVex.FilterEditor
 
         public bool IsEffStacksizeInBB
         {
-            get { return isAmongVpipedInBB; }
+            get { return isEffStacksizeInBB; }
             set
             {
-                isAmongVpipedInBB = value;
+                isEffStacksizeInBB = value;
                 RaisePropertyChanged("IsEffStackOnFirstActionInBB");
             }
         }
@@ -521,10 +521,10 @@ namespace ZenreVex.FilterEditor
         /// </summary>
         public bool IsEffStacksizeInM
         {
-            get { return isAmongVpipedInM; }
+            get { return isEffStacksizeInM; }
             set
             {
-                isAmongVpipedInM = value;
+                isEffStacksizeInM = value;
                 RaisePropertyChanged("IsInitialEffStacksizeInM");
             }
         }
@@ -541,20 +541,20 @@ namespace ZenreVex.FilterEditor
 
         public bool IsEffStacksizeAmongVpipedInBB
         {
-            get { return isInitialEffStacksizeInBB; }
+            get { return isEffStacksizeAmongVpipedInBB; }
             set
             {
-                isInitialEffStacksizeInBB = value;
+                isEffStacksizeAmongVpipedInBB = value;
                 RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInBB");
             }
         }
 
         public bool IsEffStacksizeAmongVpipedInM
         {
-            get { return isInitialEffStacksizeInM; }
+            get { return isEffStacksizeAmongVpipedInM; }
             set
             {
-                isInitialEffStacksizeInM = value;
+                isEffStacksizeAmongVpipedInM = value;
                 RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInM");
             }
         }
