@@ -146,9 +146,9 @@ namespace CalsaLia
 						{
 							Marshal.Copy(data.lpData,
 							             _readBuffer, 0, data.cbData);
-							var message1 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+							var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-							OnMsgReceived(message1, SideSoftware.StarsHelper);
+							OnMsgReceived(message, SideSoftware.StarsHelper);
 
 							handled = true;
 						}
@@ -181,57 +181,57 @@ namespace CalsaLia
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message2 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message2, SideSoftware.PacificCaption);
+						OnMsgReceived(message, SideSoftware.PacificCaption);
 					}
 					else if (data.dwData == (IntPtr) 0x8882)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message3 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message3, SideSoftware.PacificCaption2);
+						OnMsgReceived(message, SideSoftware.PacificCaption2);
 					}
 					else if (data.dwData == (IntPtr) 0xF117)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message4 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message4, SideSoftware.FullTiltCaption);
+						OnMsgReceived(message, SideSoftware.FullTiltCaption);
 					}
 					else if (data.dwData == (IntPtr) 102)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message5 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message5, SideSoftware.SessionLord);
+						OnMsgReceived(message, SideSoftware.SessionLord);
 					}
 					else if (data.dwData == (IntPtr) 258)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message6 = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.Unicode.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message6, SideSoftware.StarsCaption);
+						OnMsgReceived(message, SideSoftware.StarsCaption);
 					}
 					else if (data.dwData == (IntPtr) 274)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message7 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message7, SideSoftware.WPNTools);
+						OnMsgReceived(message, SideSoftware.WPNTools);
 					}
 					else if (data.dwData == (IntPtr) 0x113)
 					{
 						Marshal.Copy(data.lpData,
 						             _readBuffer, 0, data.cbData);
-						var message8 = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
+						var message = Encoding.ASCII.GetString(_readBuffer, 0, data.cbData);
 
-						OnMsgReceived(message8, SideSoftware.MPNTools);
+						OnMsgReceived(message, SideSoftware.MPNTools);
 					}
 					else if (data.dwData == (IntPtr) 0x200)
 					{

@@ -48,12 +48,8 @@ namespace ZenreVex.DataView
             return;
          }
 
-         FormattedText text3 = this.BuildFormattedText(this.logical.WeakHandsPercent.ToString(CultureInfo.InvariantCulture) + " weak", ConfigPostflopDiagram.I.WeakHandsPercentFontSize, "Black", FontProvider.ArialTypefaceBold);
-         DrawingContext context = dc;
-         FormattedText text4 = text3;
-         double num4 = 8.0;
-         Size size = this.RenderSize;
-         context.DrawText(text4, new Point(num4, (size.Height - text3.Height) / 2.0));
+         FormattedText weakHandsText = this.BuildFormattedText(this.logical.WeakHandsPercent.ToString(CultureInfo.InvariantCulture) + " weak", ConfigPostflopDiagram.I.WeakHandsPercentFontSize, "Black", FontProvider.ArialTypefaceBold);
+         dc.DrawText(weakHandsText, new Point(8.0, (this.RenderSize.Height - weakHandsText.Height) / 2.0));
       }
 
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
