@@ -92,7 +92,7 @@ namespace ZenreVex.Common
                 TreeViewItem tvItem;
                 _prevItem = item;
 
-                tvItem = FindContainer(_view, item);
+                tvItem = TreeViewSelectedItemHelper.FindContainer(_view, item);
                 if (tvItem != null)
                 {
                     tvItem.IsSelected = true;
@@ -113,7 +113,7 @@ namespace ZenreVex.Common
                 _view.LayoutUpdated -= OnLayoutUpdated;
                 if (_prevItem != null)
                 {
-                    item = FindContainer(_view, _prevItem);
+                    item = TreeViewSelectedItemHelper.FindContainer(_view, _prevItem);
                     if (item == null)
                         return;
                     item.IsSelected = true;
@@ -121,19 +121,6 @@ namespace ZenreVex.Common
                     if (TreeViewHelper.GetIsBroughtIntoViewWhenSelected(item))
                         item.BringIntoView();
                 }
-            }
-
-            private static TreeViewItem FindContainer(ItemsControl parent, object item)
-            {
-                if (parent == null) return null;
-                var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
-                if (container != null) return container;
-                foreach (var child in parent.Items)
-                {
-                    var found = FindContainer(parent.ItemContainerGenerator.ContainerFromItem(child) as ItemsControl, item);
-                    if (found != null) return found;
-                }
-                return null;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

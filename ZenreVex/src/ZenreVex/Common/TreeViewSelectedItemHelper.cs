@@ -57,7 +57,7 @@ namespace ZenreVex.Common
             item.IsSelected = true;
         }
 
-        private static TreeViewItem FindContainer(ItemsControl parent, object item)
+        internal static TreeViewItem FindContainer(ItemsControl parent, object item)
         {
             if (parent == null) return null;
             var container = parent.ItemContainerGenerator.ContainerFromItem(item) as TreeViewItem;
