@@ -368,7 +368,7 @@ namespace ZenreVex.PopupHudEditor
 				while (ColumnsCount < infoDropZone.Width)
 					AddColumn(ColumnsCount - 1);
 				while (RowsCount < infoDropZone.Height)
-					AddColumn(ColumnsCount - 1);
+					AddRow(RowsCount - 1);
 				diagramCell = MergeCells(GetCells(infoDropZone).ToList());
 				diagramCell.SetContent(new PostflopDiagramCellContentViewModel(
 					dragInfo.Diagram, diagramCell, UndoRedoManager, true
