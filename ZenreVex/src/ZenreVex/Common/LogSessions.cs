@@ -66,9 +66,12 @@ namespace ZenreVex.Common
         static void ConfigLoggingHandler(ConfigLogging configLogging)
         {
             // if user will change logging options I will apply new options
-            _tableNameMaskSession.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-            _hwndSession.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
-            _nicknameRoom_tableName_session.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+            lock (_lock)
+            {
+                _tableNameMaskSession.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+                _hwndSession.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+                _nicknameRoom_tableName_session.Values.ForEach(x => x.Active = ConfigLogging.I.EnableHudLogging);
+            }
             Main.LogString("ConfigLogging", JsonHelper.Serialize(configLogging));
             AutoImport.Active = ConfigLogging.I.EnableAutoImportLogging;
             Database.Active = ConfigLogging.I.EnableDatabaseLogging;
