@@ -339,6 +339,7 @@ namespace ZenreVex.Hud
                 try
                 {
                   _tableHudViewManager.Create(HudViewLogical, hudData, Log);
+                  IsHudCreated = true;
                 }
                 catch (Exception ex)
                 {
@@ -347,7 +348,6 @@ namespace ZenreVex.Hud
                 }
               })
             .Wait();
-          IsHudCreated = true;
         }
       }
       finally
