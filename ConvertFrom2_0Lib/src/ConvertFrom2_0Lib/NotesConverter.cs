@@ -23,9 +23,8 @@ public class NotesConverter
                 if (oldNote != null)
                 {
                     new PlayerNotesSaveLoad().SaveNotes(oldNote);
+                    File.Delete(oldFile);
                 }
-
-                File.Delete(oldFile);
             }
         }
     }

@@ -79,6 +79,28 @@ namespace CalsaLia.Tests.Convert
             }
         }
 
+        // A note file of version 2.0 that cannot be read is not converted, so it stays where it is.
+        [Fact]
+        public void ANoteFileThatCannotBeReadIsKept()
+        {
+            // the converter's folder, by a Windows path under the current directory
+            var folder = Environment.CurrentDirectory + @"\Notes";
+            var oldFile = Path.Combine(folder, "Villain.h2nnote");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(oldFile, "Villain: calls too much");
+
+            try
+            {
+                NotesConverter.ConvertAllNotes();
+
+                Assert.True(File.Exists(oldFile));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         // A hand strength cell of version 2.0 on "two pairs or trips" becomes two pairs, trips and sets.
         [Fact]
         public void TwoPairsOrTripsOfVersion2AreConvertedToTwoPairsTripsAndSets()
