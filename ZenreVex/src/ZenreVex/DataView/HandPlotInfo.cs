@@ -142,6 +142,7 @@ namespace ZenreVex.DataView
 				HandHistory = hand.HHString,
 				DatePlayed = hand.DatePlayed,
 				SmallBlind = hand.SBAmount,
+				BigBet = hand.BigBetAmount ?? 2 * hand.BBAmount,
 				GameType = GameTypeInHand.FromHand(hand),
 				Players = hand.Players.Select(x =>
 				{
