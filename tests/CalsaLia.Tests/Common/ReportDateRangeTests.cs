@@ -25,6 +25,20 @@ namespace CalsaLia.Tests.Common
             Assert.False(range.Intersects(new DateTime(2021, 2, 20), new DateTime(2021, 2, 25)));
         }
 
+        // A session that begins before the range and ends after it was played in the range.
+        [Fact]
+        public void AnIntervalAroundTheWholeRangeIntersectsIt()
+        {
+            var range = new ReportDateRange
+            {
+                IsSpecificDatesSelected = true,
+                DateStarts = new DateTime(2021, 3, 1),
+                DateEnds = new DateTime(2021, 3, 5)
+            };
+
+            Assert.True(range.Intersects(new DateTime(2021, 2, 28), new DateTime(2021, 3, 7)));
+        }
+
         [Fact]
         public void ThisWeekBeginsOnMonday()
         {

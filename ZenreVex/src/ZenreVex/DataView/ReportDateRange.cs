@@ -65,7 +65,7 @@ namespace ZenreVex.DataView
             var dateRange = GetDateRange();
             if (dateRange == null) return true;
             if (dateRange.Contains(dateStart)) return true;
-            return dateRange.Contains(dateEnd);
+            return dateRange.Intersects(dateStart, dateEnd);
         }
 
 
