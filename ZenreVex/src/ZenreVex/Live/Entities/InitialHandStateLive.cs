@@ -56,7 +56,7 @@ namespace ZenreVex.Live.Entities
 
 		public InitialSeatStateLive GetSbPlayer() => Seats.FirstOrDefault(x => x.PostedSmallBlind) ?? throw new InvalidOperationException("SB player not found");
 		public InitialSeatStateLive GetBbPlayer() => Seats.FirstOrDefault(x => x.PostedBigBlind) ?? throw new InvalidOperationException("BB player not found");
-		public InitialSeatStateLive GetStraddlePlayer() => Seats.FirstOrDefault(x => x.PostedSmallBlind) ?? throw new InvalidOperationException("Straddle poster is not found");
+		public InitialSeatStateLive GetStraddlePlayer() => Seats.FirstOrDefault(x => x.PostedStraddle) ?? throw new InvalidOperationException("Straddle poster is not found");
 
 		public InitialSeatStateLive FindSeatState(int seatNmb) => Seats.FirstOrDefault(x => x.SeatNmb == seatNmb);
 
