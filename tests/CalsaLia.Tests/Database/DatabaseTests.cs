@@ -1,9 +1,13 @@
 using System;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Common;
 using Xunit;
+using ZenreVex.DataModel;
 using ZenreVex.Database;
 using ZenreVex.Database.Queries;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests.Database
 {
@@ -80,6 +84,34 @@ namespace CalsaLia.Tests.Database
                 PgDatabaseHelper.DropDatabase(Server, name);
             }
             Assert.False(PgDatabaseHelper.DatabaseExists(name, Server));
+        }
+
+        // A player added while the players' insert waits on the table is counted for the next flush, which writes it.
+        [Fact]
+        public void PlayersAddedDuringAFlushAreWrittenByTheNext()
+        {
+            using (var conn = Server.Open())
+                CreateDatabaseQueries.CreateDatabase(databaseName).ExecuteNonQuery(conn);
+            using (var conn = Server.Open(databaseName))
+                CreateDatabaseQueries.BuildDatabase().ExecuteNonQuery(conn);
+            ConnectionProvider.IConnectionProvider = ConfigDbServer.I;
+            var inserts = new InsertPlayersCash();
+            inserts.Add(new Player { Nickname = "first", Room = Rooms.PokerStars, BaseStats = new BaseStats() });
+
+            Task flush;
+            using (var locker = Server.Open(databaseName))
+            {
+                "begin; lock table players".ExecuteNonQuery(locker);
+                flush = Task.Run(() => inserts.Execute());
+                for (int i = 0; i < 200 && "select count(*) from pg_locks where not granted".ExecuteInt() == 0; i++)
+                    Thread.Sleep(50);
+                inserts.Add(new Player { Nickname = "second", Room = Rooms.PokerStars, BaseStats = new BaseStats() });
+                "commit".ExecuteNonQuery(locker);
+            }
+            flush.Wait();
+            inserts.Execute();
+
+            Assert.Equal(2, "select count(*) from players".ExecuteInt());
         }
     }
 }

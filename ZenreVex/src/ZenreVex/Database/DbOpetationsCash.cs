@@ -57,6 +57,7 @@ namespace ZenreVex.Database
                 query = GetQuery();
 
                 BulkStr.Clear();
+                CountAdded = 0;
             }
 
             try
@@ -66,8 +67,6 @@ namespace ZenreVex.Database
                 {
                     cmd.ExecuteNonQuery();
                 }
-
-                CountAdded = 0;
             }
             catch (Exception e)
             {
