@@ -145,6 +145,7 @@ namespace ZenreVex.PopupHudEditor
                 model.DisplayOptions = null;
             }
 
+            model.IsDisplayOptionsHidden = IsDisplayOptionsHidden;
             model.ShowOnlyOnHero = ShowOnlyOnHero;
 
             return model;
